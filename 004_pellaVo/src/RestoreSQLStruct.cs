@@ -1,0 +1,8 @@
+namespace pellaVo
+{
+    public class RestoreSQLStruct
+    {
+        public string database;
+        public string filename;
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using pellaVo.WPF;
+namespace pellaVo.Abstract
+{
+    /// <summary>
+    /// Script-side wrapper around a directory picker window; the window exists from construction,
+    /// before Run configures it.
+    /// </summary>
+    public class gsAbstractCardDirectory
+    {
+        private gsWindowCardDirectory TheCard;
+        private gsEnum.CardKind kind = gsEnum.CardKind.Directory;
+
+        private string caption;
+
+        /// <summary>
+        /// Throws if the card is null; every constructor assigns it, so in practice it always
+        /// points at the window's canvas.
+        /// </summary>
+        public object PhisicalObject { get { return (object)TheCard.PhisicalCanvas; } }
+
+        public gsAbstractCardDirectory()
+        {
+            TheCard = new gsWindowCardDirectory();
+        }
+        public gsAbstractCardDirectory(object _TheCallerForm)
+        {
+            TheCard = new gsWindowCardDirectory(_TheCallerForm);
+        }
+        public gsAbstractCardDirectory(int msgWidth, int msgHeight)
+        {
+            TheCard = new gsWindowCardDirectory(msgWidth, msgHeight);
+        }
+        public gsAbstractCardDirectory(object _TheCallerForm, int msgWidth, int msgHeight)
+        {
+            TheCard = new gsWindowCardDirectory(_TheCallerForm, msgWidth, msgHeight);
+        }
+        /// <summary>
+        /// fMK goes to the window, but the Kind field keeps Directory until set, and Run overwrites
+        /// the window's kind with it.
+        /// </summary>
+        public gsAbstractCardDirectory(object _TheCallerForm, int msgWidth, int msgHeight, gsEnum.CardKind fMK)
+        {
+            TheCard = new gsWindowCardDirectory(_TheCallerForm, msgWidth,msgHeight,fMK );  
+        }
+
+        public gsEnum.CardKind Kind
+        {
+            set
+            {
+                kind = value;
+            }
+            get
+            {
+                return kind;
+            }
+        }
+
+        public string Caption
+        {
+            set
+            {
+                caption = value;
+            }
+            get
+            {
+                 return caption;
+            }
+        }
+
+
+        public delegate bool ButtonHandler(object sender, int ButtonId);
+
+        private ButtonHandler cc;
+        public event ButtonHandler OnButtonClick
+        {
+            add
+            {
+                System.Threading.Interlocked.Exchange(ref this.cc, (ButtonHandler)Delegate.Combine(this.cc, value));
+            }
+            remove
+            {
+                System.Threading.Interlocked.Exchange(ref this.cc, (ButtonHandler)Delegate.Remove(this.cc, value));
+            }
+        }
+
+        /// <summary>
+        /// Parent is not used. Calling Run more than once attaches the click handler again, so
+        /// script handlers fire once per call.
+        /// </summary>
+        public void Run(object Parent)
+        {
+            // The shared gsaVK is hidden before the dialog is configured.
+            gsAbstractCommon.gsaVK.Hide();
+            TheCard.BeginInit();
+            TheCard.Kind = kind;
+            // Reads the Caption property, so a null caption is passed on when none was set.
+            TheCard.Caption = Caption;
+            TheCard.EndInit();
+            TheCard.WindowCardClick += new pellaVo.WPF.gsWindowCard.gsWindowCardClick(TheCard_WindowCardClick);
+        }
+
+        public void RunDialog()
+        {
+            // Blocks until the window closes; Run must come first or clicks never reach
+            // OnButtonClick.
+            TheCard.ShowDialog();
+        }
+
+        bool TheCard_WindowCardClick(object sender, gsWindowCard.ButtonKindEnum ButtonKind)
+        {
+            // Returns false for buttons other than Close and Abandon, and whenever no handler is
+            // attached.
+            bool result = false;
+            if (cc!=null)
+            {
+                if (ButtonKind==gsWindowCard.ButtonKindEnum.Close)
+                        result=cc(this,(int)ButtonKind);
+                if (ButtonKind==gsWindowCard.ButtonKindEnum.Abandon)
+                    result= cc(this,(int)ButtonKind);
+            }
+            return result;
+        }
+
+        public void Close()
+        {
+            //donothing
+        }
+
+        public string GetCurrentFile()
+        {
+            return TheCard.GetCurrentFile();
+        }
+    }
+}

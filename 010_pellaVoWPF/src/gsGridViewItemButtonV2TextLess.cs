@@ -1,0 +1,492 @@
+namespace pellaVo.WPF {
+	using System.Windows;
+	using System.Windows.Controls;
+	using System.Windows.Media;
+	
+    /// <summary>
+    /// Versión del control para formar parte de un grid, mostrada sin textos
+	/// </summary>
+	public class gsGridViewItemButtonV2TextLess : gsGridViewItem {
+	#region Propiedades
+
+		#region Propiedades privadas
+		// Elemento
+		protected bool itemActive = false;
+		protected ImageSource itemImage = null;
+
+		// Controles de la plantilla
+		private Border _LabelMaskBorder;
+		private Label _ContentLabel;
+		private System.Windows.Controls.Image _ContentImage;
+		private AccessText _ContentText;
+		private Viewbox _ContentIsEnabled;
+
+		// Colores del botón
+		private LinearGradientBrush color_Normal;
+		private LinearGradientBrush color_Selected;
+		private LinearGradientBrush color_Hover;
+		#endregion
+			
+		#region Propiedades accesibles
+			/// <summary>
+			/// [item] Recibe el estado de desactivado que debe mostrar el botón
+			/// </summary>
+			public bool ItemActive {
+				get {
+					return itemActive;
+				}
+				set {
+					itemActive = value;
+
+					// Re-renders so the marker follows the new value; before the style is
+					// initialized the value is only stored.
+					SetDecorator();
+				}
+			}
+			/// <summary>
+			/// [item] Recibe el recurso de la imagen que se representa en el botón
+			/// </summary>
+			public ImageSource ItemImage {
+				get {
+					return itemImage;
+				}
+				set {
+					itemImage = value;
+
+					SetImage();
+				}
+			}
+		#endregion
+
+		#region Valores de estilo
+			private Brush elementButtonTextBackground = null;
+			public Brush ElementButtonTextBackground {
+				get {
+					return elementButtonTextBackground;
+				}
+				set {
+					elementButtonTextBackground = value;
+
+					// InitializeStyle is a no-op until ComponentInitialized, so an early value is
+					// only stored.
+					InitializeStyle();
+				}
+			}
+			private Brush elementButtonTextForeground = null;
+			public Brush ElementButtonTextForeground {
+				get {
+					return elementButtonTextForeground;
+				}
+				set {
+					elementButtonTextForeground = value;
+
+					InitializeStyle();
+				}
+			}
+		#endregion
+
+		#endregion
+
+	#region Setter
+		protected override void SetText() { 
+			_ContentText.Text = itemText;
+		}
+		private void SetImage() {
+			RenderImage();
+		}
+		private void SetDecorator() {
+			RenderImage();
+		}
+	#endregion
+
+	#region Construtores y ajustes erstructurales
+
+		public gsGridViewItemButtonV2TextLess() : base() {
+			elementBorderThickness = new Thickness(2);
+
+			// Initial caption background, kept only until the first render or click style resets
+			// it to transparent.
+			elementButtonTextBackground = new SolidColorBrush(Color.FromRgb(77, 77, 132));
+			elementButtonTextBackground.Opacity = 0.7;
+			elementButtonTextForeground = new SolidColorBrush(Colors.White);
+
+			// Colores preseleccionados del botón
+			color_Normal = new LinearGradientBrush();
+				// Stops at 0.29 and 0.31 make a near-hard edge at about 30% of the height, e.g.
+				// around 23 to 25 px on an 80 px button; all three brushes share this layout at
+				// 0.7 opacity.
+				color_Normal.StartPoint = new Point(0, 0);
+				color_Normal.EndPoint = new Point(0, 1);
+				color_Normal.GradientStops.Add(new GradientStop(Colors.DarkGray, 0));
+				color_Normal.GradientStops.Add(new GradientStop(Colors.DarkGray, 0.29));
+				color_Normal.GradientStops.Add(new GradientStop(Colors.Black, 0.31));
+				color_Normal.GradientStops.Add(new GradientStop(Colors.Black, 1));
+				color_Normal.Opacity = 0.7;
+
+			color_Selected = new LinearGradientBrush();
+				color_Selected.StartPoint = new Point(0, 0);
+				color_Selected.EndPoint = new Point(0, 1);
+				color_Selected.GradientStops.Add(new GradientStop(Colors.Orange, 0));
+				color_Selected.GradientStops.Add(new GradientStop(Colors.Orange, 0.29));
+				color_Selected.GradientStops.Add(new GradientStop(Colors.DarkOrange, 0.31));
+				color_Selected.GradientStops.Add(new GradientStop(Colors.DarkOrange, 1));
+				color_Selected.Opacity = 0.7;
+
+			color_Hover = new LinearGradientBrush();
+				color_Hover.StartPoint = new Point(0, 0);
+				color_Hover.EndPoint = new Point(0, 1);
+				color_Hover.GradientStops.Add(new GradientStop(Colors.Green, 0));
+				color_Hover.GradientStops.Add(new GradientStop(Colors.Green, 0.29));
+				color_Hover.GradientStops.Add(new GradientStop(Colors.DarkGreen, 0.31));
+				color_Hover.GradientStops.Add(new GradientStop(Colors.DarkGreen, 1));
+				color_Hover.Opacity = 0.7;
+
+			#region Controles de la plantilla
+			// Created at construction so the fields are never null; InitializeLayout places them
+			// in the canvas.
+			_ContentImage = new System.Windows.Controls.Image();
+			_LabelMaskBorder = new Border();
+			_ContentLabel = new Label();
+			_ContentText = new AccessText();
+			_ContentIsEnabled = new Viewbox();
+
+			#endregion
+		}
+
+		/// <summary>
+        /// Este constructor copia los datos de un gsGridViewItem original para crear una copia independiente (sin respecto al tiempo de copia).
+        /// </summary>
+        /// <param name="org">Botón de tipo gsGridViewItem already constructed that is the original part</param>
+        public gsGridViewItemButtonV2TextLess(gsGridViewItemButtonV2TextLess org) : this() {
+
+			// Copiar propiedades específicas del control que no están en esta clase
+            this.itemCodigo = org.itemCodigo;
+            this.itemOrder = org.itemOrder;
+            this.itemText = org.itemText;
+            this.itemState = org.itemState;
+            this.itemRender = org.itemRender;
+            this.itemSelectable = org.itemSelectable;
+            this.itemSelected = org.ItemSelected;
+			
+			// Eliminar referencia que indica que está preparado para el modo que indica el check
+            this.prepared = false;
+        }
+        #region Layout
+            protected override void InitializeLayout() {
+                if (ComponentInitialized) {
+					// Algunos controles no pueden iniciarlos hasta que se haya generado el entorno de elementos, ya que en las propiedades dependen de ellos para ser inciados
+					base.InitializeLayout();
+
+					_ContentImage.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+
+					_LabelMaskBorder.Background = new SolidColorBrush(Colors.White);
+					// Only the bottom corners are rounded, matching a caption anchored at the
+					// bottom of the button.
+					_LabelMaskBorder.CornerRadius = new CornerRadius(0, 0, 10, 10);
+					// Provisional width, e.g. 120 wide with thickness 2 gives 112;
+					// ArrangeChildElements later sets it to the canvas width.
+					_LabelMaskBorder.Width = this.Width - this.ElementBorderThickness.Left*4;
+					_LabelMaskBorder.Height = 100;
+
+					// Add order sets the stacking: image at the bottom, caption over it, marker on
+					// top.
+					_ContentCanvas.Children.Add(_ContentImage);
+
+					_ContentLabel.Background = this.ElementButtonTextBackground;
+					_ContentLabel.VerticalContentAlignment = System.Windows.VerticalAlignment.Top;
+					_ContentLabel.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Center;
+					_ContentLabel.OpacityMask = new VisualBrush(_LabelMaskBorder);
+					_ContentLabel.Foreground = this.ElementButtonTextForeground;
+
+					_ContentText.Margin = new Thickness(-4, -4, -4, -4);
+					_ContentText.TextAlignment = TextAlignment.Center;
+					_ContentText.TextWrapping = TextWrapping.Wrap;
+					// With wrapping and a capped label height, text that does not fit ends in an
+					// ellipsis.
+					_ContentText.TextTrimming = TextTrimming.CharacterEllipsis;
+					_ContentLabel.Content = _ContentText;
+
+					_ContentCanvas.Children.Add(_ContentLabel);
+
+					// Enabled
+					_ContentIsEnabled = (Viewbox)gsDictionaryManager.ResourceIsActiveClone();
+					_ContentIsEnabled.Opacity = 0.7;
+					_ContentIsEnabled.Stretch = System.Windows.Media.Stretch.Fill;
+					_ContentIsEnabled.Visibility = Visibility.Hidden;
+
+					_ContentCanvas.Children.Add(_ContentIsEnabled);
+                }
+            }
+
+            protected override void InitializeStyle() {
+                if (ComponentInitialized) {
+					// Algunos controles no pueden iniciar sus estilos hasta que se haya generado el entorno de elementos, ya que en las propiedades dependen de ellos para ser inciados
+					base.InitializeStyle();
+
+
+					// Ahora que se ha ajustado el tamaño, es necesario refrescar el estilo
+					ArrangeChildElements();
+					
+					// Refrescar los filtros y visualización de la imagen
+					RenderImage();
+				}
+			}
+
+			protected override void ArrangeChildElements() {
+                base.ArrangeChildElements();
+
+				// Actualizar las propiedades de los controles de la plantilla a los establecidos en las propiedades del control
+				// NOTA: a estas alturas las propiedades Altura y Anchura ya están seteadas con los valores del control
+				try {
+					_ContentLabel.Background = this.ElementButtonTextBackground;
+					_ContentLabel.Foreground = this.ElementButtonTextForeground;
+
+						// Border: ajustar según dimensiones del control (menos el thickness del control)
+						_ContentCanvas.Width = _ContentBorder.Width - this.ElementBorderThickness.Left*2;
+						_ContentCanvas.Height = _ContentBorder.Height - this.ElementBorderThickness.Left*2;
+
+					_LabelMaskBorder.Width = _ContentCanvas.Width;
+					_LabelMaskBorder.Height = 100;
+
+					// Label
+					_ContentLabel.FontSize = 13;
+					_ContentLabel.Width = _ContentCanvas.Width;
+					// The caption may take at most half the canvas height, 38 px on a 76 px
+					// canvas, and is anchored to the bottom-left corner.
+					_ContentLabel.MaxHeight = _ContentCanvas.Height/2;
+
+					// Image
+					_ContentImage.Width = _ContentCanvas.Width-8;
+					_ContentImage.Height = _ContentCanvas.Height-8;
+					_ContentIsEnabled.Width = _ContentCanvas.Width-8;
+					_ContentIsEnabled.Height = _ContentCanvas.Height-8;
+
+					_ContentLabel.SetValue(Canvas.LeftProperty, (double)0);
+					_ContentLabel.SetValue(Canvas.BottomProperty, (double)0);
+					// Hidden after sizing and positioning, so this variant shows only the image
+					// and marker; the caption keeps its place if made visible.
+					_ContentLabel.Visibility = Visibility.Hidden;
+
+					PosicionaLeftTop(_ContentImage, 4, 4);
+					PosicionaLeftTop(_ContentIsEnabled, 4, 4);
+				}
+				catch { ;}
+			}
+			
+            /// <summary>
+            /// Disabled wins over every drag and selection state; drag states other than Normal and
+            /// Drag change nothing, and nothing runs until StyleInitialized is true.
+            /// </summary>
+            protected override void RenderImage() {
+				if (StyleInitialized) {
+					// El diseño del estado se elige según la variable itemSelected. Una vez elegido, se actualiza la imagen para colorear y dibujar su estilo correspondiente, junto con el texto y la imagen
+					if (!this.IsEnabled)
+						RenderImageDisabled();
+					else
+						switch (dragState) {
+							case DragStateEnum.Normal:	// es el valor por defeto
+								if (itemSelected) {
+									// A selected item is coloured as selected only in these three
+									// modes; any other mode renders it as normal.
+									switch(GridViewMode) {
+										case gsEnum.ButtonsGridModeEnum.multiSwitch:
+										case gsEnum.ButtonsGridModeEnum.memory:
+										case gsEnum.ButtonsGridModeEnum.singleSelect:
+											RenderImageSelected();
+										break;
+
+										default:
+											RenderImageNormal();	// No se coloreará correctamente porqué esos modos no tienen seleccionables
+										break;
+									}
+								}
+								else {
+									RenderImageUnselected();
+								}
+
+								// Altera el color según el estado activado o desactiado (solo caso de memoria de conmutadores)
+								if (GridViewMode == gsEnum.ButtonsGridModeEnum.memory) {
+									if (itemActive)
+										_ContentIsEnabled.Visibility = Visibility.Hidden;
+									else
+										_ContentIsEnabled.Visibility = Visibility.Visible;
+								}
+								break;
+							case DragStateEnum.Drag:
+									RenderImageDragging();
+								break;
+						}
+				}
+			}
+
+			protected override void RenderImageNormal() {
+				try {
+					this.Opacity = 1;
+
+					// Borde
+					this.elementBorderBrush = new SolidColorBrush(Colors.Black);
+					this.elementBorderBrush.Opacity = 0.30;
+					_ContentBorder.BorderBrush = this.ElementBorderBrush;
+
+					// Fondo del texto
+					elementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
+					elementButtonTextBackground.Opacity = 1;
+					_ContentLabel.Background = this.ElementButtonTextBackground;
+
+					// Fondo del botón
+					this.elementBackground = color_Normal;
+					_ContentBorder.Background = this.ElementBackground;
+
+					// Imagen del botón
+					try {
+						_ContentImage.Source = ItemImage;
+					}
+					catch { ;}
+				}
+				catch { ;}
+			}
+			
+			protected override void RenderImageSelected() {
+				try {
+					// Estos estilos son los que se usan cuando renderiza seleccionado
+					this.Opacity = 1;
+
+					// Borde
+					this.elementBorderBrush = new SolidColorBrush(Color.FromRgb(245, 130, 32));
+					_ContentBorder.BorderBrush = this.ElementBorderBrush;
+
+					// Fondo del texto
+					elementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
+					elementButtonTextBackground.Opacity = 1;
+					_ContentLabel.Background = this.ElementButtonTextBackground;
+
+					// Fondo del botón
+					this.elementBackground = color_Selected;
+					_ContentBorder.Background = this.ElementBackground;
+
+					// Imagen del botón
+					try {
+						_ContentImage.Source = ItemImage;
+					}
+					catch { ;}
+				}
+				catch { ;}
+			}
+
+			protected override void RenderImageUnselected() {
+				try {
+					// Estos estilos son los que se usan cuando render no seleccionado
+					this.Opacity = 1;
+
+					// Borde
+					this.elementBorderBrush = new SolidColorBrush(Colors.Black);
+					this.elementBorderBrush.Opacity = 0.30;
+					_ContentBorder.BorderBrush = this.ElementBorderBrush;
+
+					// Fondo del texto
+					elementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
+					elementButtonTextBackground.Opacity = 1;
+					_ContentLabel.Background = this.ElementButtonTextBackground;
+
+					// Fondo del botón
+					this.elementBackground = color_Normal;
+					_ContentBorder.Background = this.ElementBackground;
+
+					// Imagen del botón
+					try {
+						_ContentImage.Source = ItemImage;
+					}
+					catch { ;}
+				}
+				catch { ;}
+			}
+
+			// Estilo para arrastre remoto
+			protected override void RenderImageDragging() {
+				try {
+					// Estos estilos son los que se usan cuando render cuando modo arrastre
+					this.Opacity = 1;
+
+					// Borde
+					this.elementBorderBrush = new SolidColorBrush(Colors.Green);
+					_ContentBorder.BorderBrush = this.ElementBorderBrush;
+
+					// Fondo del texto
+					elementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
+					elementButtonTextBackground.Opacity = 1;
+					_ContentLabel.Background = this.ElementButtonTextBackground;
+
+					// Fondo del botón
+					this.elementBackground = color_Hover;
+					_ContentBorder.Background = this.ElementBackground;
+
+					// Imagen del botón
+					try {
+						_ContentImage.Source = ItemImage;
+					}
+					catch { ;}
+				}
+				catch { ;}
+			}
+
+            protected override void RenderImageDisabled() {
+                try {
+                    // Disabled fades the whole control to half opacity and makes border, caption
+                    // and background transparent.
+                    this.Opacity = 0.5;
+
+					// Borde
+					this.elementBorderBrush = new SolidColorBrush(Colors.Transparent);
+					_ContentBorder.BorderBrush = this.ElementBorderBrush;
+
+					// Fondo del texto
+					elementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
+					elementButtonTextBackground.Opacity = 1;
+					_ContentLabel.Background = this.ElementButtonTextBackground;
+
+					// Fondo del botón
+					this.elementBackground = new SolidColorBrush(Colors.Transparent);
+					_ContentBorder.Background = this.ElementBackground;
+
+					// Imagen del botón
+					try {
+						_ContentImage.Source = ItemImage;
+					}
+					catch { ;}
+				}
+				catch { ;}
+            }
+
+            protected override void SetStyleClick() {
+                // Runs after the base so these colours win over whatever the base set for the
+                // pressed state.
+                base.SetStyleClick();
+
+				// Fondo del texto
+				elementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
+				elementButtonTextBackground.Opacity = 1;
+				_ContentLabel.Background = this.ElementButtonTextBackground;
+
+				// Fondo del botón
+				this.elementBackground = color_Selected;
+				_ContentBorder.Background = this.ElementBackground;
+			}
+
+            protected override void SetStyleClickHold() {
+                // A held press reuses the green dragging background.
+                base.SetStyleClickHold();
+
+				// Fondo del texto
+				elementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
+				elementButtonTextBackground.Opacity = 1;
+				_ContentLabel.Background = this.ElementButtonTextBackground;
+
+				// Fondo del botón
+				this.elementBackground = color_Hover;
+				_ContentBorder.Background = this.ElementBackground;
+			}
+
+        #endregion
+    #endregion
+    }
+}

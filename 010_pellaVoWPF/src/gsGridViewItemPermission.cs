@@ -1,0 +1,11 @@
+using System.Windows;
+using System.Windows.Controls;
+using pellaVo.Persistence;
+
+
+namespace pellaVo.WPF
+{
+    public partial class gsGridViewItemPermission : gsGridViewItem
+    {
+    }
+}
