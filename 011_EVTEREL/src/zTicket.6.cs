@@ -36,12 +36,12 @@ namespace EVTEREL
             {
                 CurrentEmpresa = null;
             }
-            TemplateManager objformatickets2 = null;
+            CustomViewLib.TemplateManager objformatickets2 = null;
             System.Data.DataRow row;
             ReceiptData rdata;
             String TemplateId;
             TemplateId="PruebaReceipt";
-            objformatickets2 = new TemplateManager();
+            objformatickets2 = new CustomViewLib.TemplateManager();
             objformatickets2.Init(coleccion);
             objformatickets2.PrintLanguage = gsLanguaje.LanguajeID_Printer;
             // Only types 1 to 3 load a template. For any other value nothing is loaded before
@@ -371,12 +371,12 @@ namespace EVTEREL
         public List<pellaVo.WPF.gsGridViewItem> PreviewTicket(System.Data.DataRow CurrentEmpresa, gsTicket ticket, int TipoTicket) 
         {
             String coleccion = "xml\\InternationalChars.xml";
-            TemplateManager objformatickets2 = null;
+            CustomViewLib.TemplateManager objformatickets2 = null;
             System.Data.DataRow row;
             ReceiptData rdata;
             String TemplateId;
             TemplateId = "PruebaReceipt";
-            objformatickets2 = new TemplateManager();
+            objformatickets2 = new CustomViewLib.TemplateManager();
             objformatickets2.Init(coleccion);
             objformatickets2.PrintLanguage = gsLanguaje.LanguajeID_Printer;
             switch (TipoTicket)

@@ -1,0 +1,40 @@
+// Plain stand-in for CustomViewLib, the engine that draws the ticket templates on screen as a
+// list of items (used by 010_pellaVoWPF's gsCore and 011_EVTEREL's ticket and shift previews).
+// Written from those callers: no template is rendered; Print gives one left-aligned text item per
+// line of what DataToPrint holds (InterchangeDataLib.DataLines), and no image item.
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace CustomViewLib
+{
+    public class TemplateManager
+    {
+        public int PrintLanguage;
+        private string characters;
+        private readonly Dictionary<string, string> templates = new Dictionary<string, string>();
+
+        public void Init(string charactersFile) { characters = charactersFile; }
+        public void LoadTemplate(string templateFile, string language, string templateId) { templates[templateId] = templateFile; }
+    }
+
+    public class TemplateCreatedItem
+    {
+        public AccessText _AccessText;
+        public ImageSource _Image;
+    }
+
+    public class CustomViewEngine
+    {
+        public object DataToPrint;
+
+        public List<TemplateCreatedItem> Print(TemplateManager template, string language, string templateId)
+        {
+            List<TemplateCreatedItem> items = new List<TemplateCreatedItem>();
+            foreach (string line in InterchangeDataLib.DataLines.Of(DataToPrint))
+                items.Add(new TemplateCreatedItem { _AccessText = new AccessText { Text = line, TextAlignment = TextAlignment.Left } });
+            return items;
+        }
+    }
+}
