@@ -15,6 +15,16 @@ namespace pellaVo
         public enum Resolution { r800, r1024 };
 
         /// <summary>
+        /// Edición licenciada (cCore._Version, gsCore._Version): 0 básica (One), 1 completa (Pro).
+        /// </summary>
+        public enum VersionEnum { BASIC, FULL };
+
+        /// <summary>
+        /// Papel del puesto licenciado (cCore._Server, gsCore._Server): 0 cliente, 1 servidor.
+        /// </summary>
+        public enum ServerEnum { CLIENT, SERVER };
+
+        /// <summary>
         /// Tipo de ficha
         /// </summary>
         public enum CardKind
@@ -640,7 +650,10 @@ namespace pellaVo
         {
             Reset,
             Append,
-            Override
+            Override,
+            EraseInsertModify = Reset,
+            InsertModify = Append,
+            ValidateEmptyFields = Override
         }
 
         public enum GenericDataConnectionKind
@@ -648,7 +661,21 @@ namespace pellaVo
             CE,
             Express,
             Server,
-            Unbound
+            Unbound,
+            Ce = CE,
+            SQLCE = CE,
+            LOCAL = CE,
+            OleDB = CE,
+            SQLEXPRESS = Express,
+            MAINSQLEXPRESS = Express,
+            Sql = Server,
+            SQLSERVER = Server,
+            SQLServer = Server,
+            MSSQLServer = Server,
+            MAINSQLSERVER = Server,
+            MAINODBC = Unbound,
+            ODBC = Unbound,
+            Internal = Unbound
         }
 
         public enum gsGenericDataKindEnum

@@ -1,0 +1,36 @@
+// Stands in for System.Data.SqlServerCe.SqlCeDataAdapter and SqlCeCommandBuilder (SQL Server Compact): they hand on to
+// Mono.Data.Sqlite's adapter and command builder on the same SQLite connection.
+using Mono.Data.Sqlite;
+
+namespace System.Data.SqlServerCe
+{
+    public class SqlCeDataAdapter : IDisposable
+    {
+        internal SqliteDataAdapter Inner;
+
+        public SqlCeDataAdapter(string selectCommandText, SqlCeConnection selectConnection)
+        {
+            Inner = new SqliteDataAdapter(SqlCeCommand.ToSqlite(selectCommandText), selectConnection.Inner);
+        }
+
+        public LoadOption FillLoadOption
+        {
+            get { return Inner.FillLoadOption; }
+            set { Inner.FillLoadOption = value; }
+        }
+
+        public DataTable FillSchema(DataTable dataTable, SchemaType schemaType) { return Inner.FillSchema(dataTable, schemaType); }
+        public int Fill(DataTable dataTable) { return Inner.Fill(dataTable); }
+        public int Update(DataTable dataTable) { return Inner.Update(dataTable); }
+        public void Dispose() { Inner.Dispose(); }
+    }
+
+    public class SqlCeCommandBuilder
+    {
+        // Generates the adapter's insert, update and delete commands, as SQL CE's builder does.
+        public SqlCeCommandBuilder(SqlCeDataAdapter adapter)
+        {
+            new SqliteCommandBuilder(adapter.Inner);
+        }
+    }
+}
