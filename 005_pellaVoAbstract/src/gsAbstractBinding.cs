@@ -218,7 +218,7 @@ namespace pellaVo.Abstract
                         if (Field.FieldDomainObject != null)
                         {
                             gsDataDomain LookupField = (gsDataDomain)Field.FieldDomainObject;
-                            if (LookupField.Domain_InfoKind == DataDomainInfoKind.LastReturnInsertCodeValue)
+                            if (LookupField.Domain_InfoKind == DataDomainInfoKind.Autoinc)
                             {
                                 gsAbstractBinding absBind = (gsAbstractBinding)LookupField.Domain_Lookup.LookABSTRACTBINDING;
                                 // The lookup is reloaded first so the value read reflects the

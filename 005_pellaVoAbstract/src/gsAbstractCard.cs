@@ -1,5 +1,3 @@
-using gsEnum = pellaVo.Persistence.GeneralEnums;
-using gsC = pellaVo.Persistence.Constants;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -121,11 +119,11 @@ namespace pellaVo.Abstract
 			bool result = false;
 			if (this.OnButtonClick != null)
 			{
-				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Left)
+				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Aceptar)
 				{
 					result = OnButtonClick(this, 0);
 				}
-				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Right)
+				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Cancelar)
 				{
 					result = OnButtonClick(this, 1);
 				}

@@ -16,7 +16,7 @@ namespace pellaVo.Abstract
     public class gsAbstractCardDesigner
     {
         private pellaVo.WPF.gsWindowCardDesigner   TheCard;
-        private gsEnum.CardKind                         kind = gsEnum.CardKind.ckLines;
+        private gsEnum.CardKind                         kind = gsEnum.CardKind.Custom;
         private string                                  caption;
 
         public System.Data.DataRowCollection            Rows;
@@ -98,11 +98,11 @@ namespace pellaVo.Abstract
 
             if (OnButtonClick != null)
             {
-                if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.btOk)
+                if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Aceptar)
                 {
                      DevolverPulsado = OnButtonClick(this, 0);
                 }
-                if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.btCancel)
+                if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Cancelar)
                 {
                      DevolverPulsado = OnButtonClick(this, 1);
                 }

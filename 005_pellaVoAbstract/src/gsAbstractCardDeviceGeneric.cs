@@ -1,5 +1,3 @@
-using gsEnum = pellaVo.Persistence.GeneralEnums;
-using gsC = pellaVo.Persistence.Constants;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,7 +14,7 @@ namespace pellaVo.Abstract
 	{
 		protected pellaVo.WPF.gsWindowCardDeviceGeneric TheCard;
 
-		private gsEnum.CardKind kind = gsEnum.CardKind.DeviceGeneric;
+		private gsEnum.CardKind kind = gsEnum.CardKind.Device;
 		public gsEnum.CardKind Kind
 		{
 			get
@@ -56,7 +54,7 @@ namespace pellaVo.Abstract
 				}
 				catch
 				{
-					return gsEnum.SerialPortSpeedEnum.SerialPortSpeedDefault;
+					return gsEnum.SerialPortSpeedEnum.bps_9600;
 				}
 			}
 			set
@@ -81,7 +79,7 @@ namespace pellaVo.Abstract
 				}
 				catch
 				{
-					return gsEnum.SerialPortBitsEnum.SerialPortBitsDefault;
+					return gsEnum.SerialPortBitsEnum.b_8;
 				}
 			}
 			set
@@ -106,7 +104,7 @@ namespace pellaVo.Abstract
 				}
 				catch
 				{
-					return gsEnum.SerialPortStopBitsEnum.SerialPortStopBitsDefault;
+					return gsEnum.SerialPortStopBitsEnum.sb_0;
 				}
 			}
 			set
@@ -131,7 +129,7 @@ namespace pellaVo.Abstract
 				}
 				catch
 				{
-					return gsEnum.SerialPortParityEnum.SerialPortParityDefault;
+					return gsEnum.SerialPortParityEnum.prt_None;
 				}
 			}
 			set
@@ -227,11 +225,11 @@ namespace pellaVo.Abstract
 			bool result = false;
 			if (this.OnButtonClick != null)
 			{
-				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Left)
+				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Aceptar)
 				{
 					result = OnButtonClick(this, 0);
 				}
-				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Right)
+				if (ButtonKind == pellaVo.WPF.gsWindowCard.ButtonKindEnum.Cancelar)
 				{
 					result = OnButtonClick(this, 1);
 				}

@@ -1,5 +1,3 @@
-using gsEnum = pellaVo.Persistence.GeneralEnums;
-using gsC = pellaVo.Persistence.Constants;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;

@@ -116,9 +116,9 @@ namespace pellaVo.Abstract
             bool result = false;
             if (cc!=null)
             {
-                if (ButtonKind==gsWindowCard.ButtonKindEnum.Close)
+                if (ButtonKind==gsWindowCard.ButtonKindEnum.Aceptar)
                         result=cc(this,(int)ButtonKind);
-                if (ButtonKind==gsWindowCard.ButtonKindEnum.Abandon)
+                if (ButtonKind==gsWindowCard.ButtonKindEnum.Cancelar)
                     result= cc(this,(int)ButtonKind);
             }
             return result;

@@ -9,7 +9,6 @@ using pellaVo.WPF;
 using System.Data.OleDb;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Ribbon;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Linq.Expressions;
 using pellaVo;
 using System.Runtime.CompilerServices;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using gsC = pellaVo.Persistence.Constants;
-using gsEnum = pellaVo.Persistence.GeneralEnums;
 using Win = pellaVo.Persistence;
 
 namespace pellaVo.Abstract

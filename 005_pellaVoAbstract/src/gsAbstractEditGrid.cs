@@ -106,7 +106,7 @@ namespace pellaVo.Abstract
         /// </summary>
         private void gsG_OnRefreshDatabase()
         {
-            this.AbstractBinding.MustRefreshData();
+            ((gsAbstractBinding)this.AbstractBinding).MustRefreshData();
         }
 
         public void Command_Print() { if (gsG != null) gsG.Command_Print(); }

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
-using Common;
 using pellaVo.WPF;
 using System.Windows.Controls;
 using pellaVo.Abstract;
 using pellaVo;
-using gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using System.Windows;
-using gsUtilities;
 using System.Data;
 
 namespace pellaVo.Abstract

@@ -1,8 +1,6 @@
 using pellaVo.Persistence;
 using System.Collections.Generic;
 using System.Data;
-using gsEnum = pellaVo.Persistence.GeneralEnums;
-using gsC = pellaVo.Persistence.Constants;
 using Wpf = pellaVo.WPF;
 using System.Runtime.CompilerServices;
 

@@ -67,7 +67,7 @@ namespace pellaVo.Abstract
         /// <summary>
         /// Parent is not used. Returns the ShowDialog result: true, false or null.
         /// </summary>
-        public bool? Run(object Parent)
+        public bool? Run(object Parent = null)
         {
             bool GraymodeOn = false;
            

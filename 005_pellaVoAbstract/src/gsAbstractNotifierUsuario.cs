@@ -1,7 +1,5 @@
 using pellaVo.WPF;
-using pellaVo.WPF.Interface;
 using System.Windows;
-using Common;
 using System.Windows.Controls;
 
 namespace pellaVo.Abstract

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using gsEnum = pellaVo.Persistence.GeneralEnums;
-using gsC = pellaVo.Persistence.Constants;
 using System.Windows.Media;
 
 namespace pellaVo.Abstract

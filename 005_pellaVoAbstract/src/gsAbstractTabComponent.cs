@@ -1,12 +1,7 @@
 using System;
-using Common;
 using pellaVo.WPF;
 using System.Windows.Controls;
-using pellaVo.Persistence.Interface;
-using pellaVo.WPF.Interface;
 using System.Windows;
-using gsAbstracciones;
-using gsUtilities;
 
 namespace pellaVo.Abstract
 {

@@ -6,9 +6,6 @@ using System.Windows.Data;
 
 using pellaVo;
 using pellaVo.Persistence;
-using pellaVo.Forms;
-using pellaVo.Database.Generic;
-using pellaVo.Database;
 using pellaVo.WPF;
 
 namespace pellaVo.Abstract

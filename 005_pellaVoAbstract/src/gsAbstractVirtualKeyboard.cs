@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
 using System.Windows.Media;
-using gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
 
 namespace pellaVo.Abstract
@@ -24,7 +24,7 @@ namespace pellaVo.Abstract
                     return fVK._ContentVirtualKeyboard.VirtualKeyboardKind;
                 // Standard is returned until the popup exists; CreateComponent uses this to build
                 // the popup with the Standard kind.
-                return VirtualKeyboardKindEnum.Standard;
+                return VirtualKeyboardKindEnum.Qwerty;
             }
             set
             {

@@ -210,7 +210,7 @@ namespace pellaVo.Data
             catch (Exception ex)
             {
                 pellaVo.Abstract.gsAbstractMessage msg = new pellaVo.Abstract.gsAbstractMessage();
-                msg.Kind = pellaVo.gsMessage.MensajeKind.ERROR;
+                msg.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 msg.Message = pellaVo.gsLanguaje.GetLanguajeString("Error guardando cambios en la configuración. ") +
                     ex.Message;
                 msg.StackTrace = ex.StackTrace;
@@ -288,7 +288,7 @@ namespace pellaVo.Data
             catch (Exception ex)
             {
                 pellaVo.Abstract.gsAbstractMessage msg = new pellaVo.Abstract.gsAbstractMessage();
-                msg.Kind = pellaVo.gsMessage.MensajeKind.ERROR;
+                msg.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 msg.Message = pellaVo.gsLanguaje.GetLanguajeString("Error guardando cambios en la configuración. ") +
                     ex.Message;
                 msg.StackTrace = ex.StackTrace;

@@ -19,14 +19,14 @@ namespace pellaVo.Data
         {
             // Each call appends to the existing lists, so calling LoadDevices twice duplicates
             // every model.
-            LoadDevice(gsEnum.DeviceKindEnum.printer);
-            LoadDevice(gsEnum.DeviceKindEnum.vfd);
-            LoadDevice(gsEnum.DeviceKindEnum.cashdrawer);
-            LoadDevice(gsEnum.DeviceKindEnum.scanner);
-            LoadDevice(gsEnum.DeviceKindEnum.tef);
-            LoadDevice(gsEnum.DeviceKindEnum.scale);
-            LoadDevice(gsEnum.DeviceKindEnum.wand);
-            LoadDevice(gsEnum.DeviceKindEnum.nano);
+            LoadDevice(gsEnum.DeviceKindEnum.PRT);
+            LoadDevice(gsEnum.DeviceKindEnum.VFD);
+            LoadDevice(gsEnum.DeviceKindEnum.DRA);
+            LoadDevice(gsEnum.DeviceKindEnum.SCN);
+            LoadDevice(gsEnum.DeviceKindEnum.TEF);
+            LoadDevice(gsEnum.DeviceKindEnum.SCA);
+            LoadDevice(gsEnum.DeviceKindEnum.WAN);
+            LoadDevice(gsEnum.DeviceKindEnum.NNO);
 
         }
 
@@ -86,39 +86,39 @@ namespace pellaVo.Data
                 LoadDeviceCommands(DeviceKind, device_codigo, deviceModel);
                 switch (DeviceKind)
                 {
-                    case gsEnum.DeviceKindEnum.cashdrawer:
+                    case gsEnum.DeviceKindEnum.DRA:
                         pellaVo.Persistence.gsCore.DeviceModels_CASHDRAWER.Models.Add(deviceModel);
                         // ModelsSource reruns the full query for the kind after every single model
                         // is added; only the value from the last row is kept.
-                        pellaVo.Persistence.gsCore.DeviceModels_CASHDRAWER.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.cashdrawer);
+                        pellaVo.Persistence.gsCore.DeviceModels_CASHDRAWER.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.DRA);
                         break;
-                    case gsEnum.DeviceKindEnum.printer:
+                    case gsEnum.DeviceKindEnum.PRT:
                         pellaVo.Persistence.gsCore.DeviceModels_PRINTER.Models.Add(deviceModel);
-                        pellaVo.Persistence.gsCore.DeviceModels_PRINTER.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.printer);
+                        pellaVo.Persistence.gsCore.DeviceModels_PRINTER.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.PRT);
                         break;
-                    case gsEnum.DeviceKindEnum.scale:
+                    case gsEnum.DeviceKindEnum.SCA:
                         pellaVo.Persistence.gsCore.DeviceModels_SCALE.Models.Add(deviceModel);
-                        pellaVo.Persistence.gsCore.DeviceModels_SCALE.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.scale);
+                        pellaVo.Persistence.gsCore.DeviceModels_SCALE.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.SCA);
                         break;
-                    case gsEnum.DeviceKindEnum.scanner:
+                    case gsEnum.DeviceKindEnum.SCN:
                         pellaVo.Persistence.gsCore.DeviceModels_SCANNER.Models.Add(deviceModel);
-                        pellaVo.Persistence.gsCore.DeviceModels_SCANNER.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.scanner);
+                        pellaVo.Persistence.gsCore.DeviceModels_SCANNER.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.SCN);
                         break;
-                    case gsEnum.DeviceKindEnum.tef:
+                    case gsEnum.DeviceKindEnum.TEF:
                         pellaVo.Persistence.gsCore.DeviceModels_TEF.Models.Add(deviceModel);
-                        pellaVo.Persistence.gsCore.DeviceModels_TEF.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.tef);
+                        pellaVo.Persistence.gsCore.DeviceModels_TEF.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.TEF);
                         break;
-                    case gsEnum.DeviceKindEnum.vfd:
+                    case gsEnum.DeviceKindEnum.VFD:
                         pellaVo.Persistence.gsCore.DeviceModels_VFD.Models.Add(deviceModel);
-                        pellaVo.Persistence.gsCore.DeviceModels_VFD.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.vfd);
+                        pellaVo.Persistence.gsCore.DeviceModels_VFD.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.VFD);
                         break;
-                    case gsEnum.DeviceKindEnum.wand:
+                    case gsEnum.DeviceKindEnum.WAN:
                         pellaVo.Persistence.gsCore.DeviceModels_WAND.Models.Add(deviceModel);
-                        pellaVo.Persistence.gsCore.DeviceModels_WAND.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.wand);
+                        pellaVo.Persistence.gsCore.DeviceModels_WAND.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.WAN);
                         break;
-                    case gsEnum.DeviceKindEnum.nano:
+                    case gsEnum.DeviceKindEnum.NNO:
                         pellaVo.Persistence.gsCore.DeviceModels_NANO.Models.Add(deviceModel);
-                        pellaVo.Persistence.gsCore.DeviceModels_NANO.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.nano);
+                        pellaVo.Persistence.gsCore.DeviceModels_NANO.ModelsSource = ModelsSource(gsEnum.DeviceKindEnum.NNO);
                         break;
                     default:
                         break;

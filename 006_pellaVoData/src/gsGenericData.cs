@@ -374,7 +374,7 @@ namespace pellaVo.Data
 					// re-enabling stay paired.
 					if (!gsCommon.NoGray)
 					{
-						gsCore.DisableWindow(oWindowParent);
+						pellaVo.Abstract.gsCore.DisableWindow(oWindowParent);
 					}
 
 					TheCard.OnButtonClick += new gsAbstractCard.ButtonHandler(TheCard_OnButtonClick);
@@ -409,7 +409,7 @@ namespace pellaVo.Data
 
 					if (!gsCommon.NoGray)
 					{
-						gsCore.EnableWindow(oWindowParent);
+						pellaVo.Abstract.gsCore.EnableWindow(oWindowParent);
 					}
 					this.WindowParent = oWindowParent;
 
@@ -422,7 +422,7 @@ namespace pellaVo.Data
 					WindowParent = TheCard.PhisicalWindow;
 					if (!gsCommon.NoGray)
 					{
-						gsCore.DisableWindow(oWindowParent1);
+						pellaVo.Abstract.gsCore.DisableWindow(oWindowParent1);
 					}
 
 					TheCard.OnButtonClick += new gsAbstractCard.ButtonHandler(TheCard_OnButtonClick);
@@ -449,7 +449,7 @@ namespace pellaVo.Data
 
 					if (!gsCommon.NoGray)
 					{
-						gsCore.EnableWindow(oWindowParent1);
+						pellaVo.Abstract.gsCore.EnableWindow(oWindowParent1);
 					}
 					this.WindowParent = oWindowParent1;
 
@@ -466,7 +466,7 @@ namespace pellaVo.Data
 						WindowParent = TheCard.PhisicalWindow;
 						if (!gsCommon.NoGray)
 						{
-							gsCore.DisableWindow(oWindowParent3);
+							pellaVo.Abstract.gsCore.DisableWindow(oWindowParent3);
 						}
 
 						TheCard.OnButtonClick += new gsAbstractCard.ButtonHandler(TheCard_OnButtonClick);
@@ -490,7 +490,7 @@ namespace pellaVo.Data
 
 						if (!gsCommon.NoGray)
 						{
-							gsCore.EnableWindow(oWindowParent3);
+							pellaVo.Abstract.gsCore.EnableWindow(oWindowParent3);
 						}
 						this.WindowParent = oWindowParent3;
 
@@ -1037,7 +1037,7 @@ namespace pellaVo.Data
 		{
 			gsGenericDataAction theTBAction = GetDataActionFindById(id);
 			theTBAction.ActionAdd(order, codigo, caption, action, DataSourceId);
-			if (action == gsEnum.ToolBarAction.CustomAction)
+			if (action == gsEnum.ToolBarAction.Custom)
 			{
 				theTBAction.ActionCollectionFindByName(codigo).ActionClicked += new gsAction.gsActionHandler(gsGenericData_ActionClicked);
 			}
@@ -1047,7 +1047,7 @@ namespace pellaVo.Data
 		{
 			gsGenericDataAction theTBAction = GetDataActionFindById(id);
 			theTBAction.ActionAdd(order, codigo, caption, action, DataSourceId);
-			if (action == gsEnum.ToolBarAction.CustomAction)
+			if (action == gsEnum.ToolBarAction.Custom)
 			{
 				theTBAction.ActionCollectionFindByName(codigo).ActionClicked += new gsAction.gsActionHandler(gsGenericData_ActionClicked);
 				theTBAction.ActionCollectionFindByName(codigo).BitmapResource = BitmapResource;
@@ -1058,7 +1058,7 @@ namespace pellaVo.Data
 		{
 			gsGenericDataAction theTBAction = GetDataActionFindById(id);
 			theTBAction.ActionAdd(order, codigo, caption, action, DataSourceId);
-			if (action == gsEnum.ToolBarAction.CustomAction)
+			if (action == gsEnum.ToolBarAction.Custom)
 			{
 				theTBAction.ActionCollectionFindByName(codigo).ActionClicked += new gsAction.gsActionHandler(gsGenericData_ActionClicked);
 				theTBAction.ActionCollectionFindByName(codigo).BitmapResource = BitmapResource;
@@ -1181,7 +1181,7 @@ namespace pellaVo.Data
 					{
 						switch (gsE.EditorKind)
 						{
-							case gsEnum.EditorKindEnum.TabComponentPage:
+							case gsEnum.EditorKindEnum.TabPage:
 								Construct_TabComponentPage(gsE, gsEContainer);
 								break;
 							case gsEnum.EditorKindEnum.TabComponent:
@@ -1197,7 +1197,7 @@ namespace pellaVo.Data
 								Construct_Grid(gsE);
 								break;
 
-							case gsEnum.EditorKindEnum.GridButtons:
+							case gsEnum.EditorKindEnum.ButtonsGrid:
 								Construct_ButtonsGrid(gsE);
 								break;
 
@@ -1288,7 +1288,7 @@ namespace pellaVo.Data
 			{
 				switch (editorParent.EditorKind)
 				{
-					case gsEnum.EditorKindEnum.TabComponentPage:
+					case gsEnum.EditorKindEnum.TabPage:
 						// A page's own parent is the tab component that holds its canvas.
 						gsAbstractTabComponent theTabComponent = (gsAbstractTabComponent)gsE.EditorParent.EditorParent.ComponentReference;
 						GenericParentEditor = theTabComponent.GetPageCanvas(gsE.EditorParent.EditorName);
@@ -1711,7 +1711,7 @@ namespace pellaVo.Data
 					}
 					break;
 
-				case gsEnum.EditorKindEnum.GridButtons:
+				case gsEnum.EditorKindEnum.ButtonsGrid:
 					if (gsE.ComponentReference != null)
 					{
 						((gsGenericDataSource)gsE.DataSource).DatabaseTable.BindingSource.OnRowChanged -= new gsAbstractBinding.RowChangedHandler(((gsAbstractEditGridView)gsE.ComponentReference).RowChanged);
@@ -1798,7 +1798,7 @@ namespace pellaVo.Data
 					break;
 				case gsEnum.EditorKindEnum.Memo:
 					break;
-				case gsEnum.EditorKindEnum.TabComponentPage:
+				case gsEnum.EditorKindEnum.TabPage:
 					break;
 			}
 		}
@@ -1825,7 +1825,7 @@ namespace pellaVo.Data
 
 					foreach (gsAction gA in theDataToolBar.ActionCollection)
 					{
-						if (gA.Action != gsEnum.ToolBarAction.CustomAction)
+						if (gA.Action != gsEnum.ToolBarAction.Custom)
 						{
 							theTB.AddStandardAction(gA.Codigo, gA.Action);
 						}
@@ -1926,11 +1926,11 @@ namespace pellaVo.Data
 					GetDataSourceFindById(gsA.DataSourceId).Action_Cancel();
 					break;
 
-				case gsEnum.ToolBarAction.METHOD_LOAD:
+				case gsEnum.ToolBarAction.ChangeView:
 					Run(gsA.DataSourceId);
 					break;
 
-				case gsEnum.ToolBarAction.CustomAction:
+				case gsEnum.ToolBarAction.Custom:
 					gsA.DoAction(gsA);
 					break;
 				

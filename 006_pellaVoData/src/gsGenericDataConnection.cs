@@ -253,7 +253,7 @@ namespace pellaVo.Data
                     catch (Exception E)
                     {
                         pellaVo.Abstract.gsAbstractMessage msg = new pellaVo.Abstract.gsAbstractMessage();
-                        msg.Kind = pellaVo.gsMessage.MensajeKind.ERROR;
+                        msg.Kind = pellaVo.gsMessage.MensajeKind.Error;
                         msg.Caption = pellaVo.gsLanguaje.GetLanguajeString("Fallo al crear la BASE de DATOS");
                         msg.Message = E.Message;
                         msg.StackTrace = E.StackTrace;
@@ -333,7 +333,7 @@ namespace pellaVo.Data
             catch (Exception e)
             {
                 pellaVo.Abstract.gsAbstractMessage msg = new pellaVo.Abstract.gsAbstractMessage();
-                msg.Kind = pellaVo.gsMessage.MensajeKind.ERROR;
+                msg.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 msg.Caption = pellaVo.gsLanguaje.GetLanguajeString("Base de datos no localizada");
                 msg.Message = e.Message;
                 msg.StackTrace = e.StackTrace;
@@ -370,7 +370,7 @@ namespace pellaVo.Data
             catch (Exception e)
             {
                 pellaVo.Abstract.gsAbstractMessage msg = new pellaVo.Abstract.gsAbstractMessage();
-                msg.Kind = pellaVo.gsMessage.MensajeKind.ERROR;
+                msg.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 msg.Caption = pellaVo.gsLanguaje.GetLanguajeString("Error al acceder al servidor SQL");
                 msg.Message = e.Message;
                 msg.StackTrace = e.StackTrace;

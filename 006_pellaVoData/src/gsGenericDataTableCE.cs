@@ -290,7 +290,7 @@ namespace pellaVo.Data
             catch (Exception ex)
             {
                 Loading = false;
-                gsLog.AppendLog(gsMessage.MensajeKind.MSG_ERROR, ex.Message, ex.StackTrace);
+                gsLog.AppendLog(gsMessage.MensajeKind.Error, ex.Message, ex.StackTrace);
                 return -1;
             }
         }

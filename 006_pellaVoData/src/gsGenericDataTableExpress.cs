@@ -230,7 +230,7 @@ namespace pellaVo.Data
                     }
                     catch (Exception ex)
                     {
-                        gsLog.AppendLog(gsMessage.MensajeKind.MSG_ERROR, ex.Message, ex.StackTrace);
+                        gsLog.AppendLog(gsMessage.MensajeKind.Error, ex.Message, ex.StackTrace);
                     }
                     TheDataAdapter.Fill(TheDataTable);
                     this.AfterFillDataTable();
@@ -249,7 +249,7 @@ namespace pellaVo.Data
             {
                 // On failure the binding is not resumed and handlers stay detached.
                 Loading = false;
-                gsLog.AppendLog(gsMessage.MensajeKind.MSG_ERROR, ex.Message, ex.StackTrace);
+                gsLog.AppendLog(gsMessage.MensajeKind.Error, ex.Message, ex.StackTrace);
                 return (-1);
             }
         }

@@ -193,7 +193,7 @@ namespace pellaVo.Data
                 // On failure the error is logged and -1 returned; the binding may stay suspended
                 // and handlers detached.
                 this.Loading = false;
-                gsLog.AppendLog(gsMessage.MensajeKind.mesErr, ex.Message, ex.StackTrace);
+                gsLog.AppendLog(gsMessage.MensajeKind.Error, ex.Message, ex.StackTrace);
                 return -1;
             }
         }

@@ -33,21 +33,21 @@ namespace pellaVo.Persistence
     /// </summary>
     public static void InitializeDevices()
     {
-      DeviceModels_PRINTER = new gsDeviceModels(gsEnum.DeviceKindEnum.PRINTER);
+      DeviceModels_PRINTER = new gsDeviceModels(gsEnum.DeviceKindEnum.PRT);
 
       DeviceModels_VFD = new gsDeviceModels(gsEnum.DeviceKindEnum.VFD);
 
-      DeviceModels_CASHDRAWER = new gsDeviceModels(gsEnum.DeviceKindEnum.CASHDRAWER);
+      DeviceModels_CASHDRAWER = new gsDeviceModels(gsEnum.DeviceKindEnum.DRA);
 
-      DeviceModels_SCANNER = new gsDeviceModels(gsEnum.DeviceKindEnum.SCANNER);
+      DeviceModels_SCANNER = new gsDeviceModels(gsEnum.DeviceKindEnum.SCN);
 
       DeviceModels_TEF = new gsDeviceModels(gsEnum.DeviceKindEnum.TEF);
 
-      DeviceModels_SCALE = new gsDeviceModels(gsEnum.DeviceKindEnum.SCALE);
+      DeviceModels_SCALE = new gsDeviceModels(gsEnum.DeviceKindEnum.SCA);
 
-      DeviceModels_WAND = new gsDeviceModels(gsEnum.DeviceKindEnum.WAND);
+      DeviceModels_WAND = new gsDeviceModels(gsEnum.DeviceKindEnum.WAN);
 
-      DeviceModels_NANO = new gsDeviceModels(gsEnum.DeviceKindEnum.NANO);
+      DeviceModels_NANO = new gsDeviceModels(gsEnum.DeviceKindEnum.NNO);
     }
     #endregion
 

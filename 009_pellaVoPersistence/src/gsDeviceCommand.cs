@@ -95,7 +95,7 @@ namespace pellaVo.Persistence
 
         private string GetValueConverted()
         {
-            return gsEnum.TextToByteArray(this.Value, gsEnum.StringBase.HEXA);
+            return gsEnum.TextToByteArray(this.Value, gsEnum.StringBase.base_16);
         }
         #endregion
     }

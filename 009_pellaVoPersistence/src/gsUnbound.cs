@@ -56,7 +56,7 @@ namespace pellaVo.Persistence
 		{ }
 
 		/// <summary>
-		/// Only DataLookup resolves anything; for any other Kind ResultValue keeps its previous
+		/// Only Domain resolves anything; for any other Kind ResultValue keeps its previous
 		/// value.
 		/// </summary>
 		protected void FindValueNow() 
@@ -65,7 +65,7 @@ namespace pellaVo.Persistence
 
 			switch (kindx)
 			{ 
-				case gsEnum.gsUnboundKindEnum.DataLookup:
+				case gsEnum.gsUnboundKindEnum.Domain:
 					FindValueNowDomain();
 					break;
 			}		

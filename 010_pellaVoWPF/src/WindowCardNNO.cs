@@ -73,7 +73,7 @@ namespace pellaVo.WPF
 
                     gsWindowMessage message = new gsWindowMessage(null);
                     message.BeginInit();
-                    message.Kind = pellaVo.gsMessage.MensajeKind.Informacion;
+                    message.Kind = pellaVo.gsMessage.MensajeKind.Information;
                     message.Message = pellaVo.gsLanguaje.GetLanguajeString("Punto de acceso NANO localizado.");
                     message.StackTrace = bufmsg;
                     message.EndInit();
@@ -85,7 +85,7 @@ namespace pellaVo.WPF
                 {
                     gsWindowMessage message = new gsWindowMessage(null);
                     message.BeginInit();
-                    message.Kind = pellaVo.gsMessage.MensajeKind.Aviso;
+                    message.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                     message.Message = pellaVo.gsLanguaje.GetLanguajeString("No se ha podido conectar con el punto de acceso NANO.");
                     message.StackTrace = "";
                     message.EndInit();

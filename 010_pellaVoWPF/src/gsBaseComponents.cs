@@ -6,7 +6,6 @@ using System.Windows.Media;
 using pellaVo.Persistence;
 using System.Runtime.InteropServices;
 using System.Windows.Threading;
-using pellaVo.Core;
 
 
 namespace pellaVo.WPF

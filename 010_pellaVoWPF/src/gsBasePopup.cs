@@ -219,7 +219,7 @@ namespace pellaVo.WPF
         protected ScrollViewer _ContentScroll = null;
         protected StackPanel _ContentPanel = null;
         protected Canvas _ContentCanvas = null;
-        protected gsShadowChrome _ContentShadow = null;
+        protected Microsoft.Windows.Themes.SystemDropShadowChrome _ContentShadow = null;
         protected Microsoft.Windows.Themes.SystemDropShadowChrome _ContentShadow1 = null;
 
         protected bool ComponentInitialized = false;
@@ -243,7 +243,7 @@ namespace pellaVo.WPF
                 // to show through the popup window.
                 AllowsTransparency = true;
 
-                _ContentShadow = new gsShadowChrome();
+                _ContentShadow = new Microsoft.Windows.Themes.SystemDropShadowChrome();
                 _ContentShadow1 = new Microsoft.Windows.Themes.SystemDropShadowChrome();
 
                 _ContentShadow1.CornerRadius = new CornerRadius(10);

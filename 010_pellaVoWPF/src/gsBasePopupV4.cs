@@ -56,7 +56,7 @@ namespace pellaVo.WPF {
 
         protected System.Windows.Controls.Canvas _ContentCanvas;
 
-        protected gsShadowChrome _ContentShadow;
+        protected Microsoft.Windows.Themes.SystemDropShadowChrome _ContentShadow;
 
         protected Microsoft.Windows.Themes.SystemDropShadowChrome _ContentShadow1;
 
@@ -258,7 +258,7 @@ namespace pellaVo.WPF {
                 // The shadow chrome is inserted only when gsCore.GraphicGoodies is set; otherwise
                 // the border sits directly on the dummy canvas.
                 if (gsCore.GraphicGoodies) {
-                    this._ContentShadow = new gsShadowChrome();
+                    this._ContentShadow = new Microsoft.Windows.Themes.SystemDropShadowChrome();
                     this._ContentShadow1 = new SystemDropShadowChrome();
                     this._ContentShadow1.CornerRadius = new CornerRadius(10);
                     this._ContentDummy.Children.Add(this._ContentShadow1);

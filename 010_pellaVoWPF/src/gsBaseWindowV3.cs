@@ -528,7 +528,7 @@ namespace pellaVo.WPF
                     Sombra.BlurRadius = 10;
                     Sombra.RenderingBias = RenderingBias.Quality;
 
-					gsShadowChrome Chrome = new gsShadowChrome();
+					Microsoft.Windows.Themes.SystemDropShadowChrome Chrome = new Microsoft.Windows.Themes.SystemDropShadowChrome();
 
                     // Defaults give 250 - 8 - 2 - 20 = 220 wide and 300 - 8 - 2 - 20 = 270 high.
                     _ContentScrollBorder.Width = this.WindowWidth - (this.ElementBorderThickness.Left * 2) - (this.ElementBorderPadding.Left * 2) - (this.ElementExternalPadding.Left * 2);

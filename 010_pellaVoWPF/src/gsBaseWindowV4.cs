@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using pellaVo.WPF;
 using pellaVo.Persistence;
 using System.Media;
-using pellaVo.Core;
 
 
 namespace pellaVo.WPF

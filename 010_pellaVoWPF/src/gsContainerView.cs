@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using pellaVo.Exceptions;
 
 #endregion
 
@@ -126,11 +125,11 @@ namespace pellaVo.WPF
         protected override void InitializeLayout()
         {
             base.InitializeLayout();
-            ah.Children.Add(_ContentCanvas);
+            _ContentGrid.Children.Add(_ContentCanvas);
             this.PreviewMouseDown += _ContentGrid_PreviewMouseDown;
             this.PreviewMouseMove += _ContentGrid_PreviewMouseMove;
             this.PreviewMouseUp += _ContentGrid_PreviewMouseUp;
-            ah.AllowDrop = false;
+            _ContentGrid.AllowDrop = false;
         }
 
         protected override void InitializeStyle()
@@ -174,7 +173,7 @@ namespace pellaVo.WPF
             gi.OnContainerViewItemHoldClick += new gsContainerViewItem.ContainerViewItemHoldClick(gi_OnContainerViewItemHoldClick);
             gi.OnContainerViewItemDeleteClick += new gsContainerViewItem.ContainerViewItemDeleteClick(gi_OnContainerViewItemDeleteClick);
             gi.ContainerViewMode = this.ContainerViewMode;
-            if (gi.ItemSelected && this.ContainerViewMode == gsEnum.gsContainerViewModeEnum.ItemMode)
+            if (gi.ItemSelected && this.ContainerViewMode == gsEnum.gsContainerViewModeEnum.Editing)
             {
                 foreach (gsContainerViewItem tmpItem in containerItems)
                 {
@@ -465,8 +464,8 @@ namespace pellaVo.WPF
             gsContainerViewItem Uheshi;
             switch (this.ContainerViewMode)
             {
-                case gsEnum.gsContainerViewModeEnum.LayoutMode:
-                case gsEnum.gsContainerViewModeEnum.ReadOnlyMode:
+                case gsEnum.gsContainerViewModeEnum.Moving:
+                case gsEnum.gsContainerViewModeEnum.Normal:
                     Uheshi = (gsContainerViewItem)sender;
                     foreach (gsContainerViewItem gi in containerItems)
                     {
@@ -485,7 +484,7 @@ namespace pellaVo.WPF
                     if (ContainerViewItemHoldClickEvent != null)
                         this.ContainerViewItemHoldClickEvent(sender, CodigoItem);
                     break;
-                case gsEnum.gsContainerViewModeEnum.ItemMode:
+                case gsEnum.gsContainerViewModeEnum.Editing:
                     Uheshi = (gsContainerViewItem)sender;
                     foreach (gsContainerViewItem gi in containerItems)
                     {
@@ -516,8 +515,8 @@ namespace pellaVo.WPF
             gsContainerViewItem Uheshi;
             switch (this.ContainerViewMode)
             {
-                case gsEnum.gsContainerViewModeEnum.LayoutMode:
-                case gsEnum.gsContainerViewModeEnum.ReadOnlyMode:
+                case gsEnum.gsContainerViewModeEnum.Moving:
+                case gsEnum.gsContainerViewModeEnum.Normal:
                     Uheshi = (gsContainerViewItem)sender;
                     foreach (gsContainerViewItem gi in containerItems)
                     {
@@ -536,7 +535,7 @@ namespace pellaVo.WPF
                     if (this.ContainerViewItemClickEvent != null)
                         this.ContainerViewItemClickEvent(sender, CodigoItem);
                     break;
-                case gsEnum.gsContainerViewModeEnum.ItemMode:
+                case gsEnum.gsContainerViewModeEnum.Editing:
                     Uheshi = (gsContainerViewItem)sender;
                     foreach (gsContainerViewItem gi in containerItems)
                     {
@@ -631,17 +630,17 @@ namespace pellaVo.WPF
             // In ItemMode every mouse move is marked handled, so the items never see it while
             // editing. In the other modes it is left unhandled and the items keep their own
             // behaviour.
-            if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.ItemMode)
+            if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.Editing)
             {
                 if (e.LeftButton == MouseButtonState.Pressed)
                 {
-                    Point p = e.GetPosition(ah);
+                    Point p = e.GetPosition(_ContentGrid);
                     if (!GridDragging)
                     {
                         // The drag starts only when the pointer moves beyond
                         // SystemParameters.MinimumHorizontal/VerticalDragDistance on either axis.
                         // A small jitter during a tap stays a click.
-                        if ((ContainerViewMode == gsEnum.gsContainerViewModeEnum.ItemMode) &&
+                        if ((ContainerViewMode == gsEnum.gsContainerViewModeEnum.Editing) &&
                             (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed) &&
                             ((Math.Abs(p.X - OriginalPoint.X) > SystemParameters.MinimumHorizontalDragDistance) ||
                             (Math.Abs(p.Y - OriginalPoint.Y) > SystemParameters.MinimumVerticalDragDistance)
@@ -1048,12 +1047,12 @@ namespace pellaVo.WPF
         /// </summary>
         private void _ContentGrid_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.ItemMode)
+            if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.Editing)
             {
-                OriginalPoint = e.GetPosition(ah);
-                Point p = e.GetPosition(ah);
+                OriginalPoint = e.GetPosition(_ContentGrid);
+                Point p = e.GetPosition(_ContentGrid);
                 // Get the moving element from the grid
-                GetGridColumnAndRow(ah, p, out MovingElement);
+                GetGridColumnAndRow(_ContentGrid, p, out MovingElement);
                 // Check if we got a valid element
                 if (MovingElement != null)
                 {
@@ -1093,7 +1092,7 @@ namespace pellaVo.WPF
         /// </summary>
         private void _ContentGrid_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
-            if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.ItemMode)
+            if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.Editing)
             {
                 GridDragging = false;
                 if (MovingElement != null)

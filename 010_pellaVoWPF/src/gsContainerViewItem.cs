@@ -7,10 +7,8 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using pellaVo;
 using pellaVo.Persistence;
-using DevExpress.Xpf.Editors;
 using System.Threading;
 using pellaVo.Nano;
-using pellaVo.Nano.LayoutModification;
 using pellaVo.Devices;
 
 namespace pellaVo.WPF
@@ -513,7 +511,7 @@ namespace pellaVo.WPF
 
                 this._ContentCanvas.Children.Add(this._ContentCanvasInside);
 
-                if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.Moving)
+                if (ContainerViewMode == gsEnum.gsContainerViewModeEnum.Editing)
                 {
                     for (int i = 0; i < 8; i++)
                     {
@@ -760,13 +758,13 @@ namespace pellaVo.WPF
                             else
                                 this.RenderImageNormal();
                             break;
-                        case gsEnum.gsContainerViewModeEnum.Moving:
+                        case gsEnum.gsContainerViewModeEnum.Editing:
                             if (itemSelected)
                                 this.RenderImageSelectedEditing();
                             else
                                 this.RenderImageNormal();
                             break;
-                        case gsEnum.gsContainerViewModeEnum.ModeMoving:
+                        case gsEnum.gsContainerViewModeEnum.Moving:
                             RenderImageModeMoving();
                             break;
                     }
@@ -1181,7 +1179,7 @@ namespace pellaVo.WPF
         /// </summary>
         public static pellaVo.Persistence.gsPuesto GetPuestoByName(string codigo)
         {
-            for (int i = 0; i < gsCore.Puestos.Puestos.Count; i++)
+            for (int i = 0; i < Persistence.gsCore.Puestos.Puestos.Count; i++)
             {
                 if (pellaVo.Persistence.gsCore.Puestos.Puestos[i].Codigo == codigo)
                 {

@@ -611,31 +611,31 @@ namespace pellaVo.WPF
                             case "#,###,##0.000":
                             case "c":
                                 // Numeric masks and the "c" mask get the numeric keypad.
-                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numbers;
+                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numeric;
                                 break;
                             case "P":
-                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numbers;
+                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numeric;
                                 break;
                             case "D":
-                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numbers;
+                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numeric;
                                 break;
                             default:
-                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Fixed;
+                                gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Qwerty;
                                 break;
                         }
                         break;
                     case "System.Windows.Controls.PasswordBox":
                         // Password boxes get the numeric keypad rather than the full keyboard.
-                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numbers;
+                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numeric;
                         break;
                     case "System.Windows.Controls.ComboBox":
-                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Fixed;
+                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Qwerty;
                         break;
                     case "DevExpress.Wpf.Editors.SpinEdit":
-                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numbers;
+                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numeric;
                         break;
                     case "DevExpress.Wpf.Editors.DateEdit":
-                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numbers;
+                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Numeric;
                         break;
                     // A plain TextBox only gets keyboard focus here and does not set a kind. The
                     // keyboard keeps whatever kind it had from the previous call and is placed by
@@ -644,7 +644,7 @@ namespace pellaVo.WPF
                         Keyboard.Focus(elemento);
                         break;
                     default:
-                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Fixed;
+                        gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Qwerty;
                         break;
                 }
 
@@ -667,13 +667,13 @@ namespace pellaVo.WPF
                 gsCore.gsPVK.Placement=PlacementMode.Absolute;
                 switch (gsCore.gsPVK._ContentVirtualKeyboard.VirtualKeyboardKind)
                 {
-                    case gsEnum.VirtualKeyboardKindEnum.Fixed:
+                    case gsEnum.VirtualKeyboardKindEnum.Qwerty:
                         // The full keyboard is centred across the application, whatever the
                         // field's position. With an app width of 1024 and a keyboard 800 wide, the
                         // offset is 512 - 400 = 112.
                         gsCore.gsPVK.HorizontalOffset = gsScreen.TheAppSize.Width / 2 - gsCore.gsPVK.Width / 2;
                         break;
-                    case gsEnum.VirtualKeyboardKindEnum.Numbers:
+                    case gsEnum.VirtualKeyboardKindEnum.Numeric:
                         // The numeric keypad lines up with the field's left edge but is pulled
                         // back so it ends at the application's right edge. With an app width of
                         // 1024, a keypad 300 wide and the field at X=900, 900 + 300 > 1024, so the

@@ -1,6 +1,5 @@
 namespace pellaVo.WPF
 {
-    using pellaVo.Exceptions;
     using System.Windows;
     using System.Windows.Automation.Peers;
     using System.Windows.Automation.Provider;

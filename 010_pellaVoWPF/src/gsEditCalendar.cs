@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Resources;
-using Microsoft.Windows.Controls;
 
 namespace pellaVo.WPF
 {

@@ -85,7 +85,7 @@ namespace pellaVo.WPF
 					Bt[C].ElementBorderPadding = new Thickness(0);
 					Bt[C].ElementBorderThickness = new Thickness(0);
 					Bt[C].ElementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
-					Bt[C].GridViewMode = gsEnum.ButtonsGridModeEnum.Image_TextTop;
+					Bt[C].GridViewMode = gsEnum.ButtonsGridModeEnum.Normal;
 					Bt[C].ItemCodigo = Convert.ToString(C);
 					Bt[C].ItemActive = true;
 					Bt[C].ItemImage = gsCore.Chart[C];
@@ -106,7 +106,7 @@ namespace pellaVo.WPF
 				BtMaximize.ElementBorderPadding = new Thickness(0);
 				BtMaximize.ElementBorderThickness = new Thickness(0);
 				BtMaximize.ElementButtonTextBackground = new SolidColorBrush(Colors.Transparent);
-				BtMaximize.GridViewMode = gsEnum.ButtonsGridModeEnum.Image_TextTop;
+				BtMaximize.GridViewMode = gsEnum.ButtonsGridModeEnum.Normal;
 				BtMaximize.ItemCodigo = "MAX";
 				BtMaximize.ItemActive = true;
 				BtMaximize.ItemImage = gsCore.Command_Previsualizar;
@@ -701,7 +701,7 @@ namespace pellaVo.WPF
 
 					if (DD != null)
 					{
-						if (DD.Domain_Kind == DataDomainKind.KindLookup)
+						if (DD.Domain_Kind == DataDomainKind.LookupData)
 						{
 							e.DisplayText = (string)DD.Domain_Lookup.GetValueFromKey(Convert.ToString(e.Value));
 						}

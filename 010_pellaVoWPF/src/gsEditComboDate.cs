@@ -295,7 +295,7 @@ namespace pellaVo.WPF
                 {
                     switch (Domain.Domain_InfoKind)
                     {
-                        case DataDomainInfoKind.Integer:
+                        case DataDomainInfoKind.Numeric_0_Dec:
                             _ContentTextEdit.MaskUseAsDisplayFormat = true;
                             _ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
                             // "D", "P" and "c" are numeric masks in the current culture: whole
@@ -304,20 +304,20 @@ namespace pellaVo.WPF
                             _ContentTextEdit.MaskType = MaskType.Numeric;
                             _ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
                             break;
-                        case DataDomainInfoKind.Percent:
-                        case DataDomainInfoKind.Retention:
-                        case DataDomainInfoKind.Quantity:
-                        case DataDomainInfoKind.ElementsCount:
+                        case DataDomainInfoKind.Percent_0_Dec:
+                        case DataDomainInfoKind.Percent_1_Dec:
+                        case DataDomainInfoKind.Percent_2_Dec:
+                        case DataDomainInfoKind.Percent_3_Dec:
                             _ContentTextEdit.MaskUseAsDisplayFormat = true;
                             _ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
                             _ContentTextEdit.Mask = "P";
                             _ContentTextEdit.MaskType = MaskType.Numeric;
                             _ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
                             break;
-                        case DataDomainInfoKind.Money:
-                        case DataDomainInfoKind.Float:
-                        case DataDomainInfoKind.Number:
-                        case DataDomainInfoKind.IBAN:
+                        case DataDomainInfoKind.Money_0_Dec:
+                        case DataDomainInfoKind.Money_1_Dec:
+                        case DataDomainInfoKind.Money_2_Dec:
+                        case DataDomainInfoKind.Money_3_Dec:
                             _ContentTextEdit.MaskUseAsDisplayFormat = true;
                             _ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
                             _ContentTextEdit.Mask = "c";

@@ -24,7 +24,7 @@ namespace pellaVo.WPF
         //Custom Property
         protected DateTime fromDate;
         protected DateTime toDate;
-        protected gsEnum.DateRangeModeEnum dateRangeMode = gsEnum.DateRangeModeEnum.Mes;
+        protected gsEnum.DateRangeModeEnum dateRangeMode = gsEnum.DateRangeModeEnum.Month;
         protected double editTextFontSize = 14;
         private Boolean page_All_Enabled = true;
         private Boolean page_Period_Enabled = true;
@@ -250,7 +250,7 @@ namespace pellaVo.WPF
                 _Content_Button_Mode = new gsGridViewItemImageOnly();
                 _Content_Button_Mode.OnButtonsGridItemsClick += _Content_Button_Mode_OnButtonsGridItemsClick;
                 _Content_Button_Mode.BeginInit();
-                _Content_Button_Mode.GridViewMode = gsEnum.ButtonsGridModeEnum.SelectFromList;
+                _Content_Button_Mode.GridViewMode = gsEnum.ButtonsGridModeEnum.Normal;
                 _Content_Button_Mode.Width = 30;
                 _Content_Button_Mode.Height = 30;
                 _Content_Button_Mode.ItemSelected = false;
@@ -290,7 +290,7 @@ namespace pellaVo.WPF
         {
             switch (DateRangeMode)
             {
-                case gsEnum.DateRangeModeEnum.Nada:
+                case gsEnum.DateRangeModeEnum.All:
                     _Content_D_Date.Visibility = Visibility.Hidden;
                     _Content_M_Month.Visibility = Visibility.Hidden;
                     _Content_M_Year.Visibility = Visibility.Hidden;
@@ -301,7 +301,7 @@ namespace pellaVo.WPF
                     _Content_Button_Mode.ItemImage = gsCore.Calendar_Calendar;
                     break;
 
-                case gsEnum.DateRangeModeEnum.Dia:
+                case gsEnum.DateRangeModeEnum.Day:
                     _Content_D_Date.Visibility = Visibility.Visible;
                     _Content_M_Month.Visibility = Visibility.Hidden;
                     _Content_M_Year.Visibility = Visibility.Hidden;
@@ -312,7 +312,7 @@ namespace pellaVo.WPF
                     _Content_Button_Mode.ItemImage = gsCore.Calendar_Dia;
                     break;
 
-                case gsEnum.DateRangeModeEnum.Mes:
+                case gsEnum.DateRangeModeEnum.Month:
                     _Content_D_Date.Visibility = Visibility.Hidden;
                     _Content_M_Month.Visibility = Visibility.Visible;
                     _Content_M_Year.Visibility = Visibility.Visible;
@@ -323,7 +323,7 @@ namespace pellaVo.WPF
                     _Content_Button_Mode.ItemImage = gsCore.Calendar_Mes;
                     break;
                 
-                case gsEnum.DateRangeModeEnum.Periodo:
+                case gsEnum.DateRangeModeEnum.Period:
                     _Content_D_Date.Visibility = Visibility.Hidden;
                     _Content_M_Month.Visibility = Visibility.Hidden;
                     _Content_M_Year.Visibility = Visibility.Hidden;
@@ -334,7 +334,7 @@ namespace pellaVo.WPF
                     _Content_Button_Mode.ItemImage = gsCore.Calendar_Periodo;
                     break;
 
-                case gsEnum.DateRangeModeEnum.Año:
+                case gsEnum.DateRangeModeEnum.Year:
                     _Content_D_Date.Visibility = Visibility.Hidden;
                     _Content_M_Month.Visibility = Visibility.Hidden;
                     _Content_M_Year.Visibility = Visibility.Hidden;
@@ -394,20 +394,20 @@ namespace pellaVo.WPF
 
             switch (DateRangeMode)
             {
-                case gsEnum.DateRangeModeEnum.Nada:
+                case gsEnum.DateRangeModeEnum.All:
                     // The all-dates mode returns fixed outer bounds of 1900-01-01 to 2150-12-31
                     // and sets AllDates so callers can tell it apart from a real range.
                     value.FromDate = new DateTime(1900, 1, 1, 0, 0, 0);
                     value.ToDate = new DateTime(2150, 12, 31, 23, 59, 59);
                     value.AllDates = true;
                     break;
-                case gsEnum.DateRangeModeEnum.Dia:
+                case gsEnum.DateRangeModeEnum.Day:
                     // Only the date part of the picked day is kept, and the range runs from
                     // 00:00:00 to 23:59:59 of that day.
                     value.FromDate = new DateTime(((DateTime)_Content_D_Date.GetCurrentValue()).Year, ((DateTime)_Content_D_Date.GetCurrentValue()).Month, ((DateTime)_Content_D_Date.GetCurrentValue()).Day, 0, 0, 0);
                     value.ToDate = new DateTime(((DateTime)_Content_D_Date.GetCurrentValue()).Year, ((DateTime)_Content_D_Date.GetCurrentValue()).Month, ((DateTime)_Content_D_Date.GetCurrentValue()).Day, 23, 59, 59);
                     break;
-                case gsEnum.DateRangeModeEnum.Mes:
+                case gsEnum.DateRangeModeEnum.Month:
                     // The month index is the position of the shown name in MonthList plus one. A
                     // name not in the list gives IndexOf of -1, so month 0, and the DateTime
                     // constructor throws.
@@ -417,13 +417,13 @@ namespace pellaVo.WPF
                     // day.
                     value.ToDate = new DateTime(Convert.ToInt16(_Content_M_Year.GetCurrentValue()), MonthList.IndexOf((string)_Content_M_Month.GetCurrentValue()) + 1, DateTime.DaysInMonth(Convert.ToInt16(_Content_M_Year.GetCurrentValue()), MonthList.IndexOf((string)_Content_M_Month.GetCurrentValue()) + 1), 23, 59, 59);
                     break;
-                case gsEnum.DateRangeModeEnum.Periodo:
+                case gsEnum.DateRangeModeEnum.Period:
                     // Start and end come from two separate pickers; nothing here checks that the
                     // start is before the end.
                     value.FromDate = new DateTime(((DateTime)_Content_P_FromDate.GetCurrentValue()).Year, ((DateTime)_Content_P_FromDate.GetCurrentValue()).Month, ((DateTime)_Content_P_FromDate.GetCurrentValue()).Day, 0, 0, 0);
                     value.ToDate = new DateTime(((DateTime)_Content_P_ToDate.GetCurrentValue()).Year, ((DateTime)_Content_P_ToDate.GetCurrentValue()).Month, ((DateTime)_Content_P_ToDate.GetCurrentValue()).Day, 23, 59, 59);
                     break;
-                case gsEnum.DateRangeModeEnum.Año:
+                case gsEnum.DateRangeModeEnum.Year:
                     // Convert.ToInt16 fails when the spin text is not a number, and DateTime
                     // throws for years outside 1 to 9999.
                     value.FromDate = new DateTime(Convert.ToInt16(_Content_Y_Year.GetCurrentValue()), 1, 1, 0, 0, 0);
@@ -525,19 +525,19 @@ namespace pellaVo.WPF
             switch (codigo)
             {
                 case "Sin Fecha":
-                    DateRangeMode = gsEnum.DateRangeModeEnum.Nada;
+                    DateRangeMode = gsEnum.DateRangeModeEnum.All;
                     break;
                 case "Año":
-                    DateRangeMode = gsEnum.DateRangeModeEnum.Año;
+                    DateRangeMode = gsEnum.DateRangeModeEnum.Year;
                     break;
                 case "Mes":
-                    DateRangeMode = gsEnum.DateRangeModeEnum.Mes;
+                    DateRangeMode = gsEnum.DateRangeModeEnum.Month;
                     break;
                 case "Dia":
-                    DateRangeMode = gsEnum.DateRangeModeEnum.Dia;
+                    DateRangeMode = gsEnum.DateRangeModeEnum.Day;
                     break;
                 case "Periodo":
-                    DateRangeMode =  gsEnum.DateRangeModeEnum.Periodo;
+                    DateRangeMode =  gsEnum.DateRangeModeEnum.Period;
                     break;
             }
         }

@@ -9,11 +9,11 @@ namespace pellaVo.WPF
 		String[] BText = new String[] { "Desplaz.", "Pag. Arr.", "Linea Arr.", "Línea Ab.", "Pag. Ab." };
 		String[] BImag = new String[] { "tb_linprimera.png", "tb_pagarriba.png", "tb_linarriba.png", "tb_linabajo.png", "tb_pagabajo.png" };
 		//Componentes
-		pellaVo.gsPopupMenu gsPM;
+		gsPopupMenu gsPM;
 		protected DevExpress.Wpf.Grid.GridControl _ContentGrid;
-		protected pellaVo.gsScroller _ContentScroll;
+		protected gsScroller _ContentScroll;
 		//Datos propios
-		protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.Normal;
+		protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
 		bool allowGroup = false;
 		bool allowEdit = true;
 		protected bool gridCellsCanIncreaseSize = true;
@@ -143,10 +143,10 @@ namespace pellaVo.WPF
 				// added here, although InitializeStyle still sizes it.
 				switch (this.gridScrollerBarMode)
 				{
-					case gsEnum.gsGridViewScrollerBarModeEnum.ParaIntroducirDatosFull:
+					case gsEnum.gsGridViewScrollerBarModeEnum.FullWide:
 						this._ContentScroll.BeginInit();
-						this._ContentScroll.ScrollWidth = pellaVo.gsScroller.ScrollWidthEnum.Wider;
-						this._ContentScroll.ScrollHeight = pellaVo.gsScroller.ScrollHeightEnum.Full;
+						this._ContentScroll.ScrollWidth = gsScroller.ScrollWidthEnum.Wider;
+						this._ContentScroll.ScrollHeight = gsScroller.ScrollHeightEnum.Full;
 						this._ContentScroll.Height = 400;
 						this._ContentScroll.ElementBackground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
 						this._ContentScroll.ElementBorderThickness = new System.Windows.Thickness(0);
@@ -155,10 +155,10 @@ namespace pellaVo.WPF
 						//Agrega el componente
 						this._ContentCanvas.Children.Add(this._ContentScroll);
 						break;
-					case gsEnum.gsGridViewScrollerBarModeEnum.Normal:
+					case gsEnum.gsGridViewScrollerBarModeEnum.FullNormal:
 						this._ContentScroll.BeginInit();
-						this._ContentScroll.ScrollWidth = pellaVo.gsScroller.ScrollWidthEnum.Normal;
-						this._ContentScroll.ScrollHeight = pellaVo.gsScroller.ScrollHeightEnum.Full;
+						this._ContentScroll.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
+						this._ContentScroll.ScrollHeight = gsScroller.ScrollHeightEnum.Full;
 						this._ContentScroll.Height = 400;
 						this._ContentScroll.ElementBackground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
 						this._ContentScroll.ElementBorderThickness = new System.Windows.Thickness(0);
@@ -167,10 +167,10 @@ namespace pellaVo.WPF
 						//Agrega el componente
 						this._ContentCanvas.Children.Add(this._ContentScroll);
 						break;
-					case gsEnum.gsGridViewScrollerBarModeEnum.Estrecho:
+					case gsEnum.gsGridViewScrollerBarModeEnum.LitleV:
 						this._ContentScroll.BeginInit();
-						this._ContentScroll.ScrollWidth = pellaVo.gsScroller.ScrollWidthEnum.Normal;
-						this._ContentScroll.ScrollHeight = pellaVo.gsScroller.ScrollHeightEnum.Basic;
+						this._ContentScroll.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
+						this._ContentScroll.ScrollHeight = gsScroller.ScrollHeightEnum.Basic;
 						this._ContentScroll.Height = 400;
 						this._ContentScroll.ElementBackground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
 						this._ContentScroll.ElementBorderThickness = new System.Windows.Thickness(0);
@@ -179,10 +179,10 @@ namespace pellaVo.WPF
 						//Agrega el componente
 						this._ContentCanvas.Children.Add(this._ContentScroll);
 						break;
-					case gsEnum.gsGridViewScrollerBarModeEnum.Fuera:
+					case gsEnum.gsGridViewScrollerBarModeEnum.LitleH:
 						this._ContentScroll.BeginInit();
-						this._ContentScroll.ScrollWidth = pellaVo.gsScroller.ScrollWidthEnum.Normal;
-						this._ContentScroll.ScrollHeight = pellaVo.gsScroller.ScrollHeightEnum.Horizontal;
+						this._ContentScroll.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
+						this._ContentScroll.ScrollHeight = gsScroller.ScrollHeightEnum.Horizontal;
 						this._ContentScroll.ElementBackground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
 						this._ContentScroll.ElementBorderThickness = new System.Windows.Thickness(0);
 						this._ContentScroll.EndInit();
@@ -199,7 +199,7 @@ namespace pellaVo.WPF
 					this._ContentScroll.ButtonPageDown += new gsScroller.gsScrollerEvent(this._ContentScroll_ButtonPageDown);
 					this._ContentScroll.ButtonPageUp += new gsScroller.gsScrollerEvent(this._ContentScroll_ButtonPageUp);
 					this._ContentScroll.ButtonAction += new gsScroller.gsScrollerEvent(this._ContentScroll_ButtonAction);
-					this._ContentScroll.PositionChanged += new pellaVo.gsScroller.gsScrollerPositionEvent(this._ContentScroll_PositionChanged);
+					this._ContentScroll.PositionChanged += new gsScroller.gsScrollerPositionEvent(this._ContentScroll_PositionChanged);
 				}
 				//Datos propios
 				CreatePopup();
@@ -277,7 +277,7 @@ namespace pellaVo.WPF
 				this.gsPM.GetPopupMenuItemByCodigo("PDF").IsEnabled = false;
 				this.gsPM.GetPopupMenuItemByCodigo("EXCEL").IsEnabled = false;
 			}
-			this.ParentWindow.IsEnabled = false;
+			((System.Windows.Window)this.ParentWindow).IsEnabled = false;
 			gsCore.RepositionPopup(this.gsPM, this._ContentScroll, gsCore.PopupAlignEnum.Left);
 			this.gsPM.IsOpen = true;
 		}
@@ -440,35 +440,35 @@ namespace pellaVo.WPF
 					// the scroller is hidden and reserves 0.
 					switch (this.gridScrollerBarMode)
 					{
-						case gsEnum.gsGridViewScrollerBarModeEnum.ParaIntroducirDatos:
+						case gsEnum.gsGridViewScrollerBarModeEnum.None:
 							scrollReservaAncho = 0;
 							this._ContentScroll.Width = 40;
 							this._ContentScroll.Height = this.innerSize.Height - DistanciaReservadaCaption;
 							PosicionaLeftTop(this._ContentScroll, this.innerSize.Width - 45, DistanciaReservadaCaption);
 							this._ContentScroll.Visibility = System.Windows.Visibility.Hidden;
 							break;
-						case gsEnum.gsGridViewScrollerBarModeEnum.ParaIntroducirDatosFull:
+						case gsEnum.gsGridViewScrollerBarModeEnum.FullWide:
 							scrollReservaAncho = 45;
 							this._ContentScroll.Width = 40;
 							this._ContentScroll.Height = this.innerSize.Height - DistanciaReservadaCaption;
 							PosicionaLeftTop(this._ContentScroll, this.innerSize.Width - 45, DistanciaReservadaCaption);
 							this._ContentScroll.Visibility = System.Windows.Visibility.Visible;
 							break;
-						case gsEnum.gsGridViewScrollerBarModeEnum.Normal:
+						case gsEnum.gsGridViewScrollerBarModeEnum.FullNormal:
 							scrollReservaAncho = 35;
 							this._ContentScroll.Width = 30;
 							this._ContentScroll.Height = this.innerSize.Height - DistanciaReservadaCaption;
 							PosicionaLeftTop(this._ContentScroll, this.innerSize.Width - 35, DistanciaReservadaCaption);
 							this._ContentScroll.Visibility = System.Windows.Visibility.Visible;
 							break;
-						case gsEnum.gsGridViewScrollerBarModeEnum.Estrecho:
+						case gsEnum.gsGridViewScrollerBarModeEnum.LitleV:
 							scrollReservaAncho = 35;
 							this._ContentScroll.Width = 30;
 							this._ContentScroll.Height = this.innerSize.Height - DistanciaReservadaCaption;
 							PosicionaLeftTop(this._ContentScroll, this.innerSize.Width - 35, DistanciaReservadaCaption);
 							this._ContentScroll.Visibility = System.Windows.Visibility.Visible;
 							break;
-						case gsEnum.gsGridViewScrollerBarModeEnum.Fuera:
+						case gsEnum.gsGridViewScrollerBarModeEnum.LitleH:
 							scrollReservaAncho = 90;
 							this._ContentScroll.Width = 90;
 							this._ContentScroll.Height = 30;
@@ -531,7 +531,7 @@ namespace pellaVo.WPF
 				if (gsE.EditorField.FieldName == e.Column.FieldName)
 				{
 					pellaVo.Persistence.gsDataDomain gsD = pellaVo.Persistence.gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain);
-					if ((gsD != null) && (gsD.Domain_Kind == pellaVo.Persistence.DataDomainKind.ddMultipleSelectionNext))
+					if ((gsD != null) && (gsD.Domain_Kind == pellaVo.Persistence.DataDomainKind.LookupData))
 					{
 						if (!gsD.MustBeTranstated)
 							e.DisplayText = (string)gsD.Domain_Lookup.GetValueFromKey(Convert.ToString(e.Value));
@@ -557,7 +557,7 @@ namespace pellaVo.WPF
 			this._ContentScroll.ButtonPageDown -= new gsScroller.gsScrollerEvent(this._ContentScroll_ButtonPageDown);
 			this._ContentScroll.ButtonPageUp -= new gsScroller.gsScrollerEvent(this._ContentScroll_ButtonPageUp);
 			this._ContentScroll.ButtonAction -= new gsScroller.gsScrollerEvent(this._ContentScroll_ButtonAction);
-			this._ContentScroll.PositionChanged -= new pellaVo.gsScroller.gsScrollerPositionEvent(this._ContentScroll_PositionChanged);
+			this._ContentScroll.PositionChanged -= new gsScroller.gsScrollerPositionEvent(this._ContentScroll_PositionChanged);
 			// Each commit step has its own try block, so a failure in one does not stop the save
 			// or the unhooking that follows.
 			try
@@ -641,14 +641,14 @@ namespace pellaVo.WPF
 			// are added with the grid's defaults.
 			switch (gsE.EditorKind)
 			{
-				case gsEnum.EditorKindEnum.checkkind:
+				case gsEnum.EditorKindEnum.Switch:
 					NuevaColumna.Header = gsE.EditorLabel;
 					NuevaColumna.Width = gsE.EditorWidth;
 					// VisibleIndex is the current column count, so columns appear in the order
 					// AddColumn is called.
 					NuevaColumna.VisibleIndex = this._ContentGrid.Columns.Count;
 					break;
-				case gsEnum.EditorKindEnum.stringkind:
+				case gsEnum.EditorKindEnum.Text:
 					NuevaColumna.Header = gsE.EditorLabel;
 					NuevaColumna.Width = gsE.EditorWidth;
 					NuevaColumna.VisibleIndex = this._ContentGrid.Columns.Count;
@@ -662,7 +662,7 @@ namespace pellaVo.WPF
 			{
 				switch (gsD.Domain_InfoKind)
 				{
-					case Persistence.DataDomainInfoKind.diDate:
+					case Persistence.DataDomainInfoKind.Date:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						displayFormat = "{0:d}";
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).Mask = "d";
@@ -670,7 +670,7 @@ namespace pellaVo.WPF
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskUseAsDisplayFormat = true;
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskType = DevExpress.Wpf.Editors.MaskType.DateTime;
 						break;
-					case Persistence.DataDomainInfoKind.diDateTime:
+					case Persistence.DataDomainInfoKind.DateTime:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						displayFormat = "{0:g}";
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).Mask = "g";
@@ -678,7 +678,7 @@ namespace pellaVo.WPF
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskUseAsDisplayFormat = true;
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskType = DevExpress.Wpf.Editors.MaskType.DateTime;
 						break;
-					case Persistence.DataDomainInfoKind.diEnteroCero:
+					case Persistence.DataDomainInfoKind.Numeric_0_Dec:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						// Example: with "{0:n0}", the value 1234567 shows as 1,234,567 in a
 						// culture that uses commas. The mask allows at most ten integer digits.
@@ -688,7 +688,7 @@ namespace pellaVo.WPF
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskUseAsDisplayFormat = true;
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 						break;
-					case Persistence.DataDomainInfoKind.diDecimaUno:
+					case Persistence.DataDomainInfoKind.Numeric_1_Dec:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						displayFormat = "{0:n1}";
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).Mask = "#########0.0";
@@ -696,7 +696,7 @@ namespace pellaVo.WPF
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskUseAsDisplayFormat = true;
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 						break;
-					case Persistence.DataDomainInfoKind.diDecimaDos:
+					case Persistence.DataDomainInfoKind.Numeric_2_Dec:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						displayFormat = "{0:n2}";
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).Mask = "#########0.00";
@@ -704,7 +704,7 @@ namespace pellaVo.WPF
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskUseAsDisplayFormat = true;
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 						break;
-					case Persistence.DataDomainInfoKind.diDecimaTres:
+					case Persistence.DataDomainInfoKind.Numeric_3_Dec:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						displayFormat = "{0:n3}";
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).Mask = "#########0.000";
@@ -714,10 +714,10 @@ namespace pellaVo.WPF
 						break;
 					// Every percent kind shares the "P" edit mask, while summaries use "{0:n2}". A
 					// total sum of 0.125 shows as 0.13, not as a percent.
-					case Persistence.DataDomainInfoKind.diPercent:
-					case Persistence.DataDomainInfoKind.diPercentTotal:
-					case Persistence.DataDomainInfoKind.diPercentBarNP1:
-					case Persistence.DataDomainInfoKind.diPercentBarNP2:
+					case Persistence.DataDomainInfoKind.Percent_0_Dec:
+					case Persistence.DataDomainInfoKind.Percent_1_Dec:
+					case Persistence.DataDomainInfoKind.Percent_2_Dec:
+					case Persistence.DataDomainInfoKind.Percent_3_Dec:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						displayFormat = "{0:n2}";
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).Mask = "P";
@@ -725,10 +725,10 @@ namespace pellaVo.WPF
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskUseAsDisplayFormat = true;
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 						break;
-					case Persistence.DataDomainInfoKind.diCurrency:
-					case Persistence.DataDomainInfoKind.diCurrencyTotal:
-					case Persistence.DataDomainInfoKind.diCurrencyBarNP1:
-					case Persistence.DataDomainInfoKind.diCurrencyBarNP2:
+					case Persistence.DataDomainInfoKind.Money_0_Dec:
+					case Persistence.DataDomainInfoKind.Money_1_Dec:
+					case Persistence.DataDomainInfoKind.Money_2_Dec:
+					case Persistence.DataDomainInfoKind.Money_3_Dec:
 						NuevaColumna.EditSettings = new DevExpress.Wpf.Editors.Settings.TextEditSettings();
 						displayFormat = "{0:c2}";
 						((DevExpress.Wpf.Editors.Settings.TextEditSettings)NuevaColumna.EditSettings).Mask = "c";
@@ -747,15 +747,15 @@ namespace pellaVo.WPF
 			// TotalSummary shows the plain result. GroupSummary puts ColumnOperationLiteral in
 			// front of it. For example, with the literal "Total: " a sum of 12.5 in n2 format
 			// reads "Total: 12.50".
-			if (gsE.ColumnOperationKind != pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.NotOperation)
+			if (gsE.ColumnOperationKind != pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.None)
 			{
 				switch (gsE.ColumnOperationKind)
 				{
-					case pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Suma:
+					case pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Sum:
 						this._ContentGrid.TotalSummary.Add(new DevExpress.Wpf.Data.GridSummaryItem() { FieldName = gsE.EditorField.FieldName, SummaryType = DevExpress.Data.SummaryItemType.Sum, DisplayFormat = displayFormat });
 						this._ContentGrid.GroupSummary.Add(new DevExpress.Wpf.Data.GridSummaryItem() { FieldName = gsE.EditorField.FieldName, SummaryType = DevExpress.Data.SummaryItemType.Sum, DisplayFormat = gsE.ColumnOperationLiteral + displayFormat });
 						break;
-					case pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Registros:
+					case pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Count:
 						this._ContentGrid.TotalSummary.Add(new DevExpress.Wpf.Data.GridSummaryItem() { FieldName = gsE.EditorField.FieldName, SummaryType = DevExpress.Data.SummaryItemType.Count, DisplayFormat = "{0}" });
 						this._ContentGrid.GroupSummary.Add(new DevExpress.Wpf.Data.GridSummaryItem() { FieldName = gsE.EditorField.FieldName, SummaryType = DevExpress.Data.SummaryItemType.Count, DisplayFormat = gsE.ColumnOperationLiteral + "{0}" });
 						break;
@@ -773,7 +773,7 @@ namespace pellaVo.WPF
 		/// </summary>
 		private void CreatePopup()
 		{
-			gsPM = new pellaVo.gsPopupMenu();
+			gsPM = new gsPopupMenu();
 			gsPM.ContextMenuClosing += new System.Windows.Controls.ContextMenuEventHandler(gsPM_ContextMenuClosing);
 			gsPM.Closed += new EventHandler(gsPM_Closed);
 			gsPM.WindowWidth = 220;
@@ -810,7 +810,7 @@ namespace pellaVo.WPF
 			CreatePopupMenuItem(214, 28, "Salir", 999, gsLanguaje.GetLanguajeString("Salir"));
 			gsPM.UnFreeze();
 			gsPM.StaysOpen = true;
-			gsPM.MenuItemClick += new pellaVo.gsPopupMenu.gsPopupMenuEventClick(gsPM_MenuItemClick);
+			gsPM.MenuItemClick += new gsPopupMenu.gsPopupMenuEventClick(gsPM_MenuItemClick);
 		}
 		/// <summary>
 		/// Crea un item en el menú con la forma del menú de la grid, ya que el propio
@@ -876,7 +876,7 @@ namespace pellaVo.WPF
 		/// </summary>
 		void gsPM_Closed(object sender, EventArgs e)
 		{
-			this.ParentWindow.IsEnabled = true;
+			((System.Windows.Window)this.ParentWindow).IsEnabled = true;
 			gsCore.FocusMain();
 		}
 		void gsPM_ContextMenuClosing(object sender, System.Windows.Controls.ContextMenuEventArgs e)
@@ -893,8 +893,8 @@ namespace pellaVo.WPF
 		/// </summary>
 		public void Command_Excel()
 		{
-			this.ParentWindow.IsEnabled = false;
-			pellaVo.gsWindowCardSelectorSaveAs gsW = new gsWindowCardSelectorSaveAs(this.ParentWindow);
+			((System.Windows.Window)this.ParentWindow).IsEnabled = false;
+			gsWindowCardSelectorSaveAs gsW = new gsWindowCardSelectorSaveAs(this.ParentWindow);
 			gsW.BeginInit();
 			gsW.Caption = "";
 			gsW.Extensions.Clear();
@@ -909,9 +909,9 @@ namespace pellaVo.WPF
 					System.IO.FileInfo info = new System.IO.FileInfo(gsW.GetDocument());
 					if (info.Exists)
 					{
-						pellaVo.gsWindowMessage gsMne = new gsWindowMessage(this.ParentWindow);
+						gsWindowMessage gsMne = new gsWindowMessage(this.ParentWindow);
 						gsMne.BeginInit();
-						gsMne.Kind = gsMessage.MensajeKind.ok;
+						gsMne.Kind = gsMessage.MensajeKind.Information;
 						gsMne.Message = gsLanguaje.GetLanguajeString("El archivo ya existe. Si continúa se sobreescribirá.\n¿Desea continuar?");
 						gsMne.StackTrace = "";
 						gsMne.EndInit();
@@ -919,23 +919,23 @@ namespace pellaVo.WPF
 							info.Delete();
 						else
 						{
-							pellaVo.gsWindowMessage gsMn = new gsWindowMessage(this.ParentWindow);
+							gsWindowMessage gsMn = new gsWindowMessage(this.ParentWindow);
 							gsMn.BeginInit();
-							gsMn.Kind = gsMessage.MensajeKind.ok;
+							gsMn.Kind = gsMessage.MensajeKind.Information;
 							gsMn.Message = gsLanguaje.GetLanguajeString("Proceso de generación del archivo cancelado.");
 							gsMn.StackTrace = "";
 							gsMn.EndInit();
 							gsMn.ShowDialog();
 							gsW = null;
-							this.ParentWindow.IsEnabled = true;
+							((System.Windows.Window)this.ParentWindow).IsEnabled = true;
 							gsCore.FocusMain();
 							return;
 						}
 					}
 					ExportToXls((DevExpress.Wpf.Grid.TableView)this._ContentGrid.View, gsW.GetDocument());
-					pellaVo.gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
+					gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
 					gsM.BeginInit();
-					gsM.Kind = gsMessage.MensajeKind.ok_cancel;
+					gsM.Kind = gsMessage.MensajeKind.Alert;
 					gsM.Message = gsLanguaje.GetLanguajeString("El archivo se ha generado correctamente.\n¿Desea abrir el archivo guardado?");
 					gsM.StackTrace = "";
 					gsM.EndInit();
@@ -952,9 +952,9 @@ namespace pellaVo.WPF
 				}
 				catch
 				{
-					pellaVo.gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
+					gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
 					gsM.BeginInit();
-					gsM.Kind = gsMessage.MensajeKind.ok;
+					gsM.Kind = gsMessage.MensajeKind.Information;
 					gsM.Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al generar el archivo.");
 					gsM.StackTrace = "";
 					gsM.EndInit();
@@ -962,7 +962,7 @@ namespace pellaVo.WPF
 				}
 			}
 			gsW = null;
-			this.ParentWindow.IsEnabled = true;
+			((System.Windows.Window)this.ParentWindow).IsEnabled = true;
 			gsCore.FocusMain();
 		}
 		/// <summary>
@@ -970,8 +970,8 @@ namespace pellaVo.WPF
 		/// </summary>
 		public void Command_PDF()
 		{
-			this.ParentWindow.IsEnabled = false;
-			pellaVo.gsWindowCardSelectorSaveAs gsW = new gsWindowCardSelectorSaveAs(this.ParentWindow);
+			((System.Windows.Window)this.ParentWindow).IsEnabled = false;
+			gsWindowCardSelectorSaveAs gsW = new gsWindowCardSelectorSaveAs(this.ParentWindow);
 			gsW.BeginInit();
 			gsW.Caption = "";
 			gsW.Extensions.Clear();
@@ -984,9 +984,9 @@ namespace pellaVo.WPF
 					System.IO.FileInfo info = new System.IO.FileInfo(gsW.GetDocument());
 					if (info.Exists)
 					{
-						pellaVo.gsWindowMessage gsMne = new gsWindowMessage(this.ParentWindow);
+						gsWindowMessage gsMne = new gsWindowMessage(this.ParentWindow);
 						gsMne.BeginInit();
-						gsMne.Kind = gsMessage.MensajeKind.ok;
+						gsMne.Kind = gsMessage.MensajeKind.Information;
 						gsMne.Message = gsLanguaje.GetLanguajeString("El archivo ya existe. Si continúa se sobreescribirá.\n¿Desea continuar?");
 						gsMne.StackTrace = "";
 						gsMne.EndInit();
@@ -994,23 +994,23 @@ namespace pellaVo.WPF
 							info.Delete();
 						else
 						{
-							pellaVo.gsWindowMessage gsMn = new gsWindowMessage(this.ParentWindow);
+							gsWindowMessage gsMn = new gsWindowMessage(this.ParentWindow);
 							gsMn.BeginInit();
-							gsMn.Kind = gsMessage.MensajeKind.ok;
+							gsMn.Kind = gsMessage.MensajeKind.Information;
 							gsMn.Message = gsLanguaje.GetLanguajeString("Proceso de generación del archivo cancelado.");
 							gsMn.StackTrace = "";
 							gsMn.EndInit();
 							gsMn.ShowDialog();
 							gsW = null;
-							this.ParentWindow.IsEnabled = true;
+							((System.Windows.Window)this.ParentWindow).IsEnabled = true;
 							gsCore.FocusMain();
 							return;
 						}
 					}
 					ExportToPdf((DevExpress.Wpf.Grid.TableView)this._ContentGrid.View, gsW.GetDocument());
-					pellaVo.gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
+					gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
 					gsM.BeginInit();
-					gsM.Kind = gsMessage.MensajeKind.ok_cancel;
+					gsM.Kind = gsMessage.MensajeKind.Alert;
 					gsM.Message = gsLanguaje.GetLanguajeString("El archivo se ha generado correctamente.\n¿Desea abrir el archivo guardado?");
 					gsM.StackTrace = "";
 					gsM.EndInit();
@@ -1025,9 +1025,9 @@ namespace pellaVo.WPF
 				}
 				catch
 				{
-					pellaVo.gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
+					gsWindowMessage gsM = new gsWindowMessage(this.ParentWindow);
 					gsM.BeginInit();
-					gsM.Kind = gsMessage.MensajeKind.ok;
+					gsM.Kind = gsMessage.MensajeKind.Information;
 					gsM.Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al generar el archivo.");
 					gsM.StackTrace = "";
 					gsM.EndInit();
@@ -1035,7 +1035,7 @@ namespace pellaVo.WPF
 				}
 			}
 			gsW = null;
-			this.ParentWindow.IsEnabled = true;
+			((System.Windows.Window)this.ParentWindow).IsEnabled = true;
 			gsCore.FocusMain();
 		}
 		/// <summary>
@@ -1052,10 +1052,10 @@ namespace pellaVo.WPF
 			visualDataNodeLink.CreateDocument(true);
 			previewWindow.Topmost = true;
 			if (this.ParentWindow != null)
-				this.ParentWindow.IsEnabled = false;
+				((System.Windows.Window)this.ParentWindow).IsEnabled = false;
 			((System.Windows.Window)previewWindow).ShowDialog();
 			if (this.ParentWindow != null)
-				this.ParentWindow.IsEnabled = true;
+				((System.Windows.Window)this.ParentWindow).IsEnabled = true;
 		}
 		private void ExportToXls(DevExpress.Wpf.Grid.TableView view, string fileName)
 		{

@@ -6,9 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 
-using DevExpress.Xpf.Printing;
 
-using gsTGA;
 using pellaVo.Persistence;
 using System.Data;
 using System.Windows.Media.Imaging;
@@ -62,7 +60,7 @@ namespace pellaVo.WPF
         private double gridItemsWidth;
         private gsEnum.gsGridOrderModeEnum gridOrderMode;
         protected int gridRows;
-        protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.Normal;
+        protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
         private gsGridView.ButtonsGridSizeEnum gridSize = gsGridView.ButtonsGridSizeEnum.Normal;
         protected List<gsGridViewItem> items;
         private bool gridOrderByOrder;
@@ -301,7 +299,7 @@ namespace pellaVo.WPF
                             this._ContentCanvas.Children.Add(this._ContentGridViewScroller);
                         }
                         break;
-                    case gsEnum.gsGridViewScrollerBarModeEnum.Normal:
+                    case gsEnum.gsGridViewScrollerBarModeEnum.FullNormal:
                         {
                             this._ContentGridViewScroller.BeginInit();
                             this._ContentGridViewScroller.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
@@ -315,7 +313,7 @@ namespace pellaVo.WPF
                             this._ContentCanvas.Children.Add(this._ContentGridViewScroller);
                         }
                         break;
-                    case gsEnum.gsGridViewScrollerBarModeEnum.Basic:
+                    case gsEnum.gsGridViewScrollerBarModeEnum.LitleV:
                         {
                             this._ContentGridViewScroller.BeginInit();
                             this._ContentGridViewScroller.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
@@ -329,7 +327,7 @@ namespace pellaVo.WPF
                             this._ContentCanvas.Children.Add(this._ContentGridViewScroller);
                         }
                         break;
-                    case gsEnum.gsGridViewScrollerBarModeEnum.Horizontal:
+                    case gsEnum.gsGridViewScrollerBarModeEnum.LitleH:
                         {
                             this._ContentGridViewScroller.BeginInit();
                             this._ContentGridViewScroller.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
@@ -346,7 +344,7 @@ namespace pellaVo.WPF
 
                 // The navigation and size menu only exists when a scroller is shown. With NoShow,
                 // gsPM stays null.
-                if (this.GridScrollerBarMode != gsEnum.gsGridViewScrollerBarModeEnum.NoShow)
+                if (this.GridScrollerBarMode != gsEnum.gsGridViewScrollerBarModeEnum.None)
                 {
                     CreatePopup();
                 }
@@ -360,7 +358,7 @@ namespace pellaVo.WPF
                 // The activate and deactivate menu is only built for OnePlus, or for Retail with a
                 // selected field. The hold-click handler tests the same condition before it uses
                 // gsPMONEPLUS.
-                if (vvm == gsEnum.ButtonsGridModeEnum.OnePlus || (vvm == gsEnum.ButtonsGridModeEnum.Retail && this.Editor.FieldSelected != null))
+                if (vvm == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS || (vvm == gsEnum.ButtonsGridModeEnum.Selection && this.Editor.FieldSelected != null))
                 {
                     CreatePopupONEPLUS();
                 }
@@ -462,7 +460,7 @@ namespace pellaVo.WPF
                     // and its 90-wide scroller sits at x innerWidth - 95.
                     switch (this.GridScrollerBarMode)
                     {
-                        case gsEnum.gsGridViewScrollerBarModeEnum.NoShow:
+                        case gsEnum.gsGridViewScrollerBarModeEnum.None:
                             widerOfScroller = 0;
                             _ContentGridViewScroller.Visibility = Visibility.Hidden;
                             break;
@@ -473,21 +471,21 @@ namespace pellaVo.WPF
                             this.PosicionaLeftTop(_ContentGridViewScroller, innerSize.Width - 45, heightPlus);
                             _ContentGridViewScroller.Visibility = Visibility.Visible;
                             break;
-                        case gsEnum.gsGridViewScrollerBarModeEnum.Normal:
+                        case gsEnum.gsGridViewScrollerBarModeEnum.FullNormal:
                             widerOfScroller = 35;
                             _ContentGridViewScroller.Width = 30;
                             _ContentGridViewScroller.Height = innerSize.Height -  heightPlus;
                             this.PosicionaLeftTop(_ContentGridViewScroller, innerSize.Width -35, heightPlus);
                             _ContentGridViewScroller.Visibility = Visibility.Visible;
                             break;
-                        case gsEnum.gsGridViewScrollerBarModeEnum.Basic:
+                        case gsEnum.gsGridViewScrollerBarModeEnum.LitleV:
                             widerOfScroller = 35;
                             _ContentGridViewScroller.Width = 30;
                             _ContentGridViewScroller.Height = innerSize.Height - heightPlus;
                             this.PosicionaLeftTop(_ContentGridViewScroller, innerSize.Width - 35, heightPlus);
                             _ContentGridViewScroller.Visibility = Visibility.Visible;
                             break;
-                        case gsEnum.gsGridViewScrollerBarModeEnum.Horizontal:
+                        case gsEnum.gsGridViewScrollerBarModeEnum.LitleH:
                             widerOfScroller = 90;
                             _ContentGridViewScroller.Width = 90;
                             _ContentGridViewScroller.Height = 30;
@@ -501,7 +499,7 @@ namespace pellaVo.WPF
                     _ContentGridView.Height = this.innerSize.Height - heightPlus;
                     this.PosicionaLeftTop(this._ContentGridView, 5, heightPlus);
 
-                    if (this.GridScrollerBarMode != gsEnum.gsGridViewScrollerBarModeEnum.NoShow)
+                    if (this.GridScrollerBarMode != gsEnum.gsGridViewScrollerBarModeEnum.None)
                     {
                         this._ContentGridViewScroller.ArrangeGridColsAndRows();
                     }
@@ -747,28 +745,28 @@ namespace pellaVo.WPF
                     {
                         // The sort chosen here changes only the inner grid's mode. The
                         // GridOrderMode property of this control is not updated.
-                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.ByCode;
+                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.Code;
                         this._ContentGridView.OrderElements();
                         this._ContentGridView.Arrange();
                         return;
                     }
                 case "SORT COUNT":
                     {
-                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.ByCount; 
+                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.Count; 
                         this._ContentGridView.OrderElements();
                         this._ContentGridView.Arrange();
                         return;
                     }
                 case "SORT ORDER":
                     {
-                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.ByOrder;
+                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
                         this._ContentGridView.OrderElements();
                         this._ContentGridView.Arrange();
                         return;
                     }
                 case "SORT TEXT":
                     {
-                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.ByText;
+                        this._ContentGridView.GridOrderMode = gsEnum.gsGridOrderModeEnum.Text;
                         this._ContentGridView.OrderElements();
                         this._ContentGridView.Arrange();
                         return;
@@ -942,7 +940,7 @@ namespace pellaVo.WPF
             else
                 vvm = this.ButtonsGridMode;
 
-            if (vvm == gsEnum.ButtonsGridModeEnum.OnePlus || (vvm == gsEnum.ButtonsGridModeEnum.Retail && this.Editor.FieldSelected != null))
+            if (vvm == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS || (vvm == gsEnum.ButtonsGridModeEnum.Selection && this.Editor.FieldSelected != null))
             {
                 if (Editor.GridMultiselect)
                 {
@@ -1954,7 +1952,7 @@ namespace pellaVo.WPF
                 else
                     vvm = this.ButtonsGridMode;
                 
-                if (vvm == gsEnum.ButtonsGridModeEnum.OnePlus)
+                if (vvm == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                 {
                     (sender as gsGridViewItemPermission).ItemActive = !(sender as gsGridViewItemPermission).ItemActive;
                 }

@@ -17,7 +17,7 @@ namespace pellaVo.WPF
     public class gsEditGridViewVariable : gsEditBaseControl
     {
         private gsEnum.ButtonsGridModeEnum buttonsGridMode;
-        private gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.HorizontalVertical;
+        private gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
         private gsEnum.gsGridOrderModeEnum gridOrderMode;
         protected List<gsGridViewItem> items;
         private bool allowDeleting = true;
@@ -166,7 +166,7 @@ namespace pellaVo.WPF
                 // only wiring it gets.
                 switch (GridScrollerBarMode)
                 {
-                    case gsEnum.gsGridViewScrollerBarModeEnum.Vertical:
+                    case gsEnum.gsGridViewScrollerBarModeEnum.FullWide:
                         _ContentGridViewScroller.BeginInit();
                         _ContentGridViewScroller.ScrollWidth = gsScroller.ScrollWidthEnum.Wider;
                         _ContentGridViewScroller.ScrollHeight = gsScroller.ScrollHeightEnum.Full;
@@ -180,7 +180,7 @@ namespace pellaVo.WPF
                         _ContentGridViewScroller.ArrangeGridColsAndRows();
                         _ContentCanvas.Children.Add(_ContentGridViewScroller);
                         break;
-                    case gsEnum.gsGridViewScrollerBarModeEnum.HorizontalVertical:
+                    case gsEnum.gsGridViewScrollerBarModeEnum.FullNormal:
                         _ContentGridViewScroller.BeginInit();
                         _ContentGridViewScroller.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
                         _ContentGridViewScroller.ScrollHeight = gsScroller.ScrollHeightEnum.Full;
@@ -192,7 +192,7 @@ namespace pellaVo.WPF
                         _ContentGridViewScroller.ArrangeGridColsAndRows();
                         _ContentCanvas.Children.Add(_ContentGridViewScroller);
                         break;
-                    case gsEnum.gsGridViewScrollerBarModeEnum.VerticalDown:
+                    case gsEnum.gsGridViewScrollerBarModeEnum.LitleV:
                         _ContentGridViewScroller.BeginInit();
                         _ContentGridViewScroller.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
                         _ContentGridViewScroller.ScrollHeight = gsScroller.ScrollHeightEnum.Basic;
@@ -206,7 +206,7 @@ namespace pellaVo.WPF
                         break;
                     // Horizontal is the only mode that leaves the scroller height unset here;
                     // InitializeStyle gives it a fixed 30.
-                    case gsEnum.gsGridViewScrollerBarModeEnum.Horizontal:
+                    case gsEnum.gsGridViewScrollerBarModeEnum.LitleH:
                         _ContentGridViewScroller.BeginInit();
                         _ContentGridViewScroller.ScrollWidth = gsScroller.ScrollWidthEnum.Normal;
                         _ContentGridViewScroller.ScrollHeight = gsScroller.ScrollHeightEnum.Horizontal;
@@ -337,35 +337,35 @@ namespace pellaVo.WPF
                         {
                             // NoScroller keeps widthCol at 0, so the grid takes the full width;
                             // the scroller is still positioned but hidden.
-                            case gsEnum.gsGridViewScrollerBarModeEnum.NoScroller:
+                            case gsEnum.gsGridViewScrollerBarModeEnum.None:
                                 widthCol = 0;
                                 _ContentGridViewScroller.Width = 40;
                                 _ContentGridViewScroller.Height = innerSize.Height - posicionDiffTop;
                                 PosicionaLeftTop(_ContentGridViewScroller, innerSize.Width - 45, posicionDiffTop);
                                 _ContentGridViewScroller.Visibility = System.Windows.Visibility.Hidden;
                                 break;
-                            case gsEnum.gsGridViewScrollerBarModeEnum.Vertical:
+                            case gsEnum.gsGridViewScrollerBarModeEnum.FullWide:
                                 widthCol = 45;
                                 _ContentGridViewScroller.Width = 40;
                                 _ContentGridViewScroller.Height = innerSize.Height - posicionDiffTop;
                                 PosicionaLeftTop(_ContentGridViewScroller, innerSize.Width - 45, posicionDiffTop);
                                 _ContentGridViewScroller.Visibility = System.Windows.Visibility.Visible;
                                 break;
-                            case gsEnum.gsGridViewScrollerBarModeEnum.HorizontalVertical:
+                            case gsEnum.gsGridViewScrollerBarModeEnum.FullNormal:
                                 widthCol = 35;
                                 _ContentGridViewScroller.Width = 30;
                                 _ContentGridViewScroller.Height = innerSize.Height - posicionDiffTop;
                                 PosicionaLeftTop(_ContentGridViewScroller, innerSize.Width - 35, posicionDiffTop);
                                 _ContentGridViewScroller.Visibility = System.Windows.Visibility.Visible;
                                 break;
-                            case gsEnum.gsGridViewScrollerBarModeEnum.VerticalDown:
+                            case gsEnum.gsGridViewScrollerBarModeEnum.LitleV:
                                 widthCol = 35;
                                 _ContentGridViewScroller.Width = 30;
                                 _ContentGridViewScroller.Height = innerSize.Height - posicionDiffTop;
                                 PosicionaLeftTop(_ContentGridViewScroller, innerSize.Width - 35, posicionDiffTop);
                                 _ContentGridViewScroller.Visibility = System.Windows.Visibility.Visible;
                                 break;
-                            case gsEnum.gsGridViewScrollerBarModeEnum.Horizontal:
+                            case gsEnum.gsGridViewScrollerBarModeEnum.LitleH:
                                 widthCol = 90;
                                 _ContentGridViewScroller.Width = 90;
                                 _ContentGridViewScroller.Height = 30;

@@ -7,10 +7,8 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using DevExpress.Data.Filtering;
 using DevExpress.Wpf.Editors;
 using pellaVo.Persistence;
-using pellaVo.LabelPrint;
 using System.Windows.Threading;
 
 namespace pellaVo.WPF
@@ -107,7 +105,7 @@ namespace pellaVo.WPF
         {
             // Hides the on-screen keyboard whenever either editor loses focus. Marking the event
             // handled keeps it from bubbling further.
-            pellaVo.gsCore.HideVirtualKeyboard();
+            gsCore.HideVirtualKeyboard();
             if (!this._ContentTextEdit.IsReadOnly) this._ContentTextEdit.BorderTemplate = OriginalBorderTemplate;
             e.Handled = true;
         }
@@ -116,11 +114,11 @@ namespace pellaVo.WPF
         {
             if (IsPassword())
             {
-                pellaVo.gsCore.ShowVirtualKeyboard(_ContentPasswordEdit);
+                gsCore.ShowVirtualKeyboard(_ContentPasswordEdit);
             }
             else
             {
-                pellaVo.gsCore.ShowVirtualKeyboard(_ContentTextEdit);
+                gsCore.ShowVirtualKeyboard(_ContentTextEdit);
                 // The caret moves to the end and then everything is selected, so the first key
                 // typed replaces the whole value.
                 _ContentTextEdit.CaretIndex = _ContentTextEdit.Text.Length;
@@ -145,7 +143,7 @@ namespace pellaVo.WPF
                 gsDataDomain Domain = gsCommonDomains.GetDataDomainFindById(this.Editor.EditorDomain);
                 if (Domain != null)
                 {
-                    if (Domain.Domain_InfoKind == DataDomainInfoKind.Clave)
+                    if (Domain.Domain_InfoKind == DataDomainInfoKind.Password)
                     {
                         return true;
                     }
@@ -329,41 +327,41 @@ namespace pellaVo.WPF
                 {
                     switch (Domain.Domain_InfoKind)
                     {
-                        case DataDomainInfoKind.AlfaNumerico:
+                        case DataDomainInfoKind.String:
                             break;
-                        case DataDomainInfoKind.Alfanumerico:
+                        case DataDomainInfoKind.Domain:
                             break;
-                        case DataDomainInfoKind.Alfaplus:
+                        case DataDomainInfoKind.Autoinc:
                             break;
-                        case DataDomainInfoKind.Blob:
+                        case DataDomainInfoKind.Image:
                             break;
-                        case DataDomainInfoKind.EMail:
+                        case DataDomainInfoKind.Boolean:
                             break;
-                        case DataDomainInfoKind.Texto:
+                        case DataDomainInfoKind.Numeric_Custom:
                             break;
 
-                        case DataDomainInfoKind.Numerico0decimales:
+                        case DataDomainInfoKind.Numeric_0_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             this._ContentTextEdit.Mask = "#,###,##0";
                             this._ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
                             this._ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
                             break;
-                        case DataDomainInfoKind.Numerico1decimal:
+                        case DataDomainInfoKind.Numeric_1_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             this._ContentTextEdit.Mask = "#,###,##0.0";
                             this._ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
                             this._ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
                             break;
-                        case DataDomainInfoKind.Numerico2decimales:
+                        case DataDomainInfoKind.Numeric_2_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             this._ContentTextEdit.Mask = "#,###,##0.00";
                             this._ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
                             this._ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
                             break;
-                        case DataDomainInfoKind.Numerico3decimales:
+                        case DataDomainInfoKind.Numeric_3_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             this._ContentTextEdit.Mask = "#,###,##0.000";
@@ -374,10 +372,10 @@ namespace pellaVo.WPF
                         // All money kinds share the standard currency mask, so the number of
                         // decimals comes from the culture's currency settings, not from the kind
                         // name.
-                        case DataDomainInfoKind.Money0decimales:
-                        case DataDomainInfoKind.Money2decimales:
-                        case DataDomainInfoKind.Money3decimales:
-                        case DataDomainInfoKind.Money4decimales:
+                        case DataDomainInfoKind.Money_0_Dec:
+                        case DataDomainInfoKind.Money_1_Dec:
+                        case DataDomainInfoKind.Money_2_Dec:
+                        case DataDomainInfoKind.Money_3_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             this._ContentTextEdit.Mask = "c";
@@ -387,10 +385,10 @@ namespace pellaVo.WPF
 
                         // All rate kinds share the same percent mask, whatever decimal count the
                         // kind name carries.
-                        case DataDomainInfoKind.Tasa0decimales:
-                        case DataDomainInfoKind.Tasa2decimales:
-                        case DataDomainInfoKind.Tasa3decimales:
-                        case DataDomainInfoKind.Tasa4decimales:
+                        case DataDomainInfoKind.Percent_0_Dec:
+                        case DataDomainInfoKind.Percent_1_Dec:
+                        case DataDomainInfoKind.Percent_2_Dec:
+                        case DataDomainInfoKind.Percent_3_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             this._ContentTextEdit.Mask = "P";
@@ -398,11 +396,11 @@ namespace pellaVo.WPF
                             this._ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
                             break;
 
-                        case DataDomainInfoKind.Clave:
+                        case DataDomainInfoKind.Password:
                             break;
                         // Turns AcceptsReturn back on, which the styling turns off for every other
                         // text domain, and adds scrollbars for longer content.
-                        case DataDomainInfoKind.Otras:
+                        case DataDomainInfoKind.Memo:
 
                             this._ContentTextEdit.VerticalContentAlignment = VerticalAlignment.Top;
                             this._ContentTextEdit.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;

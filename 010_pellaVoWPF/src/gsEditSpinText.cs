@@ -310,27 +310,27 @@ namespace pellaVo.WPF
                     {
                         // These kinds leave any mask set by an earlier restyle in place. Only the
                         // numeric kinds below set a mask.
-                        case DataDomainInfoKind.Custom:
-                        case DataDomainInfoKind.Undefined:
-                        case DataDomainInfoKind.PhoneNumber:
-                        case DataDomainInfoKind.TimeSpan:
+                        case DataDomainInfoKind.Numeric_Custom:
+                        case DataDomainInfoKind.Autoinc:
+                        case DataDomainInfoKind.Domain:
+                        case DataDomainInfoKind.Time:
                         case DataDomainInfoKind.Date:
                         case DataDomainInfoKind.DateTime:
-                        case DataDomainInfoKind.DateTimeIntervalType:
-                        case DataDomainInfoKind.DescriptionText:
-                        case DataDomainInfoKind.Text:
-                        case DataDomainInfoKind.Email: break;
-                        case DataDomainInfoKind.Integer:
+                        case DataDomainInfoKind.Boolean:
+                        case DataDomainInfoKind.Memo:
+                        case DataDomainInfoKind.String:
+                        case DataDomainInfoKind.Image: break;
+                        case DataDomainInfoKind.Numeric_0_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             this._ContentTextEdit.Mask = "D";
                             this._ContentTextEdit.MaskType = MaskType.Numeric;
                             this._ContentTextEdit.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
                             break;
-                        case DataDomainInfoKind.CurrencyBrowser:
-                        case DataDomainInfoKind.CurrencyType:
-                        case DataDomainInfoKind.CurrencyValue:
-                        case DataDomainInfoKind.Numbertype:
+                        case DataDomainInfoKind.Money_0_Dec:
+                        case DataDomainInfoKind.Money_1_Dec:
+                        case DataDomainInfoKind.Money_2_Dec:
+                        case DataDomainInfoKind.Money_3_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             // Currency format in the current culture, using the culture's symbol
@@ -339,10 +339,10 @@ namespace pellaVo.WPF
                             this._ContentTextEdit.MaskType = MaskType.Numeric;
                             this._ContentTextEdit.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
                             break;
-                        case DataDomainInfoKind.Percent:
-                        case DataDomainInfoKind.PercentExtend:
-                        case DataDomainInfoKind.PercentIVA:
-                        case DataDomainInfoKind.PercentSimple:
+                        case DataDomainInfoKind.Percent_0_Dec:
+                        case DataDomainInfoKind.Percent_1_Dec:
+                        case DataDomainInfoKind.Percent_2_Dec:
+                        case DataDomainInfoKind.Percent_3_Dec:
                             this._ContentTextEdit.MaskUseAsDisplayFormat = true;
                             this._ContentTextEdit.MaskCulture = System.Globalization.CultureInfo.CurrentCulture;
                             // In .NET percent formatting, "P" multiplies by 100 for display, so a

@@ -122,7 +122,7 @@ namespace pellaVo.WPF
 			// throws if gsCore.gsPVK or its keyboard is null.
 			gsEnum.VirtualLanguageLayout physicalKey = gsCore.gsPVK._ContentVirtualKeyboard.KeyboardLayout;
 
-			if (physicalKey == gsEnum.VirtualLanguageLayout.Numeric)
+			if (physicalKey == gsEnum.VirtualLanguageLayout.French)
 			{
 				// Navigation and editing keys with no modifier always pass through.
 				if (enterKeys && System.Windows.Input.Keyboard.Modifiers == ModifierKeys.None)
@@ -318,7 +318,7 @@ namespace pellaVo.WPF
 			{
 				// Multiline text keeps Enter as a newline. For every other case, Enter becomes a
 				// Tab sent through the virtual keyboard wrapper, moving focus to the next field.
-				if (this.GetDomain() != null && this.GetDomain().Domain_InfoKind == DataDomainInfoKind.TextMultiline)
+				if (this.GetDomain() != null && this.GetDomain().Domain_InfoKind == DataDomainInfoKind.Memo)
 				{
 					e.Handled = false;
 					return;
@@ -368,7 +368,7 @@ namespace pellaVo.WPF
 							break;
 						case Persistence.DataDomainInfoKind.Password:
 							break;
-						case Persistence.DataDomainInfoKind.TextMultiline:
+						case Persistence.DataDomainInfoKind.Memo:
 							_ContentTextEdit.VerticalContentAlignment = VerticalAlignment.Top;
 							_ContentTextEdit.VerticalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Auto;
 							_ContentTextEdit.HorizontalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Disabled;
@@ -380,7 +380,7 @@ namespace pellaVo.WPF
 							_ContentTextEdit.SetValue(EnterKeyTraversal.IsEnabledProperty, false);
 
 							break;
-						case Persistence.DataDomainInfoKind.Integer:
+						case Persistence.DataDomainInfoKind.Numeric_0_Dec:
 							_ContentTextEdit.MaskUseAsDisplayFormat = true;
 							_ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
 							// Numeric masks group thousands using the current culture. For
@@ -390,31 +390,31 @@ namespace pellaVo.WPF
 							_ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 							_ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
 							break;
-						case Persistence.DataDomainInfoKind.Decimal_1:
+						case Persistence.DataDomainInfoKind.Numeric_1_Dec:
 							_ContentTextEdit.MaskUseAsDisplayFormat = true;
 							_ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
 							_ContentTextEdit.Mask = "#,###,##0.0";
 							_ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 							_ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
 							break;
-						case Persistence.DataDomainInfoKind.Decimal_2:
+						case Persistence.DataDomainInfoKind.Numeric_2_Dec:
 							_ContentTextEdit.MaskUseAsDisplayFormat = true;
 							_ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
 							_ContentTextEdit.Mask = "#,###,##0.00";
 							_ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 							_ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
 							break;
-						case Persistence.DataDomainInfoKind.Decimal_3:
+						case Persistence.DataDomainInfoKind.Numeric_3_Dec:
 							_ContentTextEdit.MaskUseAsDisplayFormat = true;
 							_ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
 							_ContentTextEdit.Mask = "#,###,##0.000";
 							_ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 							_ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
 							break;
-						case Persistence.DataDomainInfoKind.Money_2:
-						case Persistence.DataDomainInfoKind.Money_3:
-						case Persistence.DataDomainInfoKind.Money_4:
-						case Persistence.DataDomainInfoKind.Money_5:
+						case Persistence.DataDomainInfoKind.Money_0_Dec:
+						case Persistence.DataDomainInfoKind.Money_1_Dec:
+						case Persistence.DataDomainInfoKind.Money_2_Dec:
+						case Persistence.DataDomainInfoKind.Money_3_Dec:
 							_ContentTextEdit.MaskUseAsDisplayFormat = true;
 							_ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
 							// All Money variants share the culture currency format "c", and all
@@ -424,17 +424,17 @@ namespace pellaVo.WPF
 							_ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 							_ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
 							break;
-						case Persistence.DataDomainInfoKind.Percentage_2:
-						case Persistence.DataDomainInfoKind.Percentage_3:
-						case Persistence.DataDomainInfoKind.Percentage_4:
-						case Persistence.DataDomainInfoKind.Percentage_5:
+						case Persistence.DataDomainInfoKind.Percent_0_Dec:
+						case Persistence.DataDomainInfoKind.Percent_1_Dec:
+						case Persistence.DataDomainInfoKind.Percent_2_Dec:
+						case Persistence.DataDomainInfoKind.Percent_3_Dec:
 							_ContentTextEdit.MaskUseAsDisplayFormat = true;
 							_ContentTextEdit.MaskCulture = CultureInfo.CurrentCulture;
 							_ContentTextEdit.Mask = "P";
 							_ContentTextEdit.MaskType = DevExpress.Wpf.Editors.MaskType.Numeric;
 							_ContentTextEdit.HorizontalAlignment = HorizontalAlignment.Right;
 							break;
-						case Persistence.DataDomainInfoKind.Dimension:
+						case Persistence.DataDomainInfoKind.Numeric_Custom:
 							break;
 						default:
 							break;

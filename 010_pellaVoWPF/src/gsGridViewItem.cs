@@ -342,10 +342,10 @@ namespace pellaVo.WPF
                         case DragStateEnum.Normal:
                             if (itemSelected) {
                                 switch (GridViewMode) {
-                                    case gsEnum.ButtonsGridModeEnum.Multiselect:
+                                    case gsEnum.ButtonsGridModeEnum.Selection:
                                         RenderImageSelected();
                                         break;
-                                    case gsEnum.ButtonsGridModeEnum.MultiselectMinMax:
+                                    case gsEnum.ButtonsGridModeEnum.SelectionONEPLUS:
                                         RenderImageSelected();
                                         break;
                                     default:

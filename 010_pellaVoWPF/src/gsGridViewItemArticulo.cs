@@ -469,7 +469,7 @@ namespace pellaVo.WPF
                                     // A selected tile only gets the selected look in ByImage, Both
                                     // and ByColor modes; in any other mode it goes through
                                     // RenderImageNormal.
-                                    if ((this.GridViewMode == gsEnum.ButtonsGridModeEnum.ByImage) || (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Both) || (this.GridViewMode == gsEnum.ButtonsGridModeEnum.ByColor))
+                                    if ((this.GridViewMode == gsEnum.ButtonsGridModeEnum.Selection) || (this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS) || (this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE))
                                     {
                                         this.RenderImageSelected();
                                     }
@@ -483,7 +483,7 @@ namespace pellaVo.WPF
                                     this.RenderImageUnselected();
                                 }
                                 // Si el artículo no está activo se marca con la imagen que lo indica
-                                if ((this.GridViewMode == gsEnum.ButtonsGridModeEnum.Both) || (this.GridViewMode == gsEnum.ButtonsGridModeEnum.ByText))
+                                if ((this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS) || (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Edit))
                                 {
                                     if (this.itemActive)
                                     {

@@ -511,11 +511,11 @@ namespace pellaVo.WPF
                                 // Tooltip modes. In any other mode a selected tile looks like an
                                 // unselected one.
                                 if (
-                                    GridViewMode == gsEnum.ButtonsGridModeEnum.Select
+                                    GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE
                                     ||
-                                    GridViewMode == gsEnum.ButtonsGridModeEnum.OperationMenu
+                                    GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS
                                     ||
-                                    GridViewMode == gsEnum.ButtonsGridModeEnum.Tooltip
+                                    GridViewMode == gsEnum.ButtonsGridModeEnum.Selection
                                     )
                                 {
                                     RenderImageSelected();
@@ -534,7 +534,7 @@ namespace pellaVo.WPF
                             // modes. In other modes, and while dragging, it keeps whatever
                             // visibility it last had.
                             if (
-                                GridViewMode == gsEnum.ButtonsGridModeEnum.OperationMenu
+                                GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS
                                 ||
                                 GridViewMode == gsEnum.ButtonsGridModeEnum.Edit
                                 )

@@ -278,9 +278,9 @@ namespace pellaVo.WPF
                     case DragStateEnum.Normal:
                         if (itemSelected == true)
                         {
-                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.EXList ||
-                                GridViewMode == gsEnum.ButtonsGridModeEnum.EXMenu  ||
-                                GridViewMode == gsEnum.ButtonsGridModeEnum.Select)
+                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.Selection ||
+                                GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS  ||
+                                GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE)
                                 RenderImageSelected();
                             else
                                 RenderImageNormal();
@@ -288,7 +288,7 @@ namespace pellaVo.WPF
                         else
                             RenderImageUnselected();
 
-                        if (GridViewMode == gsEnum.ButtonsGridModeEnum.EXMenu || GridViewMode == gsEnum.ButtonsGridModeEnum.Menu)
+                        if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS || GridViewMode == gsEnum.ButtonsGridModeEnum.Edit)
                         {
                             if (this.itemActive == true)
                                 this._ContentIsEnabled.Visibility = Visibility.Hidden;

@@ -291,9 +291,9 @@ namespace pellaVo.WPF
                     case DragStateEnum.Normal:
                         if (itemSelected == true)
                         {
-                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.EXList ||
-                                GridViewMode == gsEnum.ButtonsGridModeEnum.EXMenu  ||
-                                GridViewMode == gsEnum.ButtonsGridModeEnum.Select)
+                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.Selection ||
+                                GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS  ||
+                                GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE)
                                 RenderImageSelected();
                             else
                                 RenderImageNormal();
@@ -304,7 +304,7 @@ namespace pellaVo.WPF
                         // The overlay is shown when the item is not active, and only in EXMenu
                         // mode. It is not updated while dragging or disabled, so it keeps its last
                         // visibility.
-                        if (GridViewMode == gsEnum.ButtonsGridModeEnum.EXMenu)
+                        if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                         {
                             if (this.itemActive == true)
                                 this._ContentIsEnabled.Visibility = Visibility.Hidden;

@@ -289,9 +289,9 @@ namespace pellaVo.WPF {
 									// A selected item is coloured as selected only in these three
 									// modes; any other mode renders it as normal.
 									switch(GridViewMode) {
-										case gsEnum.ButtonsGridModeEnum.multiSwitch:
-										case gsEnum.ButtonsGridModeEnum.memory:
-										case gsEnum.ButtonsGridModeEnum.singleSelect:
+										case gsEnum.ButtonsGridModeEnum.Selection:
+										case gsEnum.ButtonsGridModeEnum.SelectionONEPLUS:
+										case gsEnum.ButtonsGridModeEnum.SelectionONE:
 											RenderImageSelected();
 										break;
 
@@ -305,7 +305,7 @@ namespace pellaVo.WPF {
 								}
 
 								// Altera el color según el estado activado o desactiado (solo caso de memoria de conmutadores)
-								if (GridViewMode == gsEnum.ButtonsGridModeEnum.memory) {
+								if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS) {
 									if (itemActive)
 										_ContentIsEnabled.Visibility = Visibility.Hidden;
 									else

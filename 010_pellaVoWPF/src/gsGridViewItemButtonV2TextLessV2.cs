@@ -243,9 +243,9 @@ namespace pellaVo.WPF
                         // The selected colours are used only in the three click modes listed; in
                         // any other mode a selected tile looks the same as a normal one.
                         if (this.itemSelected)
-                            if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.ClickHoldBuscarOnMouseLeave ||
-                                this.GridViewMode == gsEnum.ButtonsGridModeEnum.ClickHoldIngresarOnClick ||
-                                this.GridViewMode == gsEnum.ButtonsGridModeEnum.ClickBuscarOnClick)
+                            if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Selection ||
+                                this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS ||
+                                this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE)
                                 this.RenderImageSelected();
                             else
                                 this.RenderImageNormal();
@@ -253,7 +253,7 @@ namespace pellaVo.WPF
                             this.RenderImageUnselected();
                         // The inactive overlay is only refreshed for the Normal drag state; other
                         // states leave its visibility as it was.
-                        if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.ClickHoldIngresarOnClick)
+                        if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                         {
                             if (itemActive)
                                 _ContentIsEnabled.Visibility = Visibility.Hidden;

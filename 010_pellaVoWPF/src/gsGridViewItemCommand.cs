@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
-using gsUtilities;
 
 
 namespace pellaVo.WPF
@@ -259,8 +258,8 @@ namespace pellaVo.WPF
                 case DragStateEnum.Normal:
                     if (itemSelected)
                     {
-                        if ((GridViewMode == gsEnum.ButtonsGridModeEnum.SimpleEditable) ||
-                            (GridViewMode == gsEnum.ButtonsGridModeEnum.SimpleEditableButton) ||
+                        if ((GridViewMode == gsEnum.ButtonsGridModeEnum.Selection) ||
+                            (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS) ||
                             (GridViewMode == gsEnum.ButtonsGridModeEnum.Normal))
                         { RenderImageSelected(); }
                         else
@@ -270,7 +269,7 @@ namespace pellaVo.WPF
                     { RenderImageUnselected(); }
                     // The active overlay is updated only in SimpleEditableButton mode and only
                     // when not dragging. In other modes it keeps its last visibility.
-                    if (GridViewMode == gsEnum.ButtonsGridModeEnum.SimpleEditableButton)
+                    if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                     {
                         if (itemActive == true)
                         {

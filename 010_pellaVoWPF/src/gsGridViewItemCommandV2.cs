@@ -268,7 +268,7 @@ namespace pellaVo.WPF
                 _ContentCanvas.Children.Add(_ContentLabel);
 
                 /* Prepara el Contenido del Item Activo */
-                _ContentIsEnabled = gsDictionaryManager.ResourceIsActiveClone();
+                _ContentIsEnabled = (Viewbox)gsDictionaryManager.ResourceIsActiveClone();
                 _ContentIsEnabled.Opacity = 0.7;
                 _ContentIsEnabled.Stretch = System.Windows.Media.Stretch.Fill;
                 // The marker is hidden at first and is only made visible by RenderImage in
@@ -383,9 +383,9 @@ namespace pellaVo.WPF
                             // every other mode routes it to RenderImageNormal.
                             switch (GridViewMode)
                             {
-                                case gsEnum.ButtonsGridModeEnum.Grid:
-                                case gsEnum.ButtonsGridModeEnum.GridDragDrop:
-                                case gsEnum.ButtonsGridModeEnum.GridWithInactive:
+                                case gsEnum.ButtonsGridModeEnum.Selection:
+                                case gsEnum.ButtonsGridModeEnum.SelectionONE:
+                                case gsEnum.ButtonsGridModeEnum.SelectionONEPLUS:
                                     RenderImageSelected();
                                     break;
                                 default:
@@ -400,7 +400,7 @@ namespace pellaVo.WPF
                         // The activity marker is shown or hidden only in GridWithInactive mode and
                         // only from the Normal drag state; in any other mode it keeps the Hidden
                         // state set in InitializeLayout.
-                        if (GridViewMode == gsEnum.ButtonsGridModeEnum.GridWithInactive)
+                        if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                         {
                             if (itemActive)
                             {

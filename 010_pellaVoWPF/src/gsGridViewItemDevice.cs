@@ -4,12 +4,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using DevExpress.Xpf.Core;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using DevExpress.Xpf.Grid;
 using pellaVo.Devices;
-using gsEnum;
 
 #endregion
 
@@ -38,7 +35,7 @@ namespace pellaVo.WPF
         private System.Windows.Controls.Label _ContentLabel;
         private System.Windows.Controls.Image _ContentImage;
         private System.Windows.Controls.AccessText _ContentText;
-        private gsRectanglePanel _ContentPanel;
+        private gsEditPanel _ContentPanel;
         private System.Windows.Controls.Label _ContentLine1;
         private System.Windows.Controls.Label _ContentLine2;
 
@@ -110,7 +107,7 @@ namespace pellaVo.WPF
             _ContentTitle = new System.Windows.Controls.Label();
             _ContentLabel = new System.Windows.Controls.Label();
             _ContentText = new System.Windows.Controls.AccessText();
-            _ContentPanel = new gsRectanglePanel();
+            _ContentPanel = new gsEditPanel();
             _ContentLine1 = new System.Windows.Controls.Label();
             _ContentLine2 = new System.Windows.Controls.Label();
 
@@ -216,7 +213,7 @@ namespace pellaVo.WPF
                 case gsEnum.DeviceKindEnum.DRA:
                     gsResourceManager.AssignImage(_ContentImage, pellaVo.WPF.gsCore.Image_DRA);
                     break;
-                case gsEnum.DeviceKindEnum.PRN:
+                case gsEnum.DeviceKindEnum.PRT:
                     gsResourceManager.AssignImage(_ContentImage, pellaVo.WPF.gsCore.Image_PRN);
                     break;
                 case gsEnum.DeviceKindEnum.SCA:

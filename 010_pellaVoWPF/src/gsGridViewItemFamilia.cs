@@ -373,9 +373,9 @@ namespace pellaVo.WPF
                                     // Outside the repetitive modes, a selected item uses
                                     // RenderImageNormal. Here it produces the same orange look as
                                     // RenderImageSelected.
-                                    if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.SimpleRepetitive ||
-                                         this.GridViewMode == gsEnum.ButtonsGridModeEnum.EditionIndicatorRepetitive ||
-                                         this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectorRepetitive)
+                                    if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Selection ||
+                                         this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS ||
+                                         this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE)
                                     { this.RenderImageSelected(); } else { this.RenderImageNormal(); }
                                 }
                                 else { this.RenderImageUnselected(); }
@@ -383,8 +383,8 @@ namespace pellaVo.WPF
                                 // The overlay is shown when the item is not active. It is updated
                                 // only in the normal drag state while enabled, so it is not
                                 // updated on drag or disabled renders.
-                                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.EditionIndicatorRepetitive ||
-                                     this.GridViewMode == gsEnum.ButtonsGridModeEnum.EditionIndicator)
+                                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS ||
+                                     this.GridViewMode == gsEnum.ButtonsGridModeEnum.Edit)
                                 {
                                     if (this.itemActive == true) { this._ContentIsEnabled.Visibility = System.Windows.Visibility.Hidden; }
                                     else { this._ContentIsEnabled.Visibility = System.Windows.Visibility.Visible; }

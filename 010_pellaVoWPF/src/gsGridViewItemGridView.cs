@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Controls;
-using pellaVo.WPF.Controls;
-using gsUtilities;
 
 namespace pellaVo.WPF
 {
@@ -38,7 +36,7 @@ namespace pellaVo.WPF
         /// Stored and exposed but not passed on; InitializeLayout always gives the inner grid
         /// NoScrollBars whatever this holds.
         /// </summary>
-        protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.Disabled;
+        protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
         #endregion
         #region Visibles publicos
         public int GridCellsHeight 
@@ -95,7 +93,7 @@ namespace pellaVo.WPF
         {
             this.Height = 50;
             elementBorderBrush = new SolidColorBrush(Colors.Transparent);
-            ag = new CornerRadius(5);
+            elementBorderCornerRadius = new CornerRadius(5);
             elementBorderThickness = new Thickness(1);
             elementBackground = new SolidColorBrush(Colors.Transparent);
             // A new cell starts selected, so with no drag and an editable or Normal grid mode its
@@ -154,7 +152,7 @@ namespace pellaVo.WPF
             _ContentGrid.ElementBorderThickness = new Thickness(0);
             _ContentGrid.Parent = _ContentCanvas;
             _ContentGrid.ParentWindow = null;
-            _ContentGrid.GridOrderMode = gsEnum.gsGridOrderModeEnum.OrderedByOrder;
+            _ContentGrid.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             _ContentGrid.GridItemsType = "Articulo";
             _ContentGrid.GridCellsCanDecreaseSize = false;
             _ContentGrid.GridCellsCanIncreaseSize = false;
@@ -165,8 +163,8 @@ namespace pellaVo.WPF
             _ContentGrid.GridItemsWidth = GridItemsWidth;
             _ContentGrid.GridItemsHeight = GridItemsHeight;
             _ContentGrid.GridCanChangeValues = false;
-            _ContentGrid.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.NoScrollBars;
-            _ContentGrid.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Simple;
+            _ContentGrid.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
+            _ContentGrid.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
 
             _ContentGrid.Left = 0;
             _ContentGrid.Top = 0;
@@ -237,8 +235,8 @@ namespace pellaVo.WPF
                 case DragStateEnum.Normal:
                     if (itemSelected)
                     {
-                        if ((GridViewMode == gsEnum.ButtonsGridModeEnum.SimpleEditable) ||
-                            (GridViewMode == gsEnum.ButtonsGridModeEnum.SimpleEditableButton) ||
+                        if ((GridViewMode == gsEnum.ButtonsGridModeEnum.Selection) ||
+                            (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS) ||
                             (GridViewMode == gsEnum.ButtonsGridModeEnum.Normal))
                         { RenderImageSelected(); }
                         else

@@ -423,9 +423,9 @@ namespace pellaVo.WPF
                             {
                                 // A selected item gets the selected look only in these modes.
                                 // Other modes go through RenderImageNormal.
-                                if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectOnce ||
-                                    GridViewMode == gsEnum.ButtonsGridModeEnum.SelectMultiple ||
-                                    GridViewMode == gsEnum.ButtonsGridModeEnum.Click)
+                                if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE ||
+                                    GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS ||
+                                    GridViewMode == gsEnum.ButtonsGridModeEnum.Selection)
                                 {
                                     RenderImageSelected();
                                 }
@@ -440,8 +440,8 @@ namespace pellaVo.WPF
                             }
                             // The active overlay is touched only in these two modes. In other
                             // modes, and while dragging, it keeps its last visibility.
-                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectMultiple ||
-                                GridViewMode == gsEnum.ButtonsGridModeEnum.ReadOnlyMultiple)
+                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS ||
+                                GridViewMode == gsEnum.ButtonsGridModeEnum.Edit)
                             {
                                 if (itemActive == true)
                                 {

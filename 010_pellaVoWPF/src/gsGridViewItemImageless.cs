@@ -283,9 +283,9 @@ namespace pellaVo.WPF {
 									// Only these three modes show the selected colours; in any
 									// other mode a selected item falls back to RenderImageNormal.
 									switch(GridViewMode) {
-										case gsEnum.ButtonsGridModeEnum.multiSwitch:
-										case gsEnum.ButtonsGridModeEnum.memory:
-										case gsEnum.ButtonsGridModeEnum.singleSelect:
+										case gsEnum.ButtonsGridModeEnum.Selection:
+										case gsEnum.ButtonsGridModeEnum.SelectionONEPLUS:
+										case gsEnum.ButtonsGridModeEnum.SelectionONE:
 											RenderImageSelected();
 										break;
 
@@ -299,7 +299,7 @@ namespace pellaVo.WPF {
 								}
 
 								// Altera el color según el estado activado o desactiado (solo caso de memoria de conmutadores)
-								if (GridViewMode == gsEnum.ButtonsGridModeEnum.memory) {
+								if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS) {
 									if (itemActive)
 										_ContentIsEnabled.Visibility = Visibility.Hidden;
 									else

@@ -207,7 +207,7 @@ namespace pellaVo.WPF
       this.Height                 = 25;
       elementTextColor            = new SolidColorBrush(Colors.Black);
       elementBorderBrush          = new SolidColorBrush(Colors.Transparent);
-      ag                          = new CornerRadius(5);
+      elementBorderCornerRadius = new CornerRadius(5);
       elementBorderThickness      = new Thickness(1);
 
       lgb_Normal                = new LinearGradientBrush();
@@ -398,9 +398,9 @@ namespace pellaVo.WPF
               {
                 // The selected border appears only in the editing modes. Outside them, a selected
                 // line looks normal.
-                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Edicion
-                    || this.GridViewMode == gsEnum.ButtonsGridModeEnum.EdicionWithDragging
-                    || this.GridViewMode == gsEnum.ButtonsGridModeEnum.EdicionWithDraggingTouchMode)
+                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Selection
+                    || this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE
+                    || this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                 {
                   RenderImageSelected();
                 }
@@ -448,7 +448,7 @@ namespace pellaVo.WPF
           gsEnum.ButtonsGridModeEnum m = this.GridViewMode;
           switch (m)
           {
-            case gsEnum.ButtonsGridModeEnum.VisualizarEditando:
+            case gsEnum.ButtonsGridModeEnum.Edit:
               elementBackground = lgb_Editing;
               _ContentBorder.Background = ElementBackground;
               break;

@@ -6,9 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Globalization;
-using pellaVo.Language;
-using pellaVo.Enumeration;
-using pellaVo.WPF.Styles;
 
 namespace pellaVo.WPF
 {
@@ -224,7 +221,7 @@ namespace pellaVo.WPF
 
             elementTextColor = new SolidColorBrush(Colors.Black);
             elementBorderBrush = new SolidColorBrush(Colors.Transparent);
-            ag = new CornerRadius(5);
+            elementBorderCornerRadius = new CornerRadius(5);
             elementBorderThickness = new Thickness(1);
 
             lgb_Normal = new LinearGradientBrush();
@@ -433,9 +430,9 @@ namespace pellaVo.WPF
                                 // The selected look with the orange border appears only in the
                                 // three Util modes; in any other mode a selected row is drawn by
                                 // RenderImageNormal.
-                                if (GridViewMode == gsEnum.ButtonsGridModeEnum.UtilEditing
-                                    || GridViewMode == gsEnum.ButtonsGridModeEnum.UtilMultiSelection
-                                    || GridViewMode == gsEnum.ButtonsGridModeEnum.UtilStandard)
+                                if (GridViewMode == gsEnum.ButtonsGridModeEnum.Selection
+                                    || GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS
+                                    || GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE)
                                 {
                                     this.RenderImageSelected();
                                 }
@@ -502,7 +499,7 @@ namespace pellaVo.WPF
                 // the orange gradient.
                 switch (this.GridViewMode)
                 {
-                    case gsEnum.ButtonsGridModeEnum.Editing:
+                    case gsEnum.ButtonsGridModeEnum.Edit:
                         elementBackground = lgb_Editing;
                         this._ContentBorder.Background = this.ElementBackground;
                         break;
@@ -679,7 +676,7 @@ namespace pellaVo.WPF
             // button's centre.
             scaleAnim.Duration = new Duration(new TimeSpan(0, 0, 0, 0, 100));
             scaleAnim.AutoReverse = false;
-            scaleAnim.RepeatBehavior = new RepeatBehavior(1);
+            scaleAnim.RepeatBehavior = new System.Windows.Media.Animation.RepeatBehavior(1);
 
             // A new transform is set on every call, so the animation always starts from the From
             // value and not from a half-finished earlier one.
@@ -714,7 +711,7 @@ namespace pellaVo.WPF
             scaleAnim.DecelerationRatio = 0.6;
             scaleAnim.Duration = new Duration(new TimeSpan(0, 0, 0, 0, 100));
             scaleAnim.AutoReverse = false;
-            scaleAnim.RepeatBehavior = new RepeatBehavior(1);
+            scaleAnim.RepeatBehavior = new System.Windows.Media.Animation.RepeatBehavior(1);
 
             ScaleTransform t = new System.Windows.Media.ScaleTransform();
             _ContentButtonDelete.RenderTransform = t;

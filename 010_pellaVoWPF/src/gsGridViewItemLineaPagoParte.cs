@@ -172,7 +172,7 @@ namespace pellaVo.WPF
             this.Height = 40;
             elementTextColor = new SolidColorBrush(Colors.Black);
             elementBorderBrush = new SolidColorBrush(Colors.Transparent);
-            elementCornerRadius = new CornerRadius(5);
+            elementBorderCornerRadius = new CornerRadius(5);
             elementBorderThickness = new Thickness(1);
 
 
@@ -378,9 +378,9 @@ namespace pellaVo.WPF
                                     // A selected row gets the orange border only in Consulta,
                                     // Seleccion_Multiple and Seleccion. In other modes it renders
                                     // as normal, with the orange gradient when in Edicion.
-                                    if (GridViewMode == gsEnum.ButtonsGridModeEnum.Consulta ||
-                                        GridViewMode == gsEnum.ButtonsGridModeEnum.Seleccion_Multiple ||
-                                        GridViewMode == gsEnum.ButtonsGridModeEnum.Seleccion)
+                                    if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE ||
+                                        GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS ||
+                                        GridViewMode == gsEnum.ButtonsGridModeEnum.Selection)
                                     {
                                         RenderImageSelected();
                                     }
@@ -419,7 +419,7 @@ namespace pellaVo.WPF
                 _ContentBorder.BorderBrush = ElementBorderBrush;
                 // In Edicion the background becomes the orange editing gradient. Every other mode
                 // uses the normal gradient.
-                if (GridViewMode == gsEnum.ButtonsGridModeEnum.Edicion)
+                if (GridViewMode == gsEnum.ButtonsGridModeEnum.Edit)
                 {
                     elementBackground = lgb_Editing;
                     _ContentBorder.Background = ElementBackground;
@@ -547,7 +547,7 @@ namespace pellaVo.WPF
             // Set the full length of time that the animation will run.
             annimation.Duration = new Duration(new TimeSpan(0, 0, 0, 0, 100));
             annimation.AutoReverse = false;
-            annimation.RepeatBehavior = new RepeatBehavior(1);
+            annimation.RepeatBehavior = new System.Windows.Media.Animation.RepeatBehavior(1);
 
             ScaleTransform skt = new ScaleTransform();
             _ContentButtonDelete.RenderTransform = skt;
@@ -583,7 +583,7 @@ namespace pellaVo.WPF
             // Set the full length of time that the animation will run.
             annimation.Duration = new Duration(new TimeSpan(0, 0, 0, 0, 100));
             annimation.AutoReverse = false;
-            annimation.RepeatBehavior = new RepeatBehavior(1);
+            annimation.RepeatBehavior = new System.Windows.Media.Animation.RepeatBehavior(1);
 
             ScaleTransform skt = new ScaleTransform();
             _ContentButtonDelete.RenderTransform = skt;

@@ -664,7 +664,7 @@ namespace pellaVo.WPF
             
             this.elementTextColor = new SolidColorBrush(Colors.Black);
             this.elementBorderBrush = new SolidColorBrush(Colors.Transparent);
-            this.ag = new CornerRadius(5);
+            this.elementBorderCornerRadius = new CornerRadius(5);
             this.elementBorderThickness = new Thickness(1);
 
             this.lgb_Normal = new LinearGradientBrush();
@@ -1051,7 +1051,7 @@ namespace pellaVo.WPF
                                 // The selected look applies only in Selectable, Deleteable or
                                 // Interchangeable mode. In any other mode a selected row paints as
                                 // normal.
-                                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Selectable || this.GridViewMode == gsEnum.ButtonsGridModeEnum.Deleteable || this.GridViewMode == gsEnum.ButtonsGridModeEnum.Interchangeable)
+                                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE || this.GridViewMode == gsEnum.ButtonsGridModeEnum.Selection || this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                                 {
                                     RenderImageSelected();
                                 }
@@ -1098,7 +1098,7 @@ namespace pellaVo.WPF
                 {
                     this.elementBorderBrush = new SolidColorBrush(Colors.Transparent);
                     this._ContentBorder.BorderBrush = ElementBorderBrush;
-                    if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Editable)
+                    if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.Edit)
                     {
                         this.elementBackground = this.lgb_Editing;
                         this._ContentBorder.Background = ElementBackground;

@@ -74,7 +74,7 @@ namespace pellaVo.WPF
         {
             elementTextColor = new SolidColorBrush(Colors.Black);
             elementBorderBrush = new SolidColorBrush(Colors.Transparent);
-            ag = new CornerRadius(0);
+            elementBorderCornerRadius = new CornerRadius(0);
             elementBorderThickness = new Thickness(0);
             elementBackground = new SolidColorBrush(Colors.White);
             // Lines start selected so they render in the normal state rather than the unselected

@@ -71,7 +71,7 @@ namespace pellaVo.WPF
             //defaults
             elementTextColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
             this.elementBorderBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
-            this.elementCornerRadius = new System.Windows.CornerRadius(0.0);
+            this.elementBorderCornerRadius = new System.Windows.CornerRadius(0.0);
             this.elementBorderThickness = new Thickness(0);
             this.elementBackground = new System.Windows.Media.SolidColorBrush(Colors.White);
             // Items start selected; the copy constructor overwrites this with the source's value.

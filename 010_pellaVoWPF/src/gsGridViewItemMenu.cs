@@ -99,7 +99,7 @@ namespace pellaVo.WPF
             elementTextColor = new SolidColorBrush(Colors.White);
 
             elementBorderBrush = new SolidColorBrush(Colors.Black);
-            ag = new CornerRadius(0);
+            elementBorderCornerRadius = new CornerRadius(0);
             elementBorderThickness = new Thickness(0);
 
             lgb = new LinearGradientBrush();

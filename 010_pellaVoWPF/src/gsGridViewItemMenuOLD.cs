@@ -83,7 +83,7 @@ namespace pellaVo.WPF
             //defaults
             elementTextColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
             this.elementBorderBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
-            this.elementCornerRadius = new System.Windows.CornerRadius(5.0);
+            this.elementBorderCornerRadius = new System.Windows.CornerRadius(5.0);
             this.elementBorderThickness = new Thickness(0);
             LinearGradientBrush backgroundBrush = new LinearGradientBrush();
             backgroundBrush.GradientStops.Add(new GradientStop(Color.FromRgb(115, 136, 175), 0.0));

@@ -55,7 +55,7 @@ namespace pellaVo.WPF
             Height = 50;
             elementTextColor = new SolidColorBrush(Colors.Black);
             elementBorderBrush = new SolidColorBrush(Colors.Transparent);
-            ag = new CornerRadius(5);
+            elementBorderCornerRadius = new CornerRadius(5);
             elementBorderThickness = new Thickness(1);
 
             color_Normal = new LinearGradientBrush();
@@ -198,16 +198,16 @@ namespace pellaVo.WPF
                                 ///Y está seleccionado...
                                 switch (this.GridViewMode)
                                 {
-                                    case gsEnum.ButtonsGridModeEnum.ClickHold:
-                                    case gsEnum.ButtonsGridModeEnum.Selector:
-                                    case gsEnum.ButtonsGridModeEnum.Loader:
+                                    case gsEnum.ButtonsGridModeEnum.SelectionONEPLUS:
+                                    case gsEnum.ButtonsGridModeEnum.SelectionONE:
+                                    case gsEnum.ButtonsGridModeEnum.Selection:
                                         {
                                             this.RenderImageSelected();
                                             return;
                                         }
                                     // In Click mode a selected header looks the same as the normal
                                     // state, with no highlighted border.
-                                    case gsEnum.ButtonsGridModeEnum.Click:
+                                    case gsEnum.ButtonsGridModeEnum.Normal:
                                     default:
                                         {
                                             this.RenderImageNormal();

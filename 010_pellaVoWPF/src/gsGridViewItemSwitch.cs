@@ -3,10 +3,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using DevExpress.Xpf.Core;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using DevExpress.Xpf.Grid;
 using pellaVo.Devices;
 
 #endregion

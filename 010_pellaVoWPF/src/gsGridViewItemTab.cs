@@ -275,9 +275,9 @@ namespace pellaVo.WPF
                                 // other modes a selected item looks the same as an unselected one,
                                 // because RenderImageNormal and RenderImageUnselected set
                                 // identical brushes.
-                                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.MenuTabSimple ||
-                                    this.GridViewMode == gsEnum.ButtonsGridModeEnum.MenuTabMD ||
-                                    this.GridViewMode == gsEnum.ButtonsGridModeEnum.MenuTabOption)
+                                if (this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONE ||
+                                    this.GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS ||
+                                    this.GridViewMode == gsEnum.ButtonsGridModeEnum.Selection)
                                 {
                                     RenderImageSelected();
                                 }
@@ -293,7 +293,7 @@ namespace pellaVo.WPF
                             // The activity marker is updated only in the Normal drag state and
                             // only in MenuTabMD mode. In every other mode or state it keeps
                             // whatever visibility it last had.
-                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.MenuTabMD)
+                            if (GridViewMode == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS)
                             {
                                 if (itemActive)
                                 {

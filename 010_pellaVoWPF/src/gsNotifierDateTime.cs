@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Threading;
 using pellaVo.Persistence;
-using pellaVo.Classes;
 
 namespace pellaVo.WPF
 {

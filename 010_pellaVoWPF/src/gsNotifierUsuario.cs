@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using pellaVo.WPF;
 using pellaVo.Devices;
 using Microsoft.Win32;
-using pellaVo.Utils;
 
 namespace pellaVo.WPF
 {

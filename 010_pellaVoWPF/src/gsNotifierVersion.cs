@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using pellaVo.Persistence;
-using pellaVo.Classes;
 
 namespace pellaVo.WPF
 {

@@ -21,7 +21,7 @@ namespace pellaVo.WPF {
         /// </summary>
         public  gsEnum.SerialPortSpeedEnum  PortSpeed  { get 
             {    try  { return ( gsEnum.SerialPortSpeedEnum ) Array.IndexOf( gsEnum.SerialPortSpeedLit, _ContentBauds._ContentComboBox.SelectedValue ); }
-             catch  { return gsEnum.SerialPortSpeedEnum.gsSS5; } } 
+             catch  { return gsEnum.SerialPortSpeedEnum.bps_9600; } } 
             // An enum value outside the literal table throws inside the try and is swallowed, so
             // the previous selection stays.
             set 
@@ -29,14 +29,14 @@ namespace pellaVo.WPF {
         }
         public gsEnum.SerialPortBitsEnum  PortBits  { get 
             { try  { return ( gsEnum.SerialPortBitsEnum ) Array.IndexOf( gsEnum.SerialPortBitsLit, _ContentBits._ContentComboBox.SelectedValue ); }
-            catch  { return gsEnum.SerialPortBitsEnum.gsBits8; } } 
+            catch  { return gsEnum.SerialPortBitsEnum.b_8; } } 
             set 
             { try  { _ContentBits._ContentComboBox.SelectedValue = gsEnum.SerialPortBitsLit[ ( int ) value ]; }
                 catch  { } } 
         }
         public gsEnum.SerialPortParityEnum PortParity { get 
             { try { return ( gsEnum.SerialPortParityEnum ) Array.IndexOf( gsEnum.SerialPortParityLit, _ContentParity._ContentComboBox.SelectedValue ) ; }
-            catch { return gsEnum.SerialPortParityEnum.gsParityNO; } } 
+            catch { return gsEnum.SerialPortParityEnum.prt_None; } } 
             // Unlike the other setters, an out-of-range parity falls back to the first listed
             // parity instead of keeping the old choice.
             set { try  { _ContentParity._ContentComboBox.SelectedValue = gsEnum.SerialPortParityLit[ ( int ) value ]; } catch { _ContentParity._ContentComboBox.SelectedIndex = 0; } }

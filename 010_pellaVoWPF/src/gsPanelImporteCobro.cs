@@ -96,7 +96,7 @@ namespace pellaVo.WPF
             {
                 //Editboxes
                 _ContentKeyboard.BeginInit();
-                _ContentKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyPadKindEnum.TecladoNumerico_Only;
+                _ContentKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyPadKindEnum.Password;
                 _ContentKeyboard.KeyboardLayout = KeyboardLayout;
                 _ContentKeyboard.Width = 200;
                 _ContentKeyboard.Height = 250;
@@ -166,7 +166,7 @@ namespace pellaVo.WPF
             // This layout follows its own rules: the decimal key passes unless Shift alone is
             // held, control keys pass with no modifier, and other keys pass only with Shift alone
             // or as Shift itself.
-            if (caractergrupo == gsEnum.VirtualLanguageLayout.CastellanoIntroduccionNumeros)
+            if (caractergrupo == gsEnum.VirtualLanguageLayout.French)
             {
                 // Se impiden los numpads pq se ejecutan de forma indebida
                 if (OEMKeyDecimal && Keyboard.Modifiers != ModifierKeys.Shift)

@@ -78,7 +78,7 @@ namespace pellaVo.WPF
             if (ComponentInitialized)
             {
                 _ContentKeyboard.BeginInit();
-                _ContentKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyPadKindEnum.vkeyCustomKeyBoard;
+                _ContentKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyPadKindEnum.Documento;
                 _ContentKeyboard.KeyboardLayout = this.KeyboardLayout;
                 _ContentKeyboard.Width = 300;
                 _ContentKeyboard.Height = 250;

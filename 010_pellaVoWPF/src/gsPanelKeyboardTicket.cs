@@ -99,7 +99,7 @@ namespace pellaVo.WPF
             if (ComponentInitialized == true)
             {
                 _ContentKeyboard.BeginInit();
-                _ContentKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyPadKindEnum.Teclado;
+                _ContentKeyboard.VirtualKeyboardKind = gsEnum.VirtualKeyPadKindEnum.Venta;
                 // The keyboard is configured between BeginInit and EndInit, and CreateComponent
                 // runs only after EndInit.
                 _ContentKeyboard.KeyboardLayout = KeyboardLayout;

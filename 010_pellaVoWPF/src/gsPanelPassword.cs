@@ -79,7 +79,7 @@ namespace pellaVo.WPF
                 // The keypad's properties are set between BeginInit and EndInit, and
                 // CreateComponent runs only after EndInit.
                 _ContentKeyboard.BeginInit();
-                _ContentKeyboard.VirtualKeyboardKind = pellaVo.gsEnum.VirtualKeyPadKindEnum.Alphanumeric;
+                _ContentKeyboard.VirtualKeyboardKind = pellaVo.gsEnum.VirtualKeyPadKindEnum.Password;
                 _ContentKeyboard.KeyboardLayout = KeyboardLayout;
                 _ContentKeyboard.Width = 300;
                 _ContentKeyboard.Height = 250;
@@ -152,7 +152,7 @@ namespace pellaVo.WPF
 
             switch (KeyboardLayout)
             {
-                case pellaVo.gsEnum.VirtualLanguageLayout.Brasil:
+                case pellaVo.gsEnum.VirtualLanguageLayout.French:
 
                     // In the Brasil layout, function keys pass only when no modifier is held. Any
                     // other key is blocked unless Shift alone is held, and a press of the Shift

@@ -90,13 +90,13 @@ namespace pellaVo.WPF {
 
         private void _ContentVirtualKeyboard_OnVirtualKeyboardKindChanged() {
             switch(_ContentVirtualKeyboard.VirtualKeyboardKind) {
-                case gsEnum.VirtualKeyboardKindEnum.Alphanumerical: {
+                case gsEnum.VirtualKeyboardKindEnum.Qwerty: {
                         // Design sizes for each kind; any other kind leaves the size unchanged.
                         this.WindowWidth = 1020;
                         this.WindowHeight = 280;
                         break;
                     }
-                case gsEnum.VirtualKeyboardKindEnum.Numerical: {
+                case gsEnum.VirtualKeyboardKindEnum.Numeric: {
                         this.WindowWidth = 380;
                         this.WindowHeight = 230;
                         break;

@@ -45,7 +45,7 @@ namespace pellaVo.WPF
                 System.Windows.SystemParameters.PrimaryScreenHeight);
 
             // Always set to this value, whatever the screen is.
-            TheResolution = gsEnum.Resolution.graphics800600;
+            TheResolution = gsEnum.Resolution.r800;
             
             double ratio = TheScreenSize.Width / TheScreenSize.Height; //1.777 16.9; 1.333 4.3
 

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Collections.Generic;
-using DevExpress.Xpf.Core;
 using System.Windows.Input;
 using System.Windows.Documents;
 
@@ -332,11 +331,11 @@ namespace pellaVo.WPF
                 gvMenu.ElementBackground = new SolidColorBrush(Colors.Black);
                 gvMenu.ElementBackground.Opacity = 0.4;
                 gvMenu.ElementBorderThickness= new Thickness(2);
-                gvMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Allow;
-                gvMenu.GridOrderMode = gsEnum.gsGridOrderModeEnum.NotActive;
+                gvMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
+                gvMenu.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
                 gvMenu.Parent = _ContentCanvas;
                 gvMenu.ParentWindow = ParentWindow;
-                gvMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.ActiveItems;
+                gvMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
             }
         }
 
@@ -639,19 +638,19 @@ namespace pellaVo.WPF
                 {
                     switch (o.Kind)
                     {
-                        case gsTabMenuItem.gsTabMenuItemKindEnum.Separator:
+                        case gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR:
                             o.ElementoUI = NewSeparator( o.Nombre, o.Orden);
                             Elementos.Add((gsGridViewItemSeparator)o.ElementoUI);
                             // A separator closes the current group. Buttons that follow it are
                             // dropped until the next Menu item opens a new group.
                             MenuActual = null;
                             break;
-                        case gsTabMenuItem.gsTabMenuItemKindEnum.Menu:
+                        case gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU:
                             o.ElementoUI = NewSubmenu(o.Orden, o.NumeroElementos,o.Enabled);
                             MenuActual = (gsGridViewItemGridView)o.ElementoUI;
                             Elementos.Add((gsGridViewItemGridView)o.ElementoUI);
                             break;
-                        case gsTabMenuItem.gsTabMenuItemKindEnum.Button:
+                        case gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON:
                             // A Button is only added to the group opened by the latest Menu item.
                             // Buttons with no open group are dropped and keep their old
                             // ElementoUI.

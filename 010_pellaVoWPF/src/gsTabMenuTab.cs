@@ -427,7 +427,7 @@ namespace pellaVo.WPF
             elementBackground = color_Normal;
             // Only Blue and Gray set a border brush and font color; any other theme leaves them
             // null.
-            switch (pellaVo.gsCore.ApplicationTheme)
+            switch (gsCore.ApplicationTheme)
             {
                 case gsCore.ApplicationThemeEnum.Blue:
                     elementBorderBrush = new System.Windows.Media.SolidColorBrush(Colors.White);
@@ -443,7 +443,7 @@ namespace pellaVo.WPF
             elementBorderThickness = new Thickness(2.0, 2.0, 0.0, 2.0);
             elementBorderCornerRadius = new CornerRadius(5.0, 0.0, 0.0, 5.0);
             elementBorderPadding = new Thickness(0.0);
-            switch (pellaVo.gsCore.ApplicationTheme)
+            switch (gsCore.ApplicationTheme)
             {
                 case gsCore.ApplicationThemeEnum.Blue:
                     elementFontColor = new System.Windows.Media.SolidColorBrush(Colors.White);

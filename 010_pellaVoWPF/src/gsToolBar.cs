@@ -166,46 +166,46 @@ namespace pellaVo.WPF
         {
             switch (tba)
             {
-                case gsEnum.ToolBarAction.first:
+                case gsEnum.ToolBarAction.First:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Primero");                    
                     gsbg.ItemImage = gsResourceManager.getResourceBitmapImageByName("first.png");
                     break;
-                case gsEnum.ToolBarAction.previous:
+                case gsEnum.ToolBarAction.Prior:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Anterior");                    
                     gsbg.ItemImage = gsResourceManager.getResourceBitmapImageByName("prev.png");
                     break;
-                case gsEnum.ToolBarAction.next:
+                case gsEnum.ToolBarAction.Next:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Siguiente");            
                     gsbg.ItemImage = gsResourceManager.getResourceBitmapImageByName("next.png");
                     break;
-                case gsEnum.ToolBarAction.last:
+                case gsEnum.ToolBarAction.Last:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Último");                    
                     gsbg.ItemImage = gsResourceManager.getResourceBitmapImageByName("last.png");
                     break;
-                case gsEnum.ToolBarAction.insert:
+                case gsEnum.ToolBarAction.Insert:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Insertar");                    
                     gsbg.ItemImage = gsCore.ToolBar_Add;
                     break;
-                case gsEnum.ToolBarAction.edit:
+                case gsEnum.ToolBarAction.Edit:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Editar");                    
                     gsbg.ItemImage = gsCore.ToolBar_Edit;
                     break;
-                case gsEnum.ToolBarAction.delete:
+                case gsEnum.ToolBarAction.Delete:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Eliminar");                    
                     gsbg.ItemImage = gsCore.ToolBar_Delete;
                     break;
                 // These actions get no text or image, so their buttons are added blank.
-                case gsEnum.ToolBarAction.refresh:
+                case gsEnum.ToolBarAction.Preview:
                     break;
-                case gsEnum.ToolBarAction.save:
+                case gsEnum.ToolBarAction.Print:
                     break;
-                case gsEnum.ToolBarAction.null_pk:
+                case gsEnum.ToolBarAction.Help:
                     break;
-                case gsEnum.ToolBarAction.ok:
+                case gsEnum.ToolBarAction.Ok:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Aceptar");
                     gsbg.ItemImage = gsResourceManager.getResourceBitmapImageByName("ok.png");
                     break;
-                case gsEnum.ToolBarAction.cancel:
+                case gsEnum.ToolBarAction.Cancel:
                     gsbg.ItemText = gsLanguaje.GetLanguajeString("Cancelar");             
                     gsbg.ItemImage = gsResourceManager.getResourceBitmapImageByName("cancel.png");
                     break;

@@ -355,7 +355,7 @@ namespace pellaVo.WPF
             switch (KeyCode)
             {
                 case gsVirtualKey.KeyCodeEnum.KeyUp:
-                    _ContentViewBox = gsDictionaryManager.ResourceArrowUpWhite();
+                    _ContentViewBox = (System.Windows.Controls.Viewbox)gsDictionaryManager.ResourceArrowUpWhite();
                     _ContentViewBox.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                     _ContentViewBox.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
                     _ContentViewBox.Stretch = Stretch.Fill;
@@ -366,7 +366,7 @@ namespace pellaVo.WPF
                     break;
                 case gsVirtualKey.KeyCodeEnum.KeyLeft:
 
-                    _ContentViewBox = gsDictionaryManager.ResourceArrowLeftWhite();
+                    _ContentViewBox = (System.Windows.Controls.Viewbox)gsDictionaryManager.ResourceArrowLeftWhite();
                     _ContentViewBox.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                     _ContentViewBox.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
                     _ContentViewBox.Stretch = Stretch.Fill;
@@ -378,7 +378,7 @@ namespace pellaVo.WPF
 
                     break;
                 case gsVirtualKey.KeyCodeEnum.KeyRight:
-                    _ContentViewBox = gsDictionaryManager.ResourceArrowRightWhite();
+                    _ContentViewBox = (System.Windows.Controls.Viewbox)gsDictionaryManager.ResourceArrowRightWhite();
                     _ContentViewBox.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                     _ContentViewBox.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
                     _ContentViewBox.Stretch = Stretch.Fill;
@@ -389,7 +389,7 @@ namespace pellaVo.WPF
 
                     break;
                 case gsVirtualKey.KeyCodeEnum.KeyDown:
-                    _ContentViewBox = gsDictionaryManager.ResourceArrowDownWhite();
+                    _ContentViewBox = (System.Windows.Controls.Viewbox)gsDictionaryManager.ResourceArrowDownWhite();
                     _ContentViewBox.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                     _ContentViewBox.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
                     _ContentViewBox.Stretch = Stretch.Fill;

@@ -43,7 +43,7 @@ namespace pellaVo.WPF
     /// </summary>
     private VirtualKeyboardKeyStatEnum virtualKeyboardKeyStat = VirtualKeyboardKeyStatEnum.Min;
     private gsEnum.VirtualKeyPadKindEnum virtualKeyPadKind = gsEnum.VirtualKeyPadKindEnum.Password;
-    private gsEnum.VirtualLanguageLayout keyboardLayout = gsEnum.VirtualLanguageLayout.SpainSpanish;
+    private gsEnum.VirtualLanguageLayout keyboardLayout = gsEnum.VirtualLanguageLayout.Spanish;
     public VirtualKeyboardKeyStatEnum VirtualKeyboardKeyStat
     {
       get { return this.virtualKeyboardKeyStat; }
@@ -167,13 +167,13 @@ namespace pellaVo.WPF
       // null on the first load.
       switch (KeyboardLayout)
       {
-        case gsEnum.VirtualLanguageLayout.SpainSpanish:
+        case gsEnum.VirtualLanguageLayout.Spanish:
           {
             this.Localized_Layout = new gsVirtualKeyboard_Spanish();
             this.Localized_Layout.CreateLayout();
             break;
           }
-        case gsEnum.VirtualLanguageLayout.FranceFrench:
+        case gsEnum.VirtualLanguageLayout.French:
           {
             this.Localized_Layout = new gsVirtualKeyboard_French();
             this.Localized_Layout.CreateLayout();
@@ -190,7 +190,7 @@ namespace pellaVo.WPF
             this.CreateKeypadPassword();
             break;
           }
-        case gsEnum.VirtualKeyPadKindEnum.Ticket:
+        case gsEnum.VirtualKeyPadKindEnum.Venta:
           {
             this.CreateKeypadTicket();
             break;
@@ -872,7 +872,7 @@ namespace pellaVo.WPF
 
       // The modifier state is not cleared after a key is reported, so Shift, Ctrl, Alt or AltGr
       // stay in force until their key is pressed again.
-      if (_sender.KeyCode == gsVirtualKey.KeyCodeEnum.Normal || _sender.KeyCode == gsVirtualKey.KeyCodeEnum.Space)
+      if (_sender.KeyCode == gsVirtualKey.KeyCodeEnum.Caracter || _sender.KeyCode == gsVirtualKey.KeyCodeEnum.Space)
       {
         if (this.OnVirtualKeyPress != null)
         {

@@ -223,12 +223,12 @@ namespace pellaVo.WPF
                         {
                             case 0:
                                 {
-                                    _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal100);
+                                    _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal100);
                                 }
                                 break;
                             case 1:
                                 {
-                                    _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal100_P);
+                                    _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal100_P);
                                 }
                                 break;
                         }
@@ -236,7 +236,7 @@ namespace pellaVo.WPF
                     break;
                 case 1:
                     {
-                        _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal100_S);
+                        _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal100_S);
                     }
                     break;
 
@@ -283,7 +283,7 @@ namespace pellaVo.WPF
                     // switch.
                     switch (Kind)
                     {
-                        case gsEnum.CardKind.Error:
+                        case gsEnum.CardKind.Unbound:
                             {
                                 gsResourceManager.AssignImage(_ContentIcon1, gsCore.BitmapUnbound);
                                 LinearGradientBrush linearGradientBrush = new LinearGradientBrush();
@@ -330,7 +330,7 @@ namespace pellaVo.WPF
                                 _ContentCaption.Content = Caption;
                             }
                             break;
-                        case gsEnum.CardKind.Create:
+                        case gsEnum.CardKind.Insert:
                             {
                                 gsResourceManager.AssignImage(_ContentIcon1, gsCore.Card_Add);
                                 LinearGradientBrush linearGradientBrush = new LinearGradientBrush();
@@ -431,7 +431,7 @@ namespace pellaVo.WPF
                                 _ContentCaption.Content = gsLanguaje.GetLanguajeString("Fallo en el programa");
                             }
                             break;
-                        case gsEnum.CardKind.Information_V4:
+                        case gsEnum.CardKind.None:
                             {
                                 gsResourceManager.AssignImage(_ContentIcon1, gsCore.Card_None);
                                 LinearGradientBrush linearGradientBrush = new LinearGradientBrush();
@@ -454,7 +454,7 @@ namespace pellaVo.WPF
                                 _ContentCaption.Content = gsLanguaje.GetLanguajeString("Información al usuario");
                             }
                             break;
-                        case gsEnum.CardKind.Interchange_V4:
+                        case gsEnum.CardKind.Directory:
                             {
                                 gsResourceManager.AssignImage(_ContentIcon1, gsCore.Card_Directory);
                                 LinearGradientBrush linearGradientBrush = new LinearGradientBrush();
@@ -477,7 +477,7 @@ namespace pellaVo.WPF
                                 _ContentCaption.Content = gsLanguaje.GetLanguajeString("Seleccione un archivo");
                             }
                             break;
-                        case gsEnum.CardKind.Devices:
+                        case gsEnum.CardKind.Device:
                             {
                                 gsResourceManager.AssignImage(_ContentIcon1, gsCore.Card_Device);
                                 LinearGradientBrush linearGradientBrush = new LinearGradientBrush();
@@ -622,7 +622,7 @@ namespace pellaVo.WPF
             _ContentButtonKeyboard.ItemCodigo = "0";
             _ContentButtonKeyboard.ItemImage = gsCore.Command_Keyboard;
             _ContentButtonKeyboard.ItemText = null;
-            _ContentButtonKeyboard.GridViewMode = gsEnum.ButtonsGridModeEnum.Assigned;
+            _ContentButtonKeyboard.GridViewMode = gsEnum.ButtonsGridModeEnum.Normal;
             _ContentButtonKeyboard.EndInit();
             _ContentCanvas.Children.Add(_ContentButtonKeyboard);
 

@@ -35,7 +35,7 @@ namespace pellaVo.WPF
         {
             // The designer always opens as a normal card, whatever Kind a caller would otherwise
             // pick.
-            this.Kind = Persistence.gsEnum.CardKind.CardNormal;
+            this.Kind = gsEnum.CardKind.None;
 
             windowWidth = 882d;
             windowHeight = 690d;
@@ -58,14 +58,14 @@ namespace pellaVo.WPF
                 base.InitializeLayout();
                 // Control principal del ContainerView
                 _ContentContainer.BeginInit();
-                _ContentContainer.ContainerViewMode = Persistence.gsEnum.gsContainerViewModeEnum.cvDesign;
+                _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Editing;
                 _ContentContainer.OnContainerViewItemDeleteClick += _ContentContainer_OnContainerViewItemDeleteClick;
                 _ContentCanvas.Children.Add(_ContentContainer);                
 
                 // Repositorio de los Puestos con los que se puede amueblar la tienda
                 _ContentRepository.BeginInit();
                 _ContentRepository.ParentWindow = this;
-                _ContentRepository.ButtonsGridMode = Persistence.gsEnum.ButtonsGridModeEnum.OnLine;
+                _ContentRepository.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
                 _ContentRepository.GridCols = 2;
                 _ContentRepository.GridRows = 7;
                 _ContentRepository.Parent = this._ContentCanvas;
@@ -95,7 +95,7 @@ namespace pellaVo.WPF
                 gsContainerViewItemFloor gsC = new gsContainerViewItemFloor();
                 gsC.BeginInit();
                 gsC.ItemCodigo = "FLOOR";
-                gsC.ContainerViewMode = Persistence.gsEnum.gsContainerViewModeEnum.cvDesign;
+                gsC.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Editing;
                 gsC.ItemWidth = 400d;
                 gsC.ItemHeight = 400d;
                 gsC.ItemXPos = 15d;
@@ -127,7 +127,7 @@ namespace pellaVo.WPF
                                 gsP.BeginInit();
                                 gsP.ItemCodigo = dR.Field<string>("Codigo");
                                 gsP.ItemSelected = true;
-                                gsP.ContainerViewMode = Persistence.gsEnum.gsContainerViewModeEnum.cvDesign;
+                                gsP.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Editing;
                                 gsP.DecoratorName = dR.Field<string>("Codigo_Grafico");
                                 gsP.ItemPuestoName = dR.Field<string>("Nombre");
                                 gsP.EndInit();
@@ -142,7 +142,7 @@ namespace pellaVo.WPF
                                 gsD.BeginInit();
                                 gsD.ItemCodigo = dR.Field<string>("Codigo");
                                 gsD.ItemSelected = true;
-                                gsD.ContainerViewMode = Persistence.gsEnum.gsContainerViewModeEnum.cvDesign;
+                                gsD.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Editing;
                                 gsD.DecoratorName = dR.Field<string>("Codigo_Grafico");
                                 gsD.ItemPuestoName = dR.Field<string>("Nombre");
                                 gsD.EndInit();
@@ -395,7 +395,7 @@ namespace pellaVo.WPF
                         gsM.BeginInit();
                         gsM.ItemCodigo = codigoNuevo;
                         gsM.ItemSelected = true;
-                        gsM.ContainerViewMode = Persistence.gsEnum.gsContainerViewModeEnum.cvDesign;
+                        gsM.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Editing;
                         gsM.DecoratorName = this._containerPulsado.ItemCodigo;                        
                         // The row is looked up by the key zone plus code; if the handler did not
                         // add it to Rows, the item has no name.
@@ -418,7 +418,7 @@ namespace pellaVo.WPF
                             gsM.BeginInit();
                             gsM.ItemCodigo = ((gsGridViewItemMenu)sender).ItemCodigo;
                             gsM.ItemSelected = true;
-                            gsM.ContainerViewMode = Persistence.gsEnum.gsContainerViewModeEnum.cvDesign;
+                            gsM.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Editing;
                             gsM.DecoratorName = this._containerPulsado.ItemCodigo;
                             gsM.ItemPuestoName = ((gsGridViewItemMenu)sender).Row.Field<string>("Nombre");                                                        
                             gsM.EndInit();
@@ -440,7 +440,7 @@ namespace pellaVo.WPF
             gsD.BeginInit();
             gsD.ItemCodigo = codigo;
             gsD.ItemSelected = true;
-            gsD.ContainerViewMode = Persistence.gsEnum.gsContainerViewModeEnum.cvDesign;
+            gsD.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Editing;
             gsD.DecoratorName = this._containerPulsado.ItemCodigo;
             gsD.EndInit();
             _ContentContainer.AddItem(gsD);
@@ -471,7 +471,7 @@ namespace pellaVo.WPF
                
         protected override void gsMessageDialog_Click(object sender)
         {
-            switch (((Persistence.gsEditButton)sender).Name)
+            switch (((gsEditButton)sender).Name)
             {
                 case "Aceptar":
                     // Changes are written to the rows only on Aceptar; Cancelar leaves the rows
@@ -701,7 +701,7 @@ namespace pellaVo.WPF
                     this.IsEnabled = false;
                     gsWindowMessage gsForm = new gsWindowMessage(this);
                     gsForm.BeginInit();
-                    gsForm.Kind = gsMessage.MensajeKind.Apply;
+                    gsForm.Kind = gsMessage.MensajeKind.Information;
                     gsForm.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar el elemento?");
                     gsForm.StackTrace = "";
                     gsForm.EndInit();

@@ -10,7 +10,7 @@ namespace pellaVo.WPF
         public gsWindowCardDeviceDRA()
         {
             //definir aquí lo necesario para la creacion de los componentes de la tarjeta
-            this.DeviceKind = gsEnum.DeviceKindEnum.CashDrawer;
+            this.DeviceKind = gsEnum.DeviceKindEnum.DRA;
             // The kind and device must be set here, before layout, because the base window's
             // layout switches on them.
             this.TheDevice = new gsDeviceDRA();
@@ -20,7 +20,7 @@ namespace pellaVo.WPF
             : base(_TheCallerForm)
         {
             //definir aquí lo necesario para la creacion de los componentes de la tarjeta
-            this.DeviceKind = gsEnum.DeviceKindEnum.CashDrawer;
+            this.DeviceKind = gsEnum.DeviceKindEnum.DRA;
             this.TheDevice = new gsDeviceDRA();
         }
 
@@ -28,7 +28,7 @@ namespace pellaVo.WPF
             : base(_TheCallerForm)
         {
             //definir aquí lo necesario para la creacion de los componentes de la tarjeta
-            this.DeviceKind = gsEnum.DeviceKindEnum.CashDrawer;
+            this.DeviceKind = gsEnum.DeviceKindEnum.DRA;
             // An existing device is edited by reference. Passing null creates a new drawer device,
             // and an object that is not a gsBaseDevice throws on the cast.
             if (_theDevice != null)

@@ -103,35 +103,35 @@ namespace pellaVo.WPF
 
                 switch (DeviceKind)
                 {
-                    case gsEnum.DeviceKindEnum.Display:
+                    case gsEnum.DeviceKindEnum.VFD:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_VFD);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo VISOR");
                         break;
-                    case gsEnum.DeviceKindEnum.CashDrawer:
+                    case gsEnum.DeviceKindEnum.DRA:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_DRA);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo CAJÓN");
                         break;
-                    case gsEnum.DeviceKindEnum.Printer:
+                    case gsEnum.DeviceKindEnum.PRT:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_PRN);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo IMPRESORA");
                         break;
-                    case gsEnum.DeviceKindEnum.Scale:
+                    case gsEnum.DeviceKindEnum.SCA:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_SCA);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo BALANZA");
                         break;
-                    case gsEnum.DeviceKindEnum.Scanner:
+                    case gsEnum.DeviceKindEnum.SCN:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_SCN);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo SCANNER");
                         break;
-                    case gsEnum.DeviceKindEnum.Tef:
+                    case gsEnum.DeviceKindEnum.TEF:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_TEF);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo DE PAGO");
                         break;
-                    case gsEnum.DeviceKindEnum.Wanding:
+                    case gsEnum.DeviceKindEnum.WAN:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_WAN);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo DE BANDA MAGNÉTICA");
                         break;
-                    case gsEnum.DeviceKindEnum.AccessPointNano:
+                    case gsEnum.DeviceKindEnum.NNO:
                         gsResourceManager.AssignImage(_ContentImageDevice, gsCore.Image_NNO);
                         this.Caption = gsLanguaje.GetLanguajeString("Configuración del Dispositivo PUNTO DE ACCESO NANO");
                         break;
@@ -274,29 +274,29 @@ namespace pellaVo.WPF
             
             switch (DeviceKind)
             {
-                case gsEnum.DeviceKindEnum.Display:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_VFD.Models;
+                case gsEnum.DeviceKindEnum.VFD:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_VFD.Models;
                     break;
-                case gsEnum.DeviceKindEnum.CashDrawer:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_CASHDRAWER.Models;
+                case gsEnum.DeviceKindEnum.DRA:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_CASHDRAWER.Models;
                     break;
-                case gsEnum.DeviceKindEnum.Printer:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_PRINTER.Models;
+                case gsEnum.DeviceKindEnum.PRT:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_PRINTER.Models;
                     break;
-                case gsEnum.DeviceKindEnum.Scale:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_SCALE.Models;
+                case gsEnum.DeviceKindEnum.SCA:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_SCALE.Models;
                     break;
-                case gsEnum.DeviceKindEnum.Scanner:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_SCANNER.Models;
+                case gsEnum.DeviceKindEnum.SCN:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_SCANNER.Models;
                     break;
-                case gsEnum.DeviceKindEnum.Tef:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_TEF.Models;
+                case gsEnum.DeviceKindEnum.TEF:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_TEF.Models;
                     break;
-                case gsEnum.DeviceKindEnum.Wanding:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_WAND.Models;
+                case gsEnum.DeviceKindEnum.WAN:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_WAND.Models;
                     break;
-                case gsEnum.DeviceKindEnum.AccessPointNano:
-                    _ContentModels.DataSourceList = gsCore.DeviceModels_NANO.Models;
+                case gsEnum.DeviceKindEnum.NNO:
+                    _ContentModels.DataSourceList = Persistence.gsCore.DeviceModels_NANO.Models;
                     break;
             }
         }
@@ -322,7 +322,7 @@ namespace pellaVo.WPF
                         {
                             gsWindowMessage gswmessage = new gsWindowMessage(null);
                             gswmessage.BeginInit();
-                            gswmessage.Kind = gsMessage.MensajeKind.Confirmation;
+                            gswmessage.Kind = gsMessage.MensajeKind.Alert;
                             gswmessage.Message = gsLanguaje.GetLanguajeString("¿Desea utilizar los valores por defecto de este dispositivo?");
                             gswmessage.StackTrace = "";
                             gswmessage.EndInit();
@@ -343,10 +343,10 @@ namespace pellaVo.WPF
                                     switch (TheDevice.GetDefaultBits())
                                     {
                                         case "7":
-                                            TheDevice.PortBits = gsEnum.SerialPortBitsEnum.bits7;
+                                            TheDevice.PortBits = gsEnum.SerialPortBitsEnum.b_7;
                                             break;
                                         case "8":
-                                            TheDevice.PortBits = gsEnum.SerialPortBitsEnum.bits8;
+                                            TheDevice.PortBits = gsEnum.SerialPortBitsEnum.b_8;
                                             break;
                                     }
                                 }
@@ -358,16 +358,16 @@ namespace pellaVo.WPF
                                         // "15" is matched as the code for one-and-a-half stop
                                         // bits.
                                         case "0":
-                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.none;
+                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.sb_0;
                                             break;
                                         case "1":
-                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.one;
+                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.sb_1;
                                             break;
                                         case "15":
-                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.one5;
+                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.sb_15;
                                             break;
                                         case "2":
-                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.two;
+                                            TheDevice.PortStopBits = gsEnum.SerialPortStopBitsEnum.sb_2;
                                             break;
                                     }
                                 }
@@ -377,13 +377,13 @@ namespace pellaVo.WPF
                                     switch (TheDevice.GetDefaultParity())
                                     {
                                         case "Even":
-                                            TheDevice.PortParity = gsEnum.SerialPortParityEnum.Even;
+                                            TheDevice.PortParity = gsEnum.SerialPortParityEnum.prt_Even;
                                             break;
                                         case "None":
-                                            TheDevice.PortParity = gsEnum.SerialPortParityEnum.None;
+                                            TheDevice.PortParity = gsEnum.SerialPortParityEnum.prt_None;
                                             break;
                                         case "Odd":
-                                            TheDevice.PortParity = gsEnum.SerialPortParityEnum.Odd;
+                                            TheDevice.PortParity = gsEnum.SerialPortParityEnum.prt_Odd;
                                             break;
                                     }
                                 }
@@ -444,139 +444,139 @@ namespace pellaVo.WPF
                 TheDevice.DeviceKind = DeviceKind;
                 switch (DeviceKind)
                 {
-                    case gsEnum.DeviceKindEnum.Display:
+                    case gsEnum.DeviceKindEnum.VFD:
                         try
                         {
                             // Compared before assignment so it can be known whether the selection
                             // really changed. An exception from the lookup simply counts as "not
                             // equal".
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_VFD.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_VFD.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = (gsCore.DeviceModels_VFD.GetModelByCode((string)newvalue));
+                            TheDevice.DeviceModel = (Persistence.gsCore.DeviceModels_VFD.GetModelByCode((string)newvalue));
                         }
                         catch
                         {
                             TheDevice.DeviceModel = null;
                         }
                         break;
-                    case gsEnum.DeviceKindEnum.CashDrawer:
+                    case gsEnum.DeviceKindEnum.DRA:
                         try
                         {
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_CASHDRAWER.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_CASHDRAWER.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = gsCore.DeviceModels_CASHDRAWER.GetModelByCode((string)newvalue);
+                            TheDevice.DeviceModel = Persistence.gsCore.DeviceModels_CASHDRAWER.GetModelByCode((string)newvalue);
                         }
                         catch
                         {
                             TheDevice.DeviceModel = null;
                         }
                         break;
-                    case gsEnum.DeviceKindEnum.Printer:
+                    case gsEnum.DeviceKindEnum.PRT:
                         try
                         {
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_PRINTER.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_PRINTER.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = (gsCore.DeviceModels_PRINTER.GetModelByCode((string)newvalue));
+                            TheDevice.DeviceModel = (Persistence.gsCore.DeviceModels_PRINTER.GetModelByCode((string)newvalue));
                         }
                         catch
                         {
                             TheDevice.DeviceModel = null;
                         }
                         break;
-                    case gsEnum.DeviceKindEnum.Scale:
+                    case gsEnum.DeviceKindEnum.SCA:
                         try
                         {
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_SCALE.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_SCALE.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = (gsCore.DeviceModels_SCALE.GetModelByCode((string)newvalue));
+                            TheDevice.DeviceModel = (Persistence.gsCore.DeviceModels_SCALE.GetModelByCode((string)newvalue));
                         }
                         catch
                         {
                             TheDevice.DeviceModel = null;
                         }
                         break;
-                    case gsEnum.DeviceKindEnum.Scanner:
+                    case gsEnum.DeviceKindEnum.SCN:
                         try
                         {
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_SCANNER.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_SCANNER.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = (gsCore.DeviceModels_SCANNER.GetModelByCode((string)newvalue));
+                            TheDevice.DeviceModel = (Persistence.gsCore.DeviceModels_SCANNER.GetModelByCode((string)newvalue));
                         }
                         catch
                         {
                             TheDevice.DeviceModel = null;
                         }
                         break;
-                    case gsEnum.DeviceKindEnum.Tef:
+                    case gsEnum.DeviceKindEnum.TEF:
                         try
                         {
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_TEF.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_TEF.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = (gsCore.DeviceModels_TEF.GetModelByCode((string)newvalue));
+                            TheDevice.DeviceModel = (Persistence.gsCore.DeviceModels_TEF.GetModelByCode((string)newvalue));
                         }
                         catch
                         {
                             TheDevice.DeviceModel = null;
                         }
                         break;
-                    case gsEnum.DeviceKindEnum.Wanding:
+                    case gsEnum.DeviceKindEnum.WAN:
                         try
                         {
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_WAND.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_WAND.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = (gsCore.DeviceModels_WAND.GetModelByCode((string)newvalue));
+                            TheDevice.DeviceModel = (Persistence.gsCore.DeviceModels_WAND.GetModelByCode((string)newvalue));
                         }
                         catch
                         {
                             TheDevice.DeviceModel = null;
                         }
                         break;
-                    case gsEnum.DeviceKindEnum.AccessPointNano:
+                    case gsEnum.DeviceKindEnum.NNO:
                         try
                         {
-                            if (TheDevice.DeviceModel == gsCore.DeviceModels_NANO.GetModelByCode((string)newvalue))
+                            if (TheDevice.DeviceModel == Persistence.gsCore.DeviceModels_NANO.GetModelByCode((string)newvalue))
                                 isequal = true;
                         }
                         catch { }
 
                         try
                         {
-                            TheDevice.DeviceModel = (gsCore.DeviceModels_NANO.GetModelByCode((string)newvalue));
+                            TheDevice.DeviceModel = (Persistence.gsCore.DeviceModels_NANO.GetModelByCode((string)newvalue));
                         }
                         catch
                         {

@@ -92,7 +92,7 @@ namespace pellaVo.WPF
                 CustomPrinterEngine MyPrinterEngine;
                 // Serial connections need speed, parity, data bits and stop bits mapped from the
                 // device enums; every other kind opens the engine by port name alone.
-                if (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.SRL)
+                if (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
                     MyPrinterEngine = new CustomPrinterEngine(TheDevice.Port, gsEnum.BaudFromEnum(TheDevice.PortSpeed),
                                            gsEnum.ParityFromEnum(TheDevice.PortParity), gsEnum.BitsFromEnum(TheDevice.PortBits),
                                            gsEnum.StopBitsFromEnum(TheDevice.PortStopBits));
@@ -130,7 +130,7 @@ namespace pellaVo.WPF
                 dataToPrint = new ReceiptData();
 
                 CustomPrinterEngine MyPrinterEngine;
-                if (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.SRL)
+                if (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
                     MyPrinterEngine = new CustomPrinterEngine(TheDevice.Port, gsEnum.BaudFromEnum(TheDevice.PortSpeed),
                                            gsEnum.ParityFromEnum(TheDevice.PortParity), gsEnum.BitsFromEnum(TheDevice.PortBits),
                                            gsEnum.StopBitsFromEnum(TheDevice.PortStopBits));

@@ -15,7 +15,7 @@ namespace pellaVo.WPF
 
         public gsWindowCardDeviceSCNTest()
         {
-            Kind = gsEnum.CardKind.Default;
+            Kind = gsEnum.CardKind.Device;
             windowWidth = 400;
             windowHeight = 270;
             Closing += new System.ComponentModel.CancelEventHandler(gsWindowCardPreviewTicket_Closing);
@@ -118,7 +118,7 @@ namespace pellaVo.WPF
         {
             // Nothing happens unless TheDevice is set and uses a serial connection; calling this
             // twice would subscribe the handler twice.
-            if (TheDevice != null && TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.SerialPort)
+            if (TheDevice != null && TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
             {
                 TheDevice.OnAsyncDataReceived += new gsBaseDevice.AsyncDataReceivedHandler(DeviceSCN_OnAsyncDataReceived);
                 TheDevice.InitAsync();
@@ -129,7 +129,7 @@ namespace pellaVo.WPF
         {
             // Releases the port only when it was opened by OpenPort, that is for a serial device;
             // other connection kinds are left alone and the method still returns true.
-            if (TheDevice != null && TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.SerialPort)
+            if (TheDevice != null && TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
             {
                 TheDevice.CloseAsync();
                 // Removing a new delegate instance works because delegate equality compares target

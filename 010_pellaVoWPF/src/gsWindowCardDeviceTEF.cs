@@ -11,7 +11,7 @@ namespace pellaVo.WPF
         public gsWindowCardDeviceTEF()
         {
             //definir aquí lo necesario para la creacion de los componentes de la tarjeta
-            this.DeviceKind = gsEnum.DeviceKindEnum.Tef;
+            this.DeviceKind = gsEnum.DeviceKindEnum.TEF;
             // DeviceKind and TheDevice are set after the base constructor has already run, and
             // before layout reads them.
             this.TheDevice = new gsDeviceTEF();
@@ -21,7 +21,7 @@ namespace pellaVo.WPF
             : base(_TheCallerForm)
         {
             //definir aquí lo necesario para la creacion de los componentes de la tarjeta
-            this.DeviceKind = gsEnum.DeviceKindEnum.Tef;
+            this.DeviceKind = gsEnum.DeviceKindEnum.TEF;
             this.TheDevice = new gsDeviceTEF();
         }
 
@@ -29,7 +29,7 @@ namespace pellaVo.WPF
             : base(_TheCallerForm)
         {
             //definir aquí lo necesario para la creacion de los componentes de la tarjeta
-            this.DeviceKind = gsEnum.DeviceKindEnum.Tef;
+            this.DeviceKind = gsEnum.DeviceKindEnum.TEF;
             // A passed-in device is edited in place; it is not copied. Passing null starts a new
             // TEF device. A non-device object throws InvalidCastException.
             if (_theDevice != null)

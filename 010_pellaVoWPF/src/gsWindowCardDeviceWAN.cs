@@ -3,7 +3,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using pellaVo;
 using pellaVo.Devices;
-using DevExpress.Xpf.Grid;
 
 namespace pellaVo.WPF
 {
@@ -18,7 +17,7 @@ namespace pellaVo.WPF
 		/// </summary>
 		public gsWindowCardDeviceWAN()
 		{
-			DeviceKind = gsEnum.DeviceKindEnum.WAN4;
+			DeviceKind = gsEnum.DeviceKindEnum.WAN;
 			TheDevice = new gsDeviceWAN();
 		}
 
@@ -29,7 +28,7 @@ namespace pellaVo.WPF
 		public gsWindowCardDeviceWAN(object _TheCallerForm)
 			: base(_TheCallerForm)
 		{
-			DeviceKind = gsEnum.DeviceKindEnum.WAN4;
+			DeviceKind = gsEnum.DeviceKindEnum.WAN;
 			TheDevice = new gsDeviceWAN();
 		}
 
@@ -39,7 +38,7 @@ namespace pellaVo.WPF
 		public gsWindowCardDeviceWAN(object _TheCallerForm, object _theDevice)
 			: base(_TheCallerForm)
 		{
-			DeviceKind = gsEnum.DeviceKindEnum.WAN4;
+			DeviceKind = gsEnum.DeviceKindEnum.WAN;
 			// A null device falls back to a new WAN device; any other object is cast to
 			// gsBaseDevice and throws if it is not one.
 			if (_theDevice != null)

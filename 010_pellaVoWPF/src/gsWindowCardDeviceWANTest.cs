@@ -33,7 +33,7 @@ namespace pellaVo.WPF
         public gsWindowCardDeviceWANTest()
             : base()
         {
-            Kind = gsEnum.CardKind.Plain;
+            Kind = gsEnum.CardKind.Device;
             this.windowWidth = 400; 
             this.windowHeight = 270;
 
@@ -143,7 +143,7 @@ namespace pellaVo.WPF
             // Only serial-port devices are opened here; a null device or another connection kind
             // leaves the card idle.
             if ((TheDevice != null) &&
-                (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.SerialPort))
+                (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial))
             {
                 TheDevice.OnAsyncDataReceived +=
                     new gsBaseDevice.AsyncDataReceivedHandler(DeviceSCN_OnAsyncDataReceived);
@@ -154,7 +154,7 @@ namespace pellaVo.WPF
         protected bool CanCloseCard()
         {
             if ((TheDevice != null) &&
-                (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.SerialPort))
+                (TheDevice.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial))
             {
                 // Async reading stops before the handler is removed and the port closed, so no
                 // data arrives mid-shutdown.

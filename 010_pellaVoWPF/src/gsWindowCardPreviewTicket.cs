@@ -19,7 +19,7 @@ namespace pellaVo.WPF
 
         public gsWindowCardPreviewTicket()
         {
-            this.Kind = gsEnum.CardKind.Ticket;
+            this.Kind = gsEnum.CardKind.None;
             this.windowWidth = 360;
             this.windowHeight = 590;
             this.Closing += new System.ComponentModel.CancelEventHandler(gsWindowCardPreviewTicket_Closing);
@@ -64,15 +64,15 @@ namespace pellaVo.WPF
                 this.gvTicket.AllowDeleting = false;
                 this.gvTicket.AllowSorting = false;
                 this.gvTicket.ElementClass = "LightBlue";
-                this.gvTicket.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.NotVisible;
-                this.gvTicket.GridOrderMode = gsEnum.gsGridOrderModeEnum.NoOrder;
+                this.gvTicket.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
+                this.gvTicket.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
                 this.gvTicket.Top = 170;
                 this.gvTicket.Left = 10;
                 this.gvTicket.Width = 310;
                 this.gvTicket.Height = 328;
                 this.gvTicket.Parent = _ContentCanvas;
                 this.gvTicket.ParentWindow = this;
-                this.gvTicket.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.InteractiveScroller;
+                this.gvTicket.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
                 this.gvTicket.EndInit();
             }
         }

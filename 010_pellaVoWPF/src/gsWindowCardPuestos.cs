@@ -60,7 +60,7 @@ namespace pellaVo.WPF
 
         public gsWindowCardPuestos()
 		{
-            Kind = gsEnum.CardKind.FINDER;
+            Kind = gsEnum.CardKind.Puestos;
             Caption = gsLanguaje.GetLanguajeString("Tickets en puestos de consumo.");
 
             windowWidth = 1010;
@@ -145,8 +145,8 @@ namespace pellaVo.WPF
                 _ContentMenu.GridItemsHeight = 40;
                 _ContentMenu.ElementBackground = new SolidColorBrush(Colors.Black);
                 _ContentMenu.ElementBackground.Opacity = 0.3;
-                _ContentMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.MIXED_SELECTION;
-                _ContentMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.BUTTONS;
+                _ContentMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
+                _ContentMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
 
                 _ContentMenu.Parent = this._ContentCanvas;
                 _ContentMenu.ParentWindow = this;
@@ -157,7 +157,7 @@ namespace pellaVo.WPF
                 CrearBotonesMenu();
 
                 _ContentContainer.BeginInit();
-                _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                 _ContentCanvas.Children.Add(_ContentContainer);
 
                 _ContentButtonPlano = new gsEditButton();
@@ -171,7 +171,7 @@ namespace pellaVo.WPF
                 _ContentButtonPlano.OnButtonClick += new gsEditButton.ButtonClickHandler(_ContentButtonPlano_OnButtonClick);
                 _ContentButtonPlano.EndInit();
                 // The LITE edition offers the grid view only.
-                if (gsCore._Version == (int)gsEnum.VersionEnum.LITE)
+                if (gsCore._Version == (int)gsEnum.VersionEnum.BASIC)
                 {
                     _ContentButtonPlano.IsEnabled = false;
                 }
@@ -230,8 +230,8 @@ namespace pellaVo.WPF
                 gvTicket.AllowSorting = false;
 
                 gvTicket.ElementClass = "LightBlue";
-                gvTicket.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.NONE;
-                gvTicket.GridOrderMode = gsEnum.gsGridOrderModeEnum.NONE;
+                gvTicket.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
+                gvTicket.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
 
                 gvTicket.Top = 410;
                 gvTicket.Left = 10;
@@ -241,7 +241,7 @@ namespace pellaVo.WPF
                 gvTicket.Parent = _ContentCanvas;
                 gvTicket.ParentWindow = this;
 
-                gvTicket.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.BOTH;
+                gvTicket.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
 
                 gvTicket.EndInit();
 
@@ -383,7 +383,7 @@ namespace pellaVo.WPF
                 Floor.ItemXPos = 15;
                 Floor.ItemYPos = 15;
                 Floor.ItemSelected = false;
-                Floor.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                Floor.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                 Floor.Reposiciona(Floor.ItemXPos, Floor.ItemYPos);
 
                 foreach (DataRow Pto in RowsPuestos)
@@ -419,7 +419,7 @@ namespace pellaVo.WPF
                             d0.BeginInit();
                             d0.ItemCodigo = Pto.Field<string>("Codigo");
                             d0.DecoratorName = Pto.Field<string>("Codigo_Grafico");
-                            d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                            d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                             d0.ItemSelected = false;
                             d0.ItemTicket = GetTicketByPuesto(zona, Pto.Field<string>("Codigo"));
                             d0.ItemPuestoName = Pto.Field<string>("Nombre");
@@ -444,7 +444,7 @@ namespace pellaVo.WPF
                             d0.BeginInit();
                             d0.ItemCodigo = Pto.Field<string>("Codigo");
                             d0.DecoratorName = Pto.Field<string>("Codigo_Grafico");
-                            d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                            d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                             d0.ItemSelected = false;
                             d0.IsEnabled = true;
                             d0.EndInit();
@@ -472,7 +472,7 @@ namespace pellaVo.WPF
                 Floor.ItemXPos = 15;
                 Floor.ItemYPos = 15;
                 Floor.ItemSelected = false;
-                Floor.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                Floor.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                 Floor.Reposiciona(Floor.ItemXPos, Floor.ItemYPos);
                 Floor.EndInit();
                 _ContentContainer.AddItem(Floor);
@@ -496,7 +496,7 @@ namespace pellaVo.WPF
                                     d0.BeginInit();
                                     d0.ItemCodigo = Pto.Field<string>("Codigo");
                                     d0.ItemSelected = true;
-                                    d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                                    d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                                     d0.DecoratorName = "MESA.01";
                                     d0.ItemSelected = false;
                                     d0.ItemTicket = GetTicketByPuesto(zona, Pto.Field<string>("Codigo"));
@@ -557,7 +557,7 @@ namespace pellaVo.WPF
                                     // displayed name.
                                     d0.ItemCodigo = CajaNum + Convert.ToInt32(Ptic.GetCabecera().Numticket).ToString("000000");
                                     d0.ItemSelected = true;
-                                    d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                                    d0.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                                     d0.DecoratorName = "MESA.01";
                                     d0.ItemSelected = false;
                                     d0.ItemTicket = Ptic;
@@ -615,7 +615,7 @@ namespace pellaVo.WPF
             TicketMoving = ((gsContainerViewItemPuesto)sender).ItemTicket;
             // While the container is DISABLED, a tile click is taken as the destination of a move
             // or merge (see _ContentContainer_OnContainerViewItemClick) instead of a preview.
-            _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DISABLED;
+            _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Moving;
 
             // The existing items are handed back to the container without being cleared, so they
             // stay on screen while the mode changes.
@@ -681,7 +681,7 @@ namespace pellaVo.WPF
                     d.ItemSelected = true;
                     // In the LITE edition the last chosen view is kept. The plan button is
                     // disabled there, so this in practice stays on the grid.
-                    if (gsCore._Version == (int)gsEnum.VersionEnum.LITE)
+                    if (gsCore._Version == (int)gsEnum.VersionEnum.BASIC)
                     {
                         LoadPuestosPlano(this.ZonaActual, _VistaPlano);
                     }
@@ -874,7 +874,7 @@ namespace pellaVo.WPF
         {
             gsWindowMessage d = new gsWindowMessage(this);
             d.BeginInit();
-            d.Kind = gsMessage.MensajeKind.QUESTION;
+            d.Kind = gsMessage.MensajeKind.Alert;
             d.Message = gsLanguaje.GetLanguajeString("¿Desea desbloquear este ticket?");
             d.StackTrace = "";
             d.EndInit();
@@ -925,7 +925,7 @@ namespace pellaVo.WPF
             {
                 gsWindowMessage d = new gsWindowMessage(this);
                 d.BeginInit();
-                d.Kind = gsMessage.MensajeKind.QUESTION;
+                d.Kind = gsMessage.MensajeKind.Alert;
                 d.Message = gsLanguaje.GetLanguajeString("¿Desea descartar este ticket?");
                 d.StackTrace = "";
                 d.EndInit();
@@ -945,7 +945,7 @@ namespace pellaVo.WPF
             {
                 gsWindowMessage d = new gsWindowMessage(this);
                 d.BeginInit();
-                d.Kind = gsMessage.MensajeKind.QUESTION;
+                d.Kind = gsMessage.MensajeKind.Alert;
                 d.Message = gsLanguaje.GetLanguajeString("No tiene permisos para descartar tickets.");
                 d.StackTrace = "";
                 d.EndInit();
@@ -956,7 +956,7 @@ namespace pellaVo.WPF
 
         private void _ContentButtonCancelar_Click(object sender, RoutedEventArgs e)
         {
-            _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+            _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
             _ContentContainer.ReplaceItemsNoErase(_ContentContainer.ContainerItems);
             _ContentButtonDesasociar.Visibility = Visibility.Hidden;
             _ContentButtonCancelar.Visibility = Visibility.Hidden;
@@ -969,7 +969,7 @@ namespace pellaVo.WPF
         {
             gsWindowMessage d = new gsWindowMessage(this);
                 d.BeginInit();
-                d.Kind = gsMessage.MensajeKind.QUESTION;
+                d.Kind = gsMessage.MensajeKind.Alert;
                 d.Message = gsLanguaje.GetLanguajeString("¿Desea quitar el ticket de la mesa.?");
                 d.StackTrace = "";
                 d.EndInit();
@@ -981,7 +981,7 @@ namespace pellaVo.WPF
                     TicketMoving.GetCabecera().Zona = "";
                     TicketMoving.GetCabecera().Puesto = "";
                     this.SaveTicket(TicketMoving);
-                    _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                    _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                     _ContentButtonDesasociar.Visibility = Visibility.Hidden;
                     _ContentButtonCancelar.Visibility = Visibility.Hidden;
                     this.LoadPuestosPlano(this._ZonaActual, this._VistaPlano);
@@ -1015,7 +1015,7 @@ namespace pellaVo.WPF
         {
             // In DISABLED mode a click picks the destination for TicketMoving. In any other mode
             // it only previews the clicked ticket.
-            if (_ContentContainer.ContainerViewMode == gsEnum.gsContainerViewModeEnum.DISABLED)
+            if (_ContentContainer.ContainerViewMode == gsEnum.gsContainerViewModeEnum.Moving)
             {
                 if (sender.GetType().Name == "gsContainerViewItemPuesto")
                 {
@@ -1023,7 +1023,7 @@ namespace pellaVo.WPF
                     {
                         gsWindowMessage d = new gsWindowMessage(this);
                         d.BeginInit();
-                        d.Kind = gsMessage.MensajeKind.QUESTION;
+                        d.Kind = gsMessage.MensajeKind.Alert;
                         d.Message = gsLanguaje.GetLanguajeString("¿Desea mover ticket al puesto seleccionado.?");
                         d.StackTrace = "";
                         d.EndInit();
@@ -1038,7 +1038,7 @@ namespace pellaVo.WPF
                             TicketMoving.GetCabecera().Puesto = CodigoItem;
 
                             this.SaveTicket(TicketMoving);
-                            _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                            _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                             _ContentButtonDesasociar.Visibility = Visibility.Hidden;
                             _ContentButtonCancelar.Visibility = Visibility.Hidden;
                             // The refresh runs under ResourceLock and pulls the subscriber's
@@ -1072,7 +1072,7 @@ namespace pellaVo.WPF
                         {
                             gsWindowMessage d = new gsWindowMessage(this);
                             d.BeginInit();
-                            d.Kind = gsMessage.MensajeKind.QUESTION;
+                            d.Kind = gsMessage.MensajeKind.Alert;
                             d.Message = gsLanguaje.GetLanguajeString("Es ticket ya está asociado a este puesto.");
                             d.StackTrace = "";
                             d.EndInit();
@@ -1082,7 +1082,7 @@ namespace pellaVo.WPF
 
                             gsWindowMessage d2 = new gsWindowMessage(this);
                             d2.BeginInit();
-                            d2.Kind = gsMessage.MensajeKind.QUESTION;
+                            d2.Kind = gsMessage.MensajeKind.Alert;
                             d2.Message = gsLanguaje.GetLanguajeString("¿Desea unir el ticket con el ticket del puesto seleccionado.?");
                             d2.StackTrace = "";
                             d2.EndInit();
@@ -1100,7 +1100,7 @@ namespace pellaVo.WPF
                                 TicketMoving.GetCabecera().Estado = "D";
 
                                 this.SaveTicket(TicketMoving);
-                                _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.DESIGN;
+                                _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                                 _ContentButtonDesasociar.Visibility = Visibility.Hidden;
                                 _ContentButtonCancelar.Visibility = Visibility.Hidden;
                                 this.LoadPuestosPlano(this._ZonaActual, this._VistaPlano);
@@ -1298,7 +1298,7 @@ namespace pellaVo.WPF
 
         private void NotifyErrorProcedure(String Cadena)
         {
-            gsLog.AppendLog(gsMessage.MensajeKind.ERROR, "THREAD_ERROR -> " + Cadena);
+            gsLog.AppendLog(gsMessage.MensajeKind.Error, "THREAD_ERROR -> " + Cadena);
         }
 
         delegate void RefreshDateTime();
@@ -1311,7 +1311,7 @@ namespace pellaVo.WPF
                 // then carries on with the refresh without holding the slot.
                 if (!ResourceLock.WaitOne(10000))
                 {
-                    gsLog.AppendLog(gsMessage.MensajeKind.ERROR, "aWO Refresh time limit");
+                    gsLog.AppendLog(gsMessage.MensajeKind.Error, "aWO Refresh time limit");
                 }
             }
             catch
@@ -1448,7 +1448,7 @@ namespace pellaVo.WPF
             }
             catch (Exception oeok)
             {
-                gsLog.AppendLog(gsMessage.MensajeKind.ERROR, "RefreshDateTimeProcedure -> " + oeok.Message);
+                gsLog.AppendLog(gsMessage.MensajeKind.Error, "RefreshDateTimeProcedure -> " + oeok.Message);
                 HACIENDO = false;
             }
             // HACIENDO is cleared and the slot released on both the success path and the error

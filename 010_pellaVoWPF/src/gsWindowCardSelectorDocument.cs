@@ -31,7 +31,7 @@ namespace pellaVo.WPF
         {
             // The default constructor sets kind and size, and the other constructors chain to it
             // and then override them.
-            Kind = gsEnum.CardKind.Selector;
+            Kind = gsEnum.CardKind.Directory;
 
             windowWidth = 800;
             windowHeight = 650;

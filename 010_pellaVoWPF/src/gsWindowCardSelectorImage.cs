@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using DevExpress.Data;
-using DevExpress.Data.Filtering;
 using System.ComponentModel;
 using System.Windows.Threading;
 
@@ -42,7 +41,7 @@ namespace pellaVo.WPF
         /// </summary>
         public gsWindowCardSelectorImage() : base()
         {
-            Kind = gsEnum.CardKind.kindOther;
+            Kind = gsEnum.CardKind.Directory;
             this.windowWidth = 800;
             this.windowHeight = 650;
 
@@ -125,8 +124,8 @@ namespace pellaVo.WPF
                 _ContentMenu.GridRows = 1;
                 _ContentMenu.GridItemsWidth = 110;
                 _ContentMenu.GridItemsHeight = 28;
-                _ContentMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.ByPass;
-                _ContentMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.Hide;
+                _ContentMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
+                _ContentMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
                 _ContentMenu.Parent = _ContentCanvas;
                 _ContentMenu.ParentWindow = this;
                 _ContentMenu.OnButtonsGridItemClick += new gsEditGridView.ButtonsGridItemClick(_ContentMenu_OnButtonsGridItemClick);

@@ -41,7 +41,7 @@ namespace pellaVo.WPF
             : base()
         {
 
-            Kind = gsEnum.CardKind.GUARDA_COMO;
+            Kind = gsEnum.CardKind.Directory;
             windowWidth = 800;
             windowHeight = 650;
 

@@ -22,7 +22,7 @@ namespace pellaVo.WPF
 
         public gsWindowCardViewChart()
         {
-            Kind = gsEnum.CardKind.Widescreen;
+            Kind = gsEnum.CardKind.None;
             windowWidth = 1010;
             windowHeight = 750;
             // The Closing handler never cancels, so the window can always be closed.

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.IO;
 using pellaVo.Persistence;
-using pellaVo.Printer;
 
 namespace pellaVo.WPF
 {
@@ -19,7 +18,7 @@ namespace pellaVo.WPF
         public gsWindowCardViewLog()
             : base()
         {
-            this.Kind = gsEnum.CardKind.defCardMessage;
+            this.Kind = gsEnum.CardKind.None;
             this.windowWidth = 660;
             this.windowHeight = 690;
 
@@ -143,7 +142,7 @@ namespace pellaVo.WPF
                 {
                     gsWindowMessage _WindowMessage = new gsWindowMessage(this.TheCallerWindow);
                     _WindowMessage.BeginInit();
-                    _WindowMessage.Kind = gsMessage.MensajeKind.msgWarning;
+                    _WindowMessage.Kind = gsMessage.MensajeKind.Alert;
                     _WindowMessage.Message = gsLanguaje.GetLanguajeString("El archivo ya existe. Si continúa se sobreescribirá.\n¿Desea continuar?");
                     _WindowMessage.StackTrace = ""; 
                     _WindowMessage.EndInit();
@@ -155,7 +154,7 @@ namespace pellaVo.WPF
                 {
                     gsWindowMessage WindowMessageCanceled = new gsWindowMessage(this.TheCallerWindow);
                     WindowMessageCanceled.BeginInit();
-                    WindowMessageCanceled.Kind = gsMessage.MensajeKind.msgWarning;
+                    WindowMessageCanceled.Kind = gsMessage.MensajeKind.Alert;
                     WindowMessageCanceled.Message = gsLanguaje.GetLanguajeString("Proceso de selección del archivo cancelado.");
                     WindowMessageCanceled.StackTrace = "";
                     WindowMessageCanceled.EndInit();

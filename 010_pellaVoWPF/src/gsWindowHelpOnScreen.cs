@@ -139,19 +139,19 @@ namespace pellaVo.WPF
                 // leaves the image with no source, so the top-right corner stays empty.
                 switch (gsCore._Server)
                 {
-                    case (int)gsCore.ServerEnum.Evterel: // evterel
+                    case (int)gsEnum.ServerEnum.CLIENT: // evterel
                         switch (gsCore._Version)
                         {
-                            case (int)gsCore.VersionEnum.Profesional: // Profesional
+                            case (int)gsEnum.VersionEnum.BASIC: // Profesional
                                 this._ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal);
                                 break;
-                            case (int)gsCore.VersionEnum.Pymes: // Pymes
+                            case (int)gsEnum.VersionEnum.FULL: // Pymes
                                 this._ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal_P);
                                 break;
 
                         }
                         break;
-                    case (int)gsCore.ServerEnum.EvterelServices: // evterel services
+                    case (int)gsEnum.ServerEnum.SERVER: // evterel services
                         this._ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal_S);
                         break;
                 }
@@ -241,7 +241,7 @@ namespace pellaVo.WPF
                 {
                     // Any failure in this block is swallowed, so a later step that throws leaves
                     // the rest of the layout and the buttons unplaced, with no error shown.
-                    this.gsResourceManager.AssignImage(this._ContentIcon1, this.gsCore.IconHelp);
+                    gsResourceManager.AssignImage(this._ContentIcon1, gsCore.IconHelp);
 
                     // Background del componente
                     LinearGradientBrush TheBrush = new LinearGradientBrush();
@@ -313,7 +313,7 @@ namespace pellaVo.WPF
             NumButtons = 1;
 
             this.CreateButton(0,
-                              this.gsLanguaje.GetLanguajeString("Aceptar"),
+                              gsLanguaje.GetLanguajeString("Aceptar"),
                               ButtonKindEnum.Aceptar);
         }
 

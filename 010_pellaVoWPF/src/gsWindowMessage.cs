@@ -59,7 +59,7 @@ namespace pellaVo.WPF
 		/// </summary>
 		public gsWindowMessage()
 		{
-			Kind = gsMessage.MensajeKind.Advertencia;
+			Kind = gsMessage.MensajeKind.Alert;
 		}
 
 		/// <summary>
@@ -208,7 +208,7 @@ namespace pellaVo.WPF
 					// the icon and caption unset.
 					switch (Kind)
 					{
-						case gsMessage.MensajeKind.Advertencia:
+						case gsMessage.MensajeKind.Alert:
 							gsResourceManager.AssignImage(_ContentIcon1, gsCore.IconAlert);
 
 							LinearGradientBrush elementBackground = new LinearGradientBrush();
@@ -230,7 +230,7 @@ namespace pellaVo.WPF
 							this._ContentCaption.Content = gsLanguaje.GetLanguajeString("Advertencia");
 							break;
 
-						case gsMessage.MensajeKind.Informacion:
+						case gsMessage.MensajeKind.Information:
 							gsResourceManager.AssignImage(_ContentIcon1, gsCore.IconIdea);
 
 							elementBackground = new LinearGradientBrush();
@@ -270,7 +270,7 @@ namespace pellaVo.WPF
 							this._ContentCaption.Content = gsLanguaje.GetLanguajeString("Fallo en el programa");
 							break;
 
-						case gsMessage.MensajeKind.AvisoAlUsuario:
+						case gsMessage.MensajeKind.Custom:
 							gsResourceManager.AssignImage(_ContentIcon1, gsCore.IconInfo);
 
 							elementBackground = new LinearGradientBrush();

@@ -119,18 +119,18 @@ namespace pellaVo.WPF
                 // empty.
                 switch (gsCore._Server)
                 {
-                    case gsCore.ServerKindEnum.Demo:
+                    case (int)gsEnum.ServerEnum.CLIENT:
                         switch (gsCore._Version)
                         {
-                            case gsCore.VersionEnum.Store:
+                            case (int)gsEnum.VersionEnum.BASIC:
                                 _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(pellaVo.WPF.Properties.Resources.LogotipoPrincipal100);
                                 break;
-                            case gsCore.VersionEnum.PrintStore:
+                            case (int)gsEnum.VersionEnum.FULL:
                                 _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(pellaVo.WPF.Properties.Resources.LogotipoPrincipal100_P);
                                 break;
                         }
                         break;
-                    case gsCore.ServerKindEnum.Simulation:
+                    case (int)gsEnum.ServerEnum.SERVER:
                         _ContentIcon.Source = gsResourceManager.getResourceBitmapSourceByBitmap(pellaVo.WPF.Properties.Resources.LogotipoPrincipal100_S);
                         break;
  

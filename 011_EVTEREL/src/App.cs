@@ -1,6 +1,5 @@
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Abstract;
-using pellaVo.Programmer.Abstract;
 using System;
 using System.Windows;
 using System.Windows.Markup;
@@ -13,8 +12,8 @@ using pellaVo;
 using pellaVo.Persistence;
 using pellaVo.Data;
 using pellaVo.WPF;
+using gsCore = pellaVo.WPF.gsCore;
 
-using pellaVo.WPF.Nano;
 
 
 namespace EVTEREL
@@ -39,7 +38,7 @@ namespace EVTEREL
                 if(Application.Current != null)
                 {
                     gsAbstractMessage m = new gsAbstractMessage(Application.Current.MainWindow);
-                    m.Kind = pellaVo.gsMessage.MensajeKind.Normal;
+                    m.Kind = pellaVo.gsMessage.MensajeKind.Information;
                     m.Message = ex.Message;
                     m.StackTrace = ex.StackTrace;
                     m.Run(Application.Current.MainWindow);
@@ -50,7 +49,7 @@ namespace EVTEREL
                 else
                 {
                     gsAbstractMessage m = new gsAbstractMessage(null);
-                    m.Kind = pellaVo.gsMessage.MensajeKind.Normal;
+                    m.Kind = pellaVo.gsMessage.MensajeKind.Information;
                     m.Message = ex.Message;
                     m.StackTrace = ex.StackTrace;
                     m.Run(null);
@@ -102,7 +101,7 @@ namespace EVTEREL
                 }
                 if (a.ToUpper() == "/LIGHT")
                 {
-                    gsCore.ApplicationTheme = gsCore.ApplicationThemeEnum.Light;
+                    gsCore.ApplicationTheme = gsCore.ApplicationThemeEnum.Gray;
                     cCore._PARAMS += "/LIGHT ";
                 }
                 if (a.ToUpper() == "/HC")

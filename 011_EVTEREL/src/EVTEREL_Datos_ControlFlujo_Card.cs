@@ -2,28 +2,17 @@ using System;
 using System.Data;
 using System.Data.Common;
 
-using pellaVo.gsEnum;
-using pellaVo.gsCommon;
-using pellaVo.gsLanguaje;
+using static pellaVo.gsEnum;
+using static pellaVo.gsLanguaje;
 
 using pellaVo.Data;
-using pellaVo.Data.gsParsingMethod;
 
 using pellaVo.Persistence;
-using pellaVo.Persistence.gsDataBase;
-using pellaVo.Persistence.gsPersistence;
 
 using pellaVo.Abstract;
-using pellaVo.Abstract.gsAbstractCommon;
+using static pellaVo.Abstract.gsAbstractCommon;
 
-using cDevices_NLogic;
-using gsDevices_NLogic;
 
-using pellaVo.WPF.gsCommon;
-using cGlobales;
-using SIOGLib;
-using pellaVo.gsCommon.DataTypes.gsClientes;
-using pellaVo.gsCommon.DataTypes.gsEmpresa;
 
 namespace EVTEREL
 {
@@ -41,7 +30,7 @@ namespace EVTEREL
 
 			WindowParent = theParent;
 
-			gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKindCard;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
 			HelpCaption = "";
 			HelpMessage = "";
@@ -60,7 +49,7 @@ namespace EVTEREL
 
 			// The editor has no bound field, so the count lives only in the editor's current value
 			// and is read back through its name.
-			EditorAdd("main", EditorKindEnum.EDITORKIND_ALPHANUMERIC, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Número de Comensales"),  null,"DM_NUMERIC_0DEC");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Número de Comensales"),  null,"DM_NUMERIC_0DEC");
 
 		}
 
@@ -104,7 +93,7 @@ namespace EVTEREL
                         }
                         catch
                         {
-                            new gsAbstractMessage(WindowParent) {Kind=pellaVo.gsMessage.MensajeKind.gsMessageKindINFORMATION,
+                            new gsAbstractMessage(WindowParent) {Kind=pellaVo.gsMessage.MensajeKind.Information,
                                 Message=gsLanguaje.GetLanguajeString("El valor introducido no es correcto."),
                                 StackTrace=""}.Run(WindowParent);
                             return false;
@@ -114,7 +103,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage(WindowParent)
                         {
-                            Kind = pellaVo.gsMessage.MensajeKind.gsMessageKindINFORMATION,
+                            Kind = pellaVo.gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("No ha introducido ningún valor."),
                             StackTrace = ""
                         }.Run(WindowParent);
@@ -160,7 +149,7 @@ namespace EVTEREL
 		{
 			WindowParent = theParent;
 
-			gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKindCard;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
 			HelpCaption = "";
 			HelpMessage = "";
@@ -179,9 +168,9 @@ namespace EVTEREL
 		{
 			base.CreateFields();
 
-			EditorAdd("main", EditorKindEnum.EDITORKIND_ALPHANUMERIC, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"),"DM_CODIGO_20");
-			EditorAdd("main", EditorKindEnum.EDITORKIND_ALPHANUMERIC, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"),"DM_NOMBRE_60");
-			EditorAdd("main", EditorKindEnum.EDITORKIND_DATABASE, "Ed_Tarifa", null, 420, 140, 155, gsLanguaje.GetLanguajeString("Tarifa"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"),"DM_TARIFAS_VENTA");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"),"DM_CODIGO_20");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"),"DM_NOMBRE_60");
+			EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Tarifa", null, 420, 140, 155, gsLanguaje.GetLanguajeString("Tarifa"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"),"DM_TARIFAS_VENTA");
 
 		}
 	}
@@ -198,7 +187,7 @@ namespace EVTEREL
 		{
 			WindowParent = theParent;
 
-			gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKindCard;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
 			HelpCaption = "";
 			HelpMessage = "";
@@ -217,15 +206,15 @@ namespace EVTEREL
 		{
 			base.CreateFields();
 
-			EditorAdd("puestos", EditorKindEnum.EDITORKIND_ALPHANUMERIC, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Codigo"),"DM_CODIGO_20");
-			EditorAdd("puestos", EditorKindEnum.EDITORKIND_ALPHANUMERIC, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Nombre"),"DM_NOMBRE_60");
-			EditorAdd("puestos", EditorKindEnum.EDITORKIND_DATABASE, "Ed_Tipo", null, 20, 200, 125, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Tipo"),"DM_TIPO_PUESTO");
+			EditorAdd("puestos", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Codigo"),"DM_CODIGO_20");
+			EditorAdd("puestos", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Nombre"),"DM_NOMBRE_60");
+			EditorAdd("puestos", EditorKindEnum.ComboBox, "Ed_Tipo", null, 20, 200, 125, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Tipo"),"DM_TIPO_PUESTO");
 			// The zone editor is bound to Zona_Codigo, the same column that generated tables take
 			// from the current zone's Codigo.
-			EditorAdd("puestos", EditorKindEnum.EDITORKIND_DATABASE, "Ed_Zona", null, 220, 200, 125, gsLanguaje.GetLanguajeString("Zona"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Zona_Codigo"),"DM_ZONAS");
+			EditorAdd("puestos", EditorKindEnum.ComboBox, "Ed_Zona", null, 220, 200, 125, gsLanguaje.GetLanguajeString("Zona"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Zona_Codigo"),"DM_ZONAS");
 			
-			EditorAdd("puestos", EditorKindEnum.EDITORKIND_ALPHANUMERIC, "Ed_comensales", null, 20, 260, 125, gsLanguaje.GetLanguajeString("Nº Comensales"), GetDataSourceFindById("puestos").FieldCollectionFindByName("NumComensales"), "DM_NUMERIC_0DEC");
-			EditorAdd("puestos", EditorKindEnum.EDITORKIND_BOOLEAN, "Ed_Agrupable", null, 220, 274, 130, 40, gsLanguaje.GetLanguajeString("Agrupable"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Agrupable"), "DM_AGRUPABLE");
+			EditorAdd("puestos", EditorKindEnum.Edit, "Ed_comensales", null, 20, 260, 125, gsLanguaje.GetLanguajeString("Nº Comensales"), GetDataSourceFindById("puestos").FieldCollectionFindByName("NumComensales"), "DM_NUMERIC_0DEC");
+			EditorAdd("puestos", EditorKindEnum.Switch, "Ed_Agrupable", null, 220, 274, 130, 40, gsLanguaje.GetLanguajeString("Agrupable"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Agrupable"), "DM_AGRUPABLE");
 
 		}
 	}
@@ -242,7 +231,7 @@ namespace EVTEREL
 		{
 			WindowParent = theParent;
 
-			gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKindCard;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
 			HelpCaption = "";
 			HelpMessage = "";
@@ -261,10 +250,10 @@ namespace EVTEREL
 		{
 			base.CreateFields();
             
-			EditorAdd("main", EditorKindEnum.EDITORKIND_LABEL, "Ed_Label", null, 20, 80, 340, 100, gsLanguaje.GetHelpString("INFOGENERARPUESTOS"), null, null);
+			EditorAdd("main", EditorKindEnum.Label, "Ed_Label", null, 20, 80, 340, 100, gsLanguaje.GetHelpString("INFOGENERARPUESTOS"), null, null);
             // This is an unbound editor, like the diner-count card. Its text is read only when
             // button 0 is pressed.
-            EditorAdd("main", EditorKindEnum.EDITORKIND_ALPHANUMERIC, "Ed_Referencia", null, 20, 220, 160, 50, gsLanguaje.GetLanguajeString("Número de Puestos"), null,"DM_NUMERIC_0DEC");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Referencia", null, 20, 220, 160, 50, gsLanguaje.GetLanguajeString("Número de Puestos"), null,"DM_NUMERIC_0DEC");
 
 		}
 
@@ -287,20 +276,20 @@ namespace EVTEREL
 						
 						if (!ProcesaGeneracionPuestos(newvalue))
 						{
-							new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.gsMessageKindINFORMATION, Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al intentar crear los puestos."), StackTrace = "" }.Run(WindowParent);
+							new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al intentar crear los puestos."), StackTrace = "" }.Run(WindowParent);
 							// Both outcomes return true, so the card treats the action as finished
 							// even when creating the tables failed.
 							return true;
 						}
 						else
 						{
-							new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.gsMessageKindSTANDARD, Message = gsLanguaje.GetLanguajeString("Los puestos se han creado correctamente."), StackTrace = "" }.Run(WindowParent);
+							new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("Los puestos se han creado correctamente."), StackTrace = "" }.Run(WindowParent);
 							return true;
 						}
 					}
 					else
 					{
-                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.gsMessageKindINFORMATION, Message = gsLanguaje.GetLanguajeString("Introduzca el número de puestos a crear."), StackTrace = "" }.Run(WindowParent);
+                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("Introduzca el número de puestos a crear."), StackTrace = "" }.Run(WindowParent);
 						return false;
 					}
 

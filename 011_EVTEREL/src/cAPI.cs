@@ -8,8 +8,6 @@ using pellaVo.Abstract;
 using CustomPrinterLib;
 using InterchangeDataLib;
 using pellaVo.Devices;
-using pellaVo.Automation;
-using pellaVo.Resources;
 using pellaVo;
 
 namespace EVTEREL
@@ -517,7 +515,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.FreeDataEntry;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Selección de la fecha y la hora";
             HelpMessage = "HELPFECHAHORA";
         }

@@ -1,8 +1,8 @@
 using System;
 using System.Data;
 using pellaVo;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using pellaVo.Data;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
@@ -32,7 +32,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.tbStandardTemporal;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             base.HelpCaption = "Ayuda - Gestión de Familias y Artículos";
             base.HelpMessage = "HELPARTICULOS";
         }
@@ -50,7 +50,7 @@ namespace EVTEREL
             FieldAdd("main", "Imagen", "DM_IMAGEN", false, false, "noimage.png");
             FieldAdd("main", "Color", "", false, false, null);
 
-            EditorAdd("main", EditorKindEnum.gsEditorBindedGrid, "Grv_Familias", null,
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Familias", null,
                         20, 130, 180, 470, gsLanguaje.GetLanguajeString("Lista de Familias"),
                         GetDataSourceFindById("main"), true, "");
 
@@ -63,7 +63,7 @@ namespace EVTEREL
             e.GridRows = 9;
             e.GridItemsWidth = 125;
             e.GridItemsHeight = 45;
-            e.ButtonsGridMode = ButtonsGridModeEnum.gsOnlyButtonsGrid;
+            e.ButtonsGridMode = ButtonsGridModeEnum.SelectionONEPLUS;
             e.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             e.FieldImage = GetDataSourceFindById("main").FieldCollectionFindByName("Imagen");
             e.FieldOrder = GetDataSourceFindById("main").FieldCollectionFindByName("Orden");
@@ -100,7 +100,7 @@ namespace EVTEREL
             FieldAdd("articulos", "FuerzaSuplementos", "DM_FUERZASUPLEMENTOS", true, false, "N");
             FieldAdd("articulos", "Visible", "DM_VISIBLE", true, false, "S");
 
-            EditorAdd("main", EditorKindEnum.gsEditorBindedGrid, "Grv_Articulos", null,
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null,
                         300, 130, 614, 470, gsLanguaje.GetLanguajeString("Lista de Artículos"),
                         GetDataSourceFindById("articulos"), true, "");
 
@@ -113,7 +113,7 @@ namespace EVTEREL
             e.GridRows = 4;
             e.GridItemsWidth = 95;
             e.GridItemsHeight = 105;
-            e.ButtonsGridMode = ButtonsGridModeEnum.gsOnlyButtonsGrid;
+            e.ButtonsGridMode = ButtonsGridModeEnum.SelectionONEPLUS;
             e.FieldCodigo = GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo");
             e.FieldImage = GetDataSourceFindById("articulos").FieldCollectionFindByName("Imagen");
             e.FieldOrder = GetDataSourceFindById("articulos").FieldCollectionFindByName("Orden");
@@ -127,13 +127,13 @@ namespace EVTEREL
             e.GridOrderByText = true;
             e.GridCanChangeValues = false;
 
-            EditorAdd("main", EditorKindEnum.gsEditorButton, "Bt_ButtonGrid", null,
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null,
                         50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("main"), true, "");
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
 
 
             // The list layout repeats the family button grid but sets no FieldColor here.
-            EditorAdd("grid", EditorKindEnum.gsEditorBindedGrid, "Grv_Familias", null,
+            EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Familias", null,
                         20, 130, 180, 470, gsLanguaje.GetLanguajeString("Lista de Familias"),
                         GetDataSourceFindById("main"), true, "");
 
@@ -146,7 +146,7 @@ namespace EVTEREL
             e.GridRows = 9;
             e.GridItemsWidth = 125;
             e.GridItemsHeight = 45;
-            e.ButtonsGridMode = ButtonsGridModeEnum.gsOnlyButtonsGrid;
+            e.ButtonsGridMode = ButtonsGridModeEnum.SelectionONEPLUS;
             e.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             e.FieldImage = GetDataSourceFindById("main").FieldCollectionFindByName("Imagen");
             e.FieldOrder = GetDataSourceFindById("main").FieldCollectionFindByName("Orden");
@@ -160,26 +160,26 @@ namespace EVTEREL
 
             // In the list layout, articles are shown as a plain grid with text editors bound to
             // the articles source instead of buttons.
-            EditorAdd("grid", EditorKindEnum.gsEditorGrid, "Gr_Articulos", null,
+            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Articulos", null,
                         300, 130, 614, 470, gsLanguaje.GetLanguajeString("Lista de Artículos"),
                         GetDataSourceFindById("articulos"), true, "");
 
-            EditorAdd("grid", EditorKindEnum.gsEditorText, "Ed_Codigo",
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo",
                         GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Articulos"),
                         50, 170, 70, gsLanguaje.GetLanguajeString("Código"),
                         GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
 
-            EditorAdd("grid", EditorKindEnum.gsEditorText, "Ed_Nombre",
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre",
                         GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Articulos"),
                         50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"),
                         GetDataSourceFindById("articulos").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
 
-            EditorAdd("grid", EditorKindEnum.gsEditorText, "Ed_Estado",
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Estado",
                         GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Articulos"),
                         50, 210, 100, gsLanguaje.GetLanguajeString("Estado"),
                         GetDataSourceFindById("articulos").FieldCollectionFindByName("Estado"), "DM_ESTADO");
 
-            EditorAdd("grid", EditorKindEnum.gsEditorButton, "Bt_ButtonGridView", null,
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null,
                         50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true, "");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
 
@@ -256,16 +256,16 @@ namespace EVTEREL
             // The two actions switch between the button layout, "main", and the list layout,
             // "grid". Each one is only registered on the layout it leaves.
             ActionAdd("main", 0, "ButtonGrid", "ButtonGrid",
-                        ToolBarAction.gsTba_ChangeGUI, "grid");
+                        ToolBarAction.ChangeView, "grid");
             ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView",
-                        ToolBarAction.gsTba_ChangeGUI, "main");
+                        ToolBarAction.ChangeView, "main");
 
             // Acciones para artículos
-            ActionAdd("mainarticulos", 3, "Duplicar", "Duplicar", ToolBarAction.gsTba_Specific, "articulos", pellaVo.WPF.gsCore.ToolBar_Duplicar);
-            ActionAdd("gridarticulos", 3, "Duplicar", "Duplicar", ToolBarAction.gsTba_Specific, "articulos", pellaVo.WPF.gsCore.ToolBar_Duplicar);
+            ActionAdd("mainarticulos", 3, "Duplicar", "Duplicar", ToolBarAction.Custom, "articulos", pellaVo.WPF.gsCore.ToolBar_Duplicar);
+            ActionAdd("gridarticulos", 3, "Duplicar", "Duplicar", ToolBarAction.Custom, "articulos", pellaVo.WPF.gsCore.ToolBar_Duplicar);
 
-            ActionAdd("mainarticulos", 4, "Diferenciaciones", "Difer.", ToolBarAction.gsTba_Specific, "articulos", pellaVo.WPF.gsCore.ToolBar_Diferenciaciones);
-            ActionAdd("gridarticulos", 4, "Diferenciaciones", "Difer.", ToolBarAction.gsTba_Specific, "articulos", pellaVo.WPF.gsCore.ToolBar_Diferenciaciones);
+            ActionAdd("mainarticulos", 4, "Diferenciaciones", "Difer.", ToolBarAction.Custom, "articulos", pellaVo.WPF.gsCore.ToolBar_Diferenciaciones);
+            ActionAdd("gridarticulos", 4, "Diferenciaciones", "Difer.", ToolBarAction.Custom, "articulos", pellaVo.WPF.gsCore.ToolBar_Diferenciaciones);
             // Variant management stays disabled unless the client setting is exactly "S". Any
             // other value, or a missing one, disables the action on both toolbars.
             string s = gsConfigData.GetConfig("CLNT", "DIFERENCIACIONESSINO");
@@ -303,14 +303,14 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.gsTba_New:
+                case ToolBarAction.Insert:
                     {
                         switch (gsA.DataSourceId)
                         {
                             case "main":
                                 cFamilias_Card cFC = new cFamilias_Card(WindowParent);
                                 cFC.CardCaption = gsLanguaje.GetLanguajeString("Crear nueva Familia");
-                                cFC.CardKind = CardKind.gsCrtNew;
+                                cFC.CardKind = CardKind.Insert;
                                 cFC.CardParent = WindowParent;
                                 cFC.DataSources = DataSources;
                                 cFC.CreateLayout("main");
@@ -318,7 +318,7 @@ namespace EVTEREL
                             case "articulos":
                                 cArticulos_Card cAC = new cArticulos_Card(WindowParent);
                                 cAC.CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Artículo");
-                                cAC.CardKind = CardKind.gsCrtNew;
+                                cAC.CardKind = CardKind.Insert;
                                 cAC.CardParent = WindowParent;
                                 cAC.DataSources = DataSources;
                                 cAC.CreateLayout("articulos");
@@ -327,14 +327,14 @@ namespace EVTEREL
                     }
                     break;
 
-                case ToolBarAction.gsTba_Change:
+                case ToolBarAction.Edit:
                     {
                         switch (gsA.DataSourceId)
                         {
                             case "main":
                                 cFamilias_Card cFC = new cFamilias_Card(WindowParent);
                                 cFC.CardCaption = gsLanguaje.GetLanguajeString("Modificar Familia existente");
-                                cFC.CardKind = CardKind.gsCrtModify;
+                                cFC.CardKind = CardKind.Edit;
                                 cFC.CardParent = WindowParent;
                                 cFC.DataSources = DataSources;
                                 cFC.CreateLayout("main");
@@ -342,7 +342,7 @@ namespace EVTEREL
                             case "articulos":
                                 cArticulos_Card cAC = new cArticulos_Card(WindowParent);
                                 cAC.CardCaption = gsLanguaje.GetLanguajeString("Modificar Artículo existente");
-                                cAC.CardKind = CardKind.gsCrtModify;
+                                cAC.CardKind = CardKind.Edit;
                                 cAC.CardParent = WindowParent;
                                 cAC.DataSources = DataSources;
                                 cAC.CreateLayout("articulos");
@@ -351,7 +351,7 @@ namespace EVTEREL
                     }
                     break;
 
-                case ToolBarAction.gsTba_Specific:
+                case ToolBarAction.Custom:
                     {
                         switch (gsA.Codigo)
                         {
@@ -382,7 +382,7 @@ namespace EVTEREL
             if (GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current == null)
             {
                 gsAbstractMessage gsAM = new gsAbstractMessage(WindowParent);
-                gsAM.Kind = MensajeKind.gsMK_Information;
+                gsAM.Kind = MensajeKind.Information;
                 gsAM.Message = gsLanguaje.GetLanguajeString("No tiene ningún artículo seleccionado.");
                 gsAM.StackTrace = "";
                 gsAM.Run(WindowParent);
@@ -393,7 +393,7 @@ namespace EVTEREL
             // The variant screen works only on the code of the selected article.
             cBrowse.Master = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("Codigo");
             cBrowse.CardCaption = gsLanguaje.GetLanguajeString("Gestionar Diferenciaciones");
-            cBrowse.CardKind = CardKind.gsCrtBrowse;
+            cBrowse.CardKind = CardKind.Unbound;
             cBrowse.CardParent = WindowParent;
             cBrowse.CreateLayout("main");
             cBrowse.Close();
@@ -405,7 +405,7 @@ namespace EVTEREL
             if (GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current == null)
             {
                 gsAbstractMessage gsAM = new gsAbstractMessage(WindowParent);
-                gsAM.Kind = MensajeKind.gsMK_Information;
+                gsAM.Kind = MensajeKind.Information;
                 gsAM.Message = gsLanguaje.GetLanguajeString("No tiene ningún artículo seleccionado.");
                 gsAM.StackTrace = "";
                 gsAM.Run(WindowParent);
@@ -414,7 +414,7 @@ namespace EVTEREL
 
             cArticulos_NuevoCodigo cBrowse = new cArticulos_NuevoCodigo(WindowParent);
             cBrowse.CardCaption = gsLanguaje.GetLanguajeString("Nuevo Código");
-            cBrowse.CardKind = CardKind.gsCrtBrowse;
+            cBrowse.CardKind = CardKind.Unbound;
             cBrowse.CardParent = WindowParent;
             cBrowse.NuevoCodigoButtonClick += new cArticulos_NuevoCodigo.NuevoCodigoButtonClickHandler(cIF_C_NuevoCodigoButtonClick);
             cBrowse.CreateLayout("main");
@@ -444,7 +444,7 @@ namespace EVTEREL
                 if (nexist)
                 {
                     gsAbstractMessage gsAM = new gsAbstractMessage(WindowParent);
-                    gsAM.Kind = MensajeKind.gsMK_Information;
+                    gsAM.Kind = MensajeKind.Information;
                     gsAM.Message = gsLanguaje.GetLanguajeString("El código de artículo seleccionado ya existe.");
                     gsAM.StackTrace = "";
                     gsAM.Run(WindowParent);
@@ -467,7 +467,7 @@ namespace EVTEREL
                     {
                         cArticulos_Card cAC = new cArticulos_Card(WindowParent);
                         cAC.CardCaption = gsLanguaje.GetLanguajeString("Modificar Artículo existente");
-                        cAC.CardKind = CardKind.gsCrtModify;
+                        cAC.CardKind = CardKind.Edit;
                         cAC.CardParent = WindowParent;
                         cAC.DataSources = DataSources;
                         cAC.CreateLayout("articulos");
@@ -477,7 +477,7 @@ namespace EVTEREL
                 catch (Exception e)
                 {
                     gsAbstractMessage gsAM = new gsAbstractMessage(WindowParent);
-                    gsAM.Kind = MensajeKind.gsMK_Error;
+                    gsAM.Kind = MensajeKind.Error;
                     gsAM.Message = e.Message;
                     gsAM.StackTrace = e.StackTrace;
                     gsAM.StackTrace = "";
@@ -692,7 +692,7 @@ namespace EVTEREL
             if (!purge)
             {
                 gsAbstractMessage gsAM = new gsAbstractMessage(WindowParent);
-                gsAM.Kind = MensajeKind.gsMK_Information;
+                gsAM.Kind = MensajeKind.Information;
                 gsAM.Message = problema;
                 gsAM.StackTrace = "";
                 gsAM.Run(WindowParent);
@@ -716,7 +716,7 @@ namespace EVTEREL
             if (!purge)
             {
                 gsAbstractMessage gsAM = new gsAbstractMessage(WindowParent);
-                gsAM.Kind = MensajeKind.gsMK_Information;
+                gsAM.Kind = MensajeKind.Information;
                 gsAM.Message = problema;
                 gsAM.StackTrace = "";
                 gsAM.Run(WindowParent);

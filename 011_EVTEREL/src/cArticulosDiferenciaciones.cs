@@ -3,11 +3,12 @@ using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -20,7 +21,7 @@ namespace EVTEREL
             : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.DataInline;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 700;
@@ -60,9 +61,9 @@ namespace EVTEREL
             EditorAdd("main", EditorKindEnum.Image, "Edd_Imagen", null, 30, 60, 100, 90, null, GetDataSourceFindById("articulo").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
 
             EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 20, 180, 580, 420, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("articulos"), true, "");
-            EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.Edit, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Estado"), "DM_ESTADO");
 
             FieldAdd("tarifas", "Codigo", "DM_CODIGO_20", true, true);
             FieldAdd("tarifas", "Nombre", "DM_NOMBRE_60", true, true);
@@ -116,12 +117,12 @@ namespace EVTEREL
         protected override void CreateActions()
         {
             base.CreateActions();
-            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.Grid, "grid");
+            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
 
             ActionAdd("mainarticulos", 0, "Edit", "Editar", ToolBarAction.Edit, "articulos");
             ActionAdd("mainarticulos", 1, "Delete", "Eliminar", ToolBarAction.Delete, "articulos");
-            ActionAdd("mainarticulos", 2, "Delete ALL", "Eliminar TODO", ToolBarAction.ShowAuxiliarCard, "articulos", gsCore.ToolBar_BorrarTodo);
-            ActionAdd("mainarticulos", 3, "Automatico", "Generar", ToolBarAction.ShowAuxiliarCard, "articulos", gsCore.ToolBar_Completar);
+            ActionAdd("mainarticulos", 2, "Delete ALL", "Eliminar TODO", ToolBarAction.Custom, "articulos", gsCore.ToolBar_BorrarTodo);
+            ActionAdd("mainarticulos", 3, "Automatico", "Generar", ToolBarAction.Custom, "articulos", gsCore.ToolBar_Completar);
         
         }
 
@@ -149,7 +150,7 @@ namespace EVTEREL
             if (result == false)
             {
                 gsAbstractMessage del_mes = new gsAbstractMessage(WindowParent);
-                del_mes.Kind = MensajeKind.OnlyAccept;
+                del_mes.Kind = MensajeKind.Information;
                 del_mes.Message = r_message;
                 del_mes.StackTrace = "";
                 del_mes.Run(WindowParent);
@@ -192,7 +193,7 @@ namespace EVTEREL
 
                  // Both auxiliary actions share one ToolBarAction value. They are told apart by
                  // gsA.Codigo, which must match the names given in CreateActions.
-                 case ToolBarAction.ShowAuxiliarCard:
+                 case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Automatico":
@@ -223,7 +224,7 @@ namespace EVTEREL
 
             cArticulos_Card card = new cArticulos_Card(WindowParent);
             card.CardCaption = gsLanguaje.GetLanguajeString("Modificar Artículo existente") ;
-            card.CardKind = CardKind.Input;
+            card.CardKind = CardKind.Unbound;
             card.CardParent = WindowParent;
             // The card works on this screen's own DataSources, so any edit it makes lands in the
             // grid's current row.
@@ -246,7 +247,7 @@ namespace EVTEREL
             // The wizard generates children for the same parent this screen lists.
             card.Master = Master;
             card.CardCaption = gsLanguaje.GetLanguajeString("Generar Diferenciaciones");
-            card.CardKind = CardKind.InputAuto;
+            card.CardKind = CardKind.Unbound;
             card.CardParent = WindowParent;
             card.CreateLayout("main");
             // The card is closed after CreateLayout returns.
@@ -259,7 +260,7 @@ namespace EVTEREL
             bool result;
             string r_msg;
             gsAbstractMessage mes = new gsAbstractMessage(WindowParent);
-            mes.Kind = MensajeKind.OnlyAccept;
+            mes.Kind = MensajeKind.Information;
             mes.Message = gsLanguaje.GetLanguajeString("¿Está seguro que desea eliminar todas las diferenciaciones?");
             mes.StackTrace = "";
             // A null dialog result counts as not confirmed, so nothing is deleted.
@@ -295,7 +296,7 @@ namespace EVTEREL
                     // the user is told that not everything was deleted.
                     cQuestions.SetArticuloHasChildren(Master, WindowParent, "S");
                     mes = new gsAbstractMessage(WindowParent);
-                    mes.Kind = MensajeKind.OnlyAccept;
+                    mes.Kind = MensajeKind.Information;
                     mes.Message = gsLanguaje.GetLanguajeString("No se han podido borrar todas las diferenciaciones.");
                     mes.StackTrace = "";
                     mes.Run(WindowParent);

@@ -5,8 +5,7 @@ using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
 using pellaVo.Data;
-using pellaVo.gsFunctions;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -16,7 +15,7 @@ namespace EVTEREL
             : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKind_Consolidated;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 660;
@@ -44,7 +43,7 @@ namespace EVTEREL
 
                 // The editor id equals the property's Codigo. HayAlgoSeleccionado and AddLevel
                 // look the grid up again by this name.
-                EditorAdd("main", EditorKindEnum.EditorKind_GridView, Propiedades.Rows[i].Field<string>("Codigo"), null, 20 + (j * width), 80, width - 20, 470, Propiedades.Rows[i].Field<string>("Nombre"), GetDataSourceFindById(Propiedades.Rows[i].Field<string>("Codigo")), true, "");
+                EditorAdd("main", EditorKindEnum.ButtonsGrid, Propiedades.Rows[i].Field<string>("Codigo"), null, 20 + (j * width), 80, width - 20, 470, Propiedades.Rows[i].Field<string>("Nombre"), GetDataSourceFindById(Propiedades.Rows[i].Field<string>("Codigo")), true, "");
 
                 gsEditor Editor = GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[i].Field<string>("Codigo"));
                 Editor.GridOrderMode = gsGridOrderModeEnum.gsGridOrderMode_None;
@@ -57,7 +56,7 @@ namespace EVTEREL
                 Editor.GridItemsWidth = width - 80;
                 Editor.GridItemsHeight = 46;
 
-                Editor.ButtonsGridMode = ButtonsGridModeEnum.ButtonGridLong;
+                Editor.ButtonsGridMode = ButtonsGridModeEnum.Selection;
                 Editor.FieldCodigo = GetDataSourceFindById(Propiedades.Rows[i].Field<string>("Codigo")).FieldCollectionFindByName("Codigo");
                 Editor.FieldImage = null;
                 Editor.FieldOrder = null;
@@ -134,7 +133,7 @@ namespace EVTEREL
                     else
                     {
                         gsAbstractMessage Mess = new gsAbstractMessage(WindowParent);
-                        Mess.Kind = pellaVo.gsMessage.MensajeKind.MessageKind_OK;
+                        Mess.Kind = pellaVo.gsMessage.MensajeKind.Information;
                         Mess.Message = gsLanguaje.GetLanguajeString("No tiene ningún valor seleccionado.");
                         Mess.StackTrace = "";
                         Mess.Run(WindowParent);
@@ -172,7 +171,7 @@ namespace EVTEREL
             catch (Exception ex)
             {
                 gsAbstractMessage Mess = new gsAbstractMessage(WindowParent);
-                Mess.Kind = pellaVo.gsMessage.MensajeKind.MessageKind_Error;
+                Mess.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mess.Message = ex.Message;
                 Mess.StackTrace = ex.StackTrace;
                 Mess.Run(WindowParent);

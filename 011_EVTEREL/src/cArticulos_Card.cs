@@ -15,6 +15,7 @@ using System.IO;
 using System.Windows.Media.Imaging;
 
 using System.Windows.Threading;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -35,7 +36,7 @@ namespace EVTEREL
             : base(null) 
 		{
 			WindowParent = theParent;
-			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Plano;
+			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             
 			HelpCaption		= "";
 			HelpMessage		= "";
@@ -59,24 +60,24 @@ namespace EVTEREL
 
             // Everything on the card is built before the scanner is opened; the detail grids bind
             // to the tables prepared just above.
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTabComponent, "Ed_TabComponent", null, 20, 80, 760, 565, "", null, null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTab, "Ed_Tab1", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Datos Básicos", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabComponent, "Ed_TabComponent", null, 20, 80, 760, 565, "", null, null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab1", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Datos Básicos", null);
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Codigo", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 10, 100, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_Codigo", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 10, 100, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCheck, "Ed_Estado", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 130, 16, 130, 40, pellaVo.gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Estado"), "DM_ESTADO");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCheck, "Ed_Visible", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 270, 16, 130, 40, pellaVo.gsLanguaje.GetLanguajeString("Visible"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Visible"), "DM_VISIBLE");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCheck, "Ed_Balanza", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 410, 16, 145, 40, pellaVo.gsLanguaje.GetLanguajeString("Balanza"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Balanza"), "DM_BALANZA_ARTICULO");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edImage, "Ed_Imagen", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 420, 68, 155, 150, pellaVo.gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_Estado", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 130, 16, 130, 40, pellaVo.gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_Visible", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 270, 16, 130, 40, pellaVo.gsLanguaje.GetLanguajeString("Visible"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Visible"), "DM_VISIBLE");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_Balanza", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 410, 16, 145, 40, pellaVo.gsLanguaje.GetLanguajeString("Balanza"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Balanza"), "DM_BALANZA_ARTICULO");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Image, "Ed_Imagen", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 420, 68, 155, 150, pellaVo.gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Nombre", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 70, 350, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_CodigoBarras", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 180, 125, pellaVo.gsLanguaje.GetLanguajeString("Cod. Barras"), GetDataSourceFindById("articulos").FieldCollectionFindByName("CodBarras"), "DM_NOMBRE_50");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_Nombre", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 70, 350, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_CodigoBarras", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 180, 125, pellaVo.gsLanguaje.GetLanguajeString("Cod. Barras"), GetDataSourceFindById("articulos").FieldCollectionFindByName("CodBarras"), "DM_NOMBRE_50");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCombo, "Ed_Familia", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 220, 180, 200, pellaVo.gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Familia"), "DM_FAMILIA");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCombo, "Ed_Iva", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 240, 150, 50, pellaVo.gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("articulos").FieldCollectionFindByName("IVA"), "DM_IMPUESTOS");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCombo, "Ed_Iva2", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 180, 240, 150, 50, pellaVo.gsLanguaje.GetLanguajeString("Impuestos2"), GetDataSourceFindById("articulos").FieldCollectionFindByName("IVA2"), "DM_IMPUESTOS");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCombo, "Ed_TipoArticulo", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 330, 240, 110, 50, pellaVo.gsLanguaje.GetLanguajeString("Tipo de Artículo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Tipo"), "DM_TIPO_ARTICULO");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCombo, "Ed_PrecioLibre", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 460, 240, 110, 50, pellaVo.gsLanguaje.GetLanguajeString("Precio Libre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("PrecioLibre"), "DM_PRECIOLIBRE");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_Familia", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 220, 180, 200, pellaVo.gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Familia"), "DM_FAMILIA");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_Iva", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 240, 150, 50, pellaVo.gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("articulos").FieldCollectionFindByName("IVA"), "DM_IMPUESTOS");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_Iva2", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 180, 240, 150, 50, pellaVo.gsLanguaje.GetLanguajeString("Impuestos2"), GetDataSourceFindById("articulos").FieldCollectionFindByName("IVA2"), "DM_IMPUESTOS");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_TipoArticulo", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 330, 240, 110, 50, pellaVo.gsLanguaje.GetLanguajeString("Tipo de Artículo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Tipo"), "DM_TIPO_ARTICULO");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_PrecioLibre", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 460, 240, 110, 50, pellaVo.gsLanguaje.GetLanguajeString("Precio Libre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("PrecioLibre"), "DM_PRECIOLIBRE");
 
             DeviceSCN = dDevices.LoadDeviceSCN();
             if (DeviceSCN != null)
@@ -85,67 +86,67 @@ namespace EVTEREL
                 DeviceSCN.InitAsync();
             }
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edDetail, "Gr_Tarifas", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 305, 550, 250, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("tarifas"), false, "");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Tarifas", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 305, 550, 250, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("tarifas"), false, "");
             // The tariff grid columns are read-only except the amount, which is the only value
             // written back on save.
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Codigo", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Nombre", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Familia", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("TipoTarifa"), "DM_TIPO_TARIFA", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Importe", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, pellaVo.gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Importe"), "DM_MONEY", false);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("TipoTarifa"), "DM_TIPO_TARIFA", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, pellaVo.gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Importe"), "DM_MONEY", false);
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Imagen").FieldColor = GetDataSourceFindById("articulos").FieldCollectionFindByName("Color");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTab, "Ed_Tab2", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Stocks", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab2", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Stocks", null);
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_StMin", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 20, 150, pellaVo.gsLanguaje.GetLanguajeString("Stock Mínimo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("StMin"), "DM_NUMERIC_3DEC");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_StMax", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 190, 20, 150, pellaVo.gsLanguaje.GetLanguajeString("Stock Máximo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("StMax"), "DM_NUMERIC_3DEC");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCheck, "Ed_Controla", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 90, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Controla Stocks"), GetDataSourceFindById("articulos").FieldCollectionFindByName("ControlaStock"), "DM_CONTROLASTOCK");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCheck, "Ed_Devolucion", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 150, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Permite Devolución"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Devolucion"), "DM_DEVOLUCION");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_StMin", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 20, 150, pellaVo.gsLanguaje.GetLanguajeString("Stock Mínimo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("StMin"), "DM_NUMERIC_3DEC");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_StMax", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 190, 20, 150, pellaVo.gsLanguaje.GetLanguajeString("Stock Máximo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("StMax"), "DM_NUMERIC_3DEC");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_Controla", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 90, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Controla Stocks"), GetDataSourceFindById("articulos").FieldCollectionFindByName("ControlaStock"), "DM_CONTROLASTOCK");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_Devolucion", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 150, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Permite Devolución"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Devolucion"), "DM_DEVOLUCION");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTab, "Ed_Tab3", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Clasificaciones", null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edButton, "Ed_Button_Modificar_Propiedades", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab3"), 510, 10, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edDetail, "Gr_Propiedades", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab3"), 20, 10, 480, 545, gsLanguaje.GetLanguajeString("Lista de Artículos / Clasificaciones"), GetDataSourceFindById("propiedades"), false, "");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Codigo_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Nombre_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Valor_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Valor"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Valor_Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab3", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Clasificaciones", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Propiedades", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab3"), 510, 10, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Propiedades", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab3"), 20, 10, 480, 545, gsLanguaje.GetLanguajeString("Lista de Artículos / Clasificaciones"), GetDataSourceFindById("propiedades"), false, "");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Valor_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Valor"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Valor_Nombre"), "DM_NOMBRE_60", true);
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Button_Modificar_Propiedades").ActionOnClick = GetDataActionFindById("articulos").ActionCollectionFindByName("Ed_Button_Modificar_Propiedades");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTab, "Ed_Tab4", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Suplementos", null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCheck, "Ed_FuerzaSuplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 20, 27, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Fuerza Suplementos"), GetDataSourceFindById("articulos").FieldCollectionFindByName("FuerzaSuplementos"), "DM_FUERZASUPLEMENTOS");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edButton, "Ed_Button_Modificar_Suplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edDetail, "Gr_Suplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Suplementos"), GetDataSourceFindById("suplementos"), false, "");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab4", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Suplementos", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_FuerzaSuplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 20, 27, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Fuerza Suplementos"), GetDataSourceFindById("articulos").FieldCollectionFindByName("FuerzaSuplementos"), "DM_FUERZASUPLEMENTOS");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Suplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Suplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Suplementos"), GetDataSourceFindById("suplementos"), false, "");
             // These columns point at the classification source although they sit in the
             // supplements grid.
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Codigo_Suplemento", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Suplementos"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Nombre_Suplemento", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Suplementos"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo_Suplemento", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Suplementos"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre_Suplemento", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Suplementos"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Button_Modificar_Suplementos").ActionOnClick = GetDataActionFindById("articulos").ActionCollectionFindByName("Ed_Button_Modificar_Suplementos");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTab, "Ed_Tab5", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Modificadores y Grupos de Producción", null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCheck, "Ed_FuerzaModificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 20, 27, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Fuerza Modificadores"), GetDataSourceFindById("articulos").FieldCollectionFindByName("FuerzaModificadores"), "DM_FUERZAMODIFICADORES");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCombo, "Ed_GrupProd", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 260, 20, 180, 50, pellaVo.gsLanguaje.GetLanguajeString("Grupo de Producción"), GetDataSourceFindById("articulos").FieldCollectionFindByName("GrupoProd"), "DM_GRUPOS_PRODUCCION");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edLabel, "Ed_LabelImpresoras", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 460, 20, 140, 50, "", null, "DM_NOMBRE_60");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edButton, "Ed_Button_Modificar_Modificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edDetail, "Gr_Modificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Modificadores"), GetDataSourceFindById("modificadores"), false, "");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Codigo_Modificador", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Modificadores"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("modificadores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Nombre_Modificador", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Modificadores"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("modificadores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab5", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Modificadores y Grupos de Producción", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_FuerzaModificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 20, 27, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Fuerza Modificadores"), GetDataSourceFindById("articulos").FieldCollectionFindByName("FuerzaModificadores"), "DM_FUERZAMODIFICADORES");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_GrupProd", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 260, 20, 180, 50, pellaVo.gsLanguaje.GetLanguajeString("Grupo de Producción"), GetDataSourceFindById("articulos").FieldCollectionFindByName("GrupoProd"), "DM_GRUPOS_PRODUCCION");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Label, "Ed_LabelImpresoras", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 460, 20, 140, 50, "", null, "DM_NOMBRE_60");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Modificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Modificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Modificadores"), GetDataSourceFindById("modificadores"), false, "");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo_Modificador", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Modificadores"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("modificadores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre_Modificador", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Modificadores"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("modificadores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Button_Modificar_Modificadores").ActionOnClick = GetDataActionFindById("articulos").ActionCollectionFindByName("Ed_Button_Modificar_Modificadores");
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_GrupProd").OnCurrentValueChanged += new gsEditor.CurrentValueChangedHandler(cArticulos_Card_GrupoProduccion_OnCurrentValueChanged);
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTab, "Ed_Tab6", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Packs", null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edCombo, "Ed_TipoPack", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 20, 10, 180, 50, pellaVo.gsLanguaje.GetLanguajeString("Tipo de Pack"), GetDataSourceFindById("articulos").FieldCollectionFindByName("TipoPack"), "DM_PACKS");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edButton, "Ed_Button_Insertar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Insertar"), null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edButton, "Ed_Button_Eliminar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 140, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Eliminar"), null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edDetail, "Gr_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Packs"), GetDataSourceFindById("packs"), false, "");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Codigo_Pack", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("packs").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Nombre_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("packs").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Grupo_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Grupo"), GetDataSourceFindById("packs").FieldCollectionFindByName("NombreGrupo"), "DM_CODIGO_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab6", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Packs", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_TipoPack", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 20, 10, 180, 50, pellaVo.gsLanguaje.GetLanguajeString("Tipo de Pack"), GetDataSourceFindById("articulos").FieldCollectionFindByName("TipoPack"), "DM_PACKS");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Insertar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Insertar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Eliminar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 140, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Eliminar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Packs"), GetDataSourceFindById("packs"), false, "");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo_Pack", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("packs").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("packs").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Grupo_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Grupo"), GetDataSourceFindById("packs").FieldCollectionFindByName("NombreGrupo"), "DM_CODIGO_60", true);
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edTab, "Ed_Tab7", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Pad", null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edImage, "Ed_Imagen_Pad", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab7"), 20, 10, 150, 150, pellaVo.gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("pad").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.edText, "Ed_Info_Pad", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab7"), 20, 170, 575, 370, pellaVo.gsLanguaje.GetLanguajeString("Información"), GetDataSourceFindById("pad").FieldCollectionFindByName("Info"), "DM_MEMO", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab7", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Pad", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Image, "Ed_Imagen_Pad", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab7"), 20, 10, 150, 150, pellaVo.gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("pad").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_Info_Pad", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab7"), 20, 170, 575, 370, pellaVo.gsLanguaje.GetLanguajeString("Información"), GetDataSourceFindById("pad").FieldCollectionFindByName("Info"), "DM_MEMO", true);
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Imagen_Pad").BW = false;
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Imagen_Pad").MaxImageWidth = 200;
@@ -190,11 +191,11 @@ namespace EVTEREL
 		{
 			base.CreateActions();
 
-            ActionAdd("articulos", 0, "Ed_Button_Modificar_Propiedades", "Ed_Button_Modificar_Propiedades", gsEnum.ToolBarAction.Button, null);
-            ActionAdd("articulos", 0, "Ed_Button_Modificar_Suplementos", "Ed_Button_Modificar_Suplementos", gsEnum.ToolBarAction.Button, null);
-            ActionAdd("articulos", 0, "Ed_Button_Modificar_Modificadores", "Ed_Button_Modificar_Modificadores", gsEnum.ToolBarAction.Button, null);
-            ActionAdd("articulos", 0, "Ed_Button_Insertar_Producto", "Ed_Button_Insertar_Producto", gsEnum.ToolBarAction.Button, null);
-            ActionAdd("articulos", 0, "Ed_Button_Eliminar_Producto", "Ed_Button_Eliminar_Producto", gsEnum.ToolBarAction.Button, null);
+            ActionAdd("articulos", 0, "Ed_Button_Modificar_Propiedades", "Ed_Button_Modificar_Propiedades", gsEnum.ToolBarAction.Custom, null);
+            ActionAdd("articulos", 0, "Ed_Button_Modificar_Suplementos", "Ed_Button_Modificar_Suplementos", gsEnum.ToolBarAction.Custom, null);
+            ActionAdd("articulos", 0, "Ed_Button_Modificar_Modificadores", "Ed_Button_Modificar_Modificadores", gsEnum.ToolBarAction.Custom, null);
+            ActionAdd("articulos", 0, "Ed_Button_Insertar_Producto", "Ed_Button_Insertar_Producto", gsEnum.ToolBarAction.Custom, null);
+            ActionAdd("articulos", 0, "Ed_Button_Eliminar_Producto", "Ed_Button_Eliminar_Producto", gsEnum.ToolBarAction.Custom, null);
 		}
 		//******************************************************************
 		protected override void ViewInitialized()
@@ -203,7 +204,7 @@ namespace EVTEREL
 
             // Only a new item is prefilled from the values remembered at the last insert; an empty
             // remembered value leaves the field as it is.
-            if (CardKind == gsEnum.CardKind.ckInsert)
+            if (CardKind == gsEnum.CardKind.Insert)
             {
                 if (cArticulos_Last.Impuestos != null && cArticulos_Last.Impuestos != "")
                     GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.SetField<string>("IVA", cArticulos_Last.Impuestos);
@@ -426,7 +427,7 @@ namespace EVTEREL
                 else
                 {
                     gsAbstractMessage Guardar = new gsAbstractMessage(WindowParent);
-                    Guardar.Kind = pellaVo.gsMessage.MensajeKind.mkQuestion;
+                    Guardar.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                     Guardar.Message = pellaVo.gsLanguaje.GetLanguajeString("El código de barras introducido está asignado a otro artículo.");
                     Guardar.StackTrace = "";
                     Guardar.Run(WindowParent);
@@ -451,7 +452,7 @@ namespace EVTEREL
             {
                 // On insert the tax, scale, free price and type just used are remembered, so the
                 // next new item starts with the same values.
-                if (CardKind == gsEnum.CardKind.ckInsert)
+                if (CardKind == gsEnum.CardKind.Insert)
                 {
                     cArticulos_Last.Impuestos = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("IVA");
                     cArticulos_Last.Balanza = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("Balanza");
@@ -550,7 +551,7 @@ namespace EVTEREL
 		{
 			switch(gsA.Action)
 			{
-				case gsEnum.ToolBarAction.Button:
+				case gsEnum.ToolBarAction.Custom:
 
                     switch(gsA.Codigo)
 					{
@@ -560,7 +561,7 @@ namespace EVTEREL
                             {
                                 cArticulos_ModificarPropiedad CArt_ModP = new cArticulos_ModificarPropiedad(WindowParent);
                                 CArt_ModP.CardCaption = gsLanguaje.GetLanguajeString("Modificar clasificación");
-                                CArt_ModP.CardKind = gsEnum.CardKind.ckUpdate;
+                                CArt_ModP.CardKind = gsEnum.CardKind.Edit;
                                 CArt_ModP.CardParent = WindowParent;
                                 CArt_ModP.SetValueButtonClick += new cArticulos_ModificarPropiedad.SetValueButtonClickHandler(cAMP_SetValueButtonClick);
                                 CArt_ModP.Propiedad = GetDataSourceFindById("propiedades").DatabaseTable.BindingSource.Current.Field<string>("Codigo");
@@ -576,7 +577,7 @@ namespace EVTEREL
 
                             cArticulos_ModificarSuplementos CArt_ModSup = new cArticulos_ModificarSuplementos(WindowParent);
                             CArt_ModSup.CardCaption = gsLanguaje.GetLanguajeString("Modificar suplementos");
-                            CArt_ModSup.CardKind = gsEnum.CardKind.ckUpdate;
+                            CArt_ModSup.CardKind = gsEnum.CardKind.Edit;
                             CArt_ModSup.CardParent = WindowParent;
                             CArt_ModSup.SetValueButtonClick += new cArticulos_ModificarSuplementos.SetValueButtonClickHandler(cAMS_SetValueButtonClick);
                             CArt_ModSup.Suplementos.Clear();
@@ -592,7 +593,7 @@ namespace EVTEREL
 
                             cArticulos_ModificarModificadores CArt_ModMod = new cArticulos_ModificarModificadores(WindowParent);
                             CArt_ModMod.CardCaption = gsLanguaje.GetLanguajeString("Modificar modificadores");
-                            CArt_ModMod.CardKind = gsEnum.CardKind.ckUpdate;
+                            CArt_ModMod.CardKind = gsEnum.CardKind.Edit;
                             CArt_ModMod.CardParent = WindowParent;
                             CArt_ModMod.SetValueButtonClick += new cArticulos_ModificarModificadores.SetValueButtonClickHandler(cAMM_SetValueButtonClick);
                             CArt_ModMod.Modificadores.Clear();
@@ -614,7 +615,7 @@ namespace EVTEREL
                                     GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("TipoPack") == "")
                                 {
                                     gsAbstractMessage Insertar = new gsAbstractMessage(WindowParent);
-                                    Insertar.Kind = pellaVo.gsMessage.MensajeKind.mkQuestion;
+                                    Insertar.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                                     Insertar.Message = pellaVo.gsLanguaje.GetLanguajeString("No puede insertar ningún producto hasta que no seleccione el tipo de pack.");
                                     Insertar.StackTrace = "";
                                     Insertar.Run(WindowParent);
@@ -623,7 +624,7 @@ namespace EVTEREL
 
                                 cArticulos_ModificarPack CArt_ModPack = new cArticulos_ModificarPack(WindowParent);
                                 CArt_ModPack.CardCaption = gsLanguaje.GetLanguajeString("Insertar producto en el pack");
-                                CArt_ModPack.CardKind = gsEnum.CardKind.ckUpdate;
+                                CArt_ModPack.CardKind = gsEnum.CardKind.Edit;
                                 CArt_ModPack.CardParent = WindowParent;
                                 CArt_ModPack.TipoPack = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("TipoPack");
                                 CArt_ModPack.SetValueButtonClick += new cArticulos_ModificarPack.SetValueButtonClickHandler(cAPK_SetValueButtonClick);
@@ -639,7 +640,7 @@ namespace EVTEREL
                             if (GetDataSourceFindById("packs").DatabaseTable.BindingSource.Current != null)
                             {
                                 gsAbstractMessage Delete = new gsAbstractMessage(WindowParent);
-                                Delete.Kind = pellaVo.gsMessage.MensajeKind.mkQuestion;
+                                Delete.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                                 Delete.Message = pellaVo.gsLanguaje.GetLanguajeString("¿Está seguro que desea eliminar el producto?");
                                 Delete.StackTrace = "";
                                 if (Delete.Run(WindowParent) == true)
@@ -655,7 +656,7 @@ namespace EVTEREL
                             else
                             {
                                 gsAbstractMessage Delete = new gsAbstractMessage(WindowParent);
-                                Delete.Kind = pellaVo.gsMessage.MensajeKind.mkQuestion;
+                                Delete.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                                 Delete.Message = pellaVo.gsLanguaje.GetLanguajeString("No tiene ningún producto seleccionado.");
                                 Delete.StackTrace = "";
                                 Delete.Run(WindowParent);
@@ -725,7 +726,7 @@ namespace EVTEREL
                 catch (Exception e)
                 {
                     gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                    Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                    Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                     Mensaje.Message = e.Message;
                     Mensaje.StackTrace = e.StackTrace;
                     Mensaje.Run(WindowParent);
@@ -775,7 +776,7 @@ namespace EVTEREL
                 catch (Exception e)
                 {
                     gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                    Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                    Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                     Mensaje.Message = e.Message;
                     Mensaje.StackTrace = e.StackTrace;
                     Mensaje.Run(WindowParent);
@@ -826,7 +827,7 @@ namespace EVTEREL
                 catch (Exception e)
                 {
                     gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                    Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                    Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                     Mensaje.Message = e.Message;
                     Mensaje.StackTrace = e.StackTrace;
                     Mensaje.Run(WindowParent);
@@ -921,7 +922,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -978,7 +979,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1019,7 +1020,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1060,7 +1061,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1124,7 +1125,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1167,7 +1168,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1217,7 +1218,7 @@ namespace EVTEREL
                     System.Data.DataRow DR;
                     // For an existing item each active tariff is looked up separately; a tariff
                     // with no stored price shows 0.
-                    if (CodigoArticulo != null && CardKind != gsEnum.CardKind.ckInsert)
+                    if (CodigoArticulo != null && CardKind != gsEnum.CardKind.Insert)
                     {//Estamos modificando un artículo, por lo que consultamos el precio del artículo
                         gsGenericDataSource GDS_Aux = new gsGenericDataSource(WindowParent);
                         GDS_Aux.ConnectionId = "main";
@@ -1255,7 +1256,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1305,7 +1306,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1343,7 +1344,7 @@ namespace EVTEREL
                 {
                     System.Data.DataRow DRNuevo;
 
-                    if (CodigoArticulo != null && CardKind != gsEnum.CardKind.ckInsert)
+                    if (CodigoArticulo != null && CardKind != gsEnum.CardKind.Insert)
                     {//Estamos modificando un artículo, por lo que consultamos el valor de la propiedad
                         gsGenericDataSource GDS_Aux = new gsGenericDataSource(WindowParent);
                         GDS_Aux.ConnectionId = "main";
@@ -1404,7 +1405,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1452,7 +1453,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1510,7 +1511,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1553,7 +1554,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1609,7 +1610,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1650,7 +1651,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1730,7 +1731,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1772,7 +1773,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1820,7 +1821,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);
@@ -1863,7 +1864,7 @@ namespace EVTEREL
             catch (Exception e)
             {
                 gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
-                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.mkError;
+                Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 Mensaje.Message = e.Message;
                 Mensaje.StackTrace = e.StackTrace;
                 Mensaje.Run(WindowParent);

@@ -21,7 +21,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.KindComponent;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 660; CardWidth = 660;
@@ -43,7 +43,7 @@ namespace EVTEREL
             FieldAdd("modificadores", "Color", "", false, false);
 
 
-            EditorAdd("main", EditorKindEnum.ekGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), GetDataSourceFindById("modificadores"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), GetDataSourceFindById("modificadores"), true);
 
             gsEditor geGrid = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Articulos");
 
@@ -55,7 +55,7 @@ namespace EVTEREL
             geGrid.GridRows = 4;
             geGrid.GridItemsWidth = 95;
             geGrid.GridItemsHeight = 105;
-            geGrid.ButtonsGridMode = ButtonsGridModeEnum.gsButtonsGridModeWithoutGroup;
+            geGrid.ButtonsGridMode = ButtonsGridModeEnum.Selection;
             geGrid.FieldCodigo = GetDataSourceFindById("modificadores").FieldCollectionFindByName("Codigo");
             geGrid.FieldImage = GetDataSourceFindById("modificadores").FieldCollectionFindByName("Imagen");
             geGrid.FieldSelected = GetDataSourceFindById("modificadores").FieldCollectionFindByName("Estado");
@@ -221,7 +221,7 @@ namespace EVTEREL
             }
             catch (Exception e)
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
             }
         }
 
@@ -268,7 +268,7 @@ namespace EVTEREL
             }
             catch (Exception e)
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
             }
         }
 

@@ -7,6 +7,7 @@ using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -31,7 +32,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.KindComponent;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 640; CardWidth = 800;
@@ -59,15 +60,15 @@ namespace EVTEREL
             FieldAdd("main", "Unbound_Nombre_Familia", "DM_NOMBREFAMILIAS", false, false, true, "Familia");
 
 
-            EditorAdd("main", EditorKindEnum.ekComboBox, "Ed_Referencia", null, 20, 60, 240, 50, gsLanguaje.GetLanguajeString("Grupo"), null, "DM_STRING");
-            EditorAdd("main", EditorKindEnum.ekEdit, "Ed_Filtro", null, 20, 120, 200, gsLanguaje.GetLanguajeString("Filtro"), null, "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.ekButton, "Bt_ButtonArticulosFiltro", null, 230, 137, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Referencia", null, 20, 60, 240, 50, gsLanguaje.GetLanguajeString("Grupo"), null, "DM_STRING");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Filtro", null, 20, 120, 200, gsLanguaje.GetLanguajeString("Filtro"), null, "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonArticulosFiltro", null, 230, 137, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true);
 
-            EditorAdd("main", EditorKindEnum.ekGroup, "Gr_Articulos", null, 20, 180, 584, 380, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true);
-            EditorAdd("main", EditorKindEnum.ekEdit, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", EditorKindEnum.ekEdit, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.ekEdit, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBREFAMILIAS");
-            EditorAdd("main", EditorKindEnum.ekImage, "Ed_Imagen", null, 620, 180, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 20, 180, 584, 380, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBREFAMILIAS");
+            EditorAdd("main", EditorKindEnum.Image, "Ed_Imagen", null, 620, 180, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
 
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonArticulosFiltro").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonArticulosFiltro");
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Referencia").IsEditable = false;
@@ -86,7 +87,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", 0, "Bt_ButtonArticulosFiltro", "Bt_ButtonArticulosFiltro", ToolBarAction.taDocumentNew, "main");
+            ActionAdd("main", 0, "Bt_ButtonArticulosFiltro", "Bt_ButtonArticulosFiltro", ToolBarAction.Custom, "main");
         }
 
         
@@ -148,7 +149,7 @@ namespace EVTEREL
 
             switch (gsA.Action)
             {
-                case ToolBarAction.taDocumentNew:
+                case ToolBarAction.Custom:
 
                     switch (gsA.Codigo)
                     {
@@ -219,13 +220,13 @@ namespace EVTEREL
                         }
                         else
                         {
-                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkInformation, Message = gsLanguaje.GetLanguajeString("No ha seleccionado ningún artículo."), StackTrace = "" }.Run(WindowParent);
+                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No ha seleccionado ningún artículo."), StackTrace = "" }.Run(WindowParent);
                             return false;
                         }
                     }
                     catch
                     {
-                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkInformation, Message = gsLanguaje.GetLanguajeString("El grupo introducido no es correcto."), StackTrace = "" }.Run(WindowParent);
+                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("El grupo introducido no es correcto."), StackTrace = "" }.Run(WindowParent);
                         return false;
                     }
 
@@ -233,7 +234,7 @@ namespace EVTEREL
                 }
                 else
                 {
-                    new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkInformation, Message = gsLanguaje.GetLanguajeString("No ha introducido ningún grupo."), StackTrace = "" }.Run(WindowParent);
+                    new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No ha introducido ningún grupo."), StackTrace = "" }.Run(WindowParent);
                     return false;
                 }
 
@@ -264,5 +265,14 @@ namespace EVTEREL
         }
         }
 
+    }
+    /// <summary>
+    /// One entry of the pack value combo: Codigo is the stored key (DataSourceListKey) and Nombre the
+    /// shown text (DataSourceListPath), read by binding, so both are properties.
+    /// </summary>
+    public class cArticulos_ModificarPack_Lookup
+    {
+        public string Codigo { get; set; }
+        public string Nombre { get; set; }
     }
 }

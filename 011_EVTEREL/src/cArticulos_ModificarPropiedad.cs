@@ -1,10 +1,9 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
-using pellaVo.WPF.UserControls;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -13,6 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media.Effects;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -31,7 +31,7 @@ namespace EVTEREL
           : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsGenericDataForm_OnlyShow;
+            gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 240;
@@ -41,7 +41,7 @@ namespace EVTEREL
         protected override void CreateFields()
         {
             base.CreateFields();
-            EditorAdd("main", EditorKindEnum.gseditCombobox, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Valor"), null, "DM_STRING");
+            EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Valor"), null, "DM_STRING");
         }
 
         protected override void ViewInitialized()
@@ -121,7 +121,7 @@ namespace EVTEREL
                         catch
                         {
                             gsAbstractMessage Message = new gsAbstractMessage(WindowParent);
-                            Message.Kind = pellaVo.gsMessage.MensajeKind.mkOk;
+                            Message.Kind = pellaVo.gsMessage.MensajeKind.Information;
                             Message.Message = gsLanguaje.GetLanguajeString("El texto introducido no es correcto.");
                             Message.StackTrace = "";
                             Message.Run(WindowParent);
@@ -132,7 +132,7 @@ namespace EVTEREL
                     else
                     {
                         gsAbstractMessage Message = new gsAbstractMessage(WindowParent);
-                        Message.Kind = pellaVo.gsMessage.MensajeKind.mkOk;
+                        Message.Kind = pellaVo.gsMessage.MensajeKind.Information;
                         Message.Message = gsLanguaje.GetLanguajeString("No ha introducido ningún texto.");
                         Message.StackTrace = "";
                         Message.Run(WindowParent);
@@ -164,5 +164,14 @@ namespace EVTEREL
                 default: return false;
             }
         }
+    }
+    /// <summary>
+    /// One entry of the property value combo: Codigo is the stored key (DataSourceListKey) and Nombre the
+    /// shown text (DataSourceListPath), read by binding, so both are properties.
+    /// </summary>
+    public class cArticulos_ModificarPropiedad_Lookup
+    {
+        public string Codigo { get; set; }
+        public string Nombre { get; set; }
     }
 }

@@ -30,7 +30,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.KindComponent;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 660; CardWidth = 660;
@@ -52,7 +52,7 @@ namespace EVTEREL
             FieldAdd("suplementos", "Color", "", false, false);
 
 
-            EditorAdd("main", EditorKindEnum.ekGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Suplementos"), GetDataSourceFindById("suplementos"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Suplementos"), GetDataSourceFindById("suplementos"), true);
 
             gsEditor geGrid = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Articulos");
 
@@ -64,7 +64,7 @@ namespace EVTEREL
             geGrid.GridRows = 4;
             geGrid.GridItemsWidth = 95;
             geGrid.GridItemsHeight = 105;
-            geGrid.ButtonsGridMode = ButtonsGridModeEnum.gsButtonsGridModeWithoutGroup;
+            geGrid.ButtonsGridMode = ButtonsGridModeEnum.Selection;
             geGrid.FieldCodigo = GetDataSourceFindById("suplementos").FieldCollectionFindByName("Codigo");
             geGrid.FieldImage = GetDataSourceFindById("suplementos").FieldCollectionFindByName("Imagen");
             geGrid.FieldSelected = GetDataSourceFindById("suplementos").FieldCollectionFindByName("Estado");
@@ -231,7 +231,7 @@ namespace EVTEREL
             }
             catch (Exception e)
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
             }
         }
 
@@ -278,7 +278,7 @@ namespace EVTEREL
             }
             catch (Exception e)
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = e.Message, StackTrace = e.StackTrace }.Run(WindowParent);
             }
         }
 

@@ -5,8 +5,7 @@ using pellaVo;
 using pellaVo.Persistence;
 using pellaVo.Data;
 using pellaVo.Abstract;
-using pellaVo.gsFunctions;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 
 
 namespace EVTEREL
@@ -17,7 +16,7 @@ namespace EVTEREL
             : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKind_Consolidated;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 240;
@@ -35,7 +34,7 @@ namespace EVTEREL
         {
             base.CreateFields();
 
-            EditorAdd("main", EditorKindEnum.EditorKind_StringEditor, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Nuevo Código"), (gsField)null, "DM_STRING");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Nuevo Código"), (gsField)null, "DM_STRING");
 
         }
 
@@ -133,7 +132,7 @@ namespace EVTEREL
                         catch
                         {
                             gsAbstractMessage Mess = new gsAbstractMessage(WindowParent);
-                            Mess.Kind = pellaVo.gsMessage.MensajeKind.MessageKind_OK;
+                            Mess.Kind = pellaVo.gsMessage.MensajeKind.Information;
                             Mess.Message = gsLanguaje.GetLanguajeString("El texto introducido no es correcto.");
                             Mess.StackTrace = "";
                             Mess.Run(WindowParent);
@@ -145,7 +144,7 @@ namespace EVTEREL
                     else
                     {
                         gsAbstractMessage Mess = new gsAbstractMessage(WindowParent);
-                        Mess.Kind = pellaVo.gsMessage.MensajeKind.MessageKind_OK;
+                        Mess.Kind = pellaVo.gsMessage.MensajeKind.Information;
                         Mess.Message = gsLanguaje.GetLanguajeString("No ha introducido ningún texto.");
                         Mess.StackTrace = "";
                         Mess.Run(WindowParent);

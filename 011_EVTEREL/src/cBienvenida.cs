@@ -53,12 +53,12 @@ namespace EVTEREL
             {
                 case 0:
 					//Label: x=200, y=270, ancho=624, alto=200;
-					base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.MLabel, "Lb_Fin", null, 200, 270, 624, 200, "HELPREF:BIENVENIDAONE", null, "DM_STRING");
+					base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Label, "Lb_Fin", null, 200, 270, 624, 200, "HELPREF:BIENVENIDAONE", null, "DM_STRING");
                     return;
 
                 case 1:
 					//Label: x=200, y=270, ancho=624, alto=200;
-					base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.MLabel, "Lb_Fin", null, 200, 270, 624, 200, "HELPREF:BIENVENIDAPRO", null, "DM_STRING");
+					base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Label, "Lb_Fin", null, 200, 270, 624, 200, "HELPREF:BIENVENIDAPRO", null, "DM_STRING");
 					return;
             }
         }

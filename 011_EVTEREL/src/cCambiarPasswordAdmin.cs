@@ -58,7 +58,7 @@ namespace EVTEREL
             base.Parent = pAP._ContentCanvas;
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsGenericCard;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 
             HelpCaption = "Ayuda - Cambiar Contraseña usuario Admin";
             HelpMessage = "HELPCAMBIARPASSWORDUSUARIOADMIN";
@@ -204,7 +204,7 @@ namespace EVTEREL
         {
             new gsAbstractMessage(this.WindowParent)
             {
-                Kind = gsMessage.MensajeKind.warning,
+                Kind = gsMessage.MensajeKind.Alert,
                 Message = alert,
                 StackTrace = ""
             }.Run(this);
@@ -214,7 +214,7 @@ namespace EVTEREL
         {
             new gsAbstractMessage(this.WindowParent)
             {
-                Kind = gsMessage.MensajeKind.error,
+                Kind = gsMessage.MensajeKind.Error,
                 Message = error,
                 StackTrace = ""
             }.Run(this); ;
@@ -224,7 +224,7 @@ namespace EVTEREL
         {
             new gsAbstractMessage(this.WindowParent)
             {
-                Kind = gsMessage.MensajeKind.information,
+                Kind = gsMessage.MensajeKind.Information,
                 Message = info,
                 StackTrace = ""
             }.Run(this);

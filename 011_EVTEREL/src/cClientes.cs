@@ -29,7 +29,7 @@ namespace EVTEREL
             Parent = pAP._ContentCanvas;
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsCard_Normal;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Mantenimiento de Clientes";
             HelpMessage = "HELPCLIENTES";
 
@@ -60,11 +60,11 @@ namespace EVTEREL
             base.FieldAdd("main", "CodigoTarjeta", "DM_CODIGO_50", false, false, null);
             base.FieldAdd("main", "Observaciones", "DM_MEMO", false, false);
 
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseGrid, "Gr_Clientes", null, 50, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Clientes"), this.GetDataSourceFindById("main"),true, "");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_NIF", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Clientes", null, 50, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Clientes"), this.GetDataSourceFindById("main"),true, "");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_NIF", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
         }
         protected override void CreateDataConnection()
         {
@@ -102,7 +102,7 @@ namespace EVTEREL
                 pellaVo.gsMessage Mensaje;
 
                 Mensaje = new pellaVo.gsMessage();
-                Mensaje.Kind = gsMessage.MensajeKind.gsOk;
+                Mensaje.Kind = gsMessage.MensajeKind.Information;
                 Mensaje.Message = strMessageCantDelete;
                 Mensaje.StackTrace = "";
                 TheMessage = new gsAbstractMessage(WindowParent);
@@ -127,20 +127,20 @@ namespace EVTEREL
         {
             switch(gsA.Action)
             {
-                case gsEnum.ToolBarAction.gsActionInsert:
+                case gsEnum.ToolBarAction.Insert:
                     cClientes_Card gsGenericDataForm_Add = new cClientes_Card(WindowParent);
                     gsGenericDataForm_Add.CardCaption = gsLanguaje.GetLanguajeString("Insertar Cliente");
-                    gsGenericDataForm_Add.CardKind = gsEnum.CardKind.gsDataInsert;
+                    gsGenericDataForm_Add.CardKind = gsEnum.CardKind.Insert;
                     // DataSources has to be assigned before CreateLayout, because the card's
                     // fields bind to the "main" source.
                     gsGenericDataForm_Add.DataSources = this.DataSources;
                     gsGenericDataForm_Add.CardParent = WindowParent;
                     gsGenericDataForm_Add.CreateLayout("main");
                     break;
-                case gsEnum.ToolBarAction.gsActionUpdate:
+                case gsEnum.ToolBarAction.Edit:
                     cClientes_Card gsGenericDataForm_Mod = new cClientes_Card(WindowParent);
                     gsGenericDataForm_Mod.CardCaption = gsLanguaje.GetLanguajeString("Modificar Cliente");
-                    gsGenericDataForm_Mod.CardKind = gsEnum.CardKind.gsDataUpdate;
+                    gsGenericDataForm_Mod.CardKind = gsEnum.CardKind.Edit;
                     gsGenericDataForm_Mod.CardParent = WindowParent;
                     gsGenericDataForm_Mod.DataSources = this.DataSources;
                     gsGenericDataForm_Mod.CreateLayout("main");

@@ -26,7 +26,7 @@ namespace EVTEREL
         public cClientes_Card(object theParent): base(null)
         {
             this.WindowParent = theParent;
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsCard_Normal;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             this.CardHeight = 760;
@@ -35,31 +35,31 @@ namespace EVTEREL
         protected override void CreateFields()
         {
             base.CreateFields();
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"),this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"),"DM_CODIGO_20");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseStatus, "Ed_Estado", null, 390, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Nombre", null, 20, 140, 500, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Direccion", null, 20, 200, 300, gsLanguaje.GetLanguajeString("Dirección"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_CPostal", null, 340, 200, 180, gsLanguaje.GetLanguajeString("CPostal"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Provincia", null, 340, 260, 180, gsLanguaje.GetLanguajeString("Provincia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_NIF", null, 20, 320, 150, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Telefono", null, 190, 320, 150, gsLanguaje.GetLanguajeString("Teléfono"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseLookupList, "Ed_Descuento", null, 360, 320, 140, 50, gsLanguaje.GetLanguajeString("Descuento"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Descuento"), "DM_DESCUENTOS");
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_EMAIL", null, 20, 380, 300, gsLanguaje.GetLanguajeString("e-mail"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Email"), "DM_NOMBRE_60");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"),this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"),"DM_CODIGO_20");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Switch, "Ed_Estado", null, 390, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 500, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Direccion", null, 20, 200, 300, gsLanguaje.GetLanguajeString("Dirección"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_CPostal", null, 340, 200, 180, gsLanguaje.GetLanguajeString("CPostal"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Provincia", null, 340, 260, 180, gsLanguaje.GetLanguajeString("Provincia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_NIF", null, 20, 320, 150, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Telefono", null, 190, 320, 150, gsLanguaje.GetLanguajeString("Teléfono"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Descuento", null, 360, 320, 140, 50, gsLanguaje.GetLanguajeString("Descuento"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Descuento"), "DM_DESCUENTOS");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_EMAIL", null, 20, 380, 300, gsLanguaje.GetLanguajeString("e-mail"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Email"), "DM_NOMBRE_60");
 
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseLookupList, "Ed_Tarifa", null, 340, 380, 150, gsLanguaje.GetLanguajeString("Tarifa Especial"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"), "DM_TARIFAS_VENTA");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Tarifa", null, 340, 380, 150, gsLanguaje.GetLanguajeString("Tarifa Especial"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"), "DM_TARIFAS_VENTA");
 
             // The surcharge status and the consent-form button are only created in the Spain
             // region, so any code that looks up "Ed_Recargo" or "Ed_LOPD" must check the region
             // first.
             if (cCore.IsRegionSpain())
             {
-                base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseStatus, "Ed_Recargo", null, 180, 86, 160, 40, gsLanguaje.GetLanguajeString("Recargo"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Recargo"), "DM_RECARGO");
-                base.EditorAdd("main", gsEnum.EditorKindEnum.gsEditButton, "Ed_LOPD", null, 350, 450, 80, gsLanguaje.GetLanguajeString("LOPD"), null, "DM_CODIGO_50");
+                base.EditorAdd("main", gsEnum.EditorKindEnum.Switch, "Ed_Recargo", null, 180, 86, 160, 40, gsLanguaje.GetLanguajeString("Recargo"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Recargo"), "DM_RECARGO");
+                base.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Ed_LOPD", null, 350, 450, 80, gsLanguaje.GetLanguajeString("LOPD"), null, "DM_CODIGO_50");
             }
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_CodigoTarjeta", null, 20, 440, 300, gsLanguaje.GetLanguajeString("Tarjeta Cliente"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CodigoTarjeta"), "DM_CODIGO_50");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_CodigoTarjeta", null, 20, 440, 300, gsLanguaje.GetLanguajeString("Tarjeta Cliente"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CodigoTarjeta"), "DM_CODIGO_50");
 
-            base.EditorAdd("main", gsEnum.EditorKindEnum.gsDataBaseEdit, "Ed_Observaciones", null, 20, 500, 500, 180, gsLanguaje.GetLanguajeString("Observaciones"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Observaciones"), "DM_MEMO");
+            base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Observaciones", null, 20, 500, 500, 180, gsLanguaje.GetLanguajeString("Observaciones"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Observaciones"), "DM_MEMO");
 
             // The card reader is optional: when none is configured LoadDeviceWAN gives null and
             // the card still works, with the card code typed by hand.
@@ -132,7 +132,7 @@ namespace EVTEREL
                 pellaVo.gsMessage Mensaje;
 
                 Mensaje = new pellaVo.gsMessage();
-                Mensaje.Kind = gsMessage.MensajeKind.gsOk;
+                Mensaje.Kind = gsMessage.MensajeKind.Information;
                 Mensaje.Message = gsLanguaje.GetLanguajeString("La tarjeta no continene una codificación válida para usarse en el cliente.");
                 Mensaje.StackTrace = "";
                 TheMessage = new gsAbstractMessage(WindowParent);
@@ -213,7 +213,7 @@ namespace EVTEREL
                 pellaVo.gsMessage Mensaje;
 
                 Mensaje = new pellaVo.gsMessage();
-                Mensaje.Kind = gsMessage.MensajeKind.gsOk;
+                Mensaje.Kind = gsMessage.MensajeKind.Information;
                 Mensaje.Message = gsLanguaje.GetLanguajeString("La tarjeta ya se ha asignado a otro cliente.");
                 Mensaje.StackTrace = "";
                 TheMessage = new gsAbstractMessage(WindowParent);

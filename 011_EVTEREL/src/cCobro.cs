@@ -13,13 +13,14 @@ namespace EVTEREL
     using System.Data;
     using System.Collections.Generic;
     using pellaVo.Data;
-    using pellaVo.gsEnum;
+    using static pellaVo.gsEnum;
     using pellaVo.Devices;
-    using pellaVo.gsMessage;
+    using static pellaVo.gsMessage;
     using System.Windows.Input;
     using System.IO;
     using System.Windows.Threading;
     using System.Globalization;
+    using gsCore = pellaVo.WPF.gsCore;
 
     /// <summary>
     /// Define una clase para generar la card del cobro de un ticket.
@@ -119,7 +120,7 @@ namespace EVTEREL
                 base.PreviewKeyDown += new KeyEventHandler(cCobro_PreviewKeyDown);
             }
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.card;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             base.HelpCaption = "Ayuda - Cobro";
             base.HelpMessage = "HELPCOBRO";
@@ -203,7 +204,7 @@ namespace EVTEREL
         CreateComponents()
         {
             SolidColorBrush sbBrush;
-            if (gsCore.ApplicationTheme == gsCore.ApplicationThemeEnum.gsAppThemeWhite)
+            if (gsCore.ApplicationTheme == gsCore.ApplicationThemeEnum.Gray)
             {
                 sbBrush = new SolidColorBrush(Colors.Black);
             }
@@ -228,7 +229,7 @@ namespace EVTEREL
             this.gvTicket.AllowSorting = false;
             this.gvTicket.AllowDeleting = false;
             this.gvTicket.ElementClass = "LightBlueWhite";
-            this.gvTicket.ButtonsGridMode = ButtonsGridModeEnum.Hidden;
+            this.gvTicket.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             this.gvTicket.GridOrderMode = gsGridOrderModeEnum.gsGridOrder;
             this.gvTicket.Top = 30;
             this.gvTicket.Left = 690;
@@ -352,7 +353,7 @@ namespace EVTEREL
 
             // el control del grid de formas de pago
             this.gvFPago = new gsAbstractEditGridView(base.Parent);
-            this.gvFPago.ButtonsGridMode = ButtonsGridModeEnum.Hidden;
+            this.gvFPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             this.gvFPago.GridOrderMode = gsGridOrderModeEnum.gsGridOrder;
             this.gvFPago.Top = 220;
             this.gvFPago.Left = 40;
@@ -394,7 +395,7 @@ namespace EVTEREL
             this.gvLineasPago.AllowSorting = false;
             this.gvLineasPago.AllowDeleting = false;
             this.gvLineasPago.ElementClass = "Green";
-            this.gvLineasPago.ButtonsGridMode = ButtonsGridModeEnum.Hidden;
+            this.gvLineasPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             this.gvLineasPago.GridOrderMode = gsGridOrderModeEnum.gsGridOrder;
             this.gvLineasPago.Top = 340;
             this.gvLineasPago.Left = 250;
@@ -813,7 +814,7 @@ namespace EVTEREL
             cPopup_Clientes pP = new cPopup_Clientes(this.WindowParent);
 
             pP.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Cliente");
-            pP.CardKind = CardKind.CardSecondLevel;
+            pP.CardKind = CardKind.Unbound;
             pP.CardParent = this.WindowParent;
 
             pP.DataSubscriptors = this.DataSubscriptors;
@@ -873,7 +874,7 @@ namespace EVTEREL
                             this.WindowParent.IsEnabled = false;
 
                             gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                            message.Kind = MensajeKind.gsMsgConfirmation;
+                            message.Kind = MensajeKind.Custom;
                             message.Message = gsLanguaje.GetLanguajeString("No puede eliminar el cliente del ticket si tiene formas de pago aplazadas.");
                             message.StackTrace = "";
                             message.Run(this.WindowParent);
@@ -887,7 +888,7 @@ namespace EVTEREL
                         ((cPopup_Clientes)sender).WindowParent.IsEnabled = false;
 
                         gsAbstractMessage message2 = new gsAbstractMessage(((cPopup_Clientes)sender).WindowParent);
-                        message2.Kind = MensajeKind.gsMsgConfirmation;
+                        message2.Kind = MensajeKind.Custom;
                         message2.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la asignación de cliente al ticket?. Esta operación no elimina el descuento del ticket.");
                         message2.StackTrace = "";
                         if (message2.Run(((cPopup_Clientes)sender).WindowParent) == true)
@@ -919,7 +920,7 @@ namespace EVTEREL
             cPopup_Descuentos pP = new cPopup_Descuentos(this.WindowParent);
 
             pP.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Descuento");
-            pP.CardKind = CardKind.CardSecondLevel;
+            pP.CardKind = CardKind.Unbound;
             pP.CardParent = this.WindowParent;
 
             pP.DataSubscriptors = this.DataSubscriptors;
@@ -960,7 +961,7 @@ namespace EVTEREL
                         ((cPopup_Descuentos)sender).WindowParent.IsEnabled = false;
 
                         gsAbstractMessage message2 = new gsAbstractMessage(((cPopup_Descuentos)sender).WindowParent);
-                        message2.Kind = MensajeKind.gsMsgConfirmation;
+                        message2.Kind = MensajeKind.Custom;
                         message2.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la asignación del descuento al ticket?.");
                         message2.StackTrace = "";
 
@@ -1055,7 +1056,7 @@ namespace EVTEREL
                     this.WindowParent.IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                    message.Kind = MensajeKind.gsMsgConfirmation;
+                    message.Kind = MensajeKind.Custom;
                     message.Message = gsLanguaje.GetLanguajeString("No puede aplicar una forma de pago aplazada si no tiene un cliente asignado al ticket.");
                     message.StackTrace = "";
                     message.Run(this.WindowParent);
@@ -1102,7 +1103,7 @@ namespace EVTEREL
                     this.WindowParent.IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                    message.Kind = MensajeKind.gsMsgConfirmation;
+                    message.Kind = MensajeKind.Custom;
                     message.Message = gsLanguaje.GetLanguajeString("No se puede utilizar la formade pago VALE el tickets de cobro exacto.");
                     message.StackTrace = "";
                     message.Run(this.WindowParent);
@@ -1121,7 +1122,7 @@ namespace EVTEREL
                     // The cast assumes the message returns true or false.
                     if ((bool)(new gsAbstractMessage(this.WindowParent)
                     {
-                        Kind = MensajeKind.gsMsgConfirmation,
+                        Kind = MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("¿Desea finalizar el ticket, imprimirlo y generar un vale de") + " " + (dtotalcobrado - this.TicketActual.GetCabecera().Importe).ToString("C") + "?",
                         StackTrace = ""
                     }.Run(this.WindowParent)))
@@ -1224,7 +1225,7 @@ namespace EVTEREL
                     this.WindowParent.IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                    message.Kind = MensajeKind.gsMsgConfirmation;
+                    message.Kind = MensajeKind.Custom;
                     message.Message = gsLanguaje.GetLanguajeString("Introduza antes el código del vale a utilizar.");
                     message.StackTrace = "";
                     message.Run(this.WindowParent);
@@ -1276,7 +1277,7 @@ namespace EVTEREL
                                 this.WindowParent.IsEnabled = false;
 
                                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                                message.Kind = MensajeKind.gsMsgConfirmation;
+                                message.Kind = MensajeKind.Custom;
                                 message.Message = gsLanguaje.GetLanguajeString("Vale ya utilizado.");
                                 message.StackTrace = "";
                                 message.Run(this.WindowParent);
@@ -1353,7 +1354,7 @@ namespace EVTEREL
                 this.WindowParent.IsEnabled = false;
 
                 gsAbstractMessage message2 = new gsAbstractMessage(this.WindowParent);
-                message2.Kind = MensajeKind.gsMsgConfirmation;
+                message2.Kind = MensajeKind.Custom;
                 message2.Message = gsLanguaje.GetLanguajeString("Vale no localizado.");
                 message2.StackTrace = "";
                 message2.Run(this.WindowParent);
@@ -1749,7 +1750,7 @@ namespace EVTEREL
                 this.WindowParent.IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                message.Kind = MensajeKind.gsMsgConfirmation;
+                message.Kind = MensajeKind.Custom;
                 message.Message = gsLanguaje.GetLanguajeString("Solo puede utilizar tarjetas de cliente en la pantalla de cobro.");
                 message.StackTrace = "";
                 message.Run(this.WindowParent);
@@ -1772,7 +1773,7 @@ namespace EVTEREL
                 this.WindowParent.IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                message.Kind = MensajeKind.gsMsgConfirmation;
+                message.Kind = MensajeKind.Custom;
                 message.Message = gsLanguaje.GetLanguajeString("No existe un cliente asociado a esta tarjeta.");
                 message.StackTrace = "";
                 message.Run(this.WindowParent);
@@ -1828,7 +1829,7 @@ namespace EVTEREL
                 this.WindowParent.IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                message.Kind = MensajeKind.gsMsgInformation;
+                message.Kind = MensajeKind.Information;
                 message.Message = gsLanguaje.GetLanguajeString("No tiene permiso para abrir el cajón.");
                 message.StackTrace = "";
                 message.Run(this.WindowParent);
@@ -1850,7 +1851,7 @@ namespace EVTEREL
                 this.WindowParent.IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                message.Kind = MensajeKind.gsMsgInformation;
+                message.Kind = MensajeKind.Information;
                 // On a repeated charge the message differs but the same removal loop still runs.
                 if (this.IsRecobro == false)
                 {
@@ -2002,7 +2003,7 @@ namespace EVTEREL
                     this.WindowParent.IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                    message.Kind = MensajeKind.gsMsgInformation;
+                    message.Kind = MensajeKind.Information;
                     message.Message = gsLanguaje.GetLanguajeString("¿Desea cobrar el importe de tarjeta de crédito") + " ( " + importe + " ) " + gsLanguaje.GetLanguajeString("a través del dispositivo de cobro?. Una vez pulse el botón aceptar ya puede introducir la tarjeta de crédito en el dispositivo.");
                     message.StackTrace = "";
                     if (message.Run(this.WindowParent) == true)
@@ -2017,7 +2018,7 @@ namespace EVTEREL
                         {
                             case 0:
                                 message = new gsAbstractMessage(this.WindowParent);
-                                message.Kind = MensajeKind.gsMsgInformation;
+                                message.Kind = MensajeKind.Information;
                                 message.Message = gsLanguaje.GetLanguajeString("Operación de cobro realizada CORRECTAMENTE.");
                                 message.StackTrace = "";
                                 message.Run(this.WindowParent);
@@ -2025,7 +2026,7 @@ namespace EVTEREL
                                 return true;
                             case -1:
                                 message = new gsAbstractMessage(this.WindowParent);
-                                message.Kind = MensajeKind.gsMsgError;
+                                message.Kind = MensajeKind.Error;
                                 message.Message = gsLanguaje.GetLanguajeString("Fallo en la comunicación con el dispositivo de cobro.");
                                 message.StackTrace = "";
                                 message.Run(this.WindowParent);
@@ -2033,7 +2034,7 @@ namespace EVTEREL
                                 return false;
                             case -2:
                                 message = new gsAbstractMessage(this.WindowParent);
-                                message.Kind = MensajeKind.gsMsgConfirmation;
+                                message.Kind = MensajeKind.Custom;
                                 message.Message = gsLanguaje.GetLanguajeString("Operación de cobro NO ACEPTADA.");
                                 message.StackTrace = "";
                                 message.Run(this.WindowParent);
@@ -2079,7 +2080,7 @@ namespace EVTEREL
                 this.WindowParent.IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                message.Kind = MensajeKind.gsMsgInformation;
+                message.Kind = MensajeKind.Information;
                 message.Message = gsLanguaje.GetLanguajeString("Falta dinero para cubrir el importe.");
                 message.StackTrace = "";
 
@@ -2226,7 +2227,7 @@ namespace EVTEREL
                     if (formato == null || formato == "")
                     {
                         gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                        message.Kind = MensajeKind.gsMsgConfirmation;
+                        message.Kind = MensajeKind.Custom;
                         message.Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado.");
                         message.StackTrace = "";
 
@@ -2273,7 +2274,7 @@ namespace EVTEREL
                     if (formato == null || formato == "")
                     {
                         gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-                        message.Kind = MensajeKind.gsMsgConfirmation;
+                        message.Kind = MensajeKind.Custom;
                         message.Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado.");
                         message.StackTrace = "";
                         message.Run(this.WindowParent);
@@ -2304,7 +2305,7 @@ namespace EVTEREL
 
             gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
 
-            message.Kind = MensajeKind.gsMsgConfirmation;
+            message.Kind = MensajeKind.Custom;
             message.Message = gsLanguaje.GetLanguajeString("¿Desea deshacer la separación del ticket?");
             message.StackTrace = "";
             if (message.Run(this.WindowParent) == true)

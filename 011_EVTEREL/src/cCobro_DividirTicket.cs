@@ -3,8 +3,7 @@ using System.Data;
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.db;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System.Windows;
@@ -55,7 +54,7 @@ namespace EVTEREL
             Parent = pAP._ContentCanvas;
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.TableOrView;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "Ayuda - Dividir Ticket";
             this.HelpMessage = "HELPDIVIDIRTICKET";
@@ -119,7 +118,7 @@ namespace EVTEREL
             gvTicketL.AllowDeleting = false;
             gvTicketL.AllowSorting = false;
             gvTicketL.ElementClass = "LightBlue";
-            gvTicketL.ButtonsGridMode = ButtonsGridModeEnum.Description;
+            gvTicketL.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvTicketL.GridOrderMode = gsGridOrderModeEnum.Ordered;
             gvTicketL.Top = 240;
             gvTicketL.Left = 177;
@@ -157,7 +156,7 @@ namespace EVTEREL
             gvTicketR.AllowDeleting = false;
             gvTicketR.AllowSorting = false;
             gvTicketR.ElementClass = "LightBlue";
-            gvTicketR.ButtonsGridMode = ButtonsGridModeEnum.Description;
+            gvTicketR.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvTicketR.GridOrderMode = gsGridOrderModeEnum.Ordered;
             gvTicketR.Top = 240;
             gvTicketR.Left = 537;
@@ -766,7 +765,7 @@ namespace EVTEREL
             // and the no path.
             gsAbstractMessage mensaje = new gsAbstractMessage(WindowParent)
             {
-                Kind = pellaVo.gsMessage.MensajeKind.Question,
+                Kind = pellaVo.gsMessage.MensajeKind.Custom,
                 Message = gsLanguaje.GetLanguajeString("¿Desea deshacer la separación del ticket?"),
                 StackTrace = ""
             };

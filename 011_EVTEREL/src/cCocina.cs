@@ -4,7 +4,6 @@ using CustomPrinterLib;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
 using InterchangeDataLib;
-using pellaVo.Resources;
 using pellaVo;
 using pellaVo.Devices;
 using System.Data;

@@ -44,7 +44,7 @@ namespace EVTEREL
             this.Parent = pAP._ContentCanvas;
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gDInformation;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Parámetros NANO";
             this.HelpMessage = "HELPNANO";
         }
@@ -149,7 +149,7 @@ namespace EVTEREL
         {
             gsWindowMessage msg = new gsWindowMessage(null);
             msg.BeginInit();
-            msg.Kind = gsMessage.MensajeKind.gMKQuestion;
+            msg.Kind = gsMessage.MensajeKind.Custom;
             msg.Message = gsLanguaje.GetLanguajeString("¿Desea realmente sobreescribir tola la información del punto de acceso?");
             msg.StackTrace = "";
             msg.EndInit();
@@ -183,7 +183,7 @@ namespace EVTEREL
 
                     msg = new gsWindowMessage(null);
                     msg.BeginInit();
-                    msg.Kind = gsMessage.MensajeKind.gMKMessage;
+                    msg.Kind = gsMessage.MensajeKind.Information;
                     msg.Message = gsLanguaje.GetLanguajeString("Punto de acceso sincronizado.");
                     msg.StackTrace = "";
                     msg.EndInit();
@@ -195,7 +195,7 @@ namespace EVTEREL
                 {
                     msg = new gsWindowMessage(null);
                     msg.BeginInit();
-                    msg.Kind = gsMessage.MensajeKind.gMKQuestion;
+                    msg.Kind = gsMessage.MensajeKind.Custom;
                     msg.Message = gsLanguaje.GetLanguajeString("No se ha podido sincronizar el punto de acceso.");
                     msg.StackTrace = "";
                     msg.EndInit();
@@ -227,7 +227,7 @@ namespace EVTEREL
 
                 gsWindowMessage msg = new gsWindowMessage(null);
                 msg.BeginInit();
-                msg.Kind = gsMessage.MensajeKind.gMKMessage;
+                msg.Kind = gsMessage.MensajeKind.Information;
                 msg.Message = gsLanguaje.GetLanguajeString("Enlace ahora los mandos. Pulse aceptar o cancelar cuando finalice el proceso.");
                 msg.StackTrace = "";
                 msg.EndInit();
@@ -240,7 +240,7 @@ namespace EVTEREL
             {
                 gsWindowMessage msg = new gsWindowMessage(null);
                 msg.BeginInit();
-                msg.Kind = gsMessage.MensajeKind.gMKQuestion;
+                msg.Kind = gsMessage.MensajeKind.Custom;
                 msg.Message = gsLanguaje.GetLanguajeString("No se ha podido inicializar el dispositivo NANO.");
                 msg.StackTrace = "";
                 msg.EndInit();
@@ -259,7 +259,7 @@ namespace EVTEREL
             // CreateLayout returns, and the popup is closed at the end on every path.
             cPopup_RegistroNano registro = new cPopup_RegistroNano(WindowParent);
             registro.CardCaption = gsLanguaje.GetLanguajeString("Activar licencia NANO.");
-            registro.CardKind = pellaVo.gsEnum.CardKind.crdManual;
+            registro.CardKind = pellaVo.gsEnum.CardKind.Unbound;
             registro.CardParent = WindowParent;            
             registro.CreateLayout("main");
 
@@ -286,7 +286,7 @@ namespace EVTEREL
 
                         new gsAbstractMessage(null)
                         {
-                            Kind = gsMessage.MensajeKind.gMKError,
+                            Kind = gsMessage.MensajeKind.Error,
                             Message = gsLanguaje.GetLanguajeString("No se ha podido inicializar el dispositivo NANO."),
                             StackTrace = ""
                         }.Run(null);
@@ -342,7 +342,7 @@ namespace EVTEREL
 
                         new gsAbstractMessage(null)
                         {
-                            Kind = gsMessage.MensajeKind.gMKError,
+                            Kind = gsMessage.MensajeKind.Error,
                             Message = gsLanguaje.GetLanguajeString("No se ha podido inicializar el dispositivo NANO."),
                             StackTrace = ""
                         }.Run(null);

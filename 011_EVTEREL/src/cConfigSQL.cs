@@ -3,8 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using pellaVo;
-using pellaVo.gsEnum;
-using pellaVo.gsUniqueID;
+using static pellaVo.gsEnum;
+using static pellaVo.gsUniqueID;
 using pellaVo.Abstract;
 using pellaVo.WPF;
 using pellaVo.Data;
@@ -44,7 +44,7 @@ namespace EVTEREL
 			(theParent as Canvas).Children.Clear();
 			(theParent as Canvas).Children.Add(pAP);
 
-			gsGenericDataKind = gsGenericDataKindEnum.gsGDKUnknow;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			HelpCaption = "Ayuda - Configuración SQL";
 			HelpMessage = "HELPCONFSQL";
 		}
@@ -181,13 +181,13 @@ namespace EVTEREL
 			}
 
 			// sg_v2 decides which way the setup goes: if it is missing, creation is offered only
-			// for SETF and SETFRETAIL licences, and every other licence only gets an alert.
+			// for the ProServer licences, and every other licence only gets an alert.
 			if (!mydataconnection.GetDatabaseExists(servidor, "sg_v2", usuario, password))
 			{
 				switch(cCore.GetLicenseKind())
 				{
-					case Product.SETF:
-					case Product.SETFRETAIL:
+					case Product.ProServerDemo:
+					case Product.ProServerRetail:
 						if (ShowAlert("NO SE PUEDE ABRIR LA BASE DE DATOS. ¿Desea crear las Bases de Datos?\nEste proceso puede durar unos minutos."))
 						{
                             try
@@ -320,7 +320,7 @@ namespace EVTEREL
 		protected bool ShowAlert(String alert)
 		{
 			gsAbstractMessage AlertMessage = new gsAbstractMessage(WindowParent);
-			AlertMessage.Kind = gsMessage.MensajeKind.mkWarning;
+			AlertMessage.Kind = gsMessage.MensajeKind.Alert;
 			AlertMessage.Message = alert;
 			AlertMessage.StackTrace = "";
 			bool? mres = AlertMessage.Run(this);
@@ -332,7 +332,7 @@ namespace EVTEREL
 		protected bool ShowError(String error)
 		{
 			gsAbstractMessage AlertMessage = new gsAbstractMessage(WindowParent);
-			AlertMessage.Kind = gsMessage.MensajeKind.mkError;
+			AlertMessage.Kind = gsMessage.MensajeKind.Error;
 			AlertMessage.Message = error;
 			AlertMessage.StackTrace = "";
 			bool? mres = AlertMessage.Run(this);
@@ -342,7 +342,7 @@ namespace EVTEREL
 		protected void ShowInfo(String info)
 		{
 			gsAbstractMessage AlertMessage = new gsAbstractMessage(WindowParent);
-			AlertMessage.Kind = gsMessage.MensajeKind.mkMessage;
+			AlertMessage.Kind = gsMessage.MensajeKind.Information;
 			AlertMessage.Message = info;
 			AlertMessage.StackTrace = "";
 			AlertMessage.Run(this);

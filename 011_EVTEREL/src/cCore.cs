@@ -14,12 +14,11 @@ using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.WPF;
 using pellaVo.Data;
-using pellaVo.Data.gsCommon;
+using static pellaVo.Data.gsCommon;
 using pellaVo.Persistence;
 using pellaVo.Devices;
 using pellaVo.Nano;
 using pellaVo.WebServer.Client;
-using pellaVo.Automation;
 using BindingMode = System.Windows.Data.BindingMode;
 using gsCore = pellaVo.WPF.gsCore;
 using gsResourceManager = pellaVo.gsResourceManager;
@@ -93,6 +92,11 @@ namespace EVTEREL
                 SetServer(value);
             }
         }
+
+        /// <summary>
+        /// Values of _MultiTPV: 0 single till, 1 multi-till (as cMultiTPV stores them).
+        /// </summary>
+        public enum MultiCaja { MULTITPV_NO, MULTITPV_SI }
 
         public static int _MultiTPV
         {
@@ -289,7 +293,7 @@ namespace EVTEREL
 
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.INF_OK,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("Copia de seguridad restaurada con éxito."),
                             StackTrace = ""
                         }.Run();
@@ -299,7 +303,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.ERR,
+                            Kind = gsMessage.MensajeKind.Error,
                             Message = gsLanguaje.GetLanguajeString("Se ha producido un problema al recuperar la Copia de Seguridad."),
                             StackTrace = ""
                         }.Run();
@@ -316,7 +320,7 @@ namespace EVTEREL
 
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.INF_OK,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("Se ha eliminado correctamente toda la información."),
                             StackTrace = ""
                         }.Run();
@@ -326,7 +330,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.ERR,
+                            Kind = gsMessage.MensajeKind.Error,
                             Message = gsLanguaje.GetLanguajeString("Se ha producido un problema al intentar eliminar toda la información."),
                             StackTrace = ""
                         }.Run();
@@ -387,7 +391,7 @@ namespace EVTEREL
 
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.INF_OK,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("Copia de seguridad restaurada con éxito."),
                             StackTrace = ""
                         }.Run();
@@ -397,7 +401,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.ERR,
+                            Kind = gsMessage.MensajeKind.Error,
                             Message = gsLanguaje.GetLanguajeString("Se ha producido un problema al recuperar la Copia de Seguridad."),
                             StackTrace = ""
                         }.Run();
@@ -414,7 +418,7 @@ namespace EVTEREL
 
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.INF_OK,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("Se ha eliminado correctamente toda la información."),
                             StackTrace = ""
                         }.Run();
@@ -424,7 +428,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.ERR,
+                            Kind = gsMessage.MensajeKind.Error,
                             Message = gsLanguaje.GetLanguajeString("Se ha producido un problema al intentar eliminar toda la información."),
                             StackTrace = ""
                         }.Run();
@@ -717,7 +721,7 @@ namespace EVTEREL
         {
             new gsAbstractMessage(Application.Current.MainWindow)
             {
-                Kind = gsMessage.MensajeKind.ERR,
+                Kind = gsMessage.MensajeKind.Error,
                 Message = message,
                 StackTrace = stacktrace
             }.Run(Application.Current.MainWindow);
@@ -727,7 +731,7 @@ namespace EVTEREL
         {
             new gsAbstractMessage(Application.Current.MainWindow)
             {
-                Kind = gsMessage.MensajeKind.INF_OK,
+                Kind = gsMessage.MensajeKind.Information,
                 Message = message,
                 StackTrace = stacktrace
             }.Run(Application.Current.MainWindow);
@@ -811,7 +815,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage()
                 {
-                    Kind = gsMessage.MensajeKind.WRN,
+                    Kind = gsMessage.MensajeKind.Alert,
                     Message = gsLanguaje.GetLanguajeString("Está utilizando una versión NO OFICIAL del programa. Contacte con el distribuidor más cercano para adquirir una versión adecuada del programa.") + "\n" + gsLanguaje.GetLanguajeString("EVTEREL no se hace responsable de los daños que pueda ocasionar esta versión del programa."),
                     StackTrace = ""
                 }.Run();
@@ -836,7 +840,7 @@ namespace EVTEREL
                 {
                     Nullable<bool> result = new gsAbstractMessage()
                     {
-                        Kind = gsMessage.MensajeKind.INF_OK,
+                        Kind = gsMessage.MensajeKind.Information,
                         Message = gsLanguaje.GetLanguajeString("Está utilizando una versión de demostración. Contacte con el distribuidor más cercano para adquirir una licencia definitiva.") + "\n" + gsLanguaje.GetLanguajeString("¿Desea introducir ahora el código de licencia definitiva?."),
                         StackTrace = ""
                     }.Run();
@@ -867,12 +871,12 @@ namespace EVTEREL
                         {
                             switch (GetLicenseKind())
                             {
-                                case gsUniqueID.Product.P_VANILLIA_SERVER:
-                                case gsUniqueID.Product.P_V8_SERVER:
+                                case gsUniqueID.Product.ProServerDemo:
+                                case gsUniqueID.Product.ProServerRetail:
                                     pA.Run(2);
                                     break;
-                                case gsUniqueID.Product.P_VANILLIA_CLIENT:
-                                case gsUniqueID.Product.P_V8_CLIENT:
+                                case gsUniqueID.Product.ProDemo:
+                                case gsUniqueID.Product.ProRetail:
                                     pA.Run(1);
                                     break;
                                 default:
@@ -895,12 +899,12 @@ namespace EVTEREL
                         {
                             switch (GetLicenseKind())
                             {
-                                case gsUniqueID.Product.P_VANILLIA_SERVER:
-                                case gsUniqueID.Product.P_V8_SERVER:
+                                case gsUniqueID.Product.ProServerDemo:
+                                case gsUniqueID.Product.ProServerRetail:
                                     pA.Run(2);
                                     break;
-                                case gsUniqueID.Product.P_VANILLIA_CLIENT:
-                                case gsUniqueID.Product.P_V8_CLIENT:
+                                case gsUniqueID.Product.ProDemo:
+                                case gsUniqueID.Product.ProRetail:
                                     pA.Run(1);
                                     break;
                                 default:
@@ -916,12 +920,12 @@ namespace EVTEREL
                         {
                             switch (GetLicenseKind())
                             {
-                                case gsUniqueID.Product.P_VANILLIA_SERVER:
-                                case gsUniqueID.Product.P_V8_SERVER:
+                                case gsUniqueID.Product.ProServerDemo:
+                                case gsUniqueID.Product.ProServerRetail:
                                     pA.Run(2);
                                     break;
-                                case gsUniqueID.Product.P_VANILLIA_CLIENT:
-                                case gsUniqueID.Product.P_V8_CLIENT:
+                                case gsUniqueID.Product.ProDemo:
+                                case gsUniqueID.Product.ProRetail:
                                     pA.Run(1);
                                     break;
                                 default:
@@ -947,12 +951,12 @@ namespace EVTEREL
                         {
                             switch (GetLicenseKind())
                             {
-                                case gsUniqueID.Product.P_VANILLIA_SERVER:
-                                case gsUniqueID.Product.P_V8_SERVER:
+                                case gsUniqueID.Product.ProServerDemo:
+                                case gsUniqueID.Product.ProServerRetail:
                                     pA.Run(2);
                                     break;
-                                case gsUniqueID.Product.P_VANILLIA_CLIENT:
-                                case gsUniqueID.Product.P_V8_CLIENT:
+                                case gsUniqueID.Product.ProDemo:
+                                case gsUniqueID.Product.ProRetail:
                                     pA.Run(1);
                                     break;
                                 default:
@@ -1110,8 +1114,8 @@ namespace EVTEREL
 
             switch (_Product)
             {
-                case gsUniqueID.Product.P_VANILLIA_SERVER:
-                case gsUniqueID.Product.P_V8_SERVER:
+                case gsUniqueID.Product.ProServerDemo:
+                case gsUniqueID.Product.ProServerRetail:
                     // SetServer writes only the registry value. The _server field and
                     // gsCore._Server are not touched here; they change only when the _Server
                     // property is assigned further down.
@@ -1128,7 +1132,7 @@ namespace EVTEREL
                 gsConfigData.DelConfig("CAJA", "CLAVE");
                 gsConfigData.DelConfig("CAJA", "CONTRACLAVE");
 
-                gsLog.AppendLog(gsMessage.MensajeKind.WRN, "LICENCIA ERROR 0");
+                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 0");
 
                 return false;
             }
@@ -1142,7 +1146,7 @@ namespace EVTEREL
                 gsConfigData.DelConfig("CAJA", "CLAVE");
                 gsConfigData.DelConfig("CAJA", "CONTRACLAVE");
 
-                gsLog.AppendLog(gsMessage.MensajeKind.WRN, "LICENCIA ERROR 1");
+                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 1");
 
                 return false;
             }
@@ -1159,65 +1163,65 @@ namespace EVTEREL
                 gsConfigData.DelConfig("CAJA", "CLAVE");
                 gsConfigData.DelConfig("CAJA", "CONTRACLAVE");
 
-                gsLog.AppendLog(gsMessage.MensajeKind.WRN, "LICENCIA ERROR 2");
+                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 2");
 
                 return false;
             }
 
             // Each accepted product fixes three things: demo mode, BASIC or FULL version, and
             // CLIENT or SERVER role. Assigning through the properties also mirrors the values into
-            // gsCore and persists them to the registry. P_DEMO still sets demo values but returns
+            // gsCore and persists them to the registry. Piracy still sets demo values but returns
             // false, so the caller treats it as unregistered.
             switch (_ProductHW)
             {
-                case gsUniqueID.Product.P_VANILLIA_LITE:
+                case gsUniqueID.Product.OneDemo:
                     IsDemo = true;
-                    _Version = (int)gsEnum.Version.BASIC;
-                    _Server = (int)gsEnum.Server.CLIENT;
+                    _Version = (int)gsEnum.VersionEnum.BASIC;
+                    _Server = (int)gsEnum.ServerEnum.CLIENT;
                     return true;
-                case gsUniqueID.Product.P_VANILLIA:
+                case gsUniqueID.Product.OneRetail:
                     IsDemo = false;
-                    _Version = (int)gsEnum.Version.BASIC;
-                    _Server = (int)gsEnum.Server.CLIENT;
+                    _Version = (int)gsEnum.VersionEnum.BASIC;
+                    _Server = (int)gsEnum.ServerEnum.CLIENT;
                     return true;
-                case gsUniqueID.Product.P_VANILLIA_CLIENT:
+                case gsUniqueID.Product.ProDemo:
                     IsDemo = true;
-                    _Version = (int)gsEnum.Version.FULL;
-                    _Server = (int)gsEnum.Server.CLIENT;
+                    _Version = (int)gsEnum.VersionEnum.FULL;
+                    _Server = (int)gsEnum.ServerEnum.CLIENT;
                     return true;
-                case gsUniqueID.Product.P_V8_CLIENT:
-                case gsUniqueID.Product.P_VANILLIA_PRO:
+                case gsUniqueID.Product.ProRetail:
+                case gsUniqueID.Product.ActRetail:
                     IsDemo = false;
-                    _Version = (int)gsEnum.Version.FULL;
-                    _Server = (int)gsEnum.Server.CLIENT;
+                    _Version = (int)gsEnum.VersionEnum.FULL;
+                    _Server = (int)gsEnum.ServerEnum.CLIENT;
                     return true;
-                case gsUniqueID.Product.P_VANILLIA_SERVER:
+                case gsUniqueID.Product.ProServerDemo:
                     IsDemo = true;
-                    _Version = (int)gsEnum.Version.FULL;
-                    _Server = (int)gsEnum.Server.SERVER;
+                    _Version = (int)gsEnum.VersionEnum.FULL;
+                    _Server = (int)gsEnum.ServerEnum.SERVER;
                     break;
-                case gsUniqueID.Product.P_V8_SERVER:
+                case gsUniqueID.Product.ProServerRetail:
                     IsDemo = false;
-                    _Version = (int)gsEnum.Version.FULL;
-                    _Server = (int)gsEnum.Server.SERVER;
+                    _Version = (int)gsEnum.VersionEnum.FULL;
+                    _Server = (int)gsEnum.ServerEnum.SERVER;
                     return true;
-                case gsUniqueID.Product.P_DEMO:
-                    gsLog.AppendLog(gsMessage.MensajeKind.WRN, "LICENCIA ERROR 3");
+                case gsUniqueID.Product.Piracy:
+                    gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 3");
                     IsDemo = true;
-                    _Version = (int)gsEnum.Version.BASIC;
-                    _Server = (int)gsEnum.Server.CLIENT;
+                    _Version = (int)gsEnum.VersionEnum.BASIC;
+                    _Server = (int)gsEnum.ServerEnum.CLIENT;
                     return false;
                 default:
                     break;
             }
 
-            gsLog.AppendLog(gsMessage.MensajeKind.WRN, "LICENCIA ERROR 4");
+            gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 4");
 
             return false;
         }
 
         /// <summary>
-        /// Same checks as VerifyRegistration, against the separate NANO keys. Only a P_NANO product
+        /// Same checks as VerifyRegistration, against the separate NANO keys. Only a Nano product
         /// passes, and any failure deletes the three NANO keys.
         /// </summary>
         public static bool VerifyRegistrationNano()
@@ -1259,7 +1263,7 @@ namespace EVTEREL
 
             switch (_ProductHW)
             {
-                case gsUniqueID.Product.P_NANO:
+                case gsUniqueID.Product.Nano:
                     return true;
                 default:
                     break;
@@ -1310,7 +1314,7 @@ namespace EVTEREL
         {
             switch (gsCore.ApplicationTheme)
             {
-                case gsCore.ApplicationThemeEnum.COLOR:
+                case gsCore.ApplicationThemeEnum.Blue:
                     if (gsScreen.TheResolution == gsEnum.Resolution._1024)
                     {
                         gsResourceManager.initResourceFile("gsResources.dll", "gsResources.Resources._1024.");
@@ -1320,7 +1324,7 @@ namespace EVTEREL
                         gsResourceManager.initResourceFile("gsResources.dll", "gsResources.Resources._800.");
                     }
                     break;
-                case gsCore.ApplicationThemeEnum.BLANCO_Y_NEGRO:
+                case gsCore.ApplicationThemeEnum.Gray:
                     if (gsScreen.TheResolution == gsEnum.Resolution._1024)
                     {
                         gsResourceManager.initResourceFile("gsResourcesGray.dll", "gsResourcesGray.Resources._1024.");
@@ -1563,7 +1567,7 @@ namespace EVTEREL
                     {
                         Nullable<bool> result = new gsAbstractMessage()
                         {
-                            Kind = gsMessage.MensajeKind.ERR,
+                            Kind = gsMessage.MensajeKind.Error,
                             Message = gsLanguaje.GetLanguajeString("No se ha podido inicializar el dispositivo NANO."),
                             StackTrace = ""
                         }.Run();

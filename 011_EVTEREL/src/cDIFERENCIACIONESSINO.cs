@@ -8,6 +8,7 @@ using System.Data.SqlClient;
 using pellaVo.WPF;
 using pellaVo.Abstract;
 using clib = System.Windows.Controls;
+using gsCore = pellaVo.WPF.gsCore;
 
 
 
@@ -36,7 +37,7 @@ namespace EVTEREL
       this.Parent = pAP._ContentCanvas;
       ((clib.Canvas)theParent).Children.Clear();
       ((clib.Canvas)theParent).Children.Add(pAP);
-      this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.ChildWindow;
+      this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
       this.HelpCaption = "Ayuda - DIFERENCIACIONES SI/NO";
       this.HelpMessage = "HELPDIFERENCIACIONESSINO";
     }
@@ -67,7 +68,7 @@ namespace EVTEREL
       this.eGV = new gsAbstractEditGridView(this.Parent);
       // OnlySingleCheck keeps at most one option selected, so the first selected item found is the
       // answer.
-      this.eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.OnlySingleCheck;
+      this.eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONE;
       this.eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.NoSlider;
       this.eGV.Top = 220;
       this.eGV.Left = 212;
@@ -142,7 +143,7 @@ namespace EVTEREL
             if (this.ValorAnterior != this.eGV.Items[i].ItemCodigo)
             {
               gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
-              message.Kind = gsMessage.MensajeKind.Pregunta;
+              message.Kind = gsMessage.MensajeKind.Custom;
               message.Message = gsLanguaje.GetLanguajeString("Ha cambiado la selección. ¿Desea guardar los cambios?");
               message.StackTrace = "";
               bool? Result = message.Run(this.WindowParent);

@@ -9,6 +9,7 @@ using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo.WPF;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -50,7 +51,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.config;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.OneRecord;
             this.HelpCaption = "Ayuda - Datos básicos de la empresa";
             this.HelpMessage = "HELPINFOEMPRESA";
         }
@@ -75,20 +76,20 @@ namespace EVTEREL
             base.FieldAdd("main", "PIE2", "DM_NOMBRE_40", false, false);
             base.FieldAdd("main", "PIE3", "DM_NOMBRE_40", false, false);
 
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_NombreComercial", null, (long)50, (long)195, (long)350, gsLanguaje.GetLanguajeString("Nombre comercial de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreComercial"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_NombreFiscal", null, (long)50, (long)255, (long)350, gsLanguaje.GetLanguajeString("Nombre fiscal de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreFiscal"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Direccion", null, (long)50, (long)315, (long)350, gsLanguaje.GetLanguajeString("Dirección"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Poblacion", null, (long)50, (long)375, (long)350, gsLanguaje.GetLanguajeString("Población"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Provincia", null, (long)50, (long)435, (long)300, gsLanguaje.GetLanguajeString("Provincia"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Postal", null, (long)50, (long)495, (long)200, gsLanguaje.GetLanguajeString("Cod.Postal"), base.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_NOMBRE_10");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_NIF", null, (long)50, (long)555, (long)200, gsLanguaje.GetLanguajeString("NIF"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NombreComercial", null, (long)50, (long)195, (long)350, gsLanguaje.GetLanguajeString("Nombre comercial de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreComercial"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NombreFiscal", null, (long)50, (long)255, (long)350, gsLanguaje.GetLanguajeString("Nombre fiscal de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreFiscal"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Direccion", null, (long)50, (long)315, (long)350, gsLanguaje.GetLanguajeString("Dirección"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Poblacion", null, (long)50, (long)375, (long)350, gsLanguaje.GetLanguajeString("Población"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Provincia", null, (long)50, (long)435, (long)300, gsLanguaje.GetLanguajeString("Provincia"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Postal", null, (long)50, (long)495, (long)200, gsLanguaje.GetLanguajeString("Cod.Postal"), base.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_NOMBRE_10");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NIF", null, (long)50, (long)555, (long)200, gsLanguaje.GetLanguajeString("NIF"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
 
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ImagenLogo, "Ed_Imagen", null, (long)430, (long)195, (long)155, (long)150, gsLanguaje.GetLanguajeString("Logotipo"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Telefono", null, (long)430, (long)355, (long)200, gsLanguaje.GetLanguajeString("Teléfono"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_30");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Fax", null, (long)430, (long)405, (long)200, gsLanguaje.GetLanguajeString("Fax"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Fax"), "DM_NOMBRE_30");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Pie1", null, (long)430, (long)480, (long)250, gsLanguaje.GetLanguajeString("Líneas de Pie de Ticket"), base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE1"), "DM_NOMBRE_40");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Pie2", null, (long)430, (long)515, (long)250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE2"), "DM_NOMBRE_40");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Texto, "Ed_Pie3", null, (long)430, (long)550, (long)250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE3"), "DM_NOMBRE_40");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Image, "Ed_Imagen", null, (long)430, (long)195, (long)155, (long)150, gsLanguaje.GetLanguajeString("Logotipo"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Telefono", null, (long)430, (long)355, (long)200, gsLanguaje.GetLanguajeString("Teléfono"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_30");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Fax", null, (long)430, (long)405, (long)200, gsLanguaje.GetLanguajeString("Fax"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Fax"), "DM_NOMBRE_30");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie1", null, (long)430, (long)480, (long)250, gsLanguaje.GetLanguajeString("Líneas de Pie de Ticket"), base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE1"), "DM_NOMBRE_40");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie2", null, (long)430, (long)515, (long)250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE2"), "DM_NOMBRE_40");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie3", null, (long)430, (long)550, (long)250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE3"), "DM_NOMBRE_40");
 
             // The logo is set to black and white.
             base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Imagen").BW = true;
@@ -104,7 +105,7 @@ namespace EVTEREL
             this.gvTicket.AllowSorting = false;
             this.gvTicket.AllowDeleting = false;
             this.gvTicket.ElementClass = "LightBlueWhite";
-            this.gvTicket.ButtonsGridMode = ButtonsGridModeEnum.NoButtons;
+            this.gvTicket.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             this.gvTicket.GridOrderMode = gsGridOrderModeEnum.ASC;
             this.gvTicket.Top = 80;
             this.gvTicket.Left = 690;
@@ -119,7 +120,7 @@ namespace EVTEREL
 
             gvFormatos = new gsAbstractEditGridView(this.Parent);
 
-            gvFormatos.ButtonsGridMode = ButtonsGridModeEnum.OnlyClickScroll;
+            gvFormatos.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
             gvFormatos.GridOrderMode = gsGridOrderModeEnum.ASC;
             gvFormatos.Top = 80;
             gvFormatos.Left = 40;
@@ -312,7 +313,7 @@ namespace EVTEREL
                 if (CurrentData.IsNull("NombreComercial") || CurrentData.IsNull("NombreFiscal") || CurrentData.IsNull("Direccion") || CurrentData.IsNull("Poblacion") || CurrentData.IsNull("CPostal") || CurrentData.IsNull("Provincia") || CurrentData.IsNull("Telefono") || CurrentData.IsNull("Fax") || CurrentData.IsNull("NIF"))
                 {
                     gsAbstractMessage gsm = new gsAbstractMessage(this.WindowParent);
-                    gsm.Kind = pellaVo.gsMessage.MensajeKind.Excla;
+                    gsm.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                     gsm.Message = gsLanguaje.GetLanguajeString("Debe rellenar todos los campos antes de poder continuar.");
                     gsm.StackTrace = "";
                     gsm.Run(this.WindowParent);
@@ -331,7 +332,7 @@ namespace EVTEREL
                         CurrentData.Field<string>("NIF") == "")
                     {
                         gsAbstractMessage gsm = new gsAbstractMessage(this.WindowParent);
-                        gsm.Kind = pellaVo.gsMessage.MensajeKind.Excla;
+                        gsm.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                         gsm.Message = gsLanguaje.GetLanguajeString("Debe rellenar todos los campos antes de poder continuar.");
                         gsm.StackTrace = "";
                         gsm.Run(this.WindowParent);

@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System;
@@ -29,7 +29,7 @@ namespace EVTEREL
       base.Parent = pAP._ContentCanvas;
       ((clib.Canvas)theParent).Children.Clear();
       ((clib.Canvas)theParent).Children.Add(pAP);
-      base.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.MenuItem;
+      base.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
       HelpCaption = "Ayuda - Mantenimiento de Descuentos";
       HelpMessage = "HELPDESCUENTOS";
       
@@ -46,12 +46,12 @@ namespace EVTEREL
       FieldAdd("main", "Porcentaje", "DM_PERCENT_2DEC", false, false);
       FieldAdd("main", "Importe", "DM_MONEY", false, false);
       
-      EditorAdd("main",EditorKindEnum.DataGrid,"Gr_Descuentos",null,50,90,700,490,gsLanguaje.GetLanguajeString("Lista de Descuentos"),GetDataSourceFindById("main"),true,"");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 280, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_DESCUENTO");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Porcentaje", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("% Dto"), GetDataSourceFindById("main").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Imp. Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
+      EditorAdd("main",EditorKindEnum.Grid,"Gr_Descuentos",null,50,90,700,490,gsLanguaje.GetLanguajeString("Lista de Descuentos"),GetDataSourceFindById("main"),true,"");
+      EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+      EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 280, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+      EditorAdd("main", EditorKindEnum.Text, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_DESCUENTO");
+      EditorAdd("main", EditorKindEnum.Text, "Ed_Porcentaje", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("% Dto"), GetDataSourceFindById("main").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC");
+      EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Imp. Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
 
     }
 
@@ -98,7 +98,7 @@ namespace EVTEREL
     {
       switch (gsA.Action)
       {
-        case ToolBarAction._Add:
+        case ToolBarAction.Insert:
           cDescuentos_Card card = new cDescuentos_Card(WindowParent);
           card.CardCaption = gsLanguaje.GetLanguajeString("Insertar Descuento");
           card.CardKind = CardKind.Insert;
@@ -108,7 +108,7 @@ namespace EVTEREL
           card.CardParent = WindowParent;
           card.CreateLayout("main");
           break;
-        case ToolBarAction._Edit:
+        case ToolBarAction.Edit:
           cDescuentos_Card card2 = new cDescuentos_Card(WindowParent);
           card2.CardCaption = gsLanguaje.GetLanguajeString("Modificar Descuento");
           card2.CardKind = CardKind.Edit;

@@ -2,7 +2,7 @@ using System.Data;
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using clib = System.Windows.Controls;
@@ -20,7 +20,7 @@ namespace EVTEREL
     public cDescuentos_Card(object theParent) :base(null)
     {
       base.WindowParent = theParent;
-      gsGenericDataKind = gsGenericDataKindEnum.MenuItem;
+      gsGenericDataKind = gsGenericDataKindEnum.Grid;
       HelpCaption = "";
       HelpMessage = "";
       CardHeight = 420;
@@ -32,11 +32,11 @@ namespace EVTEREL
     {
 
       base.CreateFields();
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-      EditorAdd("main", EditorKindEnum.Combo, "Ed_Tipo", null, 20, 200, 125, gsLanguaje.GetLanguajeString("Tipo Descuento"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_DESCUENTO");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Descuento", null, 20, 260, 125, gsLanguaje.GetLanguajeString("% Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC");
-      EditorAdd("main", EditorKindEnum.TextBox, "Ed_Importe", null, 220, 260, 125, gsLanguaje.GetLanguajeString("Imp. Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
+      EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+      EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+      EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Tipo", null, 20, 200, 125, gsLanguaje.GetLanguajeString("Tipo Descuento"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_DESCUENTO");
+      EditorAdd("main", EditorKindEnum.Edit, "Ed_Descuento", null, 20, 260, 125, gsLanguaje.GetLanguajeString("% Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC");
+      EditorAdd("main", EditorKindEnum.Edit, "Ed_Importe", null, 220, 260, 125, gsLanguaje.GetLanguajeString("Imp. Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
       GetDataViewFindById("main").EditorCollectionFindByName("Ed_Tipo").OnCurrentValueChanged+=new gsEditor.CurrentValueChangedHandler(cPopup_Descuentos_Card_OnCurrentValueChanged);
 
     }

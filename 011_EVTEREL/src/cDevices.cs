@@ -3,11 +3,12 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Xml.Serialization;
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using pellaVo.Data;
 using pellaVo.Nano;
 using pellaVo.Abstract;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -35,7 +36,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.WPF;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Configuración de los dispositivos";
             HelpMessage = "HELPDISPOSITIVOS";
         }
@@ -997,7 +998,7 @@ namespace EVTEREL
                     Device.DeviceNANO = deviceNNO;
                     if (Device.OpenSerial() == 0)
                     {
-                        Nullable<bool> message = new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Alerta, Message = gsLanguaje.GetLanguajeString("No se ha podido inicializar el dispositivo NANO."), StackTrace = "" }.Run(null);
+                        Nullable<bool> message = new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("No se ha podido inicializar el dispositivo NANO."), StackTrace = "" }.Run(null);
                     }
                     else
                     {

@@ -1,6 +1,6 @@
 using System;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using System.Data;
 using pellaVo.Abstract;
@@ -28,7 +28,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
             
-            this.gsGenericDataKind = gsGenericDataKindEnum.gsMainDataManager;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Gestión de Diferenciaciones de Artículo";
             this.HelpMessage = "HELPDIFERENCIACIONES";
         }
@@ -42,7 +42,7 @@ namespace EVTEREL
             // insert.
             this.FieldAdd("main", "PosCodigo", "DM_NUMERIC_0DEC", true, false).FieldDomainNext = "NEXT_DIFERENCIACION_POSCODIGO";
             this.FieldAdd("main", "PosCodBarra", "DM_NUMERIC_0DEC", true, false).FieldDomainNext = "NEXT_DIFERENCIACION_POSCODIGOBARRA"; ;
-            this.EditorAdd("main", EditorKindEnum.edtGridView, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true);
+            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true);
             gsEditor e = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Propiedades");
             e.GridOrderMode = gsGridOrderModeEnum.DoubleLine;
             e.GridItemsType = "Imageless";
@@ -52,7 +52,7 @@ namespace EVTEREL
             e.GridRows = 10;
             e.GridItemsWidth = 100;
             e.GridItemsHeight = 40;
-            e.ButtonsGridMode = ButtonsGridModeEnum.allModes;
+            e.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             e.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             e.FieldImage = null;
             e.FieldOrder = null;
@@ -68,7 +68,7 @@ namespace EVTEREL
             this.FieldAdd("valores", "Extender_Articulo", "DM_NOMBRE_2", true, false);
             this.FieldAdd("valores", "Extender_CodBarras", "DM_NOMBRE_2", true, false);
             // A grid view of 7 columns by 5 rows shows up to 35 values per page.
-            this.EditorAdd("main", EditorKindEnum.edtGridView, "Grv_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true);
+            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true);
             gsEditor e1 = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Valores");
             e1.GridOrderMode = gsGridOrderModeEnum.DoubleLine;
             e1.GridItemsType = "Articulo";
@@ -78,7 +78,7 @@ namespace EVTEREL
             e1.GridRows = 5;
             e1.GridItemsWidth = 75;
             e1.GridItemsHeight = 75;
-            e1.ButtonsGridMode = ButtonsGridModeEnum.allModes;
+            e1.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             e1.FieldCodigo = GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo");
             e1.FieldImage = null;
             e1.FieldOrder = null;
@@ -88,13 +88,13 @@ namespace EVTEREL
 
             // This button runs the ButtonGrid action, which switches to the "grid" layout;
             // Bt_ButtonGridView switches back to "main".
-            this.EditorAdd("main", EditorKindEnum.edtButton, "Bt_ButtonGrid", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("main"), true);
+            this.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("main"), true);
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
 
             #region Grid
                 // The grid layout reuses the same data sources as the button layout, so the
                 // selection and edits are shared between the two views.
-                this.EditorAdd("grid", EditorKindEnum.edtGridView, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true);
+                this.EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true);
                 gsEditor e2 = GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Propiedades");
                 e2.GridOrderMode = gsGridOrderModeEnum.DoubleLine;
                 e2.GridItemsType = "Imageless";
@@ -106,22 +106,22 @@ namespace EVTEREL
                 e2.GridItemsHeight = 40;
                 // In grid view the differentiations list uses justForGeneralUse instead of
                 // allModes as in the button view.
-                e2.ButtonsGridMode = ButtonsGridModeEnum.justForGeneralUse;
+                e2.ButtonsGridMode = ButtonsGridModeEnum.Normal;
                 e2.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
                 e2.FieldImage = null;
                 e2.FieldOrder = null;
                 e2.FieldSelected = null;
                 e2.FieldTexto = GetDataSourceFindById("main").FieldCollectionFindByName("Nombre");
                 e2.GridCanChangeValues = false;
-                this.EditorAdd("grid", EditorKindEnum.edtGrid, "Gr_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true);
+                this.EditorAdd("grid", EditorKindEnum.Grid, "Gr_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true);
 
-                this.EditorAdd("grid", EditorKindEnum.edtEdit, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-                this.EditorAdd("grid", EditorKindEnum.edtEdit, "Ed_Nombre", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 315, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-                this.EditorAdd("grid", EditorKindEnum.edtEdit, "Ed_Externder_Articulo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Suf. Artículo"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_Articulo"), "DM_NOMBRE_2");
-                this.EditorAdd("grid", EditorKindEnum.edtEdit, "Ed_Externder_CodBarras", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Suf. Cod. Barras"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_CodBarras"), "DM_NOMBRE_2");
+                this.EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+                this.EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 315, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+                this.EditorAdd("grid", EditorKindEnum.Text, "Ed_Externder_Articulo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Suf. Artículo"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_Articulo"), "DM_NOMBRE_2");
+                this.EditorAdd("grid", EditorKindEnum.Text, "Ed_Externder_CodBarras", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Suf. Cod. Barras"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_CodBarras"), "DM_NOMBRE_2");
 
 
-                this.EditorAdd("grid", EditorKindEnum.edtButton, "Bt_ButtonGridView", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true);
+                this.EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true);
                 GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
 
 
@@ -165,8 +165,8 @@ namespace EVTEREL
 
             // The view-switch actions are the targets used by the two switch buttons in
             // CreateFields.
-            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.OpExecute, "grid");
-            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.OpExecute, "main");
+            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
+            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.ChangeView, "main");
         }
 
         protected override void CreateToolBar()
@@ -185,7 +185,7 @@ namespace EVTEREL
             // has values and may not be deleted.
             if (GetDataSourceFindById("valores").DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
             {
-                gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = pellaVo.gsLanguaje.GetLanguajeString("No se puede eliminar una diferenciacion que tiene valores. Elimine primero los valores."), StackTrace = "" };
+                gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = pellaVo.gsLanguaje.GetLanguajeString("No se puede eliminar una diferenciacion que tiene valores. Elimine primero los valores."), StackTrace = "" };
                 eMessage.Run(WindowParent);
                 return false;
             }
@@ -200,7 +200,7 @@ namespace EVTEREL
             bool Resultado = cQuestions.CanDeleteValores(rowchanged.Field<string>("Codigo_Diferenciacion"), rowchanged.Field<string>("Codigo"), WindowParent, out Motivo);
             if (Resultado == false)
             { 
-                    gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = Motivo, StackTrace = "" };
+                    gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = Motivo, StackTrace = "" };
                     eMessage.Run(WindowParent);
                     return false;
             }
@@ -216,27 +216,27 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.OpInsert:
+                case ToolBarAction.Insert:
                     switch (gsA.DataSourceId)
                     {
                         case "main":
-                            new cDiferenciaciones_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Crear nueva Diferenciación"), CardKind = CardKind.ckInsert, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("main");
+                            new cDiferenciaciones_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Crear nueva Diferenciación"), CardKind = CardKind.Insert, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("main");
                             break;
                         case "valores":
-                            new cDiferenciacionesValores_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Crear nuevo Valor"), CardKind = CardKind.ckInsert, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("valores");
+                            new cDiferenciacionesValores_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Crear nuevo Valor"), CardKind = CardKind.Insert, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("valores");
                             break;
                         default:
                             break;
                     }
                     break;
-                case ToolBarAction.OpUpdate:
+                case ToolBarAction.Edit:
                     switch (gsA.DataSourceId)
                     {
                         case "main":
-                            new cDiferenciaciones_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Modificar Diferenciación existente"), CardKind = CardKind.ckUpdate, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("main");
+                            new cDiferenciaciones_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Modificar Diferenciación existente"), CardKind = CardKind.Edit, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("main");
                             break;
                         case "valores":
-                            new cDiferenciacionesValores_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Modificar valor existente"), CardKind = CardKind.ckUpdate, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("valores");
+                            new cDiferenciacionesValores_Card(WindowParent) { CardCaption = pellaVo.gsLanguaje.GetLanguajeString("Modificar valor existente"), CardKind = CardKind.Edit, CardParent = WindowParent, DataSources = DataSources }.CreateLayout("valores");
                             break;
                         default:
                             break;

@@ -1,14 +1,10 @@
 using System;
 using System.Linq;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
-using Device;
-using pellaVo.gsTools;
 using pellaVo.Abstract;
 using System.Data;
-using pellaVo.gsEnum.QueriesCards;
-using pellaVo.Abstract.Date;
 
 namespace EVTEREL
 {
@@ -25,7 +21,7 @@ namespace EVTEREL
         {
             WindowParent = theParent;
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.gsMainDataManager;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
 
@@ -36,11 +32,11 @@ namespace EVTEREL
         protected override void CreateFields()
         {
             base.CreateFields();
-            this.EditorAdd("valores", EditorKindEnum.edtEdit, "Ed_Codigo", null, 20, 80, 100, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            this.EditorAdd("valores", EditorKindEnum.edtEdit, "Ed_Nombre", null, 20, 140, 350, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            this.EditorAdd("valores", EditorKindEnum.edtLookup, "Ed_Propiedad", null, 20, 200, 125, pellaVo.gsLanguaje.GetLanguajeString("Diferenciación"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo_Diferenciacion"), "DM_DIFERENCIACIONES");
-            this.EditorAdd("valores", EditorKindEnum.edtEdit, "Ed_Extender_Articulo", null, 20, 260, 125, pellaVo.gsLanguaje.GetLanguajeString("Sufijo Artículo"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_Articulo"), "DM_CODIGO_20");
-            this.EditorAdd("valores", EditorKindEnum.edtEdit, "Ed_Externder_CodBarras", null, 220, 260, 125, pellaVo.gsLanguaje.GetLanguajeString("Sufijo Cod. Barras"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_CodBarras"), "DM_CODIGO_20");
+            this.EditorAdd("valores", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            this.EditorAdd("valores", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            this.EditorAdd("valores", EditorKindEnum.Lookup, "Ed_Propiedad", null, 20, 200, 125, pellaVo.gsLanguaje.GetLanguajeString("Diferenciación"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo_Diferenciacion"), "DM_DIFERENCIACIONES");
+            this.EditorAdd("valores", EditorKindEnum.Edit, "Ed_Extender_Articulo", null, 20, 260, 125, pellaVo.gsLanguaje.GetLanguajeString("Sufijo Artículo"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_Articulo"), "DM_CODIGO_20");
+            this.EditorAdd("valores", EditorKindEnum.Edit, "Ed_Externder_CodBarras", null, 220, 260, 125, pellaVo.gsLanguaje.GetLanguajeString("Sufijo Cod. Barras"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_CodBarras"), "DM_CODIGO_20");
         }
 
         protected override void ManuallyCreateComponents()
@@ -82,7 +78,7 @@ namespace EVTEREL
             if (GetDataSourceFindById("valores").DatabaseTable.BindingSource.Current.Field<string>("Extender_Articulo") == "" ||  GetDataSourceFindById("valores").DatabaseTable.BindingSource.Current.Field<string>("Extender_Articulo") == null
                 || GetDataSourceFindById("valores").DatabaseTable.BindingSource.Current.Field<string>("Extender_CodBarras") == "" || GetDataSourceFindById("valores").DatabaseTable.BindingSource.Current.Field<string>("Extender_CodBarras") == null)
             {
-                gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = pellaVo.gsLanguaje.GetLanguajeString("Ha de introducir el Sufijo del Artículo y el Sufijo del Código de Barras."), StackTrace = "" };
+                gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = pellaVo.gsLanguaje.GetLanguajeString("Ha de introducir el Sufijo del Artículo y el Sufijo del Código de Barras."), StackTrace = "" };
                 eMessage.Run(WindowParent);
                 return false;
             }
@@ -99,7 +95,7 @@ namespace EVTEREL
                 // result.
                 if (gs.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0 && gs.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<int>(0) != 0)
                 {
-                    gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = pellaVo.gsLanguaje.GetLanguajeString("El sufijo de Artículo ya se utiliza en otra diferenciación. Cambie su valor."), StackTrace = "" };
+                    gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = pellaVo.gsLanguaje.GetLanguajeString("El sufijo de Artículo ya se utiliza en otra diferenciación. Cambie su valor."), StackTrace = "" };
                     eMessage.Run(WindowParent);
                     // The temporary source is closed and destroyed on both the failure path and
                     // the success path so no connection is left open.
@@ -119,7 +115,7 @@ namespace EVTEREL
                 gs.ActivateDataConnection(false);
                 if (gs.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0 && gs.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<int>(0) != 0)
                 {
-                    gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.mkError, Message = pellaVo.gsLanguaje.GetLanguajeString("El sufijo de Código de Barras ya se utiliza en otra diferenciación. Cambie su valor."), StackTrace = "" };
+                    gsAbstractMessage eMessage = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = pellaVo.gsLanguaje.GetLanguajeString("El sufijo de Código de Barras ya se utiliza en otra diferenciación. Cambie su valor."), StackTrace = "" };
                     eMessage.Run(WindowParent);
                     gs.CloseDataConnection();
                     gs.Destroy();

@@ -41,7 +41,7 @@ namespace EVTEREL
         ((System.Windows.Controls.Canvas) theParent).Children.Clear();
         ((System.Windows.Controls.Canvas) theParent).Children.Add(pAP);
          
-        gsGenericDataKind=gsEnum.gsGenericDataKindEnum.IOCard;
+        gsGenericDataKind=gsEnum.gsGenericDataKindEnum.Grid;
         HelpCaption="Ayuda - Gestión de Divisas";
         HelpMessage="HELPDIVISAS";
              
@@ -63,7 +63,7 @@ namespace EVTEREL
        base.FieldAdd("main", "Estado", "DM_ESTADO", true, false,"A");
        base.FieldAdd("main", "Imagen", "DM_IMAGEN", true, false, "empty.png");
 
-       base.EditorAdd("main",gsEnum.EditorKindEnum.Grid,"Grv_Divisas", null, 
+       base.EditorAdd("main",gsEnum.EditorKindEnum.ButtonsGrid,"Grv_Divisas", null, 
                       50,130,700,470, 
                       gsLanguaje.GetLanguajeString("Lista de Divisas"), 
                       GetDataSourceFindById("main"),true,"");
@@ -86,7 +86,7 @@ namespace EVTEREL
        edit.GridItemsWidth = 100;
        edit.GridItemsHeight = 100;
        
-       edit.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.template;
+       edit.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONEPLUS;
        
        edit.FieldCodigo=GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
        edit.FieldImage=GetDataSourceFindById("main").FieldCollectionFindByName("Imagen");
@@ -97,7 +97,7 @@ namespace EVTEREL
        edit.FieldTexto=GetDataSourceFindById("main").FieldCollectionFindByName("Nombre");
        
        // Editor Combo Divisa principal
-       base.EditorAdd("main",gsEnum.EditorKindEnum.Combo, "Ed_DivisaPorDefecto", null, 
+       base.EditorAdd("main",gsEnum.EditorKindEnum.ComboBox, "Ed_DivisaPorDefecto", null, 
                       220,75,150, 
                       gsLanguaje.GetLanguajeString("Divisa por defecto:"), 
                       (gsField)null,"DM_DIVISAS");
@@ -118,7 +118,7 @@ namespace EVTEREL
 
        // Editor De Tipo Grid
        base.EditorAdd("grid",
-                      gsEnum.EditorKindEnum.Rejilla,
+                      gsEnum.EditorKindEnum.Grid,
                       "Gr_Divisas",
                       null, 
                       50,130,700,470, 
@@ -173,7 +173,7 @@ namespace EVTEREL
                       GetDataSourceFindById("main"), true, "");
        
        // Editor Combo Divisa principal
-       base.EditorAdd("grid",gsEnum.EditorKindEnum.Combo, "Ed_DivisaPorDefecto1", null, 
+       base.EditorAdd("grid",gsEnum.EditorKindEnum.ComboBox, "Ed_DivisaPorDefecto1", null, 
                       220,75,150, 
                       "Divisa por defecto:", 
                       (gsField)null,
@@ -243,9 +243,9 @@ namespace EVTEREL
          base.CreateDefaultActions("main","main");
          // These two redirects let the view buttons switch between views. Each name must match the
          // lookups in CreateFields.
-         base.ActionAdd("main",0,"ButtonGrid","ButtonGrid",gsEnum.ToolBarAction.ViewRedirect,"grid");
+         base.ActionAdd("main",0,"ButtonGrid","ButtonGrid",gsEnum.ToolBarAction.ChangeView,"grid");
          
-         base.ActionAdd("grid",0,"ButtonGridView","ButtonGridView",gsEnum.ToolBarAction.ViewRedirect,"main");
+         base.ActionAdd("grid",0,"ButtonGridView","ButtonGridView",gsEnum.ToolBarAction.ChangeView,"main");
 
      } // CreateActions
    
@@ -297,18 +297,18 @@ namespace EVTEREL
                   // the grid shows.
                   cDivisas_Card ioHbt=new cDivisas_Card(WindowParent);
                   ioHbt.CardCaption=gsLanguaje.GetLanguajeString("Insertar Divisa");
-                  ioHbt.CardKind=gsEnum.CardKind.IOCardInsert; 
+                  ioHbt.CardKind=gsEnum.CardKind.Insert; 
                   ioHbt.CardParent=WindowParent;
                   ioHbt.DataSources= DataSources;
                   ioHbt.CreateLayout("main");
                  
                   break;
                }
-            case gsEnum.ToolBarAction.Update:
+            case gsEnum.ToolBarAction.Edit:
                {
                   cDivisas_Card idHbt=new cDivisas_Card(WindowParent);
                   idHbt.CardCaption=gsLanguaje.GetLanguajeString("Modificar Divisa");
-                  idHbt.CardKind=gsEnum.CardKind.IOCardUpdate; 
+                  idHbt.CardKind=gsEnum.CardKind.Edit; 
                   idHbt.CardParent=WindowParent;
                   idHbt.DataSources= DataSources;
                   idHbt.CreateLayout("main");
@@ -330,7 +330,7 @@ namespace EVTEREL
          {
              // Mostrar el mensaje de que falta seleccionar la divisa principal
              gsAbstractMessage msg=new gsAbstractMessage(WindowParent);
-             msg.Kind=gsMessage.MensajeKind.Info; // MENSAJE_INFO
+             msg.Kind=gsMessage.MensajeKind.Information; // MENSAJE_INFO
              msg.Message=gsLanguaje.GetLanguajeString("Debe seleccionar primero la divisa principal.");
              msg.StackTrace="";
              msg.Run(WindowParent);

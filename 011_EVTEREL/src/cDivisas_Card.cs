@@ -24,7 +24,7 @@ namespace EVTEREL
       public cDivisas_Card(Object theParent) : base(null)
       {
          WindowParent=theParent;     
-         gsGenericDataKind=gsEnum.gsGenericDataKindEnum.IOCard;
+         gsGenericDataKind=gsEnum.gsGenericDataKindEnum.Grid;
          HelpCaption="";
          HelpMessage="";
          // The editor coordinates below are laid out inside this 430 by 500 card.
@@ -42,30 +42,30 @@ namespace EVTEREL
 
          // Each editor looks up its field by name on the "main" data source. The lookup only works
          // once the caller has assigned DataSources and then calls CreateLayout.
-         base.EditorAdd("main",gsEnum.EditorKindEnum.Text, "Ed_Codigo", null, 
+         base.EditorAdd("main",gsEnum.EditorKindEnum.Edit, "Ed_Codigo", null, 
                         20,80,100, 
                           gsLanguaje.GetLanguajeString("Código"), 
 			          GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"),"DM_CODIGO_20");
 			          							
-         base.EditorAdd("main",gsEnum.EditorKindEnum.Text, "Ed_Nombre", null, 
+         base.EditorAdd("main",gsEnum.EditorKindEnum.Edit, "Ed_Nombre", null, 
                         20,140,350, 
                           gsLanguaje.GetLanguajeString("Nombre"), 
 			          GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"),"DM_NOMBRE_60");
 			          							
          
-         base.EditorAdd("main",gsEnum.EditorKindEnum.Text, "Ed_Conversion", null,20,200,125,
+         base.EditorAdd("main",gsEnum.EditorKindEnum.Edit, "Ed_Conversion", null,20,200,125,
                           gsLanguaje.GetLanguajeString("Conversión"),
                         GetDataSourceFindById("main").FieldCollectionFindByName("Conversion"),"DM_MONEY");
 							
          
-         base.EditorAdd("main",gsEnum.EditorKindEnum.Text, "Ed_Simbolo", null, 
+         base.EditorAdd("main",gsEnum.EditorKindEnum.Edit, "Ed_Simbolo", null, 
                         220,200,125, 
                          gsLanguaje.GetLanguajeString("Símbolo"),
                         GetDataSourceFindById("main").FieldCollectionFindByName("Simbolo"),"DM_NOMBRE_10");
 			          
 			          				
          // This call passes a fourth size value (130,40) where the text editors pass three.
-         base.EditorAdd("main",gsEnum.EditorKindEnum.Check, "Ed_Estado", null, 
+         base.EditorAdd("main",gsEnum.EditorKindEnum.Switch, "Ed_Estado", null, 
                         220,86,130,40, 
                           gsLanguaje.GetLanguajeString("Estado"), 
 			          GetDataSourceFindById("main").FieldCollectionFindByName("Estado"),"DM_ESTADO"); 			          							

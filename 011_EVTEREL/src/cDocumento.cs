@@ -477,7 +477,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.AlertaYCancela, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
+                new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Alert, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
                 pellaVo.WPF.gsCore.FocusMain();
                 return false;
             }
@@ -615,7 +615,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.AlertaYCancela, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
+                new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Alert, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
                 pellaVo.WPF.gsCore.FocusMain();
                 return null;
             }
@@ -1084,7 +1084,7 @@ namespace EVTEREL
                                 System.Windows.Application.Current.MainWindow.IsEnabled = false;
                                 bool? rate = new gsAbstractMessage(System.Windows.Application.Current.MainWindow)
                                 {
-                                    Kind = gsMessage.MensajeKind.PreguntaOkCancel,
+                                    Kind = gsMessage.MensajeKind.Custom,
                                     Message = gsLanguaje.GetLanguajeString("¿Desea actualizar el precio de las líneas con la nueva tarifa?"),
                                     StackTrace = ""
                                 }.Run(System.Windows.Application.Current.MainWindow);

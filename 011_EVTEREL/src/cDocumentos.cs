@@ -238,7 +238,7 @@ namespace EVTEREL
 			base.Parent = pAP._ContentCanvas;
 			((Canvas)theParent).Children.Clear();
 			((Canvas)theParent).Children.Add(pAP);
-			base.gsGenericDataKind = gsGenericDataKindEnum.gsDataChild;
+			base.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			base.HelpCaption = "Ayuda - Documentos";
 			base.HelpMessage = "HELPDOCUMENTOS";
 			ArticulosCollection = new List<ArticulosPage>();
@@ -332,7 +332,7 @@ namespace EVTEREL
 		{
 			FillTarifasCollection();
 			gvFamilias = new gsAbstractEditGridView(base.Parent);
-			gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.Horizontal_ButtonsGrid;
+			gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 			gvFamilias.GridOrderMode = gsGridOrderModeEnum.ByOrder;
 			gvFamilias.Top = 10.0;
 			gvFamilias.Left = 4.0;
@@ -353,7 +353,7 @@ namespace EVTEREL
 			gvFamilias.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.VerticalScroller;
 			gvFamilias.CreateComponent();
 			gvArticulos = new gsAbstractEditGridView(base.Parent);
-			gvArticulos.ButtonsGridMode = ButtonsGridModeEnum.NoButtonsGrid;
+			gvArticulos.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 			gvArticulos.GridOrderMode = gsGridOrderModeEnum.ByOrder;
 			gvArticulos.Top = 120.0;
 			gvArticulos.Left = 4.0;
@@ -415,7 +415,7 @@ namespace EVTEREL
 			}
 			gvDocumentos.AllowSorting = true;
 			gvDocumentos.ElementClass = "LightBlue";
-			gvDocumentos.ButtonsGridMode = ButtonsGridModeEnum.NoButtonsGrid;
+			gvDocumentos.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 			gvDocumentos.GridOrderMode = gsGridOrderModeEnum.ByOrder;
 			gvDocumentos.Top = 120.0;
 			gvDocumentos.Left = 530.0;
@@ -543,7 +543,7 @@ namespace EVTEREL
 					base.WindowParent.IsEnabled = false;
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en documento");
-					cambioPrecio.CardKind = CardKind.gsFullscreen;
+					cambioPrecio.CardKind = CardKind.Unbound;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ti_CambioPrecioButtonClick;
 					cambioPrecio.CreateLayout("main");
@@ -563,7 +563,7 @@ namespace EVTEREL
 					base.WindowParent.IsEnabled = false;
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en documento");
-					cambioPrecio.CardKind = CardKind.gsFullscreen;
+					cambioPrecio.CardKind = CardKind.Unbound;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ta_CambioPrecioButtonClick;
 					cambioPrecio.CreateLayout("main");
@@ -1150,7 +1150,7 @@ namespace EVTEREL
 							{
 								new gsAbstractMessage(base.WindowParent)
 								{
-									Kind = MensajeKind.Message,
+									Kind = MensajeKind.Information,
 									Message = gsLanguaje.GetLanguajeString("No tiene permisos para aplicar descuentos a las líneas del Documento."),
 									StackTrace = ""
 								}.Run(base.WindowParent);
@@ -2001,7 +2001,7 @@ namespace EVTEREL
 			{
 				cPopup_Proveedores popupProveedores = new cPopup_Proveedores(base.WindowParent);
 				popupProveedores.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Proveedor");
-				popupProveedores.CardKind = CardKind.gsFullscreen;
+				popupProveedores.CardKind = CardKind.Unbound;
 				popupProveedores.CardParent = base.WindowParent;
 				popupProveedores.ProveedorButtonClick += cIF_Sp_ProveedorButtonClick;
 				popupProveedores.CreateLayout("main");
@@ -2013,7 +2013,7 @@ namespace EVTEREL
 			{
 				cPopup_Clientes popupClientes = new cPopup_Clientes(base.WindowParent);
 				popupClientes.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Cliente");
-				popupClientes.CardKind = CardKind.gsFullscreen;
+				popupClientes.CardKind = CardKind.Unbound;
 				popupClientes.CardParent = base.WindowParent;
 				popupClientes.ClienteButtonClick += cIF_Sc_ClienteButtonClick;
 				popupClientes.CreateLayout("main");
@@ -2028,7 +2028,7 @@ namespace EVTEREL
 		{
 			cPopup_Busquedas popupBusquedas = new cPopup_Busquedas(cCore._WindowMain);
 			popupBusquedas.CardCaption = gsLanguaje.GetLanguajeString("Búsquedas ...");
-			popupBusquedas.CardKind = CardKind.gsFullscreen;
+			popupBusquedas.CardKind = CardKind.Unbound;
 			popupBusquedas.CardParent = cCore._WindowMain;
 			popupBusquedas.OnArticuloButtonClick += cIF_Sc_OnArticuloButtonClick;
 			popupBusquedas.OnlyArticulos = true;
@@ -2084,7 +2084,7 @@ namespace EVTEREL
 		public void GenerarButtonClick(object sender)
 		{
 			gsAbstractMessage mensaje = new gsAbstractMessage(base.WindowParent);
-			mensaje.Kind = MensajeKind.Question;
+			mensaje.Kind = MensajeKind.Custom;
 			mensaje.Message = gsLanguaje.GetLanguajeString("¿Desea crear automáticamente un pedido de las cantidades vendidas desde el último pedido?");
 			mensaje.StackTrace = "";
 			bool? flag = mensaje.Run(base.WindowParent);
@@ -2105,7 +2105,7 @@ namespace EVTEREL
 				{
 					new gsAbstractMessage(base.WindowParent)
 					{
-						Kind = MensajeKind.Message,
+						Kind = MensajeKind.Information,
 						Message = gsLanguaje.GetLanguajeString("El documento no puede contener ninguna línea."),
 						StackTrace = ""
 					}.Run(base.WindowParent);
@@ -2180,7 +2180,7 @@ namespace EVTEREL
 			{
 				new gsAbstractMessage(base.WindowParent)
 				{
-					Kind = MensajeKind.Message,
+					Kind = MensajeKind.Information,
 					Message = gsLanguaje.GetLanguajeString("Debe tener un documento creado."),
 					StackTrace = ""
 				}.Run(base.WindowParent);
@@ -2197,7 +2197,7 @@ namespace EVTEREL
 				{
 					new gsAbstractMessage(base.WindowParent)
 					{
-						Kind = MensajeKind.Message,
+						Kind = MensajeKind.Information,
 						Message = gsLanguaje.GetLanguajeString("Debe seleccionar un proveedor"),
 						StackTrace = ""
 					}.Run(base.WindowParent);
@@ -2208,7 +2208,7 @@ namespace EVTEREL
 				{
 					new gsAbstractMessage(base.WindowParent)
 					{
-						Kind = MensajeKind.Message,
+						Kind = MensajeKind.Information,
 						Message = gsLanguaje.GetLanguajeString("Debe seleccionar un proveedor"),
 						StackTrace = ""
 					}.Run(base.WindowParent);
@@ -2218,7 +2218,7 @@ namespace EVTEREL
 				base.WindowParent.IsEnabled = false;
 				cPopup_Pedidos popupPedidos = new cPopup_Pedidos(base.WindowParent);
 				popupPedidos.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Pedido");
-				popupPedidos.CardKind = CardKind.gsFullscreen;
+				popupPedidos.CardKind = CardKind.Unbound;
 				popupPedidos.CardParent = base.WindowParent;
 				popupPedidos.Clase = "PC";
 				popupPedidos.Analitica = documentoActual.GetCabecera().Analitica;
@@ -2239,7 +2239,7 @@ namespace EVTEREL
 			if (codigo != 0m)
 			{
 				gsAbstractMessage mensaje = new gsAbstractMessage(base.WindowParent);
-				mensaje.Kind = MensajeKind.Question;
+				mensaje.Kind = MensajeKind.Custom;
 				mensaje.Message = gsLanguaje.GetLanguajeString("¿Desea insertar el pedido ") + " " + codigo + " " + gsLanguaje.GetLanguajeString(" en el albarán actual?") + "\n" + gsLanguaje.GetLanguajeString("El pedido se cerrará y no se podrá insertar en ningún otro albarán.");
 				mensaje.StackTrace = "";
 				bool? flag = mensaje.Run(base.WindowParent);
@@ -2289,7 +2289,7 @@ namespace EVTEREL
 						cDocumento.SaveDocumento(documentoByCodigo);
 						new gsAbstractMessage(base.WindowParent)
 						{
-							Kind = MensajeKind.Question,
+							Kind = MensajeKind.Custom,
 							Message = gsLanguaje.GetLanguajeString("El pedido ") + " " + codigo + " " + gsLanguaje.GetLanguajeString(" se ha insertado correctamente en el albarán actual.") + "\n" + gsLanguaje.GetLanguajeString("El pedido se ha cerrado."),
 							StackTrace = ""
 						}.Run(base.WindowParent);
@@ -2298,7 +2298,7 @@ namespace EVTEREL
 					{
 						new gsAbstractMessage(base.WindowParent)
 						{
-							Kind = MensajeKind.Message,
+							Kind = MensajeKind.Information,
 							Message = gsLanguaje.GetLanguajeString("Se ha producido un error al insetar el pedido ") + " " + codigo + " " + gsLanguaje.GetLanguajeString(" en el albarán actual."),
 							StackTrace = ""
 						}.Run(base.WindowParent);
@@ -2316,7 +2316,7 @@ namespace EVTEREL
 		public void PlantillaButtonClick(object sender)
 		{
 			gsAbstractMessage mensaje = new gsAbstractMessage(base.WindowParent);
-			mensaje.Kind = MensajeKind.Question;
+			mensaje.Kind = MensajeKind.Custom;
 			switch (Clase)
 			{
 			case "AC":
@@ -2358,7 +2358,7 @@ namespace EVTEREL
 				{
 					new gsAbstractMessage(base.WindowParent)
 					{
-						Kind = MensajeKind.Message,
+						Kind = MensajeKind.Information,
 						Message = gsLanguaje.GetLanguajeString("El documento no puede contener ninguna línea."),
 						StackTrace = ""
 					}.Run(base.WindowParent);
@@ -2410,7 +2410,7 @@ namespace EVTEREL
 			{
 				new gsAbstractMessage(base.WindowParent)
 				{
-					Kind = MensajeKind.Message,
+					Kind = MensajeKind.Information,
 					Message = gsLanguaje.GetLanguajeString("Debe tener un documento creado."),
 					StackTrace = ""
 				}.Run(base.WindowParent);
@@ -2689,7 +2689,7 @@ namespace EVTEREL
 			// No article matched either lookup. The caller is offered article creation, and the
 			// typed text is cleared either way.
 			gsAbstractMessage mensaje = new gsAbstractMessage(base.WindowParent);
-			mensaje.Kind = MensajeKind.Message;
+			mensaje.Kind = MensajeKind.Information;
 			mensaje.Message = gsLanguaje.GetLanguajeString("No existe el producto que está buscando. ¿Desea crearlo?");
 			mensaje.StackTrace = "";
 			bool? flag3 = mensaje.Run(base.WindowParent);
@@ -2714,7 +2714,7 @@ namespace EVTEREL
 		{
 			cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 			cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Documento");
-			cambioPrecio.CardKind = CardKind.gsFullscreen;
+			cambioPrecio.CardKind = CardKind.Unbound;
 			cambioPrecio.CardParent = base.WindowParent;
 			cambioPrecio.CambioPrecioButtonClick += cIF_Ti_CambioPrecioButtonClick1;
 			// .Value throws if CreateLayout returns null.
@@ -2732,7 +2732,7 @@ namespace EVTEREL
 		{
 			cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 			cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Documento y Tarifa");
-			cambioPrecio.CardKind = CardKind.gsFullscreen;
+			cambioPrecio.CardKind = CardKind.Unbound;
 			cambioPrecio.CardParent = base.WindowParent;
 			cambioPrecio.CambioPrecioButtonClick += cIF_Ta_CambioPrecioButtonClick1;
 			bool value = cambioPrecio.CreateLayout("main").Value;
@@ -2828,7 +2828,7 @@ namespace EVTEREL
 			cVentaArticulosGenera generador = new cVentaArticulosGenera(base.WindowParent);
 			generador.Master = row.Field<string>("Codigo");
 			generador.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Diferenciación");
-			generador.CardKind = CardKind.gsFullscreen;
+			generador.CardKind = CardKind.Unbound;
 			generador.CardParent = base.WindowParent;
 			generador.CreateLayout("main");
 			DataRow nuevaFila = generador.NEWROW;
@@ -2984,7 +2984,7 @@ namespace EVTEREL
 				{
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Documento");
-					cambioPrecio.CardKind = CardKind.gsFullscreen;
+					cambioPrecio.CardKind = CardKind.Unbound;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ti_CambioPrecioButtonPadreClick;
 					cambioPrecio.CreateLayout("main");
@@ -2996,7 +2996,7 @@ namespace EVTEREL
 				{
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en Documento");
-					cambioPrecio.CardKind = CardKind.gsFullscreen;
+					cambioPrecio.CardKind = CardKind.Unbound;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ta_CambioPrecioButtonPadreClick;
 					cambioPrecio.CreateLayout("main");
@@ -3125,7 +3125,7 @@ namespace EVTEREL
 			{
 				bool? flag = new gsAbstractMessage(base.WindowParent)
 				{
-					Kind = MensajeKind.Question,
+					Kind = MensajeKind.Custom,
 					Message = gsLanguaje.GetLanguajeString("Tiene Documentos en edición. Si sale se guardarán automáticamente en la BB.DD."),
 					StackTrace = ""
 				}.Run(base.WindowParent);
@@ -3158,7 +3158,7 @@ namespace EVTEREL
 			}
 			new gsAbstractMessage(base.WindowParent)
 			{
-				Kind = MensajeKind.Message,
+				Kind = MensajeKind.Information,
 				Message = gsLanguaje.GetLanguajeString("No puede guardar un documento vacío."),
 				StackTrace = ""
 			}.Run(base.WindowParent);
@@ -3171,7 +3171,7 @@ namespace EVTEREL
 			{
 				bool? flag = new gsAbstractMessage(base.WindowParent)
 				{
-					Kind = MensajeKind.Question,
+					Kind = MensajeKind.Custom,
 					Message = gsLanguaje.GetLanguajeString("¿Desea descartar las modificaciones del Documento actual?"),
 					StackTrace = ""
 				}.Run(base.WindowParent);
@@ -3203,7 +3203,7 @@ namespace EVTEREL
 				{
 					bool? flag = new gsAbstractMessage(base.WindowParent)
 					{
-						Kind = MensajeKind.Question,
+						Kind = MensajeKind.Custom,
 						Message = gsLanguaje.GetLanguajeString("¿Desea generar los pedidos desde este documento?") + "\n\n" + gsLanguaje.GetLanguajeString("Este documento se guardará automáticamente."),
 						StackTrace = ""
 					}.Run(base.WindowParent);
@@ -3221,7 +3221,7 @@ namespace EVTEREL
 				{
 					new gsAbstractMessage(base.WindowParent)
 					{
-						Kind = MensajeKind.Message,
+						Kind = MensajeKind.Information,
 						Message = gsLanguaje.GetLanguajeString("Para poder generar pedidos, primero tiene que crear un documento."),
 						StackTrace = ""
 					}.Run(base.WindowParent);
@@ -3231,7 +3231,7 @@ namespace EVTEREL
 			}
 			new gsAbstractMessage(base.WindowParent)
 			{
-				Kind = MensajeKind.Message,
+				Kind = MensajeKind.Information,
 				Message = gsLanguaje.GetLanguajeString("Para generar pedidos actualice a la versón PRO."),
 				StackTrace = ""
 			}.Run(base.WindowParent);
@@ -3273,7 +3273,7 @@ namespace EVTEREL
 			{
 				new gsAbstractMessage(base.WindowParent)
 				{
-					Kind = MensajeKind.Message,
+					Kind = MensajeKind.Information,
 					Message = gsLanguaje.GetLanguajeString("Para poder generar pedidos, tiene que tener creado, como mínimo, un proveedor."),
 					StackTrace = ""
 				}.Run(base.WindowParent);
@@ -3459,7 +3459,7 @@ namespace EVTEREL
 			{
 				bool? flag = new gsAbstractMessage(base.WindowParent)
 				{
-					Kind = MensajeKind.Question,
+					Kind = MensajeKind.Custom,
 					Message = gsLanguaje.GetLanguajeString("¿Desea descartar el Documento actual?"),
 					StackTrace = ""
 				}.Run(base.WindowParent);
@@ -3562,7 +3562,7 @@ namespace EVTEREL
 			base.WindowParent.IsEnabled = false;
 			cPopup_Descuentos popupDescuentos = new cPopup_Descuentos(base.WindowParent);
 			popupDescuentos.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Descuento");
-			popupDescuentos.CardKind = CardKind.gsFullscreen;
+			popupDescuentos.CardKind = CardKind.Unbound;
 			popupDescuentos.CardParent = base.WindowParent;
 			popupDescuentos.DataSubscriptors = DataSubscriptors;
 			popupDescuentos.DescuentoButtonClick += cIF_Sc_DescuentoButtonClick;
@@ -3591,7 +3591,7 @@ namespace EVTEREL
 					((cPopup_Descuentos)sender).WindowParent.IsEnabled = false;
 					bool? flag = new gsAbstractMessage(((cPopup_Descuentos)sender).WindowParent)
 					{
-						Kind = MensajeKind.Message,
+						Kind = MensajeKind.Information,
 						Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la asignación del descuento al Documento?."),
 						StackTrace = ""
 					}.Run(((cPopup_Descuentos)sender).WindowParent);
@@ -3661,7 +3661,7 @@ namespace EVTEREL
 			{
 				cDocumentos_CambioFecha cambioFecha = new cDocumentos_CambioFecha(base.WindowParent);
 				cambioFecha.CardCaption = gsLanguaje.GetLanguajeString("Modificar fecha del documento");
-				cambioFecha.CardKind = CardKind.gsFullscreen;
+				cambioFecha.CardKind = CardKind.Unbound;
 				cambioFecha.CardParent = base.WindowParent;
 				cambioFecha.InitialValue = DocumentoActual.GetCabecera().FechaCreacion.Value;
 				cambioFecha.CambioFechaButtonClick += cIF_Ti_CambioFechaButtonClick1;
@@ -3756,13 +3756,13 @@ namespace EVTEREL
 			FieldAdd("tmp", "Total_Bruto", "DM_MONEY", false, false);
 			FieldAdd("tmp", "Descuento", "DM_MONEY", false, false);
 			FieldAdd("tmp", "Total", "DM_MONEY", false, false);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Articulo", null, 50, 170, 120, 0, gsLanguaje.GetLanguajeString("Artículo"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Articulo"), "DM_CODIGO_50", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Nombre", null, 50, 210, 200, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Unidades", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Unidades"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Unidades"), "DM_NUMERIC_3DEC", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Precio_Unitario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Precio Un."), GetDataSourceFindById("tmp").FieldCollectionFindByName("Precio_Unitario"), "DM_MONEY", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Total_Bruto", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Bruto"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Total_Bruto"), "DM_MONEY", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Descuento", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Descuento"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Descuento"), "DM_MONEY", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Total", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Total"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Articulo", null, 50, 170, 120, 0, gsLanguaje.GetLanguajeString("Artículo"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Articulo"), "DM_CODIGO_50", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Nombre", null, 50, 210, 200, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Unidades", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Unidades"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Unidades"), "DM_NUMERIC_3DEC", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Precio_Unitario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Precio Un."), GetDataSourceFindById("tmp").FieldCollectionFindByName("Precio_Unitario"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Total_Bruto", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Bruto"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Total_Bruto"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Descuento", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Descuento"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Descuento"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Total", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Total"), "DM_MONEY", true);
 			GetDataViewFindById("tmp").EditorCollectionFindByName("Ed_Total_Bruto").ColumnOperationKind = pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Sum;
 			GetDataViewFindById("tmp").EditorCollectionFindByName("Ed_Total_Bruto").ColumnOperationLiteral = "";
 			GetDataViewFindById("tmp").EditorCollectionFindByName("Ed_Total").ColumnOperationKind = pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Sum;
@@ -3934,15 +3934,15 @@ namespace EVTEREL
 			FieldAdd("tmp", "TotalAnteriores", "DM_MONEY", false, false);
 			FieldAdd("tmp", "UnidadesDiferencia", "DM_NUMERIC_3DEC", false, false);
 			FieldAdd("tmp", "TotalDiferencia", "DM_MONEY", false, false);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Articulo", null, 50, 170, 120, 0, gsLanguaje.GetLanguajeString("Artículo"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Articulo"), "DM_CODIGO_50", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_Nombre", null, 50, 210, 200, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_UnidadesInventario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Ud. Inv."), GetDataSourceFindById("tmp").FieldCollectionFindByName("UnidadesInventario"), "DM_NUMERIC_3DEC", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_CosteUnitario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Coste Ud."), GetDataSourceFindById("tmp").FieldCollectionFindByName("CosteUnitario"), "DM_MONEY", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_TotalInventario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Inv."), GetDataSourceFindById("tmp").FieldCollectionFindByName("TotalInventario"), "DM_MONEY", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_UnidadesAnteriores", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Ud. Ant."), GetDataSourceFindById("tmp").FieldCollectionFindByName("UnidadesAnteriores"), "DM_NUMERIC_3DEC", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_TotalAnteriores", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Ant."), GetDataSourceFindById("tmp").FieldCollectionFindByName("TotalAnteriores"), "DM_MONEY", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_UnidadesDiferencia", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Ud. Dif."), GetDataSourceFindById("tmp").FieldCollectionFindByName("UnidadesDiferencia"), "DM_NUMERIC_3DEC", true);
-			EditorAdd("tmp", EditorKindEnum.Abstract, "Ed_TotalDiferencia", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Dif."), GetDataSourceFindById("tmp").FieldCollectionFindByName("TotalDiferencia"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Articulo", null, 50, 170, 120, 0, gsLanguaje.GetLanguajeString("Artículo"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Articulo"), "DM_CODIGO_50", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_Nombre", null, 50, 210, 200, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tmp").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_UnidadesInventario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Ud. Inv."), GetDataSourceFindById("tmp").FieldCollectionFindByName("UnidadesInventario"), "DM_NUMERIC_3DEC", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_CosteUnitario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Coste Ud."), GetDataSourceFindById("tmp").FieldCollectionFindByName("CosteUnitario"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_TotalInventario", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Inv."), GetDataSourceFindById("tmp").FieldCollectionFindByName("TotalInventario"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_UnidadesAnteriores", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Ud. Ant."), GetDataSourceFindById("tmp").FieldCollectionFindByName("UnidadesAnteriores"), "DM_NUMERIC_3DEC", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_TotalAnteriores", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Ant."), GetDataSourceFindById("tmp").FieldCollectionFindByName("TotalAnteriores"), "DM_MONEY", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_UnidadesDiferencia", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Ud. Dif."), GetDataSourceFindById("tmp").FieldCollectionFindByName("UnidadesDiferencia"), "DM_NUMERIC_3DEC", true);
+			EditorAdd("tmp", EditorKindEnum.Text, "Ed_TotalDiferencia", null, 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total Dif."), GetDataSourceFindById("tmp").FieldCollectionFindByName("TotalDiferencia"), "DM_MONEY", true);
 			GetDataViewFindById("tmp").EditorCollectionFindByName("Ed_TotalInventario").ColumnOperationKind = pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Sum;
 			GetDataViewFindById("tmp").EditorCollectionFindByName("Ed_TotalInventario").ColumnOperationLiteral = "";
 			GetDataViewFindById("tmp").EditorCollectionFindByName("Ed_TotalAnteriores").ColumnOperationKind = pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Sum;

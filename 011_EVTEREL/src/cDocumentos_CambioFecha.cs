@@ -4,7 +4,7 @@ using pellaVo.Persistence;
 using System.Windows;
 using pellaVo.Abstract;
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -25,7 +25,7 @@ namespace EVTEREL
 
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsCardGenericDataKind;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "";
             this.HelpMessage = "";
@@ -41,7 +41,7 @@ namespace EVTEREL
         {
             base.CreateFields();
 
-            base.EditorAdd("main", EditorKindEnum.EK_DATE, "Ed_Referencia", null, 20, 80, 160, 50, gsLanguaje.GetLanguajeString("Nueva Fecha"), null, "DM_NOMBRE_60");
+            base.EditorAdd("main", EditorKindEnum.ComboDate, "Ed_Referencia", null, 20, 80, 160, 50, gsLanguaje.GetLanguajeString("Nueva Fecha"), null, "DM_NOMBRE_60");
         }
 
 
@@ -83,7 +83,7 @@ namespace EVTEREL
                     }
                     catch
                     {
-                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.MSK_INFORM, Message = gsLanguaje.GetLanguajeString("El valor introducido no es correcto."), StackTrace = "" }.Run(WindowParent);
+                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("El valor introducido no es correcto."), StackTrace = "" }.Run(WindowParent);
                         return false;
                     }
 

@@ -4,8 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 
 using pellaVo;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
@@ -39,7 +39,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.gsGDKConfig;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Listado Stock Bajo Mínimos";
             this.HelpMessage = "HELPLISTADOSTOCKBAJOMINIMOS";
         }
@@ -60,7 +60,7 @@ namespace EVTEREL
             this.FieldAdd("main", "Minimo", "DM_NUMERIC_3DEC", false, true);
 
             // Componentes que Visualizan los Datos
-            this.EditorAdd("main", EditorKindEnum.EditGrid, "Gr_Stocks", null, 10, 70, 1000, 530, gsLanguaje.GetLanguajeString("Listado Valorado de Stocks"), this.GetDataSourceFindById("main"), true, "");
+            this.EditorAdd("main", EditorKindEnum.Grid, "Gr_Stocks", null, 10, 70, 1000, 530, gsLanguaje.GetLanguajeString("Listado Valorado de Stocks"), this.GetDataSourceFindById("main"), true, "");
             this.EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
             this.EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
             this.EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
@@ -151,7 +151,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.gceMKError, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Error, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
             }
 
 
@@ -251,7 +251,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.gceMKError, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Error, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
             }
         }
 

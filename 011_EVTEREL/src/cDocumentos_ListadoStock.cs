@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System;
@@ -30,7 +30,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.CustomControlHorizontal;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Listado Stock Actual";
             this.HelpMessage = "HELPLISTADOSTOCKACTUAL";
         }
@@ -49,7 +49,7 @@ namespace EVTEREL
 
             EditorAdd(
                 "main",
-                EditorKindEnum.GRID,
+                EditorKindEnum.Grid,
                 "Gr_Stocks",
                 null,
                 10,
@@ -62,14 +62,14 @@ namespace EVTEREL
                 ""
             );
 
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Unidades", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Unidades"), GetDataSourceFindById("main").FieldCollectionFindByName("Unidades"), "DM_NUMERIC_3DEC", true);
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Coste", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Coste Unit."), GetDataSourceFindById("main").FieldCollectionFindByName("Coste"), "DM_MONEY", true);
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Total", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("Total"), "DM_MONEY", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Unidades", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Unidades"), GetDataSourceFindById("main").FieldCollectionFindByName("Unidades"), "DM_NUMERIC_3DEC", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Coste", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Coste Unit."), GetDataSourceFindById("main").FieldCollectionFindByName("Coste"), "DM_MONEY", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Total", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Stocks"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("Total"), "DM_MONEY", true);
             // The grid sums the Total column and shows it in a footer labelled "Total: ".
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Total").ColumnOperationKind = pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.SUM;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Total").ColumnOperationKind = pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Total").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
 
             CreateCustomTable();
@@ -165,7 +165,7 @@ namespace EVTEREL
             {
                 gsAbstractMessage message = new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.ACEPTAR,
+                    Kind = pellaVo.gsMessage.MensajeKind.Information,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 };
@@ -262,7 +262,7 @@ namespace EVTEREL
             {
                 gsAbstractMessage message = new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.ACEPTAR,
+                    Kind = pellaVo.gsMessage.MensajeKind.Information,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 };

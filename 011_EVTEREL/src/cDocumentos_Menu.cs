@@ -2,6 +2,7 @@ using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.WPF;
 using clib = System.Windows.Controls;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -31,7 +32,7 @@ namespace EVTEREL
       this.Parent = pAP._ContentCanvas;
       ((clib.Canvas)theParent).Children.Clear();
       ((clib.Canvas)theParent).Children.Add(pAP);
-      this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.MenuItem;
+      this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
       this.HelpCaption = "Ayuda - Selección de documentos";
       this.HelpMessage = "HELPSELECCIONDEDOCUMENTOS";
     }
@@ -64,35 +65,35 @@ namespace EVTEREL
 
       // Separator and image codes such as SEP_1 and MEN_1 repeat on each page. Lookups by code
       // should only use the numeric button codes, which are unique.
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Separator, this.elementOrder++, "SEP_1", "Pedidos", null, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Image, this.elementOrder++, "MEN_1", "", null, true, 2);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, this.elementOrder++, "SEP_1", "Pedidos", null, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_1", "", null, true, 2);
       // The numeric button code is the value passed to OnMenuItemClick, so the handlers depend on
       // these numbers staying the same.
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 10.ToString(), "Propuestas de Pedido", gsCore.Menu_Articulos, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 1.ToString(), "Pedidos de Compras", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 10.ToString(), "Propuestas de Pedido", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 1.ToString(), "Pedidos de Compras", gsCore.Menu_Articulos, true, 0);
       
 
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Separator, this.elementOrder++, "SEP_2", "Albaranes", null, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Image, this.elementOrder++, "MEN_2", "", null, true, 1);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, this.elementOrder++, "SEP_2", "Albaranes", null, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_2", "", null, true, 1);
       
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 2.ToString(), "Albaranes de Compra", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 2.ToString(), "Albaranes de Compra", gsCore.Menu_Articulos, true, 0);
 
 
       tbpage = this.gvMenu.AddMenuPage(this.creationOrder++, "MP_VENTAS", "Documentos de Venta", true);
       this.elementOrder = 0;
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Separator, this.elementOrder++, "SEP_1", "Albaranes", null, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Image, this.elementOrder++, "MEN_1", "", null, true, 1);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 3.ToString(), "Albaranes de Venta", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, this.elementOrder++, "SEP_1", "Albaranes", null, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_1", "", null, true, 1);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 3.ToString(), "Albaranes de Venta", gsCore.Menu_Articulos, true, 0);
       
 
       tbpage = this.gvMenu.AddMenuPage(this.creationOrder++, "MP_INVENTARIOS", "Documentos de Stocks", true);
       this.elementOrder = 0;
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Separator, this.elementOrder++, "SEP_1", "Inventarios", null, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Image, this.elementOrder++, "MEN_1", "", null, true, 4);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 4.ToString(), "Inventario", gsCore.Menu_Articulos, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 9.ToString(), "Listado de Stock", gsCore.Menu_Tarifas, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 12.ToString(), "Movimientos Stock", gsCore.Menu_Tarifas, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.Button, this.elementOrder++, 13.ToString(), "Stock bajo Mínimos", gsCore.Menu_Tarifas, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, this.elementOrder++, "SEP_1", "Inventarios", null, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_1", "", null, true, 4);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 4.ToString(), "Inventario", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 9.ToString(), "Listado de Stock", gsCore.Menu_Tarifas, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 12.ToString(), "Movimientos Stock", gsCore.Menu_Tarifas, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 13.ToString(), "Stock bajo Mínimos", gsCore.Menu_Tarifas, true, 0);
 
       // This runs after every page is added, because it looks pages and items up by code and those
       // lookups need the entries to exist.

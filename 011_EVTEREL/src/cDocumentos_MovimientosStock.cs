@@ -33,7 +33,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsGenericDataKindPAGE;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Listado Movimientos Stock";
             HelpMessage = "HELPLISTADOMOVIMIENTOSSTOCK";
         }
@@ -56,24 +56,24 @@ namespace EVTEREL
 
             // The date range editor feeds the filter button; the button reads its value when
             // clicked and does not refresh on its own.
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT_RANGEDATE, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_BUTTON, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");        
+            EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");        
             
             
             // The grid is bound to comp_any, the merged in-memory table, and not to the raw "main"
             // query.
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_GRID, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("comp_any"), true, "");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Cod. Artículo"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("ARTICULO"), "DM_CODIGO_50");
+            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("comp_any"), true, "");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Cod. Artículo"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("ARTICULO"), "DM_CODIGO_50");
             // This repeats the name Ed_CodArticulo, so a lookup by that name may not find the
             // column wanted here.
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 160, gsLanguaje.GetLanguajeString("Nombre Artículo"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Articulo"), "DM_NOMBRE_60");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_Ventas", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Ventas"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("UNI"), "DM_NUMERIC_3DEC");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_ImporteV", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("IMP"), "DM_MONEY");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_Compras", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Compras"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("UNIC"), "DM_NUMERIC_3DEC");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_ImporteC", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("IMPC"), "DM_MONEY");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_Margen", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Margen"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("MARGEN"), "DM_MONEY");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_PorMargen", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90,  gsLanguaje.GetLanguajeString("% Margen"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("PORBENEFICIO"), "DM_PERCENT_2DEC");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 160, gsLanguaje.GetLanguajeString("Nombre Artículo"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Articulo"), "DM_NOMBRE_60");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Ventas", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Ventas"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("UNI"), "DM_NUMERIC_3DEC");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_ImporteV", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("IMP"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Compras", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Compras"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("UNIC"), "DM_NUMERIC_3DEC");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_ImporteC", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("IMPC"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Margen", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Margen"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("MARGEN"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_PorMargen", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90,  gsLanguaje.GetLanguajeString("% Margen"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("PORBENEFICIO"), "DM_PERCENT_2DEC");
 
             // Green marks the sales columns and red the purchase columns; the three SUM operations
             // below give the footer totals for sales, cost and margin.
@@ -81,11 +81,11 @@ namespace EVTEREL
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteV").ColumnClass = "CellGreenStyle";
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Compras").ColumnClass = "CellRedStyle";
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteC").ColumnClass = "CellRedStyle";
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteV").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ColumnOperationKindSUM;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteV").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteV").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Ventas: ");
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteC").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ColumnOperationKindSUM;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteC").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_ImporteC").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Coste: ");
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Margen").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ColumnOperationKindSUM;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Margen").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Margen").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Margen: ");
 
             // The button's click is tied to the action of the same name, created in CreateActions
@@ -167,7 +167,7 @@ namespace EVTEREL
         {
             base.CreateActions();
                         
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.TOOLBAR_ACTION_SELECT, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
         protected override void CreateToolBar()
         {
@@ -181,7 +181,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.TOOLBAR_ACTION_SELECT:
+                case gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":
@@ -357,7 +357,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.MENSAJE_ERROR, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.Error, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
             }
         }
         /// <summary>
@@ -435,7 +435,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.MENSAJE_ERROR, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.Error, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
             }
         }
         /// <summary>

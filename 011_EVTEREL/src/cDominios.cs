@@ -116,18 +116,18 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TIPO_ACCESO";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
             // Key "N" means Normal and "T" means Training, the same split as the "main" and
             // "training" connections used by the stock and parte lists.
-            dataDomain.Domain_Lookup.CreateValue("N", "Normal", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("T", "Training", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("N", "Normal", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("T", "Training", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_TIPO_ACCESO";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -139,20 +139,20 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_IMPRESORAS_COCINA";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
-            // The keys "1" to "6" are strings, and the Principal flag is set on "1" and "4".
-            dataDomain.Domain_Lookup.CreateValue("1", "Impresora Cocina 1", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("2", "Impresora Cocina 2", gsDataDomainLookUpValueStatEnum.Temporal);
-			dataDomain.Domain_Lookup.CreateValue("3", "Impresora Cocina 3", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.CreateValue("4", "Impresora Cocina 4", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("5", "Impresora Cocina 5", gsDataDomainLookUpValueStatEnum.Temporal);
-			dataDomain.Domain_Lookup.CreateValue("6", "Impresora Cocina 6", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            // The keys "1" to "6" are strings, and the True flag is set on "1" and "4".
+            dataDomain.Domain_Lookup.CreateValue("1", "Impresora Cocina 1", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("2", "Impresora Cocina 2", gsDataDomainLookUpValueStatEnum.False);
+			dataDomain.Domain_Lookup.CreateValue("3", "Impresora Cocina 3", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.CreateValue("4", "Impresora Cocina 4", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("5", "Impresora Cocina 5", gsDataDomainLookUpValueStatEnum.False);
+			dataDomain.Domain_Lookup.CreateValue("6", "Impresora Cocina 6", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_IMPRESORAS_COCINA";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -164,9 +164,9 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TIPO_ARTICULO";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
@@ -176,18 +176,18 @@ namespace EVTEREL
             // is 0.
             if (cCore._Version == 0)
             {
-                dataDomain.Domain_Lookup.CreateValue("1", "Normal", gsDataDomainLookUpValueStatEnum.Principal);
+                dataDomain.Domain_Lookup.CreateValue("1", "Normal", gsDataDomainLookUpValueStatEnum.True);
             }
             else
             {
-                dataDomain.Domain_Lookup.CreateValue("1", "Normal", gsDataDomainLookUpValueStatEnum.Principal);
-                dataDomain.Domain_Lookup.CreateValue("2", "Pack", gsDataDomainLookUpValueStatEnum.Temporal);
-                dataDomain.Domain_Lookup.CreateValue("3", "Suplemento", gsDataDomainLookUpValueStatEnum.Temporal);
+                dataDomain.Domain_Lookup.CreateValue("1", "Normal", gsDataDomainLookUpValueStatEnum.True);
+                dataDomain.Domain_Lookup.CreateValue("2", "Pack", gsDataDomainLookUpValueStatEnum.False);
+                dataDomain.Domain_Lookup.CreateValue("3", "Suplemento", gsDataDomainLookUpValueStatEnum.False);
             }
 
                 // These settings are shared by both branches and must stay outside the if/else so
                 // the lookup is set up and registered whichever list was built.
-                dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+                dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
                 dataDomain.Domain_Lookup.LookupName = "DM_TIPO_ARTICULO";
                 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
                 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -199,16 +199,16 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_VISIBLE";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
-            dataDomain.Domain_Lookup.CreateValue("S", "Visible", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("N", "Oculto", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("S", "Visible", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("N", "Oculto", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_VISIBLE";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -220,18 +220,18 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_FAMILIAVISIBLE";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
             // This uses the keys "A"/"I", whereas DM_VISIBLE uses "S"/"N" for the same texts. The
             // two domains are not interchangeable.
-            dataDomain.Domain_Lookup.CreateValue("A", "Visible", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("I", "Oculto", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("A", "Visible", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("I", "Oculto", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_FAMILIAVISIBLE";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -243,16 +243,16 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_BALANZA_ARTICULO";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
-            dataDomain.Domain_Lookup.CreateValue("S", "Balanza", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("N", "No Balanza", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("S", "Balanza", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("N", "No Balanza", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_BALANZA_ARTICULO";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -263,12 +263,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_FAMILIA";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_FAMILIA";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -284,13 +284,13 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_IDIOMAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
             dataDomain.MustBeTranstated = true;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_IDIOMAS";
             dataDomain.Domain_Lookup.LookupSourceKey = "LanguageId";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Name";
@@ -305,12 +305,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_CATALOG_CATEGORIAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_CATALOG_CATEGORIAS";
             dataDomain.Domain_Lookup.LookupSourceKey = "categoria";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "categoria";
@@ -328,12 +328,12 @@ namespace EVTEREL
             // other large lists (articles, customers, suppliers, stock).
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_CATALOG_IMAGENES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_CATALOG_IMAGENES";
             dataDomain.Domain_Lookup.LookupSourceKey = "nombre";
             // The key is the image name and the text shown comes from the imagen column.
@@ -348,12 +348,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_PERMISOS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_PERMISOS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -371,13 +371,13 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_ORDEN_FAMILIAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            // diSMALLINT: the value read is a whole number that fits in a small integer.
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diSMALLINT;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            // Numeric_0_Dec: the value read is a whole number that fits in a small integer.
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.Numeric_0_Dec;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 20;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_ORDEN_FAMILIAS";
             dataDomain.Domain_Lookup.DataConnection = "main";
             // The query returns a single value, the highest Orden, rather than a list. On an empty
@@ -396,12 +396,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_ORDEN_ARTICULOS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diSMALLINT;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.Numeric_0_Dec;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 20;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_ORDEN_ARTICULOS";
             dataDomain.Domain_Lookup.DataConnection = "main";
             // Same single-value MAX query as DM_ORDEN_FAMILIAS, here over articles. It returns
@@ -417,16 +417,16 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TIPO_DESCUENTO";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
-            dataDomain.Domain_Lookup.CreateValue("1", "Porcentaje", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("2", "Importe", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("1", "Porcentaje", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("2", "Importe", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_TIPO_DESCUENTO";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -438,18 +438,18 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TIPO_TICKET";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
-            // No entry here is marked Principal; all three are Temporal.
-            dataDomain.Domain_Lookup.CreateValue("N", "Normal", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.CreateValue("B", "Abonado", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.CreateValue("A", "Abono", gsDataDomainLookUpValueStatEnum.Temporal);
+            // No entry here is marked True; all three are False.
+            dataDomain.Domain_Lookup.CreateValue("N", "Normal", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.CreateValue("B", "Abonado", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.CreateValue("A", "Abono", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_TIPO_TICKET";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -460,12 +460,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_DESCUENTOS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_DESCUENTOS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -479,20 +479,20 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TIPO_PAGO";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
             // Payment type keys are single letters, within the 20-character field size.
-            dataDomain.Domain_Lookup.CreateValue("C", "Contado", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("T", "Tarjeta", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.CreateValue("A", "Aplazado", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.CreateValue("R", "Ticket Restaurant", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.CreateValue("V", "Vale", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("C", "Contado", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("T", "Tarjeta", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.CreateValue("A", "Aplazado", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.CreateValue("R", "Ticket Restaurant", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.CreateValue("V", "Vale", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_TIPO_PAGO";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -504,18 +504,18 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TIPO_PUESTO";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
             // Three-letter keys, within the 20-character field size.
-            dataDomain.Domain_Lookup.CreateValue("PTO", "Puesto", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("DEC", "Decoración", gsDataDomainLookUpValueStatEnum.Temporal);
-            dataDomain.Domain_Lookup.CreateValue("FLO", "Pavimento", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("PTO", "Puesto", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("DEC", "Decoración", gsDataDomainLookUpValueStatEnum.False);
+            dataDomain.Domain_Lookup.CreateValue("FLO", "Pavimento", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_TIPO_PUESTO";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -527,16 +527,16 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_AGRUPABLE";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
-            dataDomain.Domain_Lookup.CreateValue("S", "Agrupable", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("N", "No Agrupable", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("S", "Agrupable", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("N", "No Agrupable", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_AGRUPABLE";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -548,12 +548,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_ZONAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_ZONAS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -567,12 +567,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_MEDIOSPAGO";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_MEDIOSPAGO";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -586,12 +586,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_ARTICULOS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_ARTICULOS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -607,12 +607,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_ARTICULOSFAMILIAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_ARTICULOSFAMILIAS";
             dataDomain.Domain_Lookup.LookupSourceKey = "A.Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "F.Nombre";
@@ -638,12 +638,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_NOMBRECLIENTES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBRECLIENTES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -659,12 +659,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_NOMBREPROVEEDORES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBREPROVEEDORES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -679,12 +679,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_NOMBREFAMILIAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBREFAMILIAS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -699,12 +699,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_NOMBREUSUARIOS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBREUSUARIOS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -722,12 +722,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_STOCKNORMAL";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diDECIMAL;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.Numeric_3_Dec;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_STOCKNORMAL";
             dataDomain.Domain_Lookup.LookupSourceKey = "Articulo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "SUMA";
@@ -747,12 +747,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain(true);
             dataDomain.Domain_Id = "DM_STOCKTRAINING";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diDECIMAL;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.Numeric_3_Dec;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 100;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_STOCKTRAINING";
             dataDomain.Domain_Lookup.LookupSourceKey = "Articulo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "SUMA";
@@ -770,12 +770,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TARIFAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_TARIFAS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -791,18 +791,18 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_ESTADO_PARTES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
             // Key "A" means Cerrado and "P" means Abierto. Stored values depend on this pairing,
             // so it must not be swapped.
-            dataDomain.Domain_Lookup.CreateValue("A", "Cerrado", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("P", "Abierto", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("A", "Cerrado", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("P", "Abierto", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_ESTADO_PARTES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -817,16 +817,16 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TIPO_LINEA_PARTE";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
             dataDomain.MustBeTranstated = true;
             dataDomain.Domain_Fieldsize = 20;
 
-            dataDomain.Domain_Lookup.CreateValue("P", "Pago", gsDataDomainLookUpValueStatEnum.Principal);
-            dataDomain.Domain_Lookup.CreateValue("I", "Ingreso", gsDataDomainLookUpValueStatEnum.Temporal);
+            dataDomain.Domain_Lookup.CreateValue("P", "Pago", gsDataDomainLookUpValueStatEnum.True);
+            dataDomain.Domain_Lookup.CreateValue("I", "Ingreso", gsDataDomainLookUpValueStatEnum.False);
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
             dataDomain.Domain_Lookup.LookupName = "DM_TIPO_LINEA_PARTE";
             dataDomain.Domain_Lookup.LookupSourceKey = "Key";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -839,12 +839,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_NOMBRES_GRUPOS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBRES_GRUPOS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Nombre";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -860,12 +860,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_NOMBRESPARTES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBRESPARTES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Articulo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -880,12 +880,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_NOMBRESPARTES_TRAINING";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBRESPARTES_TRAINING";
             dataDomain.Domain_Lookup.LookupSourceKey = "Articulo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -900,12 +900,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TARIFAS_VENTA";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_TARIFAS_VENTA";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -922,12 +922,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_TARIFAS_COMPRA";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_TARIFAS_COMPRA";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -946,12 +946,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_PROPIEDADES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_PROPIEDADES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -965,12 +965,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_PROPIEDADES_VALORES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_PROPIEDADES_VALORES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -986,12 +986,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_MODIFICADORES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_MODIFICADORES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -1007,12 +1007,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_PACKS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_PACKS";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -1028,12 +1028,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_GRUPOS_PRODUCCION";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_GRUPOS_PRODUCCION";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -1049,12 +1049,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_DIFERENCIACIONES";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_DIFERENCIACIONES";
             dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -1069,12 +1069,12 @@ namespace EVTEREL
         {
             gsDataDomain dataDomain = new gsDataDomain();
             dataDomain.Domain_Id = "DM_DIVISAS";
-            dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-            dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-            dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+            dataDomain.Domain_Align = DataDomainAlign.Left;
+            dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+            dataDomain.Domain_Kind = DataDomainKind.LookupData;
             dataDomain.Domain_Fieldsize = 60;
 
-            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+            dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_DIVISAS";
 dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -1093,18 +1093,18 @@ private static void Create_Domain_PrecioLibre()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_PRECIOLIBRE";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-// No entry here is marked Principal.
-dataDomain.Domain_Lookup.CreateValue("S", "Siempre", gsDataDomainLookUpValueStatEnum.Temporal);
-dataDomain.Domain_Lookup.CreateValue("N", "Nunca", gsDataDomainLookUpValueStatEnum.Temporal);
-dataDomain.Domain_Lookup.CreateValue("U", "Usuario", gsDataDomainLookUpValueStatEnum.Temporal);
+// No entry here is marked True.
+dataDomain.Domain_Lookup.CreateValue("S", "Siempre", gsDataDomainLookUpValueStatEnum.False);
+dataDomain.Domain_Lookup.CreateValue("N", "Nunca", gsDataDomainLookUpValueStatEnum.False);
+dataDomain.Domain_Lookup.CreateValue("U", "Usuario", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_PRECIOLIBRE";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1116,18 +1116,18 @@ private static void Create_Domain_EstadoDocumento()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_ESTADO_DOCUMENTO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-// Key "A" is shown as "Normal". No entry here is marked Principal.
-dataDomain.Domain_Lookup.CreateValue("A", "Normal", gsDataDomainLookUpValueStatEnum.Temporal);
-dataDomain.Domain_Lookup.CreateValue("C", "Cerrado", gsDataDomainLookUpValueStatEnum.Temporal);
-dataDomain.Domain_Lookup.CreateValue("D", "Descartado", gsDataDomainLookUpValueStatEnum.Temporal);
+// Key "A" is shown as "Normal". No entry here is marked True.
+dataDomain.Domain_Lookup.CreateValue("A", "Normal", gsDataDomainLookUpValueStatEnum.False);
+dataDomain.Domain_Lookup.CreateValue("C", "Cerrado", gsDataDomainLookUpValueStatEnum.False);
+dataDomain.Domain_Lookup.CreateValue("D", "Descartado", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_ESTADO_DOCUMENTO";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1139,17 +1139,17 @@ private static void Create_Domain_TipoTarifa()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_TIPO_TARIFA";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 // The field size of 1 fits the one-character keys "1" and "2".
 dataDomain.Domain_Fieldsize = 1;
 
-dataDomain.Domain_Lookup.CreateValue("1", "Venta", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("2", "Compra", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("1", "Venta", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("2", "Compra", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_TIPO_TARIFA";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1161,19 +1161,19 @@ private static void Create_Domain_Recargo()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_RECARGO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 // The field size of 1 fits the one-character keys "N" and "S".
 dataDomain.Domain_Fieldsize = 1;
 
-dataDomain.Domain_Lookup.CreateValue("N", "Sin Recargo", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("N", "Sin Recargo", gsDataDomainLookUpValueStatEnum.False);
 // Here the principal entry is "S", while "N" is added first. The order of CreateValue calls and
-// the Principal flag are set independently.
-dataDomain.Domain_Lookup.CreateValue("S", "Con Recargo", gsDataDomainLookUpValueStatEnum.Principal);
+// the True flag are set independently.
+dataDomain.Domain_Lookup.CreateValue("S", "Con Recargo", gsDataDomainLookUpValueStatEnum.True);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_RECARGO";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1186,12 +1186,12 @@ private static void Create_Domain_Impuestos()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_IMPUESTOS";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "DM_IMPUESTOS";
 dataDomain.Domain_Lookup.LookupSourceKey = "Codigo";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
@@ -1207,12 +1207,12 @@ private static void Create_Domain_Next_Cliente()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_CLIENTE";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_CLIENTE";
 // The key is empty because these queries return only the "NEXT" column.
 dataDomain.Domain_Lookup.LookupSourceKey = "";
@@ -1228,12 +1228,12 @@ private static void Create_Domain_Next_Proveedor()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_PROVEEDOR";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_PROVEEDOR";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1247,12 +1247,12 @@ private static void Create_Domain_Next_Tarifa()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_TARIFA";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_TARIFA";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1269,12 +1269,12 @@ private static void Create_Domain_Next_Zona()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_ZONA";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_ZONA";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1290,12 +1290,12 @@ private static void Create_Domain_Next_Descuento()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_DESCUENTO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_DESCUENTO";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1310,12 +1310,12 @@ private static void Create_Domain_Next_Puesto()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_PUESTO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_PUESTO";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1332,12 +1332,12 @@ private static void Create_Domain_Next_Familia()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_FAMILIA";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_FAMILIA";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1352,12 +1352,12 @@ private static void Create_Domain_Next_Articulo()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_ARTICULO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_ARTICULO";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1373,12 +1373,12 @@ private static void Create_Domain_Next_Propiedad()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_PROPIEDAD";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_PROPIEDAD";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1393,12 +1393,12 @@ private static void Create_Domain_Next_PropiedadesValor()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_PROPIEDADES_VALOR";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_PROPIEDADES_VALOR";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1413,12 +1413,12 @@ private static void Create_Domain_Next_Modificador()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_MODIFICADOR";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_MODIFICADOR";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1433,12 +1433,12 @@ private static void Create_Domain_Next_ModificadoresValor()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_MODIFICADORES_VALOR";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_MODIFICADORES_VALOR";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1453,12 +1453,12 @@ private static void Create_Domain_Next_Pack()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_PACK";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_PACK";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1473,12 +1473,12 @@ private static void Create_Domain_Next_PacksValor()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_PACKS_VALOR";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_PACKS_VALOR";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1493,12 +1493,12 @@ private static void Create_Domain_Next_Diferenciacion()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_DIFERENCIACION";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_DIFERENCIACION";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1513,12 +1513,12 @@ private static void Create_Domain_Next_Diferenciacion_PosCodigo()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_DIFERENCIACION_POSCODIGO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_DIFERENCIACION_POSCODIGO";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1535,12 +1535,12 @@ private static void Create_Domain_Next_Diferenciacion_PosCodigoBarra()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_DIFERENCIACION_POSCODIGOBARRA";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_DIFERENCIACION_POSCODIGOBARRA";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1556,12 +1556,12 @@ private static void Create_Domain_Next_DiferenciacionesValor()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_DIFERENCIACIONES_VALOR";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_DIFERENCIACIONES_VALOR";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1576,12 +1576,12 @@ private static void Create_Domain_Next_Usuario()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_USUARIO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_USUARIO";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1596,12 +1596,12 @@ private static void Create_Domain_Next_Medios()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_MEDIO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_MEDIO";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1616,12 +1616,12 @@ private static void Create_Domain_Next_GruposProduccion()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_GRUPOPRODUCCION";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_GRUPOPRODUCCION";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1636,12 +1636,12 @@ private static void Create_Domain_Next_Impuestos()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_IMPUESTO";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_IMPUESTO";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1656,12 +1656,12 @@ private static void Create_Domain_Next_Divisas()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "NEXT_DIVISA";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkVALUELIST;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupData;
 dataDomain.Domain_Fieldsize = 60;
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkSQL;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
 dataDomain.Domain_Lookup.LookupName = "NEXT_DIVISA";
 dataDomain.Domain_Lookup.LookupSourceKey = "";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "NEXT";
@@ -1676,17 +1676,17 @@ private static void Create_Domain_Cocina1()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_COCINA1";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
 // Both keys show the same text. Only the key, "A" or "I", tells the two states apart.
-dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 1", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 1", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 1", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 1", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_COCINA1";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1698,16 +1698,16 @@ private static void Create_Domain_Cocina2()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_COCINA2";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 2", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 2", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 2", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 2", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_COCINA2";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1719,16 +1719,16 @@ private static void Create_Domain_Cocina3()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_COCINA3";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 3", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 3", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 3", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 3", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_COCINA3";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1740,16 +1740,16 @@ private static void Create_Domain_Cocina4()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_COCINA4";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 4", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 4", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 4", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 4", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_COCINA4";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1761,16 +1761,16 @@ private static void Create_Domain_Cocina5()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_COCINA5";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 5", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 5", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 5", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 5", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_COCINA5";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1782,16 +1782,16 @@ private static void Create_Domain_Cocina6()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_COCINA6";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 6", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 6", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("A", "Impresora de Cocina 6", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("I", "Impresora de Cocina 6", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_COCINA6";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1803,16 +1803,16 @@ private static void Create_Domain_ControlaStock()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_CONTROLASTOCK";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("S", "Controla Stock", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("N", "No Controla Stock", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("S", "Controla Stock", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("N", "No Controla Stock", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_CONTROLASTOCK";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1824,16 +1824,16 @@ private static void Create_Domain_Devolucion()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_DEVOLUCION";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("S", "Permite Devolución", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("N", "No Permite Devolución", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("S", "Permite Devolución", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("N", "No Permite Devolución", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_DEVOLUCION";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1845,16 +1845,16 @@ private static void Create_Domain_FuerzaModificadores()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_FUERZAMODIFICADORES";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("S", "Forzar Modificadores", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("N", "No Forzar Modificadores", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("S", "Forzar Modificadores", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("N", "No Forzar Modificadores", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_FUERZAMODIFICADORES";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1866,16 +1866,16 @@ private static void Create_Domain_FuerzaSuplementos()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_FUERZASUPLEMENTOS";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
-dataDomain.Domain_Lookup.CreateValue("S", "Forzar Suplementos", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("N", "No Forzar Suplementos", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("S", "Forzar Suplementos", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("N", "No Forzar Suplementos", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_FUERZASUPLEMENTOS";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";
@@ -1887,17 +1887,17 @@ private static void Create_Domain_Iva_Tarifas()
 {
 gsDataDomain dataDomain = new gsDataDomain();
 dataDomain.Domain_Id = "DM_IVA_TARIFAS";
-dataDomain.Domain_Align = DataDomainAlign.daSIMPLE;
-dataDomain.Domain_InfoKind = DataDomainInfoKind.diAny;
-dataDomain.Domain_Kind = DataDomainKind.dkLOOKUP;
+dataDomain.Domain_Align = DataDomainAlign.Left;
+dataDomain.Domain_InfoKind = DataDomainInfoKind.String;
+dataDomain.Domain_Kind = DataDomainKind.LookupStatic;
 dataDomain.MustBeTranstated = true;
 dataDomain.Domain_Fieldsize = 20;
 
 // Keys "1" and "2" select which of the two taxes a rate uses.
-dataDomain.Domain_Lookup.CreateValue("1", "Impuesto 1", gsDataDomainLookUpValueStatEnum.Principal);
-dataDomain.Domain_Lookup.CreateValue("2", "Impuesto 2", gsDataDomainLookUpValueStatEnum.Temporal);
+dataDomain.Domain_Lookup.CreateValue("1", "Impuesto 1", gsDataDomainLookUpValueStatEnum.True);
+dataDomain.Domain_Lookup.CreateValue("2", "Impuesto 2", gsDataDomainLookUpValueStatEnum.False);
 
-dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.lkNAMES;
+dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.List;
 dataDomain.Domain_Lookup.LookupName = "DM_IVA_TARIFAS";
 dataDomain.Domain_Lookup.LookupSourceKey = "Key";
 dataDomain.Domain_Lookup.LookupSourceDisplay = "Value";

@@ -24,7 +24,7 @@ namespace EVTEREL
         {
             base.WindowParent = theParent;
             
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsGenericDataKindPAGE;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 350;
@@ -34,10 +34,10 @@ namespace EVTEREL
         {            
             base.CreateFields();
 
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_CHECK, "Ed_Visible", null, 220, 86, 130, 40, gsLanguaje.GetLanguajeString("Visible"), GetDataSourceFindById("main").FieldCollectionFindByName("Visible"), "DM_FAMILIAVISIBLE");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_PICTURE, "Ed_Imagen", null, 420, 80, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDITOR_EDIT, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", gsEnum.EditorKindEnum.Switch, "Ed_Visible", null, 220, 86, 130, 40, gsLanguaje.GetLanguajeString("Visible"), GetDataSourceFindById("main").FieldCollectionFindByName("Visible"), "DM_FAMILIAVISIBLE");
+            EditorAdd("main", gsEnum.EditorKindEnum.Image, "Ed_Imagen", null, 420, 80, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
 
             // The picture editor also takes the family's Color field, so the image and its colour
             // come from the same record.

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Abstract;
 using pellaVo;
 using pellaVo.Persistence;
@@ -38,7 +38,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsCardGenericDataKind;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "Ayuda - Enhorabuena";
             this.HelpMessage = "HELPFIN";
@@ -52,8 +52,8 @@ namespace EVTEREL
         {
             base.CreateFields();
 
-            base.EditorAdd("main", EditorKindEnum.EK_LABEL, "Lb_Fin", null, 200, 270, 624, 200, "HELPREF:ENHORABUENA", null, "DM_STRING");
-            base.EditorAdd("main", EditorKindEnum.EK_BUTTON, "Bt_Fin", null, 430, 500, 164, 40, gsLanguaje.GetLanguajeString("Comenzar a trabajar!"), null, "");
+            base.EditorAdd("main", EditorKindEnum.Label, "Lb_Fin", null, 200, 270, 624, 200, "HELPREF:ENHORABUENA", null, "DM_STRING");
+            base.EditorAdd("main", EditorKindEnum.Button, "Bt_Fin", null, 430, 500, 164, 40, gsLanguaje.GetLanguajeString("Comenzar a trabajar!"), null, "");
 
             // The button is bound to the "Fin" action made in CreateActions, so that action must
             // exist before this lookup runs.
@@ -64,7 +64,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            base.ActionAdd("main", 0, "Fin", "Fin", ToolBarAction.TBA_F2 , "");            
+            base.ActionAdd("main", 0, "Fin", "Fin", ToolBarAction.Custom , "");            
         }
 
         #endregion 

@@ -1,6 +1,6 @@
 using pellaVo;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.Data;
 using System;
@@ -34,7 +34,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Add(pAP);
 
             // Initializing propierties  	
-            gsGenericDataKind = gsGenericDataKindEnum.ModuleForm;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             HelpCaption = "Ayuda - Gestión de Grupos de Producción";
             HelpMessage = "HELPGRUPOSPRODUCCION";
@@ -70,7 +70,7 @@ namespace EVTEREL
             grid.GridRows = 4;
             grid.GridItemsWidth = 100;
             grid.GridItemsHeight = 100;
-            grid.ButtonsGridMode = ButtonsGridModeEnum.GridButtons_Manual;
+            grid.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             grid.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             // FieldOrder is null and ordering is disabled, so buttons follow the query's "order by
             // Nombre".
@@ -87,8 +87,8 @@ namespace EVTEREL
             // Grid DataView of Explorer
             EditorAdd("grid", EditorKindEnum.Grid, "Gr_Pagos", null, 50, 130, 700, 470, gsLanguaje.GetLanguajeString("Lista de Grupos de Producción"), GetDataSourceFindById("main"), true, "");
 
-            EditorAdd("grid", EditorKindEnum.Label, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Pagos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("grid", EditorKindEnum.Label, "Ed_Nombre", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Pagos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");                 
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Pagos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Pagos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");                 
           
             EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true, "");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
@@ -110,11 +110,11 @@ namespace EVTEREL
             // Default Actions
             CreateDefaultActions("main", "main");
             // Additional Actions
-            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.GridAction, "grid");
+            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
 
             // This action is registered on the "grid" view so that its toggle button can find it
             // by name.
-            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.GridAction, "main");
+            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.ChangeView, "main");
         }
 
         protected override void CreateToolBar()
@@ -141,7 +141,7 @@ namespace EVTEREL
             if (!can)
             {
                 gsAbstractMessage MsqC = new gsAbstractMessage(WindowParent);
-                MsqC.Kind = gsMessage.MensajeKind.KindError;
+                MsqC.Kind = gsMessage.MensajeKind.Error;
                 MsqC.Message = errorMessage;
                 // StackTrace is blanked so the message shows only the reason the group is in use.
                 MsqC.StackTrace = "";
@@ -162,7 +162,7 @@ namespace EVTEREL
 
                         cGruposProduccion_Card GrupoProduccion = new cGruposProduccion_Card(WindowParent);
                         GrupoProduccion.CardCaption = gsLanguaje.GetLanguajeString("Insertar Grupo de Producción");
-                        GrupoProduccion.CardKind = CardKind.CardInsertData;
+                        GrupoProduccion.CardKind = CardKind.Insert;
                         GrupoProduccion.CardParent = WindowParent;
                         // The card shares this screen's DataSources, so its edits land on the same
                         // row set the grid shows.
@@ -178,7 +178,7 @@ namespace EVTEREL
                         GrupoProduccionE.CardCaption = gsLanguaje.GetLanguajeString("Modificar Grupo de Producción");
                         // For edit, no row is passed explicitly. The card edits whichever row is
                         // current in the shared data source.
-                        GrupoProduccionE.CardKind = CardKind.CardEditData;
+                        GrupoProduccionE.CardKind = CardKind.Edit;
 
                         GrupoProduccionE.DataSources = DataSources;
                         GrupoProduccionE.CardParent = WindowParent;

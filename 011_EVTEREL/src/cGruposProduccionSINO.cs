@@ -1,10 +1,11 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -35,7 +36,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.Virtual;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "Ayuda - GRUPOS DE PRODUCCIÓN SI/NO";
             this.HelpMessage = "HELPGRUPOSPRODUCCIONSINO";
@@ -77,7 +78,7 @@ namespace EVTEREL
 
             //Editor de Grid
             eGV = new gsAbstractEditGridView(Parent);
-            eGV.ButtonsGridMode = ButtonsGridModeEnum.MOREV2;
+            eGV.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
             eGV.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.NONE;
             eGV.Top = 220;
             eGV.Left = 212;
@@ -194,7 +195,7 @@ namespace EVTEREL
             // Reached only when no item is selected.
             gsAbstractMessage mensaje = new gsAbstractMessage(WindowParent)
             {
-                Kind = pellaVo.gsMessage.MensajeKind.INFO,
+                Kind = pellaVo.gsMessage.MensajeKind.Information,
                 Message = gsLanguaje.GetLanguajeString("Debe seleccionar primero una de las opciones."),
                 StackTrace = ""
             };

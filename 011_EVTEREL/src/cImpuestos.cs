@@ -40,7 +40,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.CARD;
+			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 			HelpCaption = "Ayuda - Mantenimiento de Impuestos";
 			HelpMessage = "HELPIMPUESTOS";
 		}
@@ -61,11 +61,11 @@ namespace EVTEREL
 			// where no editor shows it.
 			FieldAdd("main", "PorFicheRepas", "DM_PERCENT_2DEC", false, false, 0M);
 
-            EditorAdd("main", gsEnum.EditorKindEnum.GRIDVIEW, "Gr_Impuestos", null, 50, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Impuestos"), GetDataSourceFindById("main"), true, "");
-            EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-	        EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-	        EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Impuesto", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 210, 100, gsLanguaje.GetLanguajeString("% Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("PorImpuesto"), "DM_PERCENT_2DEC");
-	        EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Recargo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 210, 100, gsLanguaje.GetLanguajeString("% Recargo"), GetDataSourceFindById("main").FieldCollectionFindByName("PorRecargo"), "DM_PERCENT_2DEC");
+            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Impuestos", null, 50, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Impuestos"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+	        EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+	        EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Impuesto", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 210, 100, gsLanguaje.GetLanguajeString("% Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("PorImpuesto"), "DM_PERCENT_2DEC");
+	        EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Recargo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Impuestos"), 50, 210, 100, gsLanguaje.GetLanguajeString("% Recargo"), GetDataSourceFindById("main").FieldCollectionFindByName("PorRecargo"), "DM_PERCENT_2DEC");
             #endregion
 		}
         #endregion
@@ -92,7 +92,7 @@ namespace EVTEREL
             CreateDefaultActions("main", "main");
 
             // Crear las acciones que faltan
-            ActionAdd("main", 3, "Cambiar", "Cambiar", gsEnum.ToolBarAction.AddAnyData, "main", pellaVo.WPF.gsCore.ToolBar_Cambiar);
+            ActionAdd("main", 3, "Cambiar", "Cambiar", gsEnum.ToolBarAction.Custom, "main", pellaVo.WPF.gsCore.ToolBar_Cambiar);
         }
         #endregion
 
@@ -124,7 +124,7 @@ namespace EVTEREL
             if (!Permiso)
             {
                 // Mensaje informativo
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.ERROR, Message = TheMessage, StackTrace = "" }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = TheMessage, StackTrace = "" }.Run(WindowParent);
                 return false;
             }
             else
@@ -139,11 +139,11 @@ namespace EVTEREL
             // Acciones
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.AppendData:
+                case gsEnum.ToolBarAction.Insert:
 	                // Insertar
 	                cImpuestos_Card NewCardAdd = new cImpuestos_Card(WindowParent);
 	                NewCardAdd.CardCaption = gsLanguaje.GetLanguajeString("Insertar Impuesto");
-	                NewCardAdd.CardKind = gsEnum.CardKind.APPEND;
+	                NewCardAdd.CardKind = gsEnum.CardKind.Insert;
 
 	                // The card works on this page's DataSources, so the new row lands in the same
 	                // "main" table as the grid.
@@ -151,16 +151,16 @@ namespace EVTEREL
                     NewCardAdd.CardParent = WindowParent;
 	                NewCardAdd.CreateLayout("main");
 	                break;
-                case gsEnum.ToolBarAction.EditData:
+                case gsEnum.ToolBarAction.Edit:
 	                // Modificar
 	                cImpuestos_Card NewCardMod = new cImpuestos_Card(WindowParent);
 	                NewCardMod.CardCaption=gsLanguaje.GetLanguajeString("Modificar Impuesto");
-	                NewCardMod.CardKind=gsEnum.CardKind.EDIT;
+	                NewCardMod.CardKind=gsEnum.CardKind.Edit;
                     NewCardMod.CardParent=WindowParent;
 	                NewCardMod.DataSources=DataSources;
 	                NewCardMod.CreateLayout("main");
 	                break;
-                case gsEnum.ToolBarAction.AddAnyData:
+                case gsEnum.ToolBarAction.Custom:
 	                // AddAnyData codes other than "Cambiar" do nothing here and are not passed on
 	                // to base.
 	                switch (gsA.Codigo)
@@ -171,7 +171,7 @@ namespace EVTEREL
                         { 
                             cImpuestos_CardCambiar NewCardCambiar = new cImpuestos_CardCambiar(WindowParent);
                             NewCardCambiar.CardCaption = gsLanguaje.GetLanguajeString("Cambiar Impuesto");
-                            NewCardCambiar.CardKind = gsEnum.CardKind.USER;
+                            NewCardCambiar.CardKind = gsEnum.CardKind.Unbound;
                             NewCardCambiar.CardParent = WindowParent;
 	                        NewCardCambiar.DataSources = DataSources;
                             // DataSubscriptors are passed as well, presumably so other views can
@@ -182,7 +182,7 @@ namespace EVTEREL
                         }
                         else
                         {
-                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.ERROR, Message = gsLanguaje.GetLanguajeString("No tiene ningún impuesto seleccionado."), StackTrace = "" }.Run(WindowParent);
+                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = gsLanguaje.GetLanguajeString("No tiene ningún impuesto seleccionado."), StackTrace = "" }.Run(WindowParent);
                         }
 							break;
 		            }
@@ -203,7 +203,7 @@ namespace EVTEREL
             // No se puede cerrar si no hay ningún impuesto creado
             if (GetDataSourceFindById("main").DatabaseTable.BindingSource.TheDataTable.Rows.Count <1)
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.ERROR, Message = gsLanguaje.GetLanguajeString("Debe crear como mínimo un impuesto."), StackTrace = "" }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = gsLanguaje.GetLanguajeString("Debe crear como mínimo un impuesto."), StackTrace = "" }.Run(WindowParent);
                 return false;
             }
             else

@@ -19,7 +19,7 @@ namespace EVTEREL
 		public cImpuestos_Card(object theParent): base(null)
 		{
 			WindowParent = theParent;
-			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.CARD;
+			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 			HelpCaption = "";
 			HelpMessage = "";
             // The French region needs a taller card to make room for the extra meal-voucher row
@@ -40,15 +40,15 @@ namespace EVTEREL
 		{
             base.CreateFields();
 
-            EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Impuesto", null, 20, 200, 125, gsLanguaje.GetLanguajeString("% Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("PorImpuesto"), "DM_PERCENT_2DEC");
-            EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_Recargo", null, 220, 200, 125, gsLanguaje.GetLanguajeString("% Recargo"), GetDataSourceFindById("main").FieldCollectionFindByName("PorRecargo"), "DM_PERCENT_2DEC");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Impuesto", null, 20, 200, 125, gsLanguaje.GetLanguajeString("% Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("PorImpuesto"), "DM_PERCENT_2DEC");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Recargo", null, 220, 200, 125, gsLanguaje.GetLanguajeString("% Recargo"), GetDataSourceFindById("main").FieldCollectionFindByName("PorRecargo"), "DM_PERCENT_2DEC");
 			// This check must match the constructor's height choice, or the Fiche Repas editor
 			// falls outside the card.
 			if (cCore.IsRegionFrancia() == true)
 			{
-				EditorAdd("main", gsEnum.EditorKindEnum.TEXTBOX, "Ed_FicheRepas", null, 20, 260, 125, gsLanguaje.GetLanguajeString("% Fiche Repas"), GetDataSourceFindById("main").FieldCollectionFindByName("PorFicheRepas"), "DM_PERCENT_2DEC");
+				EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_FicheRepas", null, 20, 260, 125, gsLanguaje.GetLanguajeString("% Fiche Repas"), GetDataSourceFindById("main").FieldCollectionFindByName("PorFicheRepas"), "DM_PERCENT_2DEC");
 			}
 		}
 

@@ -20,7 +20,7 @@ namespace EVTEREL
 		public cImpuestos_CardCambiar(object theParent): base(null)
 		{
 			WindowParent = theParent;
-			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.CARD;
+			gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 			HelpCaption = "";
 			HelpMessage = "";
 			CardHeight = 330;
@@ -32,9 +32,9 @@ namespace EVTEREL
 		{
             base.CreateFields();
 
-            EditorAdd("main", gsEnum.EditorKindEnum.LABEL, "Ed_Label", null, 20, 80, 540, 50, gsLanguaje.GetHelpString("INFOCAMBIARIMPUESTOS"), null, "DM_TARIFAS");
-            EditorAdd("main", gsEnum.EditorKindEnum.COMBOBOX, "Ed_Desde", null, 20, 160, 160, 50, gsLanguaje.GetLanguajeString("Del impuesto"), null, "DM_IMPUESTOS");
-            EditorAdd("main", gsEnum.EditorKindEnum.COMBOBOX, "Ed_Hasta", null, 340, 160, 160, 50, gsLanguaje.GetLanguajeString("Al impuesto"), null, "DM_IMPUESTOS");
+            EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Label", null, 20, 80, 540, 50, gsLanguaje.GetHelpString("INFOCAMBIARIMPUESTOS"), null, "DM_TARIFAS");
+            EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Desde", null, 20, 160, 160, 50, gsLanguaje.GetLanguajeString("Del impuesto"), null, "DM_IMPUESTOS");
+            EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Hasta", null, 340, 160, 160, 50, gsLanguaje.GetLanguajeString("Al impuesto"), null, "DM_IMPUESTOS");
 		}
 
         // Método para realizar acciones según la pulsación de un botón del objeto Card
@@ -61,7 +61,7 @@ namespace EVTEREL
                         if (ImpuestoOrigen == ImpuestoDestino)
                         {
                             // No se puede. Informar
-                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.ERROR, Message = gsLanguaje.GetLanguajeString("Los impuestos tienen que ser diferentes."), StackTrace = "" }.Run(WindowParent);
+                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = gsLanguaje.GetLanguajeString("Los impuestos tienen que ser diferentes."), StackTrace = "" }.Run(WindowParent);
                             // Returns false so the user can correct the choice instead of the card
                             // closing.
                             return false;
@@ -71,14 +71,14 @@ namespace EVTEREL
                             // Ok - procesamos el cambio y cerramos
                             if (ProcesaCambio(ImpuestoOrigen, ImpuestoDestino) == false)
                             {
-                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.ERROR, Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al intentar cambiar los impuestos."), StackTrace = "" }.Run(WindowParent);
+                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Error, Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al intentar cambiar los impuestos."), StackTrace = "" }.Run(WindowParent);
                                 // Returns true even on failure, so the card closes after the error
                                 // message.
                                 return true;
                             }
                             else
                             {
-                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.INFORMATION, Message = gsLanguaje.GetLanguajeString("El impuesto se ha cambiado correctamente."), StackTrace = "" }.Run(WindowParent);
+                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("El impuesto se ha cambiado correctamente."), StackTrace = "" }.Run(WindowParent);
                                 return true;
                             }
                         }

@@ -3,6 +3,7 @@ using pellaVo.WPF;
 using pellaVo.Data;
 using pellaVo.Abstract;
 using pellaVo;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -34,7 +35,7 @@ namespace EVTEREL
             Parent = pAP._ContentCanvas;
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
-            gsGenericDataKind = gsGenericDataKindEnum.Asistente;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Iva incluido SI/NO";
             HelpMessage = "HELPIVAINCLUIDO";
         }
@@ -72,7 +73,7 @@ namespace EVTEREL
 
             eGV = new gsAbstractEditGridView(Parent);
             //
-            eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.BigIconsNoAutoSelect;
+            eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
             // No scroll bar: the single row of two 200-wide buttons fits inside the 600x250 grid.
             eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.Nunca;
 
@@ -167,7 +168,7 @@ namespace EVTEREL
                     else if (ValorAnterior != eGV.Items[i].ItemCodigo)
                     {
                         gsAbstractMessage msg = new gsAbstractMessage(WindowParent);
-                        msg.Kind = gsMessage.MensajeKind.YESNO;
+                        msg.Kind = gsMessage.MensajeKind.Custom;
                         msg.Message = gsLanguaje.GetLanguajeString("Ha cambiado la selección. ¿Desea guardar los cambios y generar de nuevo las tablas de precios?");
                         msg.StackTrace = "";
                         if (msg.Run(WindowParent) == true)
@@ -194,7 +195,7 @@ namespace EVTEREL
 
                 // Reached only when no button is selected.
                 gsAbstractMessage msg2 = new gsAbstractMessage(WindowParent);
-                msg2.Kind = gsMessage.MensajeKind.WARNING;
+                msg2.Kind = gsMessage.MensajeKind.Alert;
                 msg2.Message = (gsLanguaje.GetLanguajeString("Debe seleccionar primero una de las opciones."));
                 msg2.StackTrace = "";
                 msg2.Run(WindowParent);

@@ -1,13 +1,8 @@
 using pellaVo.Persistence;
 using pellaVo.Data;
-using pellaVo.gsEnum;
-using pellaVo.gsTools;
+using static pellaVo.gsEnum;
 using pellaVo.Abstract;
-using pellaVo.Devices.Cards;
-using pellaVo.Devices.Comm;
 using InterchangeDataLib;
-using pellaVo.Abstract.Session;
-using Device;
 using System.Web;
 using System.Web.UI;
 using pellaVo.WebServer.Client;
@@ -40,7 +35,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
             
-            this.gsGenericDataKind = gsGenericDataKindEnum.gsMainDataManager;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Lista de Artículos";
             this.HelpMessage = "HELPLISTAARTICULOS";
         }
@@ -69,15 +64,15 @@ namespace EVTEREL
 
             // Every column editor below is parented to this grid by name, so the grid must be
             // added first and keep the name Gr_Articulos.
-            this.EditorAdd("main", EditorKindEnum.edtGrid, "Gr_Articulos", null, 10, 80, 1000, 520, pellaVo.gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true);
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 225, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60");
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_Barras", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Cod. Barra"), GetDataSourceFindById("main").FieldCollectionFindByName("CodBarras"), "DM_NOMBRE_20");
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_IVA", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuestos"), "DM_NOMBRE_60");
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_ARTICULO");
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_Balanza", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Balanza"), GetDataSourceFindById("main").FieldCollectionFindByName("Balanza"), "DM_BALANZA_ARTICULO");
-            this.EditorAdd("main", EditorKindEnum.edtEdit, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            this.EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 10, 80, 1000, 520, pellaVo.gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true);
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 225, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60");
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_Barras", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Cod. Barra"), GetDataSourceFindById("main").FieldCollectionFindByName("CodBarras"), "DM_NOMBRE_20");
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_IVA", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuestos"), "DM_NOMBRE_60");
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_ARTICULO");
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_Balanza", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Balanza"), GetDataSourceFindById("main").FieldCollectionFindByName("Balanza"), "DM_BALANZA_ARTICULO");
+            this.EditorAdd("main", EditorKindEnum.Text, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
         }
 
         

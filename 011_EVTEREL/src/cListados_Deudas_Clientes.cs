@@ -7,10 +7,10 @@ using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.WPF;
 using pellaVo.Persistence;
-using pellaVo.Automation;
 using pellaVo.Data;
 using pellaVo.WebServer.Client;
 using pellaVo.Devices;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -47,7 +47,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(this.pAP);
             // ---
-            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Launcher;
+            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Deudas de Clientes";
             this.HelpMessage = "HELPDEUDASCLIENTES";
         }
@@ -65,15 +65,15 @@ namespace EVTEREL
             // Unbound nombre cliente
             this.FieldAdd("comp_any", "Unbound_Nombre_Cliente", "DM_NOMBRECLIENTES", false, false, true, "Cliente");
             // ----
-            this.EditorAdd("main", gsEnum.EditorKindEnum.GridView, "Gr_Ventas", null, 10, 70, 894, 515, gsLanguaje.GetLanguajeString("Deudas de Clientes"), this.GetDataSourceFindById("comp_any"), true, "");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Ventas", null, 10, 70, 894, 515, gsLanguaje.GetLanguajeString("Deudas de Clientes"), this.GetDataSourceFindById("comp_any"), true, "");
             // Adding editors to grid
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EditText, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Cliente"), "DM_CODIGO_20", true);
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Cliente"), "DM_CODIGO_20", true);
             // The name column is bound to the unbound field that resolves a name from "Cliente",
             // so it needs no column in the local table.
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EditText, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 225, 0, gsLanguaje.GetLanguajeString("Cliente"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Cliente"), "DM_NOMBRE_60", true);
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EditText, "Ed_Aplazados", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Aplazados"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Aplazados"), "DM_MONEY", true);
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EditText, "Ed_Ingresos", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Ingresos"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Ingresos"), "DM_MONEY", true);
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EditText, "Ed_Diferencia", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Diferencia"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Diferencia"), "DM_MONEY", true);
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 225, 0, gsLanguaje.GetLanguajeString("Cliente"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Cliente"), "DM_NOMBRE_60", true);
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Aplazados", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Aplazados"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Aplazados"), "DM_MONEY", true);
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Ingresos", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Ingresos"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Ingresos"), "DM_MONEY", true);
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Diferencia", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Diferencia"), this.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Diferencia"), "DM_MONEY", true);
             // The column sums give the grand totals; the balance total equals the deferred total
             // minus the income total, because each row's difference is built the same way.
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Aplazados").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
@@ -105,7 +105,7 @@ namespace EVTEREL
             base.CreateActions();
             // The detail view is attached to the Duplicate toolbar action, so
             // gda_OnDataActionExecute tells it apart by its code, "Detalle".
-            this.ActionAdd("main", 0, "Detalle", "Detalle", gsEnum.ToolBarAction.Duplicate, "comp_any", gsCore.ToolBar_Duplicar);
+            this.ActionAdd("main", 0, "Detalle", "Detalle", gsEnum.ToolBarAction.Custom, "comp_any", gsCore.ToolBar_Duplicar);
         }
 
         protected override void CreateToolBar()
@@ -142,7 +142,7 @@ namespace EVTEREL
             // -----
             a = gsA.Action;
             // ----
-            if (a == gsEnum.ToolBarAction.Duplicate)
+            if (a == gsEnum.ToolBarAction.Custom)
             {
                 // Only Duplicate actions are intercepted, and only the "Detalle" code does
                 // anything; a Duplicate action with any other code is not passed on to the base
@@ -157,7 +157,7 @@ namespace EVTEREL
                             {
                                 cListados_Deudas_Clientes_Detalle theCard = new cListados_Deudas_Clientes_Detalle(this.WindowParent);
                                 theCard.CardCaption = gsLanguaje.GetLanguajeString("Detalle Deuda de Cliente");
-                                theCard.CardKind = gsEnum.CardKind.Admin;
+                                theCard.CardKind = gsEnum.CardKind.Unbound;
                                 theCard.CardParent = this.WindowParent;
                                 theCard.CodigoCliente = this.GetDataSourceFindById("comp_any").DatabaseTable.BindingSource.Current.Field<string>("Cliente");
                                 theCard.NombreCliente = this.GetDataSourceFindById("comp_any").DatabaseTable.BindingSource.Current.Field<string>("Unbound_Nombre_Cliente");
@@ -173,7 +173,7 @@ namespace EVTEREL
                             }
                             else
                             {
-                                new gsAbstractMessage(this.WindowParent) { Kind = gsMessage.MensajeKind.Critical, Message = gsLanguaje.GetLanguajeString("No tiene ningún cliente seleccionado."), StackTrace = "" }.Run(this.WindowParent);
+                                new gsAbstractMessage(this.WindowParent) { Kind = gsMessage.MensajeKind.Error, Message = gsLanguaje.GetLanguajeString("No tiene ningún cliente seleccionado."), StackTrace = "" }.Run(this.WindowParent);
                             }
                             break;
                         }
@@ -295,7 +295,7 @@ namespace EVTEREL
             }
             catch (Exception exc)
             {
-                new gsAbstractMessage(this.WindowParent) { Kind = gsMessage.MensajeKind.Exception, Message = exc.Message, StackTrace = exc.StackTrace }.Run(this.WindowParent);
+                new gsAbstractMessage(this.WindowParent) { Kind = gsMessage.MensajeKind.Error, Message = exc.Message, StackTrace = exc.StackTrace }.Run(this.WindowParent);
             }
         }
 
@@ -431,7 +431,7 @@ namespace EVTEREL
             }
             catch (Exception exc)
             {
-                new gsAbstractMessage(this.WindowParent) { Kind = gsMessage.MensajeKind.Exception, Message = exc.Message, StackTrace = exc.StackTrace }.Run(this.WindowParent);
+                new gsAbstractMessage(this.WindowParent) { Kind = gsMessage.MensajeKind.Error, Message = exc.Message, StackTrace = exc.StackTrace }.Run(this.WindowParent);
             }
         }
 

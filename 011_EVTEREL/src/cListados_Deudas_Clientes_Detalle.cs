@@ -7,11 +7,10 @@ using pellaVo;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
-using pellaVo.Utils;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using pellaVo.WPF;
-using pellaVo.Layout.Elements.ExtendedElements;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -38,7 +37,7 @@ namespace EVTEREL
             // the parent only for messages and data sources, and sizes itself as a 1020x700 card.
             WindowParent = theParent;
 
-            gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKind_Browsing;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             HelpCaption = "";
             HelpMessage = "";
@@ -62,30 +61,30 @@ namespace EVTEREL
             FieldAdd("comp_any", "Aplazados", "DM_MONEY", false, false);
             FieldAdd("comp_any", "Ingresos", "DM_MONEY", false, false);
 
-            EditorAdd("main", EditorKindEnum.EditorSeparator, "Edd_Panel", null, 10, 70, 970, 55, null, null, "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Panel, "Edd_Panel", null, 10, 70, 970, 55, null, null, "DM_NOMBRE_60");
             GetDataViewFindById("main").EditorCollectionFindByName("Edd_Panel").LabelClass = "BorderlessBlack";
 
-            EditorAdd("main", EditorKindEnum.EditorLabel, "Edd_Nombre", null, 20, 70, 350, 55, NombreCliente, null, "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Label, "Edd_Nombre", null, 20, 70, 350, 55, NombreCliente, null, "DM_NOMBRE_60");
             GetDataViewFindById("main").EditorCollectionFindByName("Edd_Nombre").LabelClass = "LeftBigTransparent";
             // The name and debt labels capture NombreCliente and DeudaCliente at the moment the
             // fields are created. Those members must be set before the screen is built, and later
             // changes do not reach the labels.
-            EditorAdd("main", EditorKindEnum.EditorLabel, "Edd_Deuda", null, 620, 70, 350, 55, gsLanguaje.GetLanguajeString("Deuda:") + " " + DeudaCliente.ToString("C", CultureInfo.CurrentCulture), null, "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Label, "Edd_Deuda", null, 620, 70, 350, 55, gsLanguaje.GetLanguajeString("Deuda:") + " " + DeudaCliente.ToString("C", CultureInfo.CurrentCulture), null, "DM_NOMBRE_60");
             GetDataViewFindById("main").EditorCollectionFindByName("Edd_Deuda").LabelClass = "RightBigTransparent";
 
-            EditorAdd("main", EditorKindEnum.EditorGrid, "Gr_Ventas", null, 10, 135, 970, 450, gsLanguaje.GetLanguajeString("Detalle Deudas de Clientes"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Ventas", null, 10, 135, 970, 450, gsLanguaje.GetLanguajeString("Detalle Deudas de Clientes"), GetDataSourceFindById("comp_any"), true);
 
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Fecha", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 120, 0, gsLanguaje.GetLanguajeString("Fecha"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Fecha"), "DM_DATETIME", true);
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Caja"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Caja"), "DM_CODIGO_20", true);
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Documento"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Documento"), "DM_NUMERIC_0DEC", true);
-			EditorAdd("main", EditorKindEnum.EditorText, "Ed_TipoDoc", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Tipo Documento"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("TipoDocumento"), "DM_NOMBRE_60", true);
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Aplazados", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Aplazados"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Aplazados"), "DM_MONEY", true);
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Ingresos", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Ingresos"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Ingresos"), "DM_MONEY", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Fecha", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 120, 0, gsLanguaje.GetLanguajeString("Fecha"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Fecha"), "DM_DATETIME", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Caja"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Caja"), "DM_CODIGO_20", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Documento"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Documento"), "DM_NUMERIC_0DEC", true);
+			EditorAdd("main", EditorKindEnum.Text, "Ed_TipoDoc", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Tipo Documento"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("TipoDocumento"), "DM_NOMBRE_60", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Aplazados", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Aplazados"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Aplazados"), "DM_MONEY", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Ingresos", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 125, 0, gsLanguaje.GetLanguajeString("Ingresos"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Ingresos"), "DM_MONEY", true);
 
             // Grid footer: separate sums for deferred amounts and deposits.
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Aplazados").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ColumnOperationKind_Sum;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Aplazados").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Aplazados").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total Apl.: ");
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Ingresos").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ColumnOperationKind_Sum;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Ingresos").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Ingresos").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total Ing.: ");
         }
 
@@ -121,7 +120,7 @@ namespace EVTEREL
         {
 			switch (gsA.Action)
 			{
-                case ToolBarAction.Procedure:
+                case ToolBarAction.Custom:
                     // A Procedure action without a code falls through and does nothing.
                     if (gsA.Codigo != null)
                     {
@@ -141,7 +140,7 @@ namespace EVTEREL
                         }
                     }
                     break;
-        		case ToolBarAction.Update:
+        		case ToolBarAction.ChangeView:
                     // Porque le cambio el valor al Ed_Rango al hacer la consulta
                 	pellaVo.DateRange tempRangeDate = (pellaVo.DateRange)GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas").GetCurrentValue();
                     pellaVo.DateRange tempRangeDate2 = (pellaVo.DateRange)GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas2").GetCurrentValue();
@@ -266,7 +265,7 @@ namespace EVTEREL
 			catch (Exception ex)
 			{
                 // Errors are shown in a message with no owner window instead of being thrown.
-                new gsAbstractMessage(null) { Kind = MensajeKind.Mensaje_Exclamation, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
+                new gsAbstractMessage(null) { Kind = MensajeKind.Alert, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
 			}
 		}
 
@@ -361,7 +360,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(null) { Kind = MensajeKind.Mensaje_Exclamation, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
+                new gsAbstractMessage(null) { Kind = MensajeKind.Alert, Message = ex.Message, StackTrace = ex.StackTrace }.Run(null);
             }
         }
 

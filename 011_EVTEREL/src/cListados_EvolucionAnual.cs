@@ -8,7 +8,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Data.SqlClient;
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
@@ -46,7 +46,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.ViewData;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "Ayuda - Comparativa Anual Ventas";
             this.HelpMessage = "HELPCOMPATATIVAANUALVENTAS";
@@ -66,38 +66,38 @@ namespace EVTEREL
             // The first and second range editors feed Importe and Importe2 respectively. Both
             // views declare the same editor names so the shared code can find them in whichever
             // view is active.
-            EditorAdd("main", EditorKindEnum.Ed_DateRange, "Ed_RangoFechas", null, 20, 71, 300,"", null,"DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.Ed_DateRange, "Ed_RangoFechas2", null,330, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.Ed_Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true, "");
+            EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300,"", null,"DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas2", null,330, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true, "");
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick =
                 GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
 
-            EditorAdd("main", EditorKindEnum.Ed_Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("comp_any"), true, "");
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("comp_any"), true, "");
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick =
                 GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
 
-            EditorAdd("grid", EditorKindEnum.Ed_DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("grid", EditorKindEnum.Ed_DateRange, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("grid", EditorKindEnum.Ed_Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true, "");
+            EditorAdd("grid", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("grid", EditorKindEnum.DateRange, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true, "");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick =
                 GetDataActionFindById("grid").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
 
 
-            EditorAdd("grid", EditorKindEnum.Ed_Grid, "Gr_Ventas", null, 10, 135,1000,450, gsLanguaje.GetLanguajeString("Comparativa Anual"), GetDataSourceFindById("comp_any"), true, "");
-            EditorAdd("grid", EditorKindEnum.Ed_TextBox, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
+            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Ventas", null, 10, 135,1000,450, gsLanguaje.GetLanguajeString("Comparativa Anual"), GetDataSourceFindById("comp_any"), true, "");
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
                 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"),"DM_CODIGO_20",true);
-            EditorAdd("grid", EditorKindEnum.Ed_TextBox, "Ed_Importe", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
                 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 1"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), "DM_MONEY", true);
-            EditorAdd("grid", EditorKindEnum.Ed_TextBox, "Ed_Importe2", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Importe2", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
                 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 2"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), "DM_MONEY", true);
-            EditorAdd("grid", EditorKindEnum.Ed_TextBox, "Ed_Diferencia", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Diferencia", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
                 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Diferencia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Diferencia"), "DM_MONEY", true);
 
-            EditorAdd("grid", EditorKindEnum.Ed_TextBox, "Ed_Porcentaje", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Porcentaje", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"),
                 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Porcentaje"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC", true);
 
 
-            EditorAdd("grid", EditorKindEnum.Ed_Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Gráfica"), GetDataSourceFindById("comp_any"), true, "");
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Gráfica"), GetDataSourceFindById("comp_any"), true, "");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick =
                 GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGrid");
 
@@ -220,15 +220,15 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Filter, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
 
-            ActionAdd("grid", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Filter, "main");
+            ActionAdd("grid", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
 
             // The same ButtonGrid action code toggles views. From main it targets grid, and from
             // grid it targets main.
-            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.Reporting, "grid");
+            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
 
-            ActionAdd("grid", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.Reporting, "main");
+            ActionAdd("grid", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "main");
 
         }
 
@@ -242,7 +242,7 @@ namespace EVTEREL
             DateRange dra, dra2,dra3,dra4;
             switch (gsA.Action)
             {
-                case ToolBarAction.Filter:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":
@@ -265,7 +265,7 @@ namespace EVTEREL
                             break;
                     }
                     break;
-                case ToolBarAction.Reporting:
+                case ToolBarAction.ChangeView:
                     // The ranges are read before the base handler switches views and are written
                     // back afterwards, so the chosen years carry over into the other view.
                     dra3 = (DateRange)this.GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas").GetCurrentValue();
@@ -288,7 +288,7 @@ namespace EVTEREL
             {
                 new pellaVo.Abstract.gsAbstractMessage(this.WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.Mensaje,
+                    Kind = pellaVo.gsMessage.MensajeKind.Information,
                     Message = gsLanguaje.GetLanguajeString("Para poder imprimir, seleccione primero el modo rejilla."),
                     StackTrace = ""
                 }.Run(this.WindowParent);

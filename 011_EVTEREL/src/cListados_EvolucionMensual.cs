@@ -4,7 +4,7 @@ using pellaVo.Data;
 using System;
 using pellaVo;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using System.Data;
 
 
@@ -37,7 +37,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKindReport;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "Ayuda - Comparativa Mensual Ventas";
             this.HelpMessage = "HELPCOMPARATIVAMENSUALVENTAS";
@@ -61,32 +61,32 @@ namespace EVTEREL
             #region Editores
             // PANEL -> Vista Normal
             #region Panel Normal
-            EditorAdd("main", EditorKindEnum.EdBase, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.EdBase, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
 
-            EditorAdd("main", EditorKindEnum.EdButton, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true);
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true);
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
 
-            EditorAdd("main", EditorKindEnum.EdButton, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("comp_any"), true);
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
             #endregion
 
             // PANEL -> Vista Rejilla
             #region Panel Rejilla
-            EditorAdd("grid", EditorKindEnum.EdBase, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("grid", EditorKindEnum.EdBase, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("grid", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("grid", EditorKindEnum.DateRange, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
 
-            EditorAdd("grid", EditorKindEnum.EdButton, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true);
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true);
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
 
-            EditorAdd("grid", EditorKindEnum.EdGrid, "Gr_Ventas", null, 10, 135, 1000, 450, gsLanguaje.GetLanguajeString("Comparativa Anual"), GetDataSourceFindById("comp_any"), true);
-            EditorAdd("grid", EditorKindEnum.EdCell, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Día"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), "DM_CODIGO_20", true);
-            EditorAdd("grid", EditorKindEnum.EdCell, "Ed_Importe", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 1"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), "DM_MONEY", true);
-            EditorAdd("grid", EditorKindEnum.EdCell, "Ed_Importe2", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 2"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), "DM_MONEY", true);
-            EditorAdd("grid", EditorKindEnum.EdCell, "Ed_Diferencia", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Diferencia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Diferencia"), "DM_MONEY", true);
-            EditorAdd("grid", EditorKindEnum.EdCell, "Ed_Porcentaje", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Porcentaje"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC", true);
+            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Ventas", null, 10, 135, 1000, 450, gsLanguaje.GetLanguajeString("Comparativa Anual"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Día"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), "DM_CODIGO_20", true);
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 1"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), "DM_MONEY", true);
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Importe2", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 2"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), "DM_MONEY", true);
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Diferencia", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Diferencia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Diferencia"), "DM_MONEY", true);
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Porcentaje", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Porcentaje"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC", true);
 
-            EditorAdd("grid", EditorKindEnum.EdButton, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Gráfica"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Gráfica"), GetDataSourceFindById("comp_any"), true);
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGrid");
             #endregion
             #endregion
@@ -213,12 +213,12 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.gsActionCallDmAction, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
             // The filter action in both views dispatches to the "main" data module, so it lands in
             // the single Bt_ButtonTicketsFiltro handler below.
-            ActionAdd("grid", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.gsActionCallDmAction, "main");
-            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.gsActionCallView, "grid");
-            ActionAdd("grid", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.gsActionCallView, "main");
+            ActionAdd("grid", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
+            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
+            ActionAdd("grid", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "main");
         }
 
         //----------------------------------------------------------------------------------------
@@ -236,7 +236,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.gsActionCallDmAction:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":
@@ -255,7 +255,7 @@ namespace EVTEREL
                             break;
                     }
                     break;
-                case ToolBarAction.gsActionCallView:
+                case ToolBarAction.ChangeView:
                     // Switching views rebuilds the editors with their default ranges, so both
                     // ranges are captured before the base call and written back into the editors
                     // of the newly active view afterwards.
@@ -281,7 +281,7 @@ namespace EVTEREL
             if (ActualView.Id != "grid")
             {
                 gsAbstractMessage t_Message = new gsAbstractMessage(WindowParent);
-                t_Message.Kind = gsMessage.MensajeKind.klfc_MsgBoxOk;
+                t_Message.Kind = gsMessage.MensajeKind.Information;
                 t_Message.Message = gsLanguaje.GetLanguajeString("Para poder imprimir, seleccione primero el modo rejilla.");
                 t_Message.StackTrace = "";
                 t_Message.Run(WindowParent);
@@ -376,7 +376,7 @@ namespace EVTEREL
              catch (Exception ex)
              {
                 gsAbstractMessage t_Message = new gsAbstractMessage(WindowParent);
-                t_Message.Kind = gsMessage.MensajeKind.klfc_Error;
+                t_Message.Kind = gsMessage.MensajeKind.Error;
                 t_Message.Message = ex.Message;
                 t_Message.StackTrace = ex.StackTrace;
                 t_Message.Run(WindowParent);                
@@ -539,7 +539,7 @@ namespace EVTEREL
             catch (Exception ex)
             {
                 gsAbstractMessage t_Message = new gsAbstractMessage(WindowParent);
-                t_Message.Kind = gsMessage.MensajeKind.klfc_Error;
+                t_Message.Kind = gsMessage.MensajeKind.Error;
                 t_Message.Message = ex.Message;
                 t_Message.StackTrace = ex.StackTrace;
                 t_Message.Run(WindowParent);                

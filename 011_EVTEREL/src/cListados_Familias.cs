@@ -33,7 +33,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.GK_SIMPLE;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "Ayuda - Lista de Familias";
             this.HelpMessage = "HELPLISTAFAMILIAS";
@@ -50,10 +50,10 @@ namespace EVTEREL
             this.FieldAdd("main", "Orden", "DM_ORDEN_FAMILIAS", true, false);
             this.FieldAdd("main", "Imagen", "DM_IMAGEN", false, false, "noimage.png");
 
-            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EK_GRID, "Gr_Familias", null, 220, 80, 584, 520, pellaVo.gsLanguaje.GetLanguajeString("Lista de Familias"), this.GetDataSourceFindById("main"), true, "");
-            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Familias"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Familias"), 50, 210, 325, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Estado", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Familias"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Visible"), "DM_ESTADO");
+            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Familias", null, 220, 80, 584, 520, pellaVo.gsLanguaje.GetLanguajeString("Lista de Familias"), this.GetDataSourceFindById("main"), true, "");
+            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Familias"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Familias"), 50, 210, 325, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            this.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Estado", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Familias"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Visible"), "DM_ESTADO");
         }
 
         protected override void CreateDataConnection()

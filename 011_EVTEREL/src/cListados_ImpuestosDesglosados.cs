@@ -50,7 +50,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Listados;
+            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Ventas Diarias por Impuesto";
             this.HelpMessage = "HELPVENTASDIARIASPORIMPUESTO";
         }
@@ -69,15 +69,15 @@ namespace EVTEREL
             FieldAdd("comp_any", "CuotaIVA", "DM_MONEY", false, false);
             FieldAdd("comp_any", "Total", "DM_MONEY", false, false);
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditDateRange, "Ed_RangoFechas",
+            EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas",
                 null, 20, 71, 300, "",
                 null, "DM_NOMBRE_20");
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekButton, "Bt_ButtonTicketsFiltro",
+            EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro",
                 null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"),
                 GetDataSourceFindById("main"), true, "");
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditGrid, "Gr_Documentos",
+            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos",
                 null, 10, 135, 900, 455,
                 gsLanguaje.GetLanguajeString("Lista de Impuestos / Dia"),
                 GetDataSourceFindById("comp_any"), true, "");
@@ -85,37 +85,37 @@ namespace EVTEREL
 
             // These text boxes are the grid's columns, each bound to a comp_any field with a
             // matching domain.
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditTextBox, "Ed_Fecha",
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Fecha",
                 GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 135, gsLanguaje.GetLanguajeString("Fecha"),
                 GetDataSourceFindById("comp_any").FieldCollectionFindByName("Fecha"),
                 "DM_DATE");
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditTextBox, "Ed_Impuesto",
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Impuesto",
                 GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 95, gsLanguaje.GetLanguajeString("Impuesto"),
                 GetDataSourceFindById("comp_any").FieldCollectionFindByName("TipoImpuesto"),
                 "DM_CODIGO_20");
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditTextBox, "Ed_NombreImpuesto",
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_NombreImpuesto",
                 GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 135, gsLanguaje.GetLanguajeString("Nombre"),
                 GetDataSourceFindById("comp_any").FieldCollectionFindByName("Nombre"),
                 "DM_NOMBRE_60");
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditTextBox, "Ed_Base",
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Base",
                 GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 110, gsLanguaje.GetLanguajeString("Base"),
                 GetDataSourceFindById("comp_any").FieldCollectionFindByName("BaseImponible"),
                 "DM_MONEY");
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditTextBox, "Ed_Cuota",
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Cuota",
                 GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 110, gsLanguaje.GetLanguajeString("Cuota"),
                 GetDataSourceFindById("comp_any").FieldCollectionFindByName("CuotaIVA"),
                 "DM_MONEY");
 
-            EditorAdd("main", gsEnum.EditorKindEnum.ekEditTextBox, "Ed_Importe",
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Importe",
                 GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 110, gsLanguaje.GetLanguajeString("Total"),
                 GetDataSourceFindById("comp_any").FieldCollectionFindByName("Total"),
@@ -124,17 +124,17 @@ namespace EVTEREL
             // ADD makes the grid show a column sum under Base, Cuota and Total, with these
             // literals as the labels.
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationKind =
-                gsEditor.ColumnOperationKindEnum.ADD;
+                gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationLiteral =
                 gsLanguaje.GetLanguajeString("Base: ");
 
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Cuota").ColumnOperationKind =
-                gsEditor.ColumnOperationKindEnum.ADD;
+                gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Cuota").ColumnOperationLiteral =
                 gsLanguaje.GetLanguajeString("Cuota: ");
 
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind =
-                gsEditor.ColumnOperationKindEnum.ADD;
+                gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral =
                 gsLanguaje.GetLanguajeString("Total: ");
 
@@ -247,7 +247,7 @@ namespace EVTEREL
             base.CreateActions();
 
             this.ActionAdd("main", gsEnum.DataActionScopeEnum.Main, "Bt_ButtonTicketsFiltro",
-                    "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.cExecute, "main");
+                    "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -262,7 +262,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.cExecute:
+                case gsEnum.ToolBarAction.Custom:
 
                     // Only the filter button is handled under cExecute. Other actions go to the
                     // base class.

@@ -1,5 +1,4 @@
 using pellaVo;
-using pellaVo.Abstract.Interfaces;
 
 namespace EVTEREL
 {
@@ -37,7 +36,7 @@ namespace EVTEREL
             (theParent as System.Windows.Controls.Canvas).Children.Clear();
             (theParent as System.Windows.Controls.Canvas).Children.Add(pAP);
             //
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.INSERT_UPDATE;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             //
             this.HelpCaption = "Ayuda - Listados e Informes";
             this.HelpMessage = "HELPLISTADOS";
@@ -75,59 +74,59 @@ namespace EVTEREL
 
         protected void FillMenuComponent()
         {
-            // Each page follows the same pattern: a heading separator at position 0, an IBLOCK at
-            // 1 tagged with a gsModuleListadosIBlock value, then buttons from position 2 up. Item
+            // Each page follows the same pattern: a heading separator at position 0, a button group
+            // at 1 with its number of buttons, then buttons from position 2 up. Item
             // codes only need to be unique within a page, which is why "SEP_1" and "MEN_1" repeat
             // across pages.
             pellaVo.WPF.gsTabMenuPage mpage = gvMenu.AddMenuPage(0, "MP_LISTADOS", "Listado de Mantenimientos");
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.SEPARATOR, 0, "SEP_1", "Listado de Mantenimientos", null, true, 0);
-            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.IBLOCK, 1, "MEN_1", "", null, true, (int)gsEnum.gsModuleListadosIBlock.ListMantenimientos);
-                // A button's code is its cListados name and is what the click event passes on. Its
-                // last argument is 0, whereas IBLOCK items carry their block id there.
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 2, cListados.ListarFamilias.ToString(), "Familias", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 3, cListados.ListarArticulos.ToString(), "Artículos", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 4, cListados.ListarClientes.ToString(), "Clientes", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 5, cListados.ListarProveedores.ToString(), "Proveedores", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.SEPARATOR, 6, "SEP_2", "Tarifas", null, true, 0);
-            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.IBLOCK, 7, "MEN_2", "", null, true, (int)gsEnum.gsModuleListadosIBlock.ListTarifas);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 8, cListados.ListarTarifas.ToString(), "Tarifas", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Listado de Mantenimientos", null, true, 0);
+            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 4);
+                // A button's code is its pListados.Fichas number and is what the click event passes on. Its
+                // last argument is 0, whereas group items carry their number of buttons there.
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pListados.Fichas.Familias).ToString(), "Familias", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pListados.Fichas.Articulos).ToString(), "Artículos", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pListados.Fichas.Clientes).ToString(), "Clientes", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pListados.Fichas.Proveedores).ToString(), "Proveedores", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 6, "SEP_2", "Tarifas", null, true, 0);
+            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 7, "MEN_2", "", null, true, 1);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, ((int)pListados.Fichas.Tarifas).ToString(), "Tarifas", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
             //
             mpage = gvMenu.AddMenuPage(1, "MP_ESTADISTICASB", "Estadísticas Básicas");
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.SEPARATOR, 0, "SEP_1", "Estadísticas Básicas", null, true, 0);
-            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.IBLOCK, 1, "MEN_1", "", null, true, (int)gsEnum.gsModuleListadosIBlock.EstadistBasicas);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 2, cListados.ListarTickets.ToString(), "Lista de Tickets", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 3, cListados.GraficoVentasAnuales.ToString(), "Ventas Mensuales", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 4, cListados.GraficoVentasPorArticulos.ToString(), "Ventas por Artículos", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 5, cListados.GraficoVentasPorFamilia.ToString(), "Ventas por Familia", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 6, cListados.GraficoVentasPorMediosPago.ToString(), "Ventas por Medios de Pago", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 7, cListados.GraficoVentasPorUsuario.ToString(), "Ventas por Usuario", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 8, cListados.GraficoVentasPorImpuesto.ToString(), "Ventas por Impuesto", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 9, cListados.GraficoVentasFiscales.ToString(), "Ventas Fiscales", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 10, cListados.ImpuestosDia.ToString(), "Impuestos/Dia", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Estadísticas Básicas", null, true, 0);
+            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 9);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pListados.Fichas.Tickets).ToString(), "Lista de Tickets", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pListados.Fichas.VentasMensuales).ToString(), "Ventas Mensuales", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pListados.Fichas.VentasPorArticulo).ToString(), "Ventas por Artículos", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pListados.Fichas.VentasPorFamilia).ToString(), "Ventas por Familia", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pListados.Fichas.VentasPorMedioPago).ToString(), "Ventas por Medios de Pago", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pListados.Fichas.VentasPorUsuario).ToString(), "Ventas por Usuario", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, ((int)pListados.Fichas.VentasPorImpuesto).ToString(), "Ventas por Impuesto", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pListados.Fichas.VentasFiscales).ToString(), "Ventas Fiscales", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)pListados.Fichas.ImpuestosDia).ToString(), "Impuestos/Dia", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
             //
             mpage = gvMenu.AddMenuPage(2, "MP_FISCALES", "Documentos Fiscales");
                 // This page reuses the "SEP_2" and "MEN_2" codes, even though they come first on
                 // the page.
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.SEPARATOR, 0, "SEP_2", "Documentos Fiscales", null, true, 0);
-            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.IBLOCK, 1, "MEN_2", "", null, true, (int)gsEnum.gsModuleListadosIBlock.Fiscales);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 2, cListados.InformeZ.ToString(), "Informe Z", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 3, cListados.RolloFiscal.ToString(), "Rollo Fiscal", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_2", "Documentos Fiscales", null, true, 0);
+            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_2", "", null, true, 2);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pListados.Fichas.Listado_Z).ToString(), "Informe Z", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pListados.Fichas.RolloFiscal).ToString(), "Rollo Fiscal", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
             //
             mpage = gvMenu.AddMenuPage(3, "MP_ESTADISTICASA", "Estadísticas Avanzadas");
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.SEPARATOR, 0, "SEP_1", "Estadísticas Avanzadas", null, true, 0);
-            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.IBLOCK, 1, "MEN_1", "", null, true, (int)gsEnum.gsModuleListadosIBlock.EstadistAvanzadas);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 2, cListados.GraficoComparativaAnual.ToString(), "Comparativa Anual Ventas", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 3, cListados.GraficoComparativaMensual.ToString(), "Comparativa Mensual Ventas", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 4, cListados.DeudasClientes.ToString(), "Deudas Clientes", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 5, cListados.ComparativaTarifas.ToString(), "Comparativa Tarifas", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 6, cListados.Beneficios.ToString(), "Beneficios", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 7, cListados.VentasPorCliente.ToString(), "Ventas por Cliente", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 8, cListados.TicketsPorCliente.ToString(), "Tickets por Cliente", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 9, cListados.TicketMedio.ToString(), "Ticket Medio", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 10, cListados.Invitaciones.ToString(), "Invitaciones", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 11, cListados.GraficoVentasPorTramoHorario.ToString(), "Ventas por Tramo Horario", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 12, cListados.VentasPorClasificaciones.ToString(), "Ventas por Clasificaciones", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
-                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.BUTTON, 13, cListados.ValesPendientes.ToString(), "Vales Pendientes", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Estadísticas Avanzadas", null, true, 0);
+            mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 12);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pListados.Fichas.EvolucionAnual).ToString(), "Comparativa Anual Ventas", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pListados.Fichas.EvolucionMensual).ToString(), "Comparativa Mensual Ventas", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pListados.Fichas.DeudasClientes).ToString(), "Deudas Clientes", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pListados.Fichas.ComparativaTarifas).ToString(), "Comparativa Tarifas", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pListados.Fichas.Beneficios).ToString(), "Beneficios", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pListados.Fichas.VentasPorCliente).ToString(), "Ventas por Cliente", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, ((int)pListados.Fichas.TicketsPorCliente).ToString(), "Tickets por Cliente", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pListados.Fichas.TicketMedio).ToString(), "Ticket Medio", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)pListados.Fichas.VentasInvitaciones).ToString(), "Invitaciones", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 11, ((int)pListados.Fichas.VentasTramo).ToString(), "Ventas por Tramo Horario", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 12, ((int)pListados.Fichas.VentasClasificaciones).ToString(), "Ventas por Clasificaciones", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
+                mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 13, ((int)pListados.Fichas.Vales).ToString(), "Vales Pendientes", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
             //
             ReconfigureActions();
             //
@@ -145,7 +144,7 @@ namespace EVTEREL
 
         public void ReconfigureActions()
         {
-            if (cCore._Version == (int)gsEnum.gsVersionsApp.Standard)
+            if (cCore._Version == (int)gsEnum.VersionEnum.BASIC)
             {
                 // Standard edition keeps the advanced statistics tab but disables it.
                 // MenuPageFindByCodigo must find "MP_ESTADISTICASA", so renaming that page code in

@@ -36,7 +36,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Pages;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             
             this.HelpCaption = "Ayuda - Rollo Fiscal";
             this.HelpMessage = "HELPROLLOFISCAL";
@@ -62,50 +62,50 @@ namespace EVTEREL
 
             this.EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", (gsField)null, "DM_NOMBRE_20");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.ButtonEdit, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), this.GetDataSourceFindById("main"), true, "");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), this.GetDataSourceFindById("main"), true, "");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Pages, "Gr_Documentos", null, 10, 135, 1000, 455,
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455,
                 gsLanguaje.GetLanguajeString("Lista de Tickets"), this.GetDataSourceFindById("main"), true, "");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Caja", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Caja", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 50, gsLanguaje.GetLanguajeString("Caja"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Caja"), "DM_CODIGO_20");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_CodigoFiscal", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_CodigoFiscal", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 70, gsLanguaje.GetLanguajeString("Factura"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CodigoFiscal"), "DM_NUMERIC_0DEC");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Fecha", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Fecha", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 120, gsLanguaje.GetLanguajeString("Fecha"), this.GetDataSourceFindById("main").FieldCollectionFindByName("FechaCobro"), "DM_DATETIME");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 195, gsLanguaje.GetLanguajeString("Cliente"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_NombreAnalitica"), "DM_NOMBRE_60");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Base", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Base", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 110, gsLanguaje.GetLanguajeString("Base Imp."), this.GetDataSourceFindById("main").FieldCollectionFindByName("BaseImponible"), "DM_MONEY");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Impuestos", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Impuestos", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 110, gsLanguaje.GetLanguajeString("Impuestos"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Impuestos"), "DM_MONEY");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Importe", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Importe", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.Label, "Ed_Tipo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Tipo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 210, 70, gsLanguaje.GetLanguajeString("Tipo"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_TICKET");
 
             // Ed_Codigo uses an amount sum with the "Líneas" label, so its footer works as a row
             // count rather than a money total.
-            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.SUM_Amount;
+            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Líneas: ");
 
-            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.SUM_Currency;
+            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("B.Imp: ");
 
-            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Impuestos").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.SUM_Currency;
+            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Impuestos").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Impuestos").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Imp: ");
 
-            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.SUM_Currency;
+            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
 
             // Estableciendo las acciones
@@ -171,7 +171,7 @@ namespace EVTEREL
         protected override void CreateActions()
         {
             base.CreateActions();
-            this.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.AddLookingExpression__noQuestion_noClean, "main");
+            this.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -185,7 +185,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.AddLookingExpression__noQuestion_noClean:
+                case gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         // The new query is set on the data source that was already opened, so it
@@ -398,7 +398,7 @@ namespace EVTEREL
             // the loop are swallowed.
             gsAbstractMessage
                 gsAM2 = new gsAbstractMessage(WindowParent);
-            gsAM2.Kind = gsMessage.MensajeKind.Question;
+            gsAM2.Kind = gsMessage.MensajeKind.Custom;
             gsAM2.Message = gsLanguaje.GetLanguajeString("El archivo se ha generado correctamente.");
             gsAM2.StackTrace = "";
             gsAM2.Run(WindowParent);

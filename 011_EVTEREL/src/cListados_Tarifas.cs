@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using System;
 using System.Data;
@@ -28,7 +28,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.CustomControlHorizontal;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Lista de Tarifas";
             this.HelpMessage = "HELPLISTATARIFAS";
         }
@@ -46,7 +46,7 @@ namespace EVTEREL
             // before them.
             EditorAdd(
                 "main",
-                EditorKindEnum.GRID,
+                EditorKindEnum.Grid,
                 "Gr_Tarifas",
                 null,
                 10,
@@ -59,9 +59,9 @@ namespace EVTEREL
                 ""
             );
 
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-            EditorAdd("main", EditorKindEnum.STRING, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
 
             // CreateCustomTable must run before TarifasToTable, which fills rows by column index
             // and needs TTable to be set.
@@ -160,7 +160,7 @@ namespace EVTEREL
                         TTable.Columns.Add(column);
 
                         FieldAdd("main", row.Field<string>("Codigo"), "DM_MONEY", false, true);
-                        EditorAdd("main", EditorKindEnum.STRING, row.Field<string>("Codigo"), GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, row.Field<string>("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName(row.Field<string>("Codigo")), "DM_MONEY", false);
+                        EditorAdd("main", EditorKindEnum.Text, row.Field<string>("Codigo"), GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, row.Field<string>("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName(row.Field<string>("Codigo")), "DM_MONEY", false);
                         GetDataViewFindById("main").EditorCollectionFindByName(row.Field<string>("Codigo")).ColumnClass = "CellGreenStyle";
                     }
                 }
@@ -178,7 +178,7 @@ namespace EVTEREL
                         TTable.Columns.Add(column);
 
                         FieldAdd("main", row.Field<string>("Codigo"), "DM_MONEY", false, true);
-                        EditorAdd("main", EditorKindEnum.STRING, row.Field<string>("Codigo"), GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, row.Field<string>("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName(row.Field<string>("Codigo")), "DM_MONEY", false);
+                        EditorAdd("main", EditorKindEnum.Text, row.Field<string>("Codigo"), GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, row.Field<string>("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName(row.Field<string>("Codigo")), "DM_MONEY", false);
                         GetDataViewFindById("main").EditorCollectionFindByName(row.Field<string>("Codigo")).ColumnClass = "CellRedStyle";
                     }
                 }
@@ -192,7 +192,7 @@ namespace EVTEREL
             {
                 gsAbstractMessage message = new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.ACEPTAR,
+                    Kind = pellaVo.gsMessage.MensajeKind.Information,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 };
@@ -262,7 +262,7 @@ namespace EVTEREL
             {
                 gsAbstractMessage message = new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.ACEPTAR,
+                    Kind = pellaVo.gsMessage.MensajeKind.Information,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 };

@@ -9,8 +9,8 @@ using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 
 namespace EVTEREL
 {
@@ -41,7 +41,7 @@ namespace EVTEREL
             /* Mov */
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
-            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.View;
+            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 
             /* Ayuda */
             HelpCaption = "Ayuda - Ticket Medio";
@@ -66,19 +66,19 @@ namespace EVTEREL
              ********************************************/
 
 
-            EditorAdd("main", EditorKindEnum.Editor_DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.Editor_ActionControlButton, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("resultado"), true, "");
+            EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("resultado"), true, "");
 
 
-            EditorAdd("main", EditorKindEnum.Editor_NatureGrid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Ticket Medio"), GetDataSourceFindById("resultado"), true, "");
-            EditorAdd("main", EditorKindEnum.Editor_DesignedText, "Ed_CodFamilia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Ticket Medio"), GetDataSourceFindById("resultado"), true, "");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_CodFamilia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 100, gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Importe"), "DM_MONEY");
-            EditorAdd("main", EditorKindEnum.Editor_DesignedText, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                 50, 170, 200, gsLanguaje.GetLanguajeString("Comensales"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Comensales"), "DM_NUMERIC_0DEC");
-            EditorAdd("main", EditorKindEnum.Editor_DesignedText, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Ticket Medio"), GetDataSourceFindById("resultado").FieldCollectionFindByName("TM"), "DM_MONEY");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Ticket Medio"), GetDataSourceFindById("resultado").FieldCollectionFindByName("TM"), "DM_MONEY");
             // The sum total is put on the average-ticket column, so its footer adds up the
             // averages of the result rows.
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.OperationKindSum;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
         }
@@ -129,7 +129,7 @@ namespace EVTEREL
             /********************************************
              *          Acciones
              ********************************************/
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.View, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
         protected override void CreateToolBar()
         {
@@ -139,7 +139,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.View:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         // Rebuilds the totals query for the chosen range. With AllDates the date
@@ -216,7 +216,7 @@ namespace EVTEREL
             catch (Exception ex)
             {
                 gsAbstractMessage gsam = new gsAbstractMessage(this.WindowParent);
-                gsam.Kind = MensajeKind.ERROR;
+                gsam.Kind = MensajeKind.Error;
                 gsam.Message = ex.Message;
                 gsam.StackTrace = ex.StackTrace;
                 gsam.Run(this.WindowParent);
@@ -258,7 +258,7 @@ namespace EVTEREL
             catch (Exception ex)
             {
                 gsAbstractMessage gsam = new gsAbstractMessage(this.WindowParent);
-                gsam.Kind = MensajeKind.ERROR;
+                gsam.Kind = MensajeKind.Error;
                 gsam.Message = ex.Message;
                 gsam.StackTrace = ex.StackTrace;
                 gsam.Run(this.WindowParent);

@@ -6,9 +6,8 @@ using pellaVo;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
-using pellaVo.Utils;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 
 namespace EVTEREL
 {
@@ -37,7 +36,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Add(pAP);
 
 			// Browsing mode: this screen only lists rows and never edits them.
-			gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKind_Browsing;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
             
             HelpCaption = "Ayuda - Lista de Vales Pendientes";
             HelpMessage = "HELPLISTAVALES";
@@ -59,20 +58,20 @@ namespace EVTEREL
 			FieldAdd("main", "FechaCreacion", "DM_DATETIME", false, false);
 			FieldAdd("main", "TotalRecibido", "DM_MONEY", false, false);
 
-            EditorAdd("main", EditorKindEnum.EditorGrid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Vales"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Vales"), GetDataSourceFindById("main"), true);
 
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 50, gsLanguaje.GetLanguajeString("Caja"), GetDataSourceFindById("main").FieldCollectionFindByName("Caja"), "DM_CODIGO_20");
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Factura", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Factura"), GetDataSourceFindById("main").FieldCollectionFindByName("CodigoFiscal"), "DM_NUMERIC_0DEC");
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Vale", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 150, gsLanguaje.GetLanguajeString("Vale"), GetDataSourceFindById("main").FieldCollectionFindByName("CodigoVale"), "DM_CODIGO_20");
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Fecha", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 130, gsLanguaje.GetLanguajeString("Fecha"), GetDataSourceFindById("main").FieldCollectionFindByName("FechaCreacion"), "DM_DATETIME");
-            EditorAdd("main", EditorKindEnum.EditorText, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 120, gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("main").FieldCollectionFindByName("TotalRecibido"), "DM_MONEY");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 50, gsLanguaje.GetLanguajeString("Caja"), GetDataSourceFindById("main").FieldCollectionFindByName("Caja"), "DM_CODIGO_20");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Factura", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Factura"), GetDataSourceFindById("main").FieldCollectionFindByName("CodigoFiscal"), "DM_NUMERIC_0DEC");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Vale", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 150, gsLanguaje.GetLanguajeString("Vale"), GetDataSourceFindById("main").FieldCollectionFindByName("CodigoVale"), "DM_CODIGO_20");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Fecha", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 130, gsLanguaje.GetLanguajeString("Fecha"), GetDataSourceFindById("main").FieldCollectionFindByName("FechaCreacion"), "DM_DATETIME");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 120, gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("main").FieldCollectionFindByName("TotalRecibido"), "DM_MONEY");
 
             // Grid footer: the code column shows the number of rows and the amount column shows
             // their sum.
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ColumnOperationKind_RecordNumber;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Count;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Líneas: ");
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ColumnOperationKind_Sum;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
         }
 
@@ -222,7 +221,7 @@ namespace EVTEREL
 			{
 				// Errors are shown to the user rather than thrown, so the screen stays open with
 				// whatever columns were already added.
-				new gsAbstractMessage(WindowParent) {Kind = MensajeKind.Mensaje_Exclamation, Message = ex.Message, StackTrace = ex.StackTrace}.Run(WindowParent);
+				new gsAbstractMessage(WindowParent) {Kind = MensajeKind.Alert, Message = ex.Message, StackTrace = ex.StackTrace}.Run(WindowParent);
 			}
 		}
 
@@ -282,7 +281,7 @@ namespace EVTEREL
 			}
 			catch (Exception ex)
 			{
-                new gsAbstractMessage(WindowParent) {Kind = MensajeKind.Mensaje_Exclamation, Message = ex.Message, StackTrace = ex.StackTrace}.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) {Kind = MensajeKind.Alert, Message = ex.Message, StackTrace = ex.StackTrace}.Run(WindowParent);
 			}
 		}
         #endregion Inicio

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 //
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Data;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
@@ -41,7 +41,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Add(pAP);                  //Añadimos el objeto de presentación a su contenedor.
 
             //Estas son las asignaciones obligatorias y fijas que hay que hacer a todos los objetos que representen vistas.
-            gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataView;     //Especificamos al IGenericData que esto es un objeto del tipo vista.
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;     //Especificamos al IGenericData que esto es un objeto del tipo vista.
 
             HelpCaption = "Ayuda - Ventas por Artículo";
             HelpMessage = "HELPVENTASPORARTICULO";
@@ -102,7 +102,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", ActionKindEnum.Button, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Button, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -117,7 +117,7 @@ namespace EVTEREL
 
             switch (gsA.Action)
             {
-                case ToolBarAction.Button:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":

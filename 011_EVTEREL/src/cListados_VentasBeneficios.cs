@@ -1,29 +1,19 @@
 using System;
 using System.Linq;
 
-using gsXmlTraslationPack;
-using gsXmlScriptRunner;
 
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
 using pellaVo;
-using pellaVo.View;
-using pellaVo.ViewImport;
 using pellaVo.Persistence;
 using pellaVo.Data;
-using pellaVo.gsEnum;
-using pellaVo.XmlData;
+using static pellaVo.gsEnum;
 using pellaVo.Abstract;
-using pellaVo.XmlData.Service;
 
 using System.Data;
 using System.IO.Compression;
-using pellaVo.Devices.FiscalPrinters.Epson;
-using pellaVo.Devices.FiscalPrinters.Epson.Comandas;
-using pellaVo.InterchangeData.Model;
-using pellaVo.InterchangeData.DataSet;
 using System.Globalization;
 
 
@@ -56,7 +46,7 @@ namespace EVTEREL
             System.Windows.Controls.Canvas tLienzo = (System.Windows.Controls.Canvas)theParent;
             tLienzo.Children.Clear();
             tLienzo.Children.Add(this.pAP);
-            this.gsGenericDataKind = gsGenericDataKindEnum.EdicionSimple;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             base.HelpCaption = "Ayuda - Beneficios por Periodo";
             base.HelpMessage = "HELPBENEFICIOPERIODO";
         }
@@ -74,18 +64,18 @@ namespace EVTEREL
             base.FieldAdd("comp_any", "Unbound_Nombre_Familia", "DM_ARTICULOSFAMILIAS", false, false, true, "ARTICULO");
 
 
-            base.EditorAdd("main", EditorKindEnum.RangeDate, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            base.EditorAdd("main", EditorKindEnum.NormalButton, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true, "");
+            base.EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            base.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true, "");
            
-            base.EditorAdd("main", EditorKindEnum.EditGrid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Artículos"), base.GetDataSourceFindById("comp_any"), true, "");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_CodArticulo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Cod. Artículo"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("ARTICULO"), "DM_CODIGO_50");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_CodArticulo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Nombre Artículo"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Articulo"), "DM_NOMBRE_60");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_CodArticulo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Familia"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_Unidades", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Unidades"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("UNI"), "DM_NUMERIC_3DEC");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_Importe", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("IMP"), "DM_MONEY");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_Coste", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Coste"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("COSTE"), "DM_MONEY");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_Margen", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Margen"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("MARGEN"), "DM_MONEY");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_PorMargen", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("% Margen"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("PORBENEFICIO"), "DM_PERCENT_2DEC");
+            base.EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Artículos"), base.GetDataSourceFindById("comp_any"), true, "");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_CodArticulo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Cod. Artículo"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("ARTICULO"), "DM_CODIGO_50");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_CodArticulo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Nombre Artículo"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Articulo"), "DM_NOMBRE_60");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_CodArticulo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Familia"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Unidades", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Unidades"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("UNI"), "DM_NUMERIC_3DEC");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("IMP"), "DM_MONEY");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Coste", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Coste"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("COSTE"), "DM_MONEY");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Margen", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Margen"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("MARGEN"), "DM_MONEY");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_PorMargen", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("% Margen"), base.GetDataSourceFindById("comp_any").FieldCollectionFindByName("PORBENEFICIO"), "DM_PERCENT_2DEC");
 
             // Amount, cost and margin get a sum footer. The percentage column gets none, since
             // percentages cannot be added up.
@@ -153,7 +143,7 @@ namespace EVTEREL
         protected override void CreateActions()
         {
             base.CreateActions();
-            base.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.FilterDataAction, "main");
+            base.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
         }
         protected override void CreateToolBar()
         {
@@ -164,7 +154,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.FilterDataAction:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":

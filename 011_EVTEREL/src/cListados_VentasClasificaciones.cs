@@ -5,14 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 //
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Data;
 using pellaVo.Persistence;
-using pellaVo.Devices.Printers;
-using pellaVo.Devices.Printers.InMemory;
-using pellaVo.Devices.Printers.InMemory.Facture;
 using pellaVo.Abstract;
 using pellaVo.WPF;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -56,7 +54,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Add(pAP);                  //Añadimos el objeto de presentación a su contenedor.
 
             //Estas son las asignaciones obligatorias y fijas que hay que hacer a todos los objetos que representen vistas.
-            gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataView;     //Especificamos al IGenericData que esto es un objeto del tipo vista.
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;     //Especificamos al IGenericData que esto es un objeto del tipo vista.
 
             HelpCaption = "Ayuda - Ventas por Clasificaciones de Artículo";
             HelpMessage = "HELPVENTASPORCLASIFICACION";
@@ -135,7 +133,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", ActionKindEnum.Button, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Button, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
         }
 
         /// <summary>
@@ -161,7 +159,7 @@ namespace EVTEREL
 
             switch (gsA.Action)
             {
-                case ToolBarAction.Button:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":

@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using System;
 using System.Data;
@@ -33,7 +33,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.Query;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Ventas por Cliente";
             HelpMessage = "HELPVENTASPORCLIENTE";
         }
@@ -50,13 +50,13 @@ namespace EVTEREL
             FieldAdd("resultado", "Importe", "DM_MONEY", false, false);
 
             //Filtros
-            EditorAdd("main", EditorKindEnum.EditRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.EditButton, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("resultado"), lToolBar: true);
+            EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("resultado"), lToolBar: true);
 
-            EditorAdd("main", EditorKindEnum.EditGrid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Clientes"), GetDataSourceFindById("resultado"), lToolBar: true);
-            EditorAdd("main", EditorKindEnum.EditText, "Ed_CodFamilia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Cod. Cliente"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50");
-            EditorAdd("main", EditorKindEnum.EditText, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Nombre cliente"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.EditText, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Importe"), "DM_MONEY");
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Clientes"), GetDataSourceFindById("resultado"), lToolBar: true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_CodFamilia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 100, gsLanguaje.GetLanguajeString("Cod. Cliente"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_CodArticulo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Nombre cliente"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("resultado").FieldCollectionFindByName("Importe"), "DM_MONEY");
 
             // The Total column shows a footer sum over all grid rows, including the cash-sales
             // row.
@@ -105,7 +105,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.UserToolBarButton, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -118,7 +118,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.UserToolBarButton:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case ("Bt_ButtonTicketsFiltro"):
@@ -202,7 +202,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.Message_Stop,
+                    Kind = pellaVo.gsMessage.MensajeKind.Error,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 }.Run(WindowParent);
@@ -289,7 +289,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.Message_Stop,
+                    Kind = pellaVo.gsMessage.MensajeKind.Error,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 }.Run(WindowParent);

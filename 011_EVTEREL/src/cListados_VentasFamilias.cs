@@ -6,10 +6,8 @@ using System.Windows.Controls;
 using pellaVo;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
-using pellaVo.Gui;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
-using pellaVo.Manager;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using pellaVo.Data;
 using pellaVo.Abstract;
 using System.Windows;
@@ -42,7 +40,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(this.pAP);
 
-            this.gsGenericDataKind = gsGenericDataKindEnum.View;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "Ayuda - Ventas por Familia";
             this.HelpMessage = "HELPVENTASPORFAMILIA";
@@ -58,24 +56,24 @@ namespace EVTEREL
 
             // Editores
             // Filtro por fechas
-            this.EditorAdd("main", EditorKindEnum.DateRangeWithComboBox, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            this.EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
             this.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), this.GetDataSourceFindById("resultado"), true, "");
 
             // siguiente (la LISTA)
             EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135,
                 1000, 455, gsLanguaje.GetLanguajeString("Lista de Familias"), this.GetDataSourceFindById("resultado"), true, "");
-            EditorAdd("main", EditorKindEnum.TextBox, "Ed_CodFamilia", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170,
+            EditorAdd("main", EditorKindEnum.Text, "Ed_CodFamilia", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170,
                 100, gsLanguaje.GetLanguajeString("Cod. Familia"), this.GetDataSourceFindById("resultado").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50");
-            EditorAdd("main", EditorKindEnum.TextBox, "Ed_CodArticulo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170,
+            EditorAdd("main", EditorKindEnum.Text, "Ed_CodArticulo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170,
                 200, gsLanguaje.GetLanguajeString("Nombre Artículo"), this.GetDataSourceFindById("resultado").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.TextBox, "Ed_Unidades", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210,
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Unidades", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210,
                 110, gsLanguaje.GetLanguajeString("Unidades"), this.GetDataSourceFindById("resultado").FieldCollectionFindByName("Unidades"), "DM_NUMERIC_3DEC");
-            EditorAdd("main", EditorKindEnum.TextBox, "Ed_Importe", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210,
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210,
                 110, gsLanguaje.GetLanguajeString("Total"), this.GetDataSourceFindById("resultado").FieldCollectionFindByName("Importe"), "DM_MONEY");
 
-            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Unidades").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Total;
+            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Unidades").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Unidades").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Unid.: ");
-            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Total;
+            this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
 
             this.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = this.GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
@@ -136,7 +134,7 @@ namespace EVTEREL
             base.CreateActions();
 
             // Acciones generales
-            this.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Refresh, "main");
+            this.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -148,7 +146,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.Refresh:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":
@@ -253,7 +251,7 @@ namespace EVTEREL
             }
             catch (System.Exception ex)
             {
-                new gsAbstractMessage(this.WindowParent) { Kind = MensajeKind.Modal, Message = ex.Message, StackTrace = ex.StackTrace }.Run(this.WindowParent);
+                new gsAbstractMessage(this.WindowParent) { Kind = MensajeKind.Information, Message = ex.Message, StackTrace = ex.StackTrace }.Run(this.WindowParent);
             }
         }
 
@@ -337,7 +335,7 @@ namespace EVTEREL
             }
             catch (System.Exception ex)
             {
-                new gsAbstractMessage(this.WindowParent) { Kind = MensajeKind.Modal, Message = ex.Message, StackTrace = ex.StackTrace }.Run(this.WindowParent);
+                new gsAbstractMessage(this.WindowParent) { Kind = MensajeKind.Information, Message = ex.Message, StackTrace = ex.StackTrace }.Run(this.WindowParent);
             }
         }
 

@@ -28,7 +28,7 @@ namespace EVTEREL
             Parent = pAP._ContentCanvas;
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Search;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Ventas Fiscales";
             HelpMessage = "HELPVENTASFISCALES";
         }
@@ -50,10 +50,10 @@ namespace EVTEREL
             EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
 
             EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Impuestos"), GetDataSourceFindById("main"), true, "");
-            EditorAdd("main", gsEnum.EditorKindEnum.CardEdit, "Ed_Impuesto", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 135, gsLanguaje.GetLanguajeString("Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"), "DM_NOMBRE_60");
-            EditorAdd("main", gsEnum.EditorKindEnum.CardEdit, "Ed_Base", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Base"), GetDataSourceFindById("main").FieldCollectionFindByName("BASE"), "DM_MONEY");
-            EditorAdd("main", gsEnum.EditorKindEnum.CardEdit, "Ed_Cuota", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Cuota"), GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"), "DM_MONEY");
-            EditorAdd("main", gsEnum.EditorKindEnum.CardEdit, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("TOTAL"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Impuesto", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 135, gsLanguaje.GetLanguajeString("Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"), "DM_NOMBRE_60");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Base", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Base"), GetDataSourceFindById("main").FieldCollectionFindByName("BASE"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Cuota", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Cuota"), GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("TOTAL"), "DM_MONEY");
 
             // Each money column gets a footer sum with a literal prefix, giving report totals
             // without another query.
@@ -153,7 +153,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.ExecuteNonQuery, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -165,7 +165,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.ExecuteNonQuery:
+                case gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":

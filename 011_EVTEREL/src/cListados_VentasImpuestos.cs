@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System;
@@ -54,7 +54,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.KR_BASE_SIN_MENU;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
           
             
             HelpCaption = "Ayuda - Ventas por Impuesto";
@@ -79,11 +79,11 @@ namespace EVTEREL
             
 
             // Date range filter. It only takes effect when the Filtrar button is pressed.
-            base.EditorAdd("main", EditorKindEnum.gsEditDateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            base.EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
 
-            base.EditorAdd("main", EditorKindEnum.gsEditButton, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true);
+            base.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true);
 
-            base.EditorAdd("main", EditorKindEnum.gsEditGrid, "Gr_Documentos", null, 10, 135, 500, 455,
+            base.EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455,
                            gsLanguaje.GetLanguajeString("Lista de Impuestos"),
                            base.GetDataSourceFindById("main"), true);
 
@@ -106,13 +106,13 @@ namespace EVTEREL
                base.GetDataSourceFindById("main").FieldCollectionFindByName("TOTAL"), "DM_MONEY");
 
             // Each money column gets its literal label joined to its value.
-            base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ConcatRight;
+            base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Base: ");
             
-            base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Cuota").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ConcatRight;
+            base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Cuota").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Cuota").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Cuota: ");
             
-            base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.ConcatRight;
+            base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
 
 
@@ -204,7 +204,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            base.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.ButtonAction, "main");
+            base.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -221,7 +221,7 @@ namespace EVTEREL
             // Only the Filtrar button is handled here. All other actions go to the base class.
             switch (gsA.Action)
             {
-                case ToolBarAction.ButtonAction:
+                case ToolBarAction.Custom:
                     switch(gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":

@@ -35,7 +35,7 @@ namespace EVTEREL
             ((Canvas) theParent).Children.Clear();
             ((Canvas) theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Form;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 
             HelpCaption = "Ayuda - Ventas Mensuales";
             HelpMessage = "HELPVENTASMENSUALES";
@@ -170,7 +170,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.GenericTool, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 
 
@@ -186,7 +186,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.GenericTool:
+                case gsEnum.ToolBarAction.Custom:
 
                     switch (gsA.Codigo)
                     {

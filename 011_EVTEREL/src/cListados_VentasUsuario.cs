@@ -9,7 +9,6 @@ using pellaVo.Data;
 using pellaVo.WPF;
 
 using pellaVo.Devices;
-using pellaVo.Devices.TPV;
 
 namespace EVTEREL
 {
@@ -42,7 +41,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsListado;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 
             HelpCaption = "Ayuda - Ventas por Usuario";
             HelpMessage =
@@ -65,17 +64,17 @@ namespace EVTEREL
 
             //  Editores
             //      Busqueda y filtro
-            EditorAdd("main", gsEnum.EditorKindEnum.gsEditDateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.gsEditButton, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
+            EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
 
             //      Grid
-            EditorAdd("main", gsEnum.EditorKindEnum.gsEditGrid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"));
+            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"));
 
-            EditorAdd("main", gsEnum.EditorKindEnum.gsEditText, "Ed_Usuario", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Usuario"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Usuario"), "DM_NOMBREUSUARIOS");
-            EditorAdd("main", gsEnum.EditorKindEnum.gsEditText, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Usuario", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Usuario"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Usuario"), "DM_NOMBREUSUARIOS");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), "DM_MONEY");
             // The footer sums the IMP column, so it always equals the total of the visible rows,
             // not of all payments.
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.gsSum;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
 
             //  Enlaces de acciones
@@ -175,7 +174,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.ActionButton10, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 
         protected override void CreateToolBar()
@@ -191,7 +190,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.ActionButton10:
+                case gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":

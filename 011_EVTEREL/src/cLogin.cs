@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System;
@@ -29,6 +29,7 @@ using System.Runtime.Remoting.Lifetime;
 using System.Xml.Serialization;
 
 using System.Windows.Resources;
+using gsCore = pellaVo.gsCore;
 
 
 namespace EVTEREL
@@ -67,7 +68,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.KR_BASE_SIN_MENU;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             
             
             HelpCaption = "Ayuda - Identificación de Usuarios";
@@ -119,7 +120,7 @@ namespace EVTEREL
             
             // Grid of user buttons, each showing Nombre and Imagen. Rows are ordered by the query,
             // and the grid is also set to Ascending order.
-            base.EditorAdd("main", EditorKindEnum.gsEditGridView, "Grv_Usuarios", null, 20, 100, 700, 500, 
+            base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 20, 100, 700, 500, 
                            gsLanguaje.GetLanguajeString("Lista de Usuarios"), 
                            base.GetDataSourceFindById("main"), true);
 
@@ -136,7 +137,7 @@ namespace EVTEREL
             theEditorButtonsGrid.GridRows = 4;
             theEditorButtonsGrid.GridItemsWidth = 105;
             theEditorButtonsGrid.GridItemsHeight = 105;
-            theEditorButtonsGrid.ButtonsGridMode = ButtonsGridModeEnum.bgm_PageWithScroll;
+            theEditorButtonsGrid.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             theEditorButtonsGrid.FieldCodigo = base.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             theEditorButtonsGrid.FieldImage = base.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen");
             theEditorButtonsGrid.FieldOrder = null;

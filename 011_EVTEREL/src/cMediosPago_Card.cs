@@ -2,7 +2,7 @@ using System.Data;
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 
@@ -17,7 +17,7 @@ namespace EVTEREL {
 		public cMediosPago_Card(object theParent)
 			: base(null) {
 			WindowParent = theParent;
-			gsGenericDataKind = gsGenericDataKindEnum.Form;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			HelpCaption = "";
 			HelpMessage = "";
 			CardHeight = 500;
@@ -28,12 +28,12 @@ namespace EVTEREL {
 			base.CreateFields();
 			#region Editores del formulario Maestro
 
-			EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-			EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-			EditorAdd("main", EditorKindEnum.Popup, "Ed_Tipo", null, 20, 200, 225, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_PAGO");
-			EditorAdd("main", EditorKindEnum.Combo, "Ed_Estado", null, 220, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+			EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Tipo", null, 20, 200, 225, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_PAGO");
+			EditorAdd("main", EditorKindEnum.Switch, "Ed_Estado", null, 220, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
 			EditorAdd("main", EditorKindEnum.Image, "Ed_Imagen", null, 20, 260, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
-			EditorAdd("main", EditorKindEnum.Text, "Ed_Valor", null, 205, 260, 155, gsLanguaje.GetLanguajeString("Valor"), GetDataSourceFindById("main").FieldCollectionFindByName("Valor"), "DM_MONEY");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Valor", null, 205, 260, 155, gsLanguaje.GetLanguajeString("Valor"), GetDataSourceFindById("main").FieldCollectionFindByName("Valor"), "DM_MONEY");
 			GetDataViewFindById("main").EditorCollectionFindByName("Ed_Imagen").DefaultSection = "medios de pago";
 			GetDataViewFindById("main").EditorCollectionFindByName("Ed_Tipo").OnCurrentValueChanged += cPopup_MediosPago_Card_OnCurrentValueChanged;
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using pellaVo;
 using pellaVo.Devices;
 using System.Windows.Media.Animation;
+using gsCore = pellaVo.WPF.gsCore;
 
 
 namespace EVTEREL
@@ -44,7 +45,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsGDKTBUTTONSVERTICAL;            
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;            
             
             HelpCaption = "Ayuda - Mantenimientos";
             HelpMessage = "HELPMANTENIMIENTOS";

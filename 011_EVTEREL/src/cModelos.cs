@@ -10,7 +10,7 @@ namespace EVTEREL
     using pellaVo;
     using pellaVo.Abstract;
     using pellaVo.Data;
-    using pellaVo.gsEnum;
+    using static pellaVo.gsEnum;
     using pellaVo.Persistence;
     using pellaVo.WPF;
     using System.Data;
@@ -47,7 +47,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.gsGDView;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Selección del Modelo de Negocio";
             HelpMessage = "HELPMODELOS";
         }
@@ -82,7 +82,7 @@ namespace EVTEREL
             aEL.CreateComponent();
 
             eGV = new gsAbstractEditGridView(this.Parent);
-            eGV.ButtonsGridMode = ButtonsGridModeEnum.gsBGMNormal_Res;
+            eGV.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
             eGV.Top = 170;
             eGV.Left = 212;
             eGV.Width = 600;
@@ -169,7 +169,7 @@ namespace EVTEREL
                     else if (ValorAnterior != eGV.Items[i].ItemCodigo)
                     {
                         _gsaMsg = new gsAbstractMessage(WindowParent);
-                        _gsaMsg.Kind = pellaVo.gsMessage.MensajeKind.MessageQuestion;
+                        _gsaMsg.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                         _gsaMsg.Message = pellaVo.gsLanguaje.GetLanguajeString("Ha cambiado el Modelo de Negocio del programa. ¿Desea guardar los cambios y generar de nuevo las tablas de configuración?");
                         _gsaMsg.StackTrace = "";
 

@@ -2,14 +2,11 @@ using System;
 using System.Data;
 using pellaVo.Data;
 using pellaVo.Persistence;
-using pellaVo.StyleWindow;
 using pellaVo;
 using System.Windows;
 using System.Windows.Controls;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
-using pellaVo.Browser.Support;
-using pellaVo.StyleEditors;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using pellaVo.Abstract;
 
 namespace EVTEREL
@@ -42,7 +39,7 @@ namespace EVTEREL
 
             // Table kind: both sources are edited as plain tables through the default actions and
             // cards.
-            base.gsGenericDataKind = gsGenericDataKindEnum.Table;
+            base.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             base.HelpCaption = "Ayuda - Gestión de Modificadores de Artículo";
             base.HelpMessage = "HELPMODIFICADORES";
@@ -58,7 +55,7 @@ namespace EVTEREL
 
             // Button view ("main"): the left column lists modifiers and allows modify only;
             // deleting is offered in the grid view.
-            base.EditorAdd("main", EditorKindEnum.Grid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), base.GetDataSourceFindById("main"), true, "");
+            base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), base.GetDataSourceFindById("main"), true, "");
             gsEditor temp = base.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Propiedades");
 
             temp.GridOrderMode = gsGridOrderModeEnum.VerticalLeftRight;
@@ -69,7 +66,7 @@ namespace EVTEREL
             temp.GridRows = 10;
             temp.GridItemsWidth = 100;
             temp.GridItemsHeight = 40;
-            temp.ButtonsGridMode = ButtonsGridModeEnum.Modify;
+            temp.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 
             temp.FieldCodigo = base.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             temp.FieldImage = null;
@@ -85,7 +82,7 @@ namespace EVTEREL
 
             // Same position and size as the Gr_Valores group in the grid view, so switching views
             // keeps the values area in place.
-            base.EditorAdd("main", EditorKindEnum.Grid, "Grv_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), base.GetDataSourceFindById("valores"), true, "");
+            base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), base.GetDataSourceFindById("valores"), true, "");
             gsEditor temp1 = base.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Valores");
 
             temp1.GridOrderMode = gsGridOrderModeEnum.VerticalLeftRight;
@@ -96,7 +93,7 @@ namespace EVTEREL
             temp1.GridRows = 5;
             temp1.GridItemsWidth = 75;
             temp1.GridItemsHeight = 75;
-            temp1.ButtonsGridMode = ButtonsGridModeEnum.Modify;
+            temp1.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 
             temp1.FieldCodigo = base.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo");
             temp1.FieldImage = null;
@@ -113,7 +110,7 @@ namespace EVTEREL
 
             // Grid view ("grid") repeats the modifier list with the same layout but allows modify
             // and delete.
-            base.EditorAdd("grid", EditorKindEnum.Grid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), base.GetDataSourceFindById("main"), true, "");
+            base.EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), base.GetDataSourceFindById("main"), true, "");
             gsEditor temp2 = base.GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Propiedades");
 
             temp2.GridOrderMode = gsGridOrderModeEnum.VerticalLeftRight;
@@ -126,7 +123,7 @@ namespace EVTEREL
             temp2.GridItemsHeight = 40;
             // In this view the delete check of cPropiedades_OnBeforeDelete can be reached from the
             // list.
-            temp2.ButtonsGridMode = ButtonsGridModeEnum.ModifyAndDelete;
+            temp2.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 
             temp2.FieldCodigo = base.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             temp2.FieldImage = null;
@@ -135,11 +132,11 @@ namespace EVTEREL
             temp2.FieldTexto = base.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre");
             temp2.GridCanChangeValues = false;
 
-            base.EditorAdd("grid", EditorKindEnum.Group, "Gr_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), base.GetDataSourceFindById("valores"), true, "");
+            base.EditorAdd("grid", EditorKindEnum.Grid, "Gr_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), base.GetDataSourceFindById("valores"), true, "");
             // In this view values are edited as fields inside the group instead of shown as
             // buttons.
-            base.EditorAdd("grid", EditorKindEnum.Field, "Ed_Codigo", base.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            base.EditorAdd("grid", EditorKindEnum.Field, "Ed_Nombre", base.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 315, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", base.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            base.EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", base.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 315, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
 
             base.EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), base.GetDataSourceFindById("main"), true, "");
             base.GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = base.GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
@@ -182,8 +179,8 @@ namespace EVTEREL
             base.CreateDefaultActions("gridvalores", "valores");
             // ChangeStyle switches the active view; "ButtonGrid" goes to "grid" and
             // "ButtonGridView" back to "main", so each view has one button to reach the other.
-            base.ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeStyle, "grid");
-            base.ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.ChangeStyle, "main");
+            base.ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
+            base.ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.ChangeView, "main");
         }
 
         protected override void CreateToolBar()
@@ -211,7 +208,7 @@ namespace EVTEREL
                 
                 gsAbstractMessage mensajeAmpliado = new gsAbstractMessage(base.WindowParent);
                 mensajeAmpliado.Message = gsLanguaje.GetLanguajeString("No se puede eliminar un modificador que tiene valores. Elimine primero los valores.");
-                mensajeAmpliado.Kind = MensajeKind.Ok;
+                mensajeAmpliado.Kind = MensajeKind.Information;
                 mensajeAmpliado.StackTrace = "";
                 mensajeAmpliado.Run(base.WindowParent);
                 return false;
@@ -227,7 +224,7 @@ namespace EVTEREL
             { 
                 gsAbstractMessage mensajeAmpliado = new gsAbstractMessage(base.WindowParent);
                 mensajeAmpliado.Message = resultado;
-                mensajeAmpliado.Kind = MensajeKind.Ok;
+                mensajeAmpliado.Kind = MensajeKind.Information;
                 mensajeAmpliado.StackTrace = "";
 
                 mensajeAmpliado.Run(base.WindowParent);
@@ -248,7 +245,7 @@ namespace EVTEREL
             { 
               gsAbstractMessage mensajeAmpliado = new gsAbstractMessage(base.WindowParent);
               mensajeAmpliado.Message = resultado;
-              mensajeAmpliado.Kind = MensajeKind.Ok;
+              mensajeAmpliado.Kind = MensajeKind.Information;
               mensajeAmpliado.StackTrace = "";
 
               mensajeAmpliado.Run(base.WindowParent);
@@ -267,13 +264,13 @@ namespace EVTEREL
 
             switch (gsA.Action)
             {
-                case ToolBarAction.New:
+                case ToolBarAction.Insert:
                     switch (gsA.DataSourceId)
                     {
                         case "main":
                             cModificadores_Card miCard = new cModificadores_Card(base.WindowParent);
                             miCard.CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Modificador");
-                            miCard.CardKind = CardKind.New;
+                            miCard.CardKind = CardKind.Insert;
                             miCard.CardParent = base.WindowParent;
                             // The card shares this screen's data sources, so what it saves lands
                             // in the same tables the lists show.
@@ -285,7 +282,7 @@ namespace EVTEREL
                         case "valores":
                             cModificadoresValores_Card miCard1 = new cModificadoresValores_Card(base.WindowParent);
                             miCard1.CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Valor");
-                            miCard1.CardKind = CardKind.New;
+                            miCard1.CardKind = CardKind.Insert;
                             miCard1.CardParent = base.WindowParent;
                             miCard1.DataSources = DataSources;
                             miCard1.CreateLayout("valores");
@@ -294,13 +291,13 @@ namespace EVTEREL
                             break;
                     }
                     break;
-                case ToolBarAction.Modify:
+                case ToolBarAction.Edit:
                     switch (gsA.DataSourceId)
                     {
                         case "main":
                             cModificadores_Card miCard = new cModificadores_Card(base.WindowParent);
                             miCard.CardCaption = gsLanguaje.GetLanguajeString("Modificar Modificador existente");
-                            miCard.CardKind = CardKind.Modify;
+                            miCard.CardKind = CardKind.Edit;
                             miCard.CardParent = base.WindowParent;
                             miCard.DataSources = DataSources;
                             miCard.CreateLayout("main");
@@ -308,7 +305,7 @@ namespace EVTEREL
                         case "valores":
                             cModificadoresValores_Card miCard1 = new cModificadoresValores_Card(base.WindowParent);
                             miCard1.CardCaption = gsLanguaje.GetLanguajeString("Modificar valor existente");
-                            miCard1.CardKind = CardKind.Modify;
+                            miCard1.CardKind = CardKind.Edit;
                             miCard1.CardParent = base.WindowParent;
                             miCard1.DataSources = DataSources;
                             miCard1.CreateLayout("valores");

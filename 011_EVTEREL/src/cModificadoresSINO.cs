@@ -6,7 +6,7 @@ using pellaVo;
 using pellaVo.Data;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
 
 namespace EVTEREL
@@ -35,7 +35,7 @@ namespace EVTEREL
 			((Canvas)theParent).Children.Clear();
 			((Canvas)theParent).Children.Add(pAP);
 
-			gsGenericDataKind = gsGenericDataKindEnum.SIMPLE_CONFIG_CANVAS;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			this.HelpCaption = "Ayuda - MODIFICADORES SI/NO";
 			this.HelpMessage = "HELPMODIFICADORESSINO";
 		}
@@ -73,7 +73,7 @@ namespace EVTEREL
 			this.eGV  = new gsAbstractEditGridView(this.Parent);
 			// Keep-selection mode lets a click mark an option, which is why the click handlers
 			// below can stay empty.
-			this.eGV.ButtonsGridMode = ButtonsGridModeEnum.BUTTON_KEEP_SELECTION;
+			this.eGV.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
 			this.eGV.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.SCROLL_HORIZONTAL;
 			this.eGV.Top = 220.0;
 			this.eGV.Left = 212.0;
@@ -171,7 +171,7 @@ namespace EVTEREL
 			}
 
 			gsAbstractMessage gs_Error = new gsAbstractMessage(this.WindowParent);
-			gs_Error.Kind = pellaVo.gsMessage.MensajeKind.Aviso;
+			gs_Error.Kind = pellaVo.gsMessage.MensajeKind.Alert;
 			gs_Error.Message = gsLanguaje.GetLanguajeString("Debe seleccionar primero una de las opciones.");
 			gs_Error.StackTrace = "";
 			gs_Error.Run(this.WindowParent);

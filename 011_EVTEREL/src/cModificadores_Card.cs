@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Data;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
@@ -20,7 +20,7 @@ namespace EVTEREL
 		{
 			this.WindowParent = theParent;
 
-			this.gsGenericDataKind = gsGenericDataKindEnum.SIMPLE_CONFIG_CARD;
+			this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			this.HelpCaption = "";
 			this.HelpMessage = "";
 			this.CardHeight = 350;
@@ -34,8 +34,8 @@ namespace EVTEREL
 
 			// The last argument names the field's data domain, here a 20-character code and a
 			// 60-character name.
-			this.EditorAdd("main", EditorKindEnum.TEXT, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-			this.EditorAdd("main", EditorKindEnum.TEXT, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+			this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+			this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
 		}
 	}
 }

@@ -7,6 +7,7 @@ using pellaVo.WPF;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -48,7 +49,7 @@ namespace EVTEREL
 
             // Undefined kind: this screen has no data source of its own and only reads and writes
             // a config value.
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Undefined;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Mono TPV o Multi TPV";
             this.HelpMessage = "HELPMONOMULTI";
         }
@@ -93,7 +94,7 @@ namespace EVTEREL
             aEL.CreateComponent();
 
             eGV = new gsAbstractEditGridView(this.Parent);
-            eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.ShowEverything__ScrollerBarOn;
+            eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
             eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.MinimumNeeded;
             eGV.Top = 220;
             eGV.Left = 212;
@@ -187,7 +188,7 @@ namespace EVTEREL
                     else if (ValorAnterior != eGV.Items[i].ItemCodigo)
                     {
                         gsAbstractMessage gsAM = new gsAbstractMessage(WindowParent);
-                        gsAM.Kind = gsMessage.MensajeKind.Question;
+                        gsAM.Kind = gsMessage.MensajeKind.Custom;
                         gsAM.Message = gsLanguaje.GetLanguajeString("Ha cambiado la selección. ¿Desea guardar los cambios?");
                         gsAM.StackTrace = "";
                         bool? bRes = gsAM.Run(WindowParent);

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 
 namespace EVTEREL {
@@ -19,7 +19,7 @@ namespace EVTEREL {
 		public cPacks_Card(object theParent)
 			: base(null) {
 			WindowParent = theParent;
-			gsGenericDataKind = gsGenericDataKindEnum.Form;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			HelpCaption = "";
 			HelpMessage = "";
 			CardHeight = 350;
@@ -28,8 +28,8 @@ namespace EVTEREL {
 
 		protected override void CreateFields() {
 			base.CreateFields();
-			EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-			EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+			EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
 		}
 	}
 
@@ -43,7 +43,7 @@ namespace EVTEREL {
 		public cPacksValores_Card(object theParent)
 			: base(null) {
 			WindowParent = theParent;
-			gsGenericDataKind = gsGenericDataKindEnum.Form;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			HelpCaption = "";
 			HelpMessage = "";
 			CardHeight = 420;
@@ -52,10 +52,10 @@ namespace EVTEREL {
 
 		protected override void CreateFields() {
 			base.CreateFields();
-			EditorAdd("valores", EditorKindEnum.Text, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-			EditorAdd("valores", EditorKindEnum.Text, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-			EditorAdd("valores", EditorKindEnum.Popup, "Ed_Propiedad", null, 20, 200, 125, gsLanguaje.GetLanguajeString("Pack"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo_Pack"), "DM_PACKS");
-			EditorAdd("valores", EditorKindEnum.Text, "Ed_Orden", null, 240, 200, 100, gsLanguaje.GetLanguajeString("Orden"), GetDataSourceFindById("valores").FieldCollectionFindByName("Orden"), "DM_NUMERIC_0DEC");
+			EditorAdd("valores", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+			EditorAdd("valores", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+			EditorAdd("valores", EditorKindEnum.ComboBox, "Ed_Propiedad", null, 20, 200, 125, gsLanguaje.GetLanguajeString("Pack"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo_Pack"), "DM_PACKS");
+			EditorAdd("valores", EditorKindEnum.Edit, "Ed_Orden", null, 240, 200, 100, gsLanguaje.GetLanguajeString("Orden"), GetDataSourceFindById("valores").FieldCollectionFindByName("Orden"), "DM_NUMERIC_0DEC");
 		}
 	}
 
@@ -80,7 +80,7 @@ namespace EVTEREL {
 			Parent = pAP._ContentCanvas;
 			((Canvas)theParent).Children.Clear();
 			((Canvas)theParent).Children.Add(pAP);
-			gsGenericDataKind = gsGenericDataKindEnum.Form;
+			gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			HelpCaption = "Ayuda - Gestión de Tipos de Pack";
 			HelpMessage = "HELPPACKS";
 		}
@@ -104,7 +104,7 @@ namespace EVTEREL {
 			editorPacks.GridItemsHeight = 40d;
 			// In Navigation mode, pressing a pack moves the current row. Through the subscriptor,
 			// that filters the values grid.
-			editorPacks.ButtonsGridMode = ButtonsGridModeEnum.Navigation;
+			editorPacks.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 			editorPacks.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
 			editorPacks.FieldImage = null;
 			editorPacks.FieldOrder = null;
@@ -128,7 +128,7 @@ namespace EVTEREL {
 			editorValores.GridRows = 5;
 			editorValores.GridItemsWidth = 75d;
 			editorValores.GridItemsHeight = 75d;
-			editorValores.ButtonsGridMode = ButtonsGridModeEnum.Navigation;
+			editorValores.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 			editorValores.FieldCodigo = GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo");
 			editorValores.FieldImage = null;
 			editorValores.FieldOrder = GetDataSourceFindById("valores").FieldCollectionFindByName("Orden");

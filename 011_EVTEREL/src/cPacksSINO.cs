@@ -9,6 +9,7 @@ namespace EVTEREL
     using pellaVo.Data;
     using pellaVo.Abstract;
     using pellaVo.Persistence;
+    using gsCore = pellaVo.WPF.gsCore;
 
     /// <summary>
     /// Setup wizard page asking whether product packs are used; the answer is kept in
@@ -39,7 +40,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.CONFIGURATION;
+            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - PACKS SI/NO";
             this.HelpMessage = "HELPPACKSSINO";
         }
@@ -69,7 +70,7 @@ namespace EVTEREL
             aEL.CreateComponent();
 
             eGV = new gsAbstractEditGridView(this.Parent);
-            eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.DetailList;
+            eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
             eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.NoScroller;
             eGV.Top = 220;
             eGV.Left = 212;
@@ -165,7 +166,7 @@ namespace EVTEREL
             // Reached only when no item is selected; the message is shown and the page stays open.
             new gsAbstractMessage(this.WindowParent)
             {
-                Kind = gsMessage.MensajeKind.MBK_ERROR,
+                Kind = gsMessage.MensajeKind.Error,
                 Message = gsLanguaje.GetLanguajeString("Debe seleccionar primero una de las opciones."),
                 StackTrace = ""
             }.Run(this.WindowParent);

@@ -74,7 +74,7 @@ namespace EVTEREL {
 			((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 			// The page is shown in the owner canvas in place of whatever was there, because its
 			// children are cleared just before.
-			gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Cards;
+			gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
 			base.HelpCaption = "Ayuda - Parámetros adicionales";
 			base.HelpMessage = "HELPPARAMETROS";
@@ -323,7 +323,7 @@ namespace EVTEREL {
 			_ButtonIdiomaTicket.SetValue("S");
 			cParametros_IdiomaTicket nc = new cParametros_IdiomaTicket(cCore._WindowMain);
 			nc.CardCaption = gsLanguaje.GetLanguajeString("Seleccione Idioma del Ticket");
-			nc.CardKind = gsEnum.CardKind.Comprobacion;
+			nc.CardKind = gsEnum.CardKind.Unbound;
 			nc.CardParent = cCore._WindowMain;
 			nc.InitialValue = NewIdiomaTicket;
 			nc.CambioIdiomaButtonClick += new cParametros_IdiomaTicket.CambioIdiomaButtonClickHandler(cIF_Sc_CambioIdiomaButtonClick);
@@ -353,7 +353,7 @@ namespace EVTEREL {
 				cPopup_Busquedas nc = new cPopup_Busquedas(cCore._WindowMain);
 
 				nc.CardCaption = gsLanguaje.GetLanguajeString("Búsquedas ...");
-				nc.CardKind = gsEnum.CardKind.Comprobacion;
+				nc.CardKind = gsEnum.CardKind.Unbound;
 				nc.CardParent = cCore._WindowMain;
 				nc.OnlyArticulos = true;
 				nc.OnArticuloButtonClick += new cPopup_Busquedas.ArticuloButtonClickHandler(cIF_Sc_OnArticuloButtonClick);
@@ -464,7 +464,7 @@ namespace EVTEREL {
 					|| vArticuloComensales != OpcArticuloComensales
 					|| vCodArticuloComensales != OpcArticuloComensalesCodigo
 					|| OpcIdiomaTicket != NewIdiomaTicket) {
-				bool? pp = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.YesCancel, Message = gsLanguaje.GetLanguajeString("Ha cambiado la selección. ¿Desea guardar los cambios?"), StackTrace = "" }.Run(WindowParent);
+				bool? pp = new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("Ha cambiado la selección. ¿Desea guardar los cambios?"), StackTrace = "" }.Run(WindowParent);
 				// pp == true already implies HasValue, so only an explicit Yes saves.
 				if ((pp == true) && pp.HasValue) {
 					if (SaveSelection()) {

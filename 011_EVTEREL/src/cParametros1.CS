@@ -5,9 +5,8 @@ using System.Windows.Media;
 using System.Windows.Media.TextFormatting;
 
 using pellaVo.Data;
-using pellaVo.Automation;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo;
 
 
@@ -222,7 +221,7 @@ namespace EVTEREL
             {
                 bool? _Ret = new gsAbstractMessage(this.WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.YesNox,
+                    Kind = pellaVo.gsMessage.MensajeKind.Custom,
                     Message = gsLanguaje.GetLanguajeString("Ha cambiado la selección. ¿Desea guardar los cambios?"),
                     StackTrace = ""
                 }.Run(this.WindowParent);

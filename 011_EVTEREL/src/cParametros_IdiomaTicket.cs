@@ -2,7 +2,6 @@ using System;
 using pellaVo;
 using g = pellaVo.Abstract.gsAbstractCommon;
 using pellaVo.Abstract;
-using pellaVo.Connectivity;
 using pellaVo.Data;
 using pellaVo.Persistence;
 namespace EVTEREL
@@ -21,7 +20,7 @@ namespace EVTEREL
 		public cParametros_IdiomaTicket(object theParent) : base(null)
         {
 		    this.WindowParent = theParent;
-		    gsGenericDataKind = gsEnum.gsGenericDataKindEnum.SimpleCard;
+		    gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 		    this.HelpCaption = "";
             this.HelpMessage = "";
 		    this.CardHeight = 240;
@@ -33,7 +32,7 @@ namespace EVTEREL
 			base.CreateFields();
 			// The null gsField leaves the combo unbound, which is why the value is set and read by
 			// hand below.
-			this.EditorAdd("main", gsEnum.EditorKindEnum.Combo, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Idioma"), (gsField)null, "DM_IDIOMAS");
+			this.EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Idioma"), (gsField)null, "DM_IDIOMAS");
 		}
 
         protected override void ViewInitialized()

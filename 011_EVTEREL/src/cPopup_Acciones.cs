@@ -1,11 +1,12 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System.Windows;
 using System.Windows.Media;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -40,7 +41,7 @@ namespace EVTEREL
             // owner is known only through this assignment.
             WindowParent = theParent;
             // This marks the window as a dialog rather than a data form.
-            gsGenericDataKind = gsGenericDataKindEnum.DialogWindow;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
 

@@ -2,7 +2,7 @@ using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Devices;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using EVTEREL.Properties;
@@ -34,7 +34,7 @@ namespace EVTEREL
 		public cPopup_Busquedas(object theParent) : base(null)
 		{
 			base.WindowParent = theParent;
-			this.gsGenericDataKind = gsGenericDataKindEnum.gsGenericDataKindPopUp;
+			this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			base.HelpCaption = "";
 			base.HelpMessage = "";
 			base.CardHeight = 670;
@@ -73,17 +73,17 @@ namespace EVTEREL
 			base.FieldAdd("tickets", "Unbound_NombreAnalitica", "DM_NOMBRECLIENTES", false, false, true, "Cliente");
 			base.FieldAdd("tickets", "Importe", "DM_MONEY", false, false);
 			base.FieldAdd("tickets", "Tipo", "DM_TIPO_TICKET", false, false);
-			base.EditorAdd("main", gsEnum.EditorKindEnum.EditBox, "Ed_Filtro", null, 20, 100, 200, gsLanguaje.GetLanguajeString("Filtro"), null, "DM_NOMBRE_20");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.Edit_Button, "Bt_ButtonArticulosFiltro", null, 230, 117, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true, "");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Filtro", null, 20, 100, 200, gsLanguaje.GetLanguajeString("Filtro"), null, "DM_NOMBRE_20");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonArticulosFiltro", null, 230, 117, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true, "");
 			base.EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Articulos", null, 20, 160, 584, 400, gsLanguaje.GetLanguajeString("Lista de Artículos"), base.GetDataSourceFindById("main"), true, "");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.EditBox, "Ed_Codigo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.EditBox, "Ed_Nombre", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.EditBox, "Ed_Familia", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Familia"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBREFAMILIAS");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.EditImage, "Ed_Imagen", null, 620, 160, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.EditBox, "Ed_Stock", null, 620, 330, 155, gsLanguaje.GetLanguajeString("Stock"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Stock_Articulo"), "DM_NUMERIC_3DEC");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.Edit_Button, "Bt_ButtonArticulosView", null, 40, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Artículos"), base.GetDataSourceFindById("main"), true, "");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.Edit_Button, "Bt_ButtonTicketView", null, 190, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Tickets"), base.GetDataSourceFindById("main"), true, "");
-			base.EditorAdd("main", gsEnum.EditorKindEnum.Edit_Button, "Bt_ButtonArticulosTarifas", null, 620, 390, 70, 30, gsLanguaje.GetLanguajeString("Tarifas"), base.GetDataSourceFindById("main"), true, "");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Familia", base.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Familia"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBREFAMILIAS");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Image, "Ed_Imagen", null, 620, 160, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Stock", null, 620, 330, 155, gsLanguaje.GetLanguajeString("Stock"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Stock_Articulo"), "DM_NUMERIC_3DEC");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonArticulosView", null, 40, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Artículos"), base.GetDataSourceFindById("main"), true, "");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketView", null, 190, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Tickets"), base.GetDataSourceFindById("main"), true, "");
+			base.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonArticulosTarifas", null, 620, 390, 70, 30, gsLanguaje.GetLanguajeString("Tarifas"), base.GetDataSourceFindById("main"), true, "");
 			// Each button is bound to the action of the same name created in CreateActions.
 			// Renaming one side alone leaves the button without an action.
 			base.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonArticulosTarifas").ActionOnClick = base.GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonArticulosTarifas");
@@ -91,17 +91,17 @@ namespace EVTEREL
 			base.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonArticulosView").ActionOnClick = base.GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonArticulosView");
 			base.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonTicketView").ActionOnClick = base.GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonTicketView");
 			base.EditorAdd("tickets", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 106, 300, "", null, "DM_NOMBRE_20");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Edit_Button, "Bt_ButtonTicketsFiltro", null, 330, 127, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("tickets"), true, "");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 127, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("tickets"), true, "");
 			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 20, 175, 700, 400, gsLanguaje.GetLanguajeString("Lista de Documentos"), base.GetDataSourceFindById("tickets"), true, "");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.EditBox, "Ed_Caja", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 40, gsLanguaje.GetLanguajeString("Caja"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("CajaFiscal"), "DM_CODIGO_20");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.EditBox, "Ed_Codigo", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.EditBox, "Ed_CodigoFiscal", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Factura"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("CodigoFiscal"), "DM_NUMERIC_0DEC");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.EditBox, "Ed_Fecha", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 120, gsLanguaje.GetLanguajeString("Fecha"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("FechaCobro"), "DM_DATETIME");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.EditBox, "Ed_Nombre", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 145, gsLanguaje.GetLanguajeString("Cliente"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Unbound_NombreAnalitica"), "DM_NOMBRE_60");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.EditBox, "Ed_Importe", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Importe"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Importe"), "DM_MONEY");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.EditBox, "Ed_Tipo", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 70, gsLanguaje.GetLanguajeString("Tipo"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Tipo"), "DM_TIPO_TICKET");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Edit_Button, "Bt_ButtonArticulosView", null, 40, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Artículos"), base.GetDataSourceFindById("tickets"), true, "");
-			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Edit_Button, "Bt_ButtonTicketView", null, 190, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Tickets"), base.GetDataSourceFindById("tickets"), true, "");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Text, "Ed_Caja", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 40, gsLanguaje.GetLanguajeString("Caja"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("CajaFiscal"), "DM_CODIGO_20");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Text, "Ed_Codigo", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Text, "Ed_CodigoFiscal", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Factura"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("CodigoFiscal"), "DM_NUMERIC_0DEC");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Text, "Ed_Fecha", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 120, gsLanguaje.GetLanguajeString("Fecha"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("FechaCobro"), "DM_DATETIME");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Text, "Ed_Nombre", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 145, gsLanguaje.GetLanguajeString("Cliente"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Unbound_NombreAnalitica"), "DM_NOMBRE_60");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Text, "Ed_Importe", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 90, gsLanguaje.GetLanguajeString("Importe"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Importe"), "DM_MONEY");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Text, "Ed_Tipo", base.GetDataViewFindById("tickets").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 70, gsLanguaje.GetLanguajeString("Tipo"), base.GetDataSourceFindById("tickets").FieldCollectionFindByName("Tipo"), "DM_TIPO_TICKET");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Button, "Bt_ButtonArticulosView", null, 40, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Artículos"), base.GetDataSourceFindById("tickets"), true, "");
+			base.EditorAdd("tickets", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketView", null, 190, 60, 100, 30, gsLanguaje.GetLanguajeString("Busc. Tickets"), base.GetDataSourceFindById("tickets"), true, "");
 			base.GetDataViewFindById("tickets").EditorCollectionFindByName("Bt_ButtonArticulosView").ActionOnClick = base.GetDataActionFindById("tickets").ActionCollectionFindByName("Bt_ButtonArticulosView");
 			base.GetDataViewFindById("tickets").EditorCollectionFindByName("Bt_ButtonTicketView").ActionOnClick = base.GetDataActionFindById("tickets").ActionCollectionFindByName("Bt_ButtonTicketView");
 			base.GetDataViewFindById("tickets").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = base.GetDataActionFindById("tickets").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
@@ -161,19 +161,19 @@ namespace EVTEREL
 		protected override void CreateActions()
 		{
 			base.CreateActions();
-			base.ActionAdd("main", 0, "Bt_ButtonArticulosFiltro", "Bt_ButtonArticulosFiltro", gsEnum.ToolBarAction.Execute, "main");
-			base.ActionAdd("main", 0, "Bt_ButtonArticulosView", "Bt_ButtonArticulosView", gsEnum.ToolBarAction.LaunchNewWindow, "main");
-			base.ActionAdd("main", 0, "Bt_ButtonTicketView", "Bt_ButtonTicketView", gsEnum.ToolBarAction.LaunchNewWindow, "tickets");
-			base.ActionAdd("main", 0, "Bt_ButtonArticulosTarifas", "Bt_ButtonArticulosTarifas", gsEnum.ToolBarAction.Execute, "main");
-			base.ActionAdd("tickets", 0, "Bt_ButtonArticulosView", "Bt_ButtonArticulosView", gsEnum.ToolBarAction.LaunchNewWindow, "main");
-			base.ActionAdd("tickets", 0, "Bt_ButtonTicketView", "Bt_ButtonTicketView", gsEnum.ToolBarAction.LaunchNewWindow, "tickets");
-			base.ActionAdd("tickets", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Execute, "tickets");
-			base.ActionAdd("tickets", 0, "Visualizar", "Visualizar", gsEnum.ToolBarAction.Execute, "tickets", pellaVo.WPF.gsCore.Command_Previsualizar);
-			base.ActionAdd("tickets", 1, "Imprimir", "Imprimir", gsEnum.ToolBarAction.Execute, "tickets", pellaVo.WPF.gsCore.Command_Imprimir);
-			base.ActionAdd("tickets", 2, "Abonar", "Abonar", gsEnum.ToolBarAction.Execute, "tickets", pellaVo.WPF.gsCore.Command_Abonar);
+			base.ActionAdd("main", 0, "Bt_ButtonArticulosFiltro", "Bt_ButtonArticulosFiltro", gsEnum.ToolBarAction.Custom, "main");
+			base.ActionAdd("main", 0, "Bt_ButtonArticulosView", "Bt_ButtonArticulosView", gsEnum.ToolBarAction.ChangeView, "main");
+			base.ActionAdd("main", 0, "Bt_ButtonTicketView", "Bt_ButtonTicketView", gsEnum.ToolBarAction.ChangeView, "tickets");
+			base.ActionAdd("main", 0, "Bt_ButtonArticulosTarifas", "Bt_ButtonArticulosTarifas", gsEnum.ToolBarAction.Custom, "main");
+			base.ActionAdd("tickets", 0, "Bt_ButtonArticulosView", "Bt_ButtonArticulosView", gsEnum.ToolBarAction.ChangeView, "main");
+			base.ActionAdd("tickets", 0, "Bt_ButtonTicketView", "Bt_ButtonTicketView", gsEnum.ToolBarAction.ChangeView, "tickets");
+			base.ActionAdd("tickets", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "tickets");
+			base.ActionAdd("tickets", 0, "Visualizar", "Visualizar", gsEnum.ToolBarAction.Custom, "tickets", pellaVo.WPF.gsCore.Command_Previsualizar);
+			base.ActionAdd("tickets", 1, "Imprimir", "Imprimir", gsEnum.ToolBarAction.Custom, "tickets", pellaVo.WPF.gsCore.Command_Imprimir);
+			base.ActionAdd("tickets", 2, "Abonar", "Abonar", gsEnum.ToolBarAction.Custom, "tickets", pellaVo.WPF.gsCore.Command_Abonar);
 			// "Cambiar" is the fourth toolbar entry; its index 3 matches the fourth row of the
 			// toolbar.
-			base.ActionAdd("tickets", 3, "Cambiar", "Cambiar", gsEnum.ToolBarAction.Execute, "tickets", pellaVo.WPF.gsCore.Command_Abonar);
+			base.ActionAdd("tickets", 3, "Cambiar", "Cambiar", gsEnum.ToolBarAction.Custom, "tickets", pellaVo.WPF.gsCore.Command_Abonar);
 		}
 
 		protected override void CreateToolBar()
@@ -193,7 +193,7 @@ namespace EVTEREL
 		{
 			// Only Execute actions are handled here. LaunchNewWindow actions, the ones switching
 			// between the article and receipt views, go to the base class.
-			if (gsA.Action == gsEnum.ToolBarAction.Execute)
+			if (gsA.Action == gsEnum.ToolBarAction.Custom)
 			{
 				if (gsA.Codigo != null)
 				{
@@ -211,7 +211,7 @@ namespace EVTEREL
 							System.Data.DataRow dataRow2 = base.GetDataSourceFindById("main").DatabaseTable.BindingSource.Current;
 							cPopup_Busquedas_Tarifas cPopup_Busquedas_Tarifas = new cPopup_Busquedas_Tarifas(base.WindowParent);
 							cPopup_Busquedas_Tarifas.CardCaption = gsLanguaje.GetLanguajeString("Tarifas del Artículo");
-							cPopup_Busquedas_Tarifas.CardKind = gsEnum.CardKind.ckModalES_OLUCIONA;
+							cPopup_Busquedas_Tarifas.CardKind = gsEnum.CardKind.Unbound;
 							cPopup_Busquedas_Tarifas.CardParent = base.WindowParent;
 							cPopup_Busquedas_Tarifas.ARTICULO = dataRow2;
 							cPopup_Busquedas_Tarifas.CreateLayout("main");
@@ -318,7 +318,7 @@ namespace EVTEREL
 							{
 								new gsAbstractMessage(base.WindowParent)
 								{
-									Kind = gsMessage.MensajeKind.Warning1,
+									Kind = gsMessage.MensajeKind.Alert,
 									Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket seleccionado."),
 									StackTrace = ""
 								}.Run(base.WindowParent);
@@ -357,7 +357,7 @@ namespace EVTEREL
 										{
 											new gsAbstractMessage(base.WindowParent)
 											{
-												Kind = gsMessage.MensajeKind.Warning1,
+												Kind = gsMessage.MensajeKind.Alert,
 												Message = gsLanguaje.GetLanguajeString("No se puede abonar este ticket."),
 												StackTrace = ""
 											}.Run(base.WindowParent);
@@ -368,7 +368,7 @@ namespace EVTEREL
 									{
 										new gsAbstractMessage(base.WindowParent)
 										{
-											Kind = gsMessage.MensajeKind.Warning1,
+											Kind = gsMessage.MensajeKind.Alert,
 											Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket seleccionado."),
 											StackTrace = ""
 										}.Run(base.WindowParent);
@@ -412,7 +412,7 @@ namespace EVTEREL
 													}
 													new gsAbstractMessage(base.WindowParent)
 													{
-														Kind = gsMessage.MensajeKind.Warning1,
+														Kind = gsMessage.MensajeKind.Alert,
 														Message = gsLanguaje.GetLanguajeString("No se puede cambiar un ticket de un parte de caja cerrado."),
 														StackTrace = ""
 													}.Run(base.WindowParent);
@@ -422,7 +422,7 @@ namespace EVTEREL
 												{
 													new gsAbstractMessage(base.WindowParent)
 													{
-														Kind = gsMessage.MensajeKind.Warning1,
+														Kind = gsMessage.MensajeKind.Alert,
 														Message = gsLanguaje.GetLanguajeString("No se puede cambiar este ticket."),
 														StackTrace = ""
 													}.Run(base.WindowParent);
@@ -433,7 +433,7 @@ namespace EVTEREL
 											{
 												new gsAbstractMessage(base.WindowParent)
 												{
-													Kind = gsMessage.MensajeKind.Warning1,
+													Kind = gsMessage.MensajeKind.Alert,
 													Message = gsLanguaje.GetLanguajeString("No se puede cambiar este ticket."),
 													StackTrace = ""
 												}.Run(base.WindowParent);
@@ -444,7 +444,7 @@ namespace EVTEREL
 										{
 											new gsAbstractMessage(base.WindowParent)
 											{
-												Kind = gsMessage.MensajeKind.Warning1,
+												Kind = gsMessage.MensajeKind.Alert,
 												Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket seleccionado."),
 												StackTrace = ""
 											}.Run(base.WindowParent);
@@ -455,7 +455,7 @@ namespace EVTEREL
 									{
 										new gsAbstractMessage(base.WindowParent)
 										{
-											Kind = gsMessage.MensajeKind.Warning1,
+											Kind = gsMessage.MensajeKind.Alert,
 											Message = gsLanguaje.GetLanguajeString("No tiene permiso para realizar esta operación."),
 											StackTrace = ""
 										}.Run(base.WindowParent);
@@ -479,7 +479,7 @@ namespace EVTEREL
 									{
 										new gsAbstractMessage(base.WindowParent)
 										{
-											Kind = gsMessage.MensajeKind.Warning1,
+											Kind = gsMessage.MensajeKind.Alert,
 											Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado."),
 											StackTrace = ""
 										}.Run(base.WindowParent);
@@ -503,7 +503,7 @@ namespace EVTEREL
 								{
 									new gsAbstractMessage(base.WindowParent)
 									{
-										Kind = gsMessage.MensajeKind.Warning1,
+										Kind = gsMessage.MensajeKind.Alert,
 										Message = gsLanguaje.GetLanguajeString("No tiene ninguna impresora definida en el programa."),
 										StackTrace = ""
 									}.Run(base.WindowParent);
@@ -514,7 +514,7 @@ namespace EVTEREL
 							{
 								new gsAbstractMessage(base.WindowParent)
 								{
-									Kind = gsMessage.MensajeKind.Warning1,
+									Kind = gsMessage.MensajeKind.Alert,
 									Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket seleccionado."),
 									StackTrace = ""
 								}.Run(base.WindowParent);
@@ -558,7 +558,7 @@ namespace EVTEREL
 						{
 							new gsAbstractMessage(base.WindowParent)
 							{
-								Kind = gsMessage.MensajeKind.Warning1,
+								Kind = gsMessage.MensajeKind.Alert,
 								Message = gsLanguaje.GetLanguajeString("Ha seleccionado un Artículo que no está activo. Por favor, seleccione un cliente activo."),
 								StackTrace = ""
 							}.Run(base.WindowParent);
@@ -569,7 +569,7 @@ namespace EVTEREL
 					{
 						new gsAbstractMessage(base.WindowParent)
 						{
-							Kind = gsMessage.MensajeKind.Warning1,
+							Kind = gsMessage.MensajeKind.Alert,
 							Message = gsLanguaje.GetLanguajeString("No ha seleccionado ningún artículo."),
 							StackTrace = ""
 						}.Run(base.WindowParent);

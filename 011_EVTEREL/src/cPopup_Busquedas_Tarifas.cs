@@ -1,11 +1,12 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using System;
 using System.Data;
 using System.Windows.Controls;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -26,7 +27,7 @@ namespace EVTEREL
         public cPopup_Busquedas_Tarifas(object theParent) : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.Query;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 440;
@@ -44,12 +45,12 @@ namespace EVTEREL
             FieldAdd("tarifas", "TipoTarifa", "DM_TIPO_TARIFA", true, true);
             FieldAdd("tarifas", "Importe", "DM_MONEY", false, false);
 
-            EditorAdd("main", EditorKindEnum.EditGrid, "Gr_Tarifas", null, 30, 70, 550, 300, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("tarifas"), lToolBar: true);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Tarifas", null, 30, 70, 550, 300, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("tarifas"), lToolBar: true);
 
-            EditorAdd("main", EditorKindEnum.EditText, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", EditorKindEnum.EditText, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 195, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.EditText, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("TipoTarifa"), "DM_TIPO_TARIFA");
-            EditorAdd("main", EditorKindEnum.EditText, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Importe"), "DM_MONEY", false);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 195, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("TipoTarifa"), "DM_TIPO_TARIFA");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Importe"), "DM_MONEY", false);
 
             // The order matters. CreateCustomTable clears the table and defines its columns, and
             // TarifasToTable then adds rows that write to those columns by name.
@@ -124,7 +125,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.Message_Stop,
+                    Kind = pellaVo.gsMessage.MensajeKind.Error,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 }.Run(WindowParent);
@@ -195,7 +196,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.Message_Stop,
+                    Kind = pellaVo.gsMessage.MensajeKind.Error,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 }.Run(WindowParent);
@@ -222,17 +223,17 @@ namespace EVTEREL
                     }.CreateLayout("main");
                     break;
 
-                case ToolBarAction.Modify:
+                case ToolBarAction.Edit:
                     new cImpuestos_Card(WindowParent)
                     {
                         CardCaption = gsLanguaje.GetLanguajeString("Modificar Impuesto"),
-                        CardKind = CardKind.Modify,
+                        CardKind = CardKind.Edit,
                         CardParent = WindowParent,
                         DataSources = DataSources
                     }.CreateLayout("main");
                     break;
 
-                case ToolBarAction.UserToolBarButton:
+                case ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case ("Cambiar"):
@@ -243,7 +244,7 @@ namespace EVTEREL
                                 {
                                     sForm = new cImpuestos_CardCambiar(WindowParent);
                                     sForm.CardCaption = gsLanguaje.GetLanguajeString("Cambiar Impuesto");
-                                    sForm.CardKind = CardKind.Query;
+                                    sForm.CardKind = CardKind.Unbound;
                                     sForm.CardParent = WindowParent;
                                     sForm.DataSources = DataSources;
                                     sForm.DataSubscriptors = DataSubscriptors;
@@ -257,7 +258,7 @@ namespace EVTEREL
                                 else
                                     new gsAbstractMessage(WindowParent)
                                     {
-                                        Kind = pellaVo.gsMessage.MensajeKind.Message_Info,
+                                        Kind = pellaVo.gsMessage.MensajeKind.Information,
                                         Message = gsLanguaje.GetLanguajeString("No tiene ningún impuesto seleccionado."),
                                         StackTrace = ""
                                     }.Run(WindowParent);
@@ -281,7 +282,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.Message_Info,
+                    Kind = pellaVo.gsMessage.MensajeKind.Information,
                     Message = gsLanguaje.GetLanguajeString("Debe crear como mínimo un impuesto."),
                     StackTrace = "",
                 }.Run(WindowParent);

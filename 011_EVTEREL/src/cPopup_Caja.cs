@@ -7,6 +7,7 @@ using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -70,7 +71,7 @@ namespace EVTEREL
         public cPopup_Caja(Object theParent) : base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.GK_SIMPLE;
+            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             this.CardHeight = 730;
@@ -85,7 +86,7 @@ namespace EVTEREL
             this.gvParte.AllowSorting = false;
             this.gvParte.AllowDeleting = false;
             this.gvParte.ElementClass = "LightBlueWhite";
-            this.gvParte.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.GM_NONE;
+            this.gvParte.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             this.gvParte.GridOrderMode = gsEnum.gsGridOrderModeEnum.GOM_NONE;
             this.gvParte.Top = 135;
             this.gvParte.Left = 670;
@@ -140,15 +141,15 @@ namespace EVTEREL
             this.FieldAdd("main", "Unbound_Usuario_Cierre", "DM_NOMBREUSUARIOS", false, false, true, "UsuarioCierre");
             this.FieldAdd("main", "Estado", "DM_ESTADO_PARTES", false, false);
 
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_LABELANDEDITWITHALTERNATIVE, "Ed_RangoFechas", null, 10, 70, 300, "", null, "DM_NOMBRE_20");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_ACTIONBUTTON, "Bt_ButtonFiltro", null, 320, 91, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), this.GetDataSourceFindById("main"), true, "");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_GRID, "Gr_Partes", null, 10, 135, 560, 490, gsLanguaje.GetLanguajeString("Lista de Partes"), this.GetDataSourceFindById("main"), true, "");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Caja", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 170, 40, gsLanguaje.GetLanguajeString("Caja"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Caja"), "DM_CODIGO_20");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_FechaApertura", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 120, gsLanguaje.GetLanguajeString("Fecha Apertura"), this.GetDataSourceFindById("main").FieldCollectionFindByName("FechaApertura"), "DM_DATETIME");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Fechacierre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 120, gsLanguaje.GetLanguajeString("Fecha Cierre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("FechaCierre"), "DM_DATETIME");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Usuario", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 60, gsLanguaje.GetLanguajeString("Usr"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Usuario_Cierre"), "DM_NOMBRE_60");
-            this.EditorAdd("main", gsEnum.EditorKindEnum.EK_SIMPLE, "Ed_Estado", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 60, gsLanguaje.GetLanguajeString("ESTADO"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO_PARTES");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 10, 70, 300, "", null, "DM_NOMBRE_20");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonFiltro", null, 320, 91, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), this.GetDataSourceFindById("main"), true, "");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Partes", null, 10, 135, 560, 490, gsLanguaje.GetLanguajeString("Lista de Partes"), this.GetDataSourceFindById("main"), true, "");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Caja", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 170, 40, gsLanguaje.GetLanguajeString("Caja"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Caja"), "DM_CODIGO_20");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_FechaApertura", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 120, gsLanguaje.GetLanguajeString("Fecha Apertura"), this.GetDataSourceFindById("main").FieldCollectionFindByName("FechaApertura"), "DM_DATETIME");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Fechacierre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 120, gsLanguaje.GetLanguajeString("Fecha Cierre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("FechaCierre"), "DM_DATETIME");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Usuario", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 60, gsLanguaje.GetLanguajeString("Usr"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Usuario_Cierre"), "DM_NOMBRE_60");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Estado", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Partes"), 50, 210, 60, gsLanguaje.GetLanguajeString("ESTADO"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO_PARTES");
             this.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonFiltro").ActionOnClick = this.GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonFiltro");
         }
         protected override void CreateDataConnection()
@@ -317,10 +318,10 @@ namespace EVTEREL
         protected override void CreateActions()
         {
             base.CreateActions();
-            this.ActionAdd("main", 0, "Bt_ButtonFiltro", "Bt_ButtonFiltro", gsEnum.ToolBarAction.TD_SYSTEM, "main");
-            this.ActionAdd("main", 0, "Editar", "Editar", gsEnum.ToolBarAction.TD_SYSTEM, "main", gsCore.ToolBar_Duplicar);
-            this.ActionAdd("main", 1, "Cerrar", "Cerrar", gsEnum.ToolBarAction.TD_SYSTEM, "main", gsCore.Command_Cerrar);
-            this.ActionAdd("main", 2, "Imprimir", "Imprimir", gsEnum.ToolBarAction.TD_SYSTEM, "main", gsCore.Command_Imprimir);
+            this.ActionAdd("main", 0, "Bt_ButtonFiltro", "Bt_ButtonFiltro", gsEnum.ToolBarAction.Custom, "main");
+            this.ActionAdd("main", 0, "Editar", "Editar", gsEnum.ToolBarAction.Custom, "main", gsCore.ToolBar_Duplicar);
+            this.ActionAdd("main", 1, "Cerrar", "Cerrar", gsEnum.ToolBarAction.Custom, "main", gsCore.Command_Cerrar);
+            this.ActionAdd("main", 2, "Imprimir", "Imprimir", gsEnum.ToolBarAction.Custom, "main", gsCore.Command_Imprimir);
         }
         protected override void CreateToolBar()
         {
@@ -339,7 +340,7 @@ namespace EVTEREL
             if (!ret)
             {
                 gsAbstractMessage am = new gsAbstractMessage(base.WindowParent);
-                am.Kind = gsEnum.gsMessage.MensajeKind.MSG_OK;
+                am.Kind = gsEnum.gsMessage.MensajeKind.Information;
                 am.Message = Error;
                 am.StackTrace = "";
 
@@ -355,7 +356,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.TD_SYSTEM:
+                case gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonFiltro":
@@ -395,7 +396,7 @@ namespace EVTEREL
                                 {
                                     cPopup_Caja_Cierre popup = new cPopup_Caja_Cierre(this.WindowParent);
                                     popup.CardCaption = gsLanguaje.GetLanguajeString("Cerrar Parte de Caja");
-                                    popup.CardKind = gsEnum.CardKind.CK_ACCEPT_CANCEL;
+                                    popup.CardKind = gsEnum.CardKind.Unbound;
                                     popup.CardParent = this.WindowParent;
 
                                     // The user identity is passed to the dialogs so they act on
@@ -411,7 +412,7 @@ namespace EVTEREL
                                         this.GetDataSourceFindById("main").DatabaseTable.ReloadDatabaseTable();
                                         if (new gsAbstractMessage(base.WindowParent)
                                         {
-                                            Kind = gsEnum.gsMessage.MensajeKind.MSG_QUESTION,
+                                            Kind = gsEnum.gsMessage.MensajeKind.Custom,
                                             Message = gsLanguaje.GetLanguajeString("¿Desea imprimir el parte de caja cerrado?"),
                                             StackTrace = ""
                                         }.Run(base.WindowParent) == true)
@@ -426,7 +427,7 @@ namespace EVTEREL
                                 {
                                     new gsAbstractMessage(base.WindowParent)
                                     {
-                                        Kind = gsEnum.gsMessage.MensajeKind.MSG_OK,
+                                        Kind = gsEnum.gsMessage.MensajeKind.Information,
                                         Message = gsLanguaje.GetLanguajeString("Error al recuperar el Parte de Caja seleccionado."),
                                         StackTrace = ""
                                     }.Run(base.WindowParent);
@@ -437,7 +438,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(base.WindowParent)
                                 {
-                                    Kind = gsEnum.gsMessage.MensajeKind.MSG_OK,
+                                    Kind = gsEnum.gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("No tiene seleccionado ningún Parte de Caja."),
                                     StackTrace = ""
                                 }.Run(base.WindowParent);
@@ -455,7 +456,7 @@ namespace EVTEREL
                                 {
                                     cPopup_Caja_Movimientos popup = new cPopup_Caja_Movimientos(this.WindowParent);
                                     popup.CardCaption = gsLanguaje.GetLanguajeString("Movimientos Parte de Caja");
-                                    popup.CardKind = gsEnum.CardKind.CK_ACCEPT_CANCEL;
+                                    popup.CardKind = gsEnum.CardKind.Unbound;
                                     popup.CardParent = this.WindowParent;
 
                                     popup.Codigo_Usuario = Codigo_Usuario;
@@ -477,7 +478,7 @@ namespace EVTEREL
                                 {
                                     new gsAbstractMessage(base.WindowParent)
                                     {
-                                        Kind = gsEnum.gsMessage.MensajeKind.MSG_OK,
+                                        Kind = gsEnum.gsMessage.MensajeKind.Information,
                                         Message = gsLanguaje.GetLanguajeString("Error al recuperar el Parte de Caja seleccionado."),
                                         StackTrace = ""
                                     }.Run(base.WindowParent);
@@ -487,7 +488,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(base.WindowParent)
                                 {
-                                    Kind = gsEnum.gsMessage.MensajeKind.MSG_OK,
+                                    Kind = gsEnum.gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("No tiene seleccionado ningún Parte de Caja."),
                                     StackTrace = ""
                                 }.Run(base.WindowParent);
@@ -510,7 +511,7 @@ namespace EVTEREL
                                     {
                                         new gsAbstractMessage(base.WindowParent)
                                         {
-                                            Kind = gsEnum.gsMessage.MensajeKind.MSG_OK,
+                                            Kind = gsEnum.gsMessage.MensajeKind.Information,
                                             Message = gsLanguaje.GetLanguajeString("Error al recuperar el Parte de Caja seleccionado."),
                                             StackTrace = ""
                                         }.Run(base.WindowParent);
@@ -520,7 +521,7 @@ namespace EVTEREL
                                 {
                                     new gsAbstractMessage(base.WindowParent)
                                     {
-                                        Kind = gsEnum.gsMessage.MensajeKind.MSG_OK,
+                                        Kind = gsEnum.gsMessage.MensajeKind.Information,
                                         Message = gsLanguaje.GetLanguajeString("No tiene seleccionado ningún Parte de Caja."),
                                         StackTrace = ""
                                     }.Run(base.WindowParent);
@@ -530,7 +531,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(base.WindowParent)
                                 {
-                                    Kind = gsEnum.gsMessage.MensajeKind.MSG_OK,
+                                    Kind = gsEnum.gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("No tiene permisos para imprimir un parte de caja abierto."),
                                     StackTrace = ""
                                 }.Run(base.WindowParent);

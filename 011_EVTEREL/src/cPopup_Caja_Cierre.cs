@@ -10,7 +10,7 @@ using pellaVo.Data;
 using pellaVo.Nano;
 using pellaVo.Abstract;
 using pellaVo.Devices;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WebServer.Client;
 using pellaVo.WPF;
@@ -56,7 +56,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.gdkPopUp;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Cierre de Caja";
             this.HelpMessage = "HELPCIERRECAJA";
             this.CardHeight = 740;
@@ -115,7 +115,7 @@ namespace EVTEREL
             gvParte.AllowSorting = false;
             gvParte.AllowDeleting = false;
             gvParte.ElementClass = "LightBlueWhite";
-            gvParte.ButtonsGridMode = ButtonsGridModeEnum.bgmOne;
+            gvParte.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvParte.GridOrderMode = gsGridOrderModeEnum.gogmPutAndShrink;
             gvParte.Top = 80;
             gvParte.Left = 670;
@@ -233,7 +233,7 @@ namespace EVTEREL
             (this.Parent as Canvas).Children.Add(_ContentButtonAbrirCajon);
 
             gvFPago = new gsAbstractEditGridView(this.Parent);
-            gvFPago.ButtonsGridMode = ButtonsGridModeEnum.bgmOne;
+            gvFPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvFPago.GridOrderMode = gsGridOrderModeEnum.gogmPutAndShrink;
             gvFPago.Top = 270;
             gvFPago.Left = 20;
@@ -268,7 +268,7 @@ namespace EVTEREL
             gvLineasPago.AllowSorting = false;
             gvLineasPago.AllowDeleting = false;
             gvLineasPago.ElementClass = "Green";
-            gvLineasPago.ButtonsGridMode = ButtonsGridModeEnum.bgmOne;
+            gvLineasPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvLineasPago.GridOrderMode = gsGridOrderModeEnum.gogmPutAndShrink;
             gvLineasPago.Top = 390;
             gvLineasPago.Left = 230;
@@ -667,7 +667,7 @@ namespace EVTEREL
 
 
                 gsAbstractMessage _TheMessage = new gsAbstractMessage(this.WindowParent);
-                _TheMessage.Kind = gsMessage.MensajeKind.mkQuestion;
+                _TheMessage.Kind = gsMessage.MensajeKind.Custom;
                 _TheMessage.Message = gsLanguaje.GetLanguajeString("No tiene permiso para abrir el cajón.");
                 _TheMessage.StackTrace = "";
 
@@ -691,7 +691,7 @@ namespace EVTEREL
                 (this.WindowParent as Window).IsEnabled = false;
 
                 gsAbstractMessage _TheMessage = new gsAbstractMessage(this.WindowParent);
-                _TheMessage.Kind = gsMessage.MensajeKind.mkQuestion;
+                _TheMessage.Kind = gsMessage.MensajeKind.Custom;
                 _TheMessage.Message = gsLanguaje.GetLanguajeString("Si cancela el cierre, se eliminarán todas las líneas de parte introducidas.");
                 _TheMessage.StackTrace = "";
                 
@@ -742,7 +742,7 @@ namespace EVTEREL
 
 
                 gsAbstractMessage _TheMessage = new gsAbstractMessage(this.WindowParent);
-                _TheMessage.Kind = gsMessage.MensajeKind.mkQuestion;
+                _TheMessage.Kind = gsMessage.MensajeKind.Custom;
                 _TheMessage.Message = gsLanguaje.GetLanguajeString("Va a cerrar el parte con déficit de caja.\n\n¿Es correcto?.");
                 _TheMessage.StackTrace = "";
 
@@ -765,7 +765,7 @@ namespace EVTEREL
 
 
                 gsAbstractMessage _TheMessage = new gsAbstractMessage(this.WindowParent);
-                _TheMessage.Kind = gsMessage.MensajeKind.mkQuestion;
+                _TheMessage.Kind = gsMessage.MensajeKind.Custom;
                 _TheMessage.Message = gsLanguaje.GetLanguajeString("¿Desea cerrar el parte de caja?.\n\nEsta operación no se puede deshacer.");
                 _TheMessage.StackTrace = "";
 

@@ -5,6 +5,7 @@ using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -14,7 +15,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Master;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             CardHeight = 730;
@@ -74,24 +75,24 @@ namespace EVTEREL
             FieldAdd("main", "MedioPago", "DM_MEDIOSPAGO", false, false);
             FieldAdd("main", "Unbound_Nombre_Cliente", "DM_NOMBRECLIENTES", false ,false, true, "Analitica");
 
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.DATAGRID, "Gr_Lineas", null, 10, 95, 860, 490, 
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Lineas", null, 10, 95, 860, 490, 
                 gsLanguaje.GetLanguajeString("Lineas del Parte"), GetDataSourceFindById("main"), true, "");
 
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 170, 40,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 170, 40,
 				gsLanguaje.GetLanguajeString("Caja"), GetDataSourceFindById("main").FieldCollectionFindByName("CodigoCaja"), "DM_CODIGO_20");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 170, 70,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 170, 70,
 				gsLanguaje.GetLanguajeString("Parte"), GetDataSourceFindById("main").FieldCollectionFindByName("CodigoParte"), "DM_NUMERIC_0DEC");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_FechaCreacion", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 120,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_FechaCreacion", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 120,
 				gsLanguaje.GetLanguajeString("Fecha"), GetDataSourceFindById("main").FieldCollectionFindByName("FechaCreacion"), "DM_DATETIME");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Usuario", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 60,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Usuario", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 60,
 				gsLanguaje.GetLanguajeString("Usuario"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Usuario_Creacion"), "DM_NOMBRE_60");             
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 60,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 60,
 				gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_LINEA_PARTE");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Cliente", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 120,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Cliente", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 120,
 				gsLanguaje.GetLanguajeString("Cliente"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Cliente"), "DM_NOMBRE_60");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 200,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 200,
 				gsLanguaje.GetLanguajeString("Descripción"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 100,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Lineas"), 50, 210, 100,
 				gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("main").FieldCollectionFindByName("ImporteTotal"), "DM_MONEY");
         }
 
@@ -125,7 +126,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case pellaVo.gsEnum.ToolBarAction.New:
+                case pellaVo.gsEnum.ToolBarAction.Insert:
                     if(cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_NUEVOMOVIMIENTO))
                     {
                         // The detail form shares this screen's DataSources, so the line it creates
@@ -133,7 +134,7 @@ namespace EVTEREL
                         Boolean? resultado = new cPopup_Caja_Movimientos_Ficha(WindowParent)
                         {
                             CardCaption = gsLanguaje.GetLanguajeString("Nueva Línea del Parte de Caja"),
-                            CardKind = pellaVo.gsEnum.CardKind.Popup_Form_Add,
+                            CardKind = pellaVo.gsEnum.CardKind.Insert,
                             CardParent = WindowParent,
                             DataSources = DataSources,
 
@@ -155,7 +156,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage(WindowParent)
                         {
-                            Kind = pellaVo.gsMessage.MensajeKind.ATENCION,
+                            Kind = pellaVo.gsMessage.MensajeKind.Alert,
                             Message = gsLanguaje.GetLanguajeString("No tiene permisos para crear nuevos movimientos."),
                             StackTrace = ""
 
@@ -169,7 +170,7 @@ namespace EVTEREL
                         Boolean? resultado = new cPopup_Caja_Movimientos_Ficha(WindowParent)
                         {
                             CardCaption = gsLanguaje.GetLanguajeString("Modificar Línea del Parte de Caja"),
-                            CardKind = pellaVo.gsEnum.CardKind.Popup_Form_Upd,
+                            CardKind = pellaVo.gsEnum.CardKind.Edit,
                             CardParent = WindowParent,
                             DataSources = DataSources,
 
@@ -189,7 +190,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage(WindowParent)
                         {
-                            Kind = pellaVo.gsMessage.MensajeKind.ATENCION,
+                            Kind = pellaVo.gsMessage.MensajeKind.Alert,
                             Message = gsLanguaje.GetLanguajeString("No tiene permisos para modificar movimientos."),
                             StackTrace = ""
 
@@ -205,7 +206,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage(WindowParent)
                         {
-                            Kind = pellaVo.gsMessage.MensajeKind.ATENCION,
+                            Kind = pellaVo.gsMessage.MensajeKind.Alert,
                             Message = gsLanguaje.GetLanguajeString("No tiene permisos para eliminar movimientos."),
                             StackTrace = ""
 
@@ -233,7 +234,7 @@ namespace EVTEREL
                {// entonces emitimos el correspondiente recibo
                     Boolean? resultado = new gsAbstractMessage(WindowParent)
                     {
-                        Kind = pellaVo.gsMessage.MensajeKind.CONFIRMACION,
+                        Kind = pellaVo.gsMessage.MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("¿Desea imprimir un recibo del cobro?"),
                         StackTrace = ""
 
@@ -277,7 +278,7 @@ namespace EVTEREL
                 new cPopup_Caja_Movimientos_Ficha(WindowParent)
                 {
                     CardCaption = gsLanguaje.GetLanguajeString("Nueva Línea del Parte de Caja"),
-                    CardKind = pellaVo.gsEnum.CardKind.Popup_Form_Add,
+                    CardKind = pellaVo.gsEnum.CardKind.Insert,
                     CardParent = WindowParent,
                     DataSources = DataSources,
 
@@ -299,7 +300,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Master;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             CardHeight = 510;
@@ -341,23 +342,23 @@ namespace EVTEREL
         {
             base.CreateFields();
 
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_COMBOBOX, "Ed_Cliente", null, 20, 80, 300, 50, 
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Cliente", null, 20, 80, 300, 50, 
 				gsLanguaje.GetLanguajeString("Cliente"), GetDataSourceFindById("main").FieldCollectionFindByName("Analitica"), "DM_NOMBRECLIENTES");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Cliente_Deuda", null, 340, 80, 130, 50,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Cliente_Deuda", null, 340, 80, 130, 50,
                 gsLanguaje.GetLanguajeString("Deuda"), null, "DM_MONEY", true);
 
             if (!cCore._TrainingUsuario)
-                EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_COMBOBOX, "Ed_Nombre", null, 20, 140, 300, 50, 
+                EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Nombre", null, 20, 140, 300, 50, 
 				gsLanguaje.GetLanguajeString("Descripción"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRESPARTES");
             else
-                EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_COMBOBOX, "Ed_Nombre", null, 20, 140, 300, 50,
+                EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Nombre", null, 20, 140, 300, 50,
                 gsLanguaje.GetLanguajeString("Descripción"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRESPARTES_TRAINING");
 
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_COMBOBOX, "Ed_Tipo", null, 20, 200, 160, 50, 
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Tipo", null, 20, 200, 160, 50, 
 				gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_LINEA_PARTE");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_COMBOBOX, "Ed_Medio", null, 20, 260, 160, 50, 
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Medio", null, 20, 260, 160, 50, 
 				gsLanguaje.GetLanguajeString("Medio de Pago"), GetDataSourceFindById("main").FieldCollectionFindByName("MedioPago"), "DM_MEDIOSPAGO");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.EDIT_CONTROL, "Ed_Importe", null, 20, 320, 160,
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Importe", null, 20, 320, 160,
 				gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("main").FieldCollectionFindByName("ImporteTotal"), "DM_MONEY");
 
             // Lets the user type a description that is not in the list.
@@ -467,7 +468,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.ATENCION,
+                    Kind = pellaVo.gsMessage.MensajeKind.Alert,
                     Message = gsLanguaje.GetLanguajeString("No ha introducido ningún valor."),
                     StackTrace = ""
 
@@ -610,7 +611,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = pellaVo.gsMessage.MensajeKind.ERROR,
+                    Kind = pellaVo.gsMessage.MensajeKind.Error,
                     Message = ee.Message,
                     StackTrace = ee.StackTrace,
 

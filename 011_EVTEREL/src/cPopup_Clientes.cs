@@ -4,9 +4,10 @@ using pellaVo.Persistence;
 using System.Windows;
 using pellaVo.Abstract;
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using System.Data;
 using Microsoft.Win32;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {    
@@ -23,7 +24,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsCardGenericDataKind;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "";
             this.HelpMessage = "";
@@ -55,15 +56,15 @@ namespace EVTEREL
             this.FieldAdd("main", "Recargo", "DM_RECARGO", true, false, "N");
             this.FieldAdd("main", "Observaciones", "DM_MEMO", false, false);
 
-            base.EditorAdd("main", EditorKindEnum.EK_STRING, "Ed_Filtro", null, 20, 80, 200, gsLanguaje.GetLanguajeString("Filtro"), null, "DM_NOMBRE_20");
-            base.EditorAdd("main", EditorKindEnum.EK_BUTTON, "Bt_ButtonClientesFiltro", null, 230, 97, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"),GetDataSourceFindById("main"), true, "");
-            base.EditorAdd("main", EditorKindEnum.EK_CONTAINERGRID, "Gr_Clientes", null, 20, 140, 700, 440, gsLanguaje.GetLanguajeString("Lista de Clientes"), GetDataSourceFindById("main"), true, "");
-            base.EditorAdd("main", EditorKindEnum.EK_STRING, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            base.EditorAdd("main", EditorKindEnum.EK_STRING, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 225, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            base.EditorAdd("main", EditorKindEnum.EK_STRING, "Ed_NIF", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
-            base.EditorAdd("main", EditorKindEnum.EK_STRING, "Ed_Telefono", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("Teléfono"), GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_60");
+            base.EditorAdd("main", EditorKindEnum.Edit, "Ed_Filtro", null, 20, 80, 200, gsLanguaje.GetLanguajeString("Filtro"), null, "DM_NOMBRE_20");
+            base.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonClientesFiltro", null, 230, 97, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"),GetDataSourceFindById("main"), true, "");
+            base.EditorAdd("main", EditorKindEnum.Grid, "Gr_Clientes", null, 20, 140, 700, 440, gsLanguaje.GetLanguajeString("Lista de Clientes"), GetDataSourceFindById("main"), true, "");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 225, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_NIF", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Telefono", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("Teléfono"), GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_60");
 
-            base.EditorAdd("main", EditorKindEnum.EK_STRING, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            base.EditorAdd("main", EditorKindEnum.Text, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
 
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonClientesFiltro").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonClientesFiltro");
         }
@@ -81,7 +82,7 @@ namespace EVTEREL
         protected override void CreateActions()
         {
             base.CreateActions();
-            base.ActionAdd("main", 0, "Bt_ButtonClientesFiltro", "Bt_ButtonClientesFiltro", ToolBarAction.TBA_F2, "main");
+            base.ActionAdd("main", 0, "Bt_ButtonClientesFiltro", "Bt_ButtonClientesFiltro", ToolBarAction.Custom, "main");
             base.CreateDefaultActions("main", "main");
         }
 
@@ -95,7 +96,7 @@ namespace EVTEREL
         {
             if (!cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_MODIFICARCLIENTES))
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.MSK_INFORM, Message = gsLanguaje.GetLanguajeString("No tiene permisos para eliminar clientes."), StackTrace = "" }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene permisos para eliminar clientes."), StackTrace = "" }.Run(WindowParent);
                 return false;
             }
             else
@@ -105,7 +106,7 @@ namespace EVTEREL
                 bool canDelete = cQuestions.CanDeleteCliente(rowchanged.Field<string>("Codigo"), WindowParent, out postMessage);
                 if (!canDelete)
                 {
-                    new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.MSK_INFORM, Message = postMessage, StackTrace = "" }.Run(WindowParent);
+                    new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = postMessage, StackTrace = "" }.Run(WindowParent);
                     return false;
                 }
                 return true;
@@ -115,18 +116,18 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case pellaVo.gsEnum.ToolBarAction.TBA_F9: // CREAR
+                case pellaVo.gsEnum.ToolBarAction.Insert: // CREAR
 
                     if (!cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_MODIFICARCLIENTES))
                     {
-                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.MSK_INFORM, Message = gsLanguaje.GetLanguajeString("No tiene permisos para crear nuevos clientes."), StackTrace = "" }.Run(WindowParent);
+                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene permisos para crear nuevos clientes."), StackTrace = "" }.Run(WindowParent);
                         return ;
                     }
 
                     cPopup_Clientes_Card theTable_New = new cPopup_Clientes_Card(WindowParent);
                     {
                         theTable_New.CardCaption = gsLanguaje.GetLanguajeString("Insertar Cliente");
-                        theTable_New.CardKind = pellaVo.gsEnum.CardKind.CK_INSERT;
+                        theTable_New.CardKind = pellaVo.gsEnum.CardKind.Insert;
                         // The card shares this list's data sources, so an insert or edit lands in
                         // the same table the grid shows.
                         theTable_New.DataSources = this.DataSources;
@@ -134,18 +135,18 @@ namespace EVTEREL
                         theTable_New.CreateLayout("main");
                     }
                     break;
-                case pellaVo.gsEnum.ToolBarAction.TBA_F10: // MODIFICAR
+                case pellaVo.gsEnum.ToolBarAction.Edit: // MODIFICAR
 
                     if (!cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_MODIFICARCLIENTES))
                     {
-                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.MSK_INFORM, Message = gsLanguaje.GetLanguajeString("No tiene permisos para modificar clientes."), StackTrace = "" }.Run(WindowParent);
+                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene permisos para modificar clientes."), StackTrace = "" }.Run(WindowParent);
                         return;
                     }
 
                     cPopup_Clientes_Card theTable_Mod = new cPopup_Clientes_Card(WindowParent);
                     {
                         theTable_Mod.CardCaption = gsLanguaje.GetLanguajeString("Modificar Cliente");
-                        theTable_Mod.CardKind = pellaVo.gsEnum.CardKind.CK_EDIT;
+                        theTable_Mod.CardKind = pellaVo.gsEnum.CardKind.Edit;
                         theTable_Mod.CardParent = this.WindowParent;
                         theTable_Mod.DataSources = this.DataSources;
                         theTable_Mod.CreateLayout("main");
@@ -153,7 +154,7 @@ namespace EVTEREL
 
                     break;
 
-                case pellaVo.gsEnum.ToolBarAction.TBA_F2:
+                case pellaVo.gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonClientesFiltro":
@@ -206,7 +207,7 @@ namespace EVTEREL
                         }
                         else
                         {
-                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.MSK_INFORM, Message = gsLanguaje.GetLanguajeString("Ha seleccionado un Cliente que no está activo. Por favor, seleccione un cliente activo."), StackTrace = "" }.Run(WindowParent);
+                            new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("Ha seleccionado un Cliente que no está activo. Por favor, seleccione un cliente activo."), StackTrace = "" }.Run(WindowParent);
                             return false;
                         }
                         // Resources are released only on the paths that return true and close the
@@ -216,7 +217,7 @@ namespace EVTEREL
                     }
                     else
                     {
-                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.MSK_INFORM, Message = gsLanguaje.GetLanguajeString("No ha seleccionado ningún cliente."), StackTrace = "" }.Run(WindowParent);
+                        new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No ha seleccionado ningún cliente."), StackTrace = "" }.Run(WindowParent);
                         return false;
                     }
 

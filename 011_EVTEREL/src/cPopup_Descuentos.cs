@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using pellaVo;
-using pellaVo.Connectivity;
 using pellaVo.Data;
 using g = pellaVo.Abstract.gsAbstractCommon;
 using pellaVo.Abstract;
@@ -20,7 +19,7 @@ namespace EVTEREL
         public cPopup_Descuentos(object theParent) : base(null)
         {
             this.WindowParent = theParent;
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.SimpleCard;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             this.CardHeight = 670;
@@ -38,14 +37,14 @@ namespace EVTEREL
             FieldAdd("main", "Porcentaje", "DM_PERCENT_2DEC", false, false);
             FieldAdd("main", "Importe", "DM_MONEY", false, false);
 
-            EditorAdd("main", gsEnum.EditorKindEnum.DataGrid, "Gr_Descuentos", null, 30, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Descuentos"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Descuentos", null, 30, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Descuentos"), GetDataSourceFindById("main"), true, "");
             // Passing the grid as parent makes these editors grid columns rather than standalone
             // boxes, so the coordinates matter less than for card editors.
-            EditorAdd("main", gsEnum.EditorKindEnum.TextBox, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.TextBox, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 280, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", gsEnum.EditorKindEnum.TextBox, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_DESCUENTO");
-            EditorAdd("main", gsEnum.EditorKindEnum.TextBox, "Ed_Porcentaje", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("% Dto"), GetDataSourceFindById("main").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC");
-            EditorAdd("main", gsEnum.EditorKindEnum.TextBox, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Imp. Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 280, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Tipo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_DESCUENTO");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Porcentaje", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("% Dto"), GetDataSourceFindById("main").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC");
+            EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Descuentos"), 50, 210, 80, gsLanguaje.GetLanguajeString("Imp. Dto."), GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
         }
 
         protected override void CreateDataConnection()
@@ -72,14 +71,14 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.Add:
+                case gsEnum.ToolBarAction.Insert:
                     {
                         // Add and Edit share this popup's DataSources with the card. The card
                         // therefore edits or appends rows in the same table the grid shows, and no
                         // reload is needed afterwards.
                         cVenta_Descuentos_Card Card = (new cVenta_Descuentos_Card(WindowParent));
                         Card.CardCaption = gsLanguaje.GetLanguajeString("Insertar Descuento");
-                        Card.CardKind = gsEnum.CardKind.Add;
+                        Card.CardKind = gsEnum.CardKind.Insert;
                         Card.DataSources = DataSources;
                         Card.CardParent = WindowParent;
                         Card.CreateLayout("main");

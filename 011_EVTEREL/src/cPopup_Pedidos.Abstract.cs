@@ -5,7 +5,7 @@
 using pellaVo;
 using pellaVo.Data;
 using pellaVo.Persistence;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Devices;
 using pellaVo.Abstract;
 using System;
@@ -30,7 +30,7 @@ namespace EVTEREL
 	public cPopup_Pedidos (object theParent) : base (null)
 	{
 		this.WindowParent = theParent;
-		this.gsGenericDataKind = gsGenericDataKindEnum.DynamicForm;
+		this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 		this.HelpCaption = "";
 		this.HelpMessage = "";
 		this.CardHeight = 660;
@@ -62,23 +62,23 @@ namespace EVTEREL
 
 		this.EditorAdd ("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 70, 300, "", null, "DM_NOMBRE_20");
 		this.EditorAdd ("main", EditorKindEnum.Button, "Bt_ButtonFiltro", null, 330, 91, 70, 30, gsLanguaje.GetLanguajeString ("Filtrar"), this.GetDataSourceFindById ("main"), true, "");
-		this.EditorAdd ("main", EditorKindEnum.DataGrid, "Gr_Documentos", null, 20, 140, 700, 420, gsLanguaje.GetLanguajeString ("Lista de Documentos"), this.GetDataSourceFindById ("main"), true, "");
-		this.EditorAdd("main", EditorKindEnum.NumberReadOnly, "Ed_Codigo", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
+		this.EditorAdd ("main", EditorKindEnum.Grid, "Gr_Documentos", null, 20, 140, 700, 420, gsLanguaje.GetLanguajeString ("Lista de Documentos"), this.GetDataSourceFindById ("main"), true, "");
+		this.EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
                        , 50, 170, 70, gsLanguaje.GetLanguajeString ("Código"), this.GetDataSourceFindById ("main").FieldCollectionFindByName ("Codigo"), "DM_CODIGO_20");
-                    this.EditorAdd("main", EditorKindEnum.NumberReadOnly, "Ed_Fecha", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
+                    this.EditorAdd("main", EditorKindEnum.Text, "Ed_Fecha", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
                        , 50, 210, 150, gsLanguaje.GetLanguajeString ("Fecha"), this.GetDataSourceFindById ("main").FieldCollectionFindByName ("FechaCreacion"), "DM_DATETIME");
 		switch (Clase) {
 		case "PC":
 		case "AC":
-		                    this.EditorAdd("main", EditorKindEnum.NumberReadOnly, "Ed_Nombre", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
+		                    this.EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
 		                       , 50, 210, 275, gsLanguaje.GetLanguajeString ("Proveedor"), this.GetDataSourceFindById ("main").FieldCollectionFindByName ("Unbound_NombreAnalitica"), "DM_NOMBRE_60");
 			break;
 		case "AV":
-		                    this.EditorAdd("main", EditorKindEnum.NumberReadOnly, "Ed_Nombre", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
+		                    this.EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
 		                       , 50, 210, 275, gsLanguaje.GetLanguajeString ("Cliente"), this.GetDataSourceFindById ("main").FieldCollectionFindByName ("Unbound_NombreAnalitica"), "DM_NOMBRE_60");
 			break;
 		}
-		this.EditorAdd("main", EditorKindEnum.NumberReadOnly, "Ed_Importe", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
+		this.EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", this.GetDataViewFindById ("main").EditorCollectionFindByName ("Gr_Documentos")
 		               , 50, 210, 110, gsLanguaje.GetLanguajeString ("Importe"), this.GetDataSourceFindById ("main").FieldCollectionFindByName ("Importe"), "DM_MONEY");
 
 		// The filter button only runs its action after this wiring, which needs both the editor
@@ -117,7 +117,7 @@ namespace EVTEREL
 
 		this.CreateDefaultActions ("main", "main");
 
-		this.ActionAdd ("main", 0, "Bt_ButtonFiltro", "Bt_ButtonFiltro", ToolBarAction.Filter, "main");
+		this.ActionAdd ("main", 0, "Bt_ButtonFiltro", "Bt_ButtonFiltro", ToolBarAction.Custom, "main");
 	}
 
 	protected override void CreateToolBar ()
@@ -132,7 +132,7 @@ namespace EVTEREL
 	{
 		pellaVo.DateRange range;
 		switch (gsA.Action) {
-		case ToolBarAction.Filter:
+		case ToolBarAction.Custom:
 			switch (gsA.Codigo) {
 			case "Bt_ButtonFiltro":
 				range = (pellaVo.DateRange)this.GetDataViewFindById ("main").EditorCollectionFindByName ("Ed_RangoFechas").GetCurrentValue ();

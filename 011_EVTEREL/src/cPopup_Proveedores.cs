@@ -21,7 +21,7 @@ namespace EVTEREL
       // WindowParent is set here, and DataSources is passed in by the list popup, so this card
       // edits the list's current row rather than running its own query.
       this.WindowParent = theParent;
-      this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsdNone;
+      this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
       this.HelpCaption = "";
       this.HelpMessage = "";
       this.CardHeight = 550;
@@ -33,20 +33,20 @@ namespace EVTEREL
       base.CreateFields();
 
       // Campos básicos
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
       // Fields are looked up by name in the "main" source, so each name must match a field
       // declared in cPopup_Proveedores.CreateFields.
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindCheck, "Ed_Estado", null, 390, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Nombre", null, 20, 140, 500, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Direccion", null, 20, 200, 300, gsLanguaje.GetLanguajeString("Dirección"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_CPostal", null, 340, 200, 180, gsLanguaje.GetLanguajeString("CPostal"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Provincia", null, 340, 260, 180, gsLanguaje.GetLanguajeString("Provincia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_NIF", null, 20, 320, 150, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Telefono", null, 190, 320, 150, gsLanguaje.GetLanguajeString("Teléfono"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindNumeric, "Ed_Descuento", null, 360, 320, 140, 50, gsLanguaje.GetLanguajeString("Descuento"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Descuento"), "DM_DESCUENTOS");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindNumeric, "Ed_Tarifa", null, 340, 380, 150, gsLanguaje.GetLanguajeString("Tarifa"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"), "DM_TARIFAS_COMPRA");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_EMAIL", null, 20, 380, 300, gsLanguaje.GetLanguajeString("e-mail"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Email"), "DM_NOMBRE_60");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Switch, "Ed_Estado", null, 390, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 500, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Direccion", null, 20, 200, 300, gsLanguaje.GetLanguajeString("Dirección"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_CPostal", null, 340, 200, 180, gsLanguaje.GetLanguajeString("CPostal"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Provincia", null, 340, 260, 180, gsLanguaje.GetLanguajeString("Provincia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_NIF", null, 20, 320, 150, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Telefono", null, 190, 320, 150, gsLanguaje.GetLanguajeString("Teléfono"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Descuento", null, 360, 320, 140, 50, gsLanguaje.GetLanguajeString("Descuento"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Descuento"), "DM_DESCUENTOS");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Tarifa", null, 340, 380, 150, gsLanguaje.GetLanguajeString("Tarifa"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"), "DM_TARIFAS_COMPRA");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_EMAIL", null, 20, 380, 300, gsLanguaje.GetLanguajeString("e-mail"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Email"), "DM_NOMBRE_60");
     }
   }
 
@@ -87,7 +87,7 @@ namespace EVTEREL
       : base(null)
     {
       this.WindowParent = theParent;
-      this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsdNone;
+      this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
       this.HelpCaption = "";
       this.HelpMessage = "";
       this.CardHeight = 670;
@@ -118,11 +118,11 @@ namespace EVTEREL
       this.FieldAdd("main", "Estado", "DM_ESTADO", true, false, "A");
 
       //Lista Clientes
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindGridView, "Gr_Clientes", null, 20, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Clientes"), (object)this.GetDataSourceFindById("main"), true, "");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_NIF", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Estado", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Clientes", null, 20, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Clientes"), (object)this.GetDataSourceFindById("main"), true, "");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_NIF", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), this.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Estado", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
     }
 
     /// <summary>
@@ -171,7 +171,7 @@ namespace EVTEREL
       if (!cQuestions.CanDeleteProveedor(rowchanged.Field<string>("Codigo"), this.WindowParent, out Message))
       {
         gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowParent);
-        gsAM.Kind = gsMessage.MensajeKind.WARNING;
+        gsAM.Kind = gsMessage.MensajeKind.Alert;
         gsAM.Message = Message;
         gsAM.StackTrace = "";
         gsAM.Run(this.WindowParent);
@@ -191,23 +191,23 @@ namespace EVTEREL
       switch (gsA.Action)
       {
 
-        case gsEnum.ToolBarAction.gsaInsert:
+        case gsEnum.ToolBarAction.Insert:
           // The card shares this popup's DataSources, so a new row is added to the same table the
           // grid shows.
           new cPopup_Proveedores_Card(this.WindowParent)
           {
             CardCaption = gsLanguaje.GetLanguajeString("Insertar Proveedor"),
-            CardKind = pellaVo.gsEnum.CardKind.cdkInserting,
+            CardKind = pellaVo.gsEnum.CardKind.Insert,
             DataSources = this.DataSources,
             CardParent = this.WindowParent
           }.CreateLayout("main");
           break;
 
-        case gsEnum.ToolBarAction.gsaModify:
+        case gsEnum.ToolBarAction.Edit:
           new cPopup_Proveedores_Card(this.WindowParent)
           {
             CardCaption = gsLanguaje.GetLanguajeString("Modificar Proveedor"),
-            CardKind = pellaVo.gsEnum.CardKind.cdkModifying,
+            CardKind = pellaVo.gsEnum.CardKind.Edit,
             CardParent = this.WindowParent,
             DataSources = this.DataSources
           }.CreateLayout("main");
@@ -236,7 +236,7 @@ namespace EVTEREL
             else //NO
             {
               gsAbstractMessage gsAM1 = new gsAbstractMessage(this.WindowParent);
-              gsAM1.Kind = gsMessage.MensajeKind.WARNING;
+              gsAM1.Kind = gsMessage.MensajeKind.Alert;
               gsAM1.Message = gsLanguaje.GetLanguajeString("Ha seleccionado un proveedor que no está activo. Por favor, seleccione un proveedor activo.");
               gsAM1.StackTrace = "";
               gsAM1.Run(this.WindowParent);
@@ -250,7 +250,7 @@ namespace EVTEREL
           else // No hay registro seleccionado
           {
             gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowParent);
-            gsAM.Kind = gsMessage.MensajeKind.WARNING;
+            gsAM.Kind = gsMessage.MensajeKind.Alert;
             gsAM.Message = gsLanguaje.GetLanguajeString("No ha seleccionado ningún proveedor.");
             gsAM.StackTrace = "";
             gsAM.Run(this.WindowParent);

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using pellaVo;
 using pellaVo.Data;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using pellaVo.WebServer;
@@ -40,7 +40,7 @@ namespace EVTEREL
 		{
 			this.WindowParent = theParent;
 
-			this.gsGenericDataKind = gsGenericDataKindEnum.SIMPLE_CONFIG_CARD;
+			this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
 			this.HelpCaption = "Ayuda - Registro del dispositivo NANO";
 			this.HelpMessage = "HELPREGISTRONANO";
 			this.CardHeight = 670;
@@ -207,27 +207,27 @@ namespace EVTEREL
 					return;
 				}
 
-				// Only P_NANO_CAJA_OFF is saved. Any other product value not listed here falls
+				// Only Nano is saved. Any other product value not listed here falls
 				// through silently with no message.
 				switch (iHW)
 				{
-					case gsUniqueID.Product.P_ERROR:
+					case gsUniqueID.Product.Piracy:
 						ShowAlert(gsLanguaje.GetLanguajeString("La contaclave es incorrecta. Inténtelo de nuevo."));
 						break;
 
-					case gsUniqueID.Product.P_ESSENTIOL_OFF:
-					case gsUniqueID.Product.P_ESSENTIOL_PRO_OFF:
-					case gsUniqueID.Product.P_ESSENTIOL_RETAIL_OFF:
-					case gsUniqueID.Product.P_NANO_OFF:
-					case gsUniqueID.Product.P_ROSTER_OFF:
-					case gsUniqueID.Product.P_ROSTER_OFF_PLUS:
-					case gsUniqueID.Product.P_ROSTER_MOVIL_OFF:
-					case gsUniqueID.Product.P_ROSTER_MOVIL_OFF_PLUS:
-					case gsUniqueID.Product.P_PA_INV_OFF:
+					case gsUniqueID.Product.OneDemo:
+					case gsUniqueID.Product.OneRetail:
+					case gsUniqueID.Product.ProDemo:
+					case gsUniqueID.Product.ProRetail:
+					case gsUniqueID.Product.ActRetail:
+					case gsUniqueID.Product.DroidDemo:
+					case gsUniqueID.Product.DroidRetail:
+					case gsUniqueID.Product.ProServerDemo:
+					case gsUniqueID.Product.ProServerRetail:
 						ShowAlert(gsLanguaje.GetLanguajeString("Sólo se puede instalar una licencia de NANO desde esta pantalla. Consulte con su distribuidor."));
 						break;
 
-					case gsUniqueID.Product.P_NANO_CAJA_OFF:
+					case gsUniqueID.Product.Nano:
 						
 						// Offline, the registration key typed by the user is stored as the third
 						// setting.
@@ -434,7 +434,7 @@ namespace EVTEREL
 		protected void ShowAlert(string alert)
 		{
 			gsAbstractMessage gs_Aviso = new gsAbstractMessage(this.WindowParent);
-			gs_Aviso.Kind = pellaVo.gsMessage.MensajeKind.Aviso;
+			gs_Aviso.Kind = pellaVo.gsMessage.MensajeKind.Alert;
 			gs_Aviso.Message = alert;
 			gs_Aviso.StackTrace = "";
 			gs_Aviso.Run(this);
@@ -454,7 +454,7 @@ namespace EVTEREL
 		protected void ShowInfo(string info)
 		{
 			gsAbstractMessage gs_Info = new gsAbstractMessage(this.WindowParent);
-			gs_Info.Kind = pellaVo.gsMessage.MensajeKind.Info;
+			gs_Info.Kind = pellaVo.gsMessage.MensajeKind.Information;
 			gs_Info.Message = info;
 			gs_Info.StackTrace = "";
 			gs_Info.Run(this);

@@ -5,7 +5,7 @@ using pellaVo;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Devices;
 
 
@@ -22,7 +22,7 @@ namespace EVTEREL
             : base(null)
         {
             WindowParent = theParent;                       // referencia a la ventana padre
-            gsGenericDataKind = gsGenericDataKindEnum.Popup;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             // The card is 920 by 670, which leaves room for the grid placed at 10,85 with a size
@@ -57,7 +57,7 @@ namespace EVTEREL
             FieldAdd("main", "NombreParking", "DM_CODIGO_20", true, false, true);
             FieldAdd("main", "Puesto", "DM_CODIGO_20", true, false, true);
 
-            EditorAdd("main", EditorKindEnum.TaglistGrid, "Gr_Documentos", null,
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null,
                         10, 85, 890, 505,
                         gsLanguaje.GetLanguajeString("Lista de Tickets"),
                         GetDataSourceFindById("main"), true, "");
@@ -65,37 +65,37 @@ namespace EVTEREL
             // Each column editor is parented to "Gr_Documentos", so the grid must be added before
             // any of them. Each editor also looks up its field by name, so that name must match a
             // FieldAdd call above exactly, or the lookup will not find the field.
-            EditorAdd("main", EditorKindEnum.Label, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                    50, 170, 50,
                                    gsLanguaje.GetLanguajeString("Caja"),
                                    GetDataSourceFindById("main").FieldCollectionFindByName("Caja"), "DM_CODIGO_20");
 
-            EditorAdd("main", EditorKindEnum.Label, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                    50, 170, 70,
                                    gsLanguaje.GetLanguajeString("Código"),
                                    GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_NUMERIC_0DEC");
 
-            EditorAdd("main", EditorKindEnum.Label, "Ed_Fecha", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Fecha", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                     50, 210, 120,
                                     gsLanguaje.GetLanguajeString("Fecha"),
                                     GetDataSourceFindById("main").FieldCollectionFindByName("FechaCreacion"), "DM_DATETIME");
 
-            EditorAdd("main", EditorKindEnum.Label, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                     50, 210, 145,
                                     gsLanguaje.GetLanguajeString("Cliente"),
                                     GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_NombreAnalitica"), "DM_NOMBRE_60");
 
-            EditorAdd("main", EditorKindEnum.Label, "Ed_Base", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Base", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                    50, 210, 100,
                                    gsLanguaje.GetLanguajeString("Base Imp."),
                                    GetDataSourceFindById("main").FieldCollectionFindByName("BaseImponible"), "DM_MONEY");
 
-            EditorAdd("main", EditorKindEnum.Label, "Ed_Impuestos", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Impuestos", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                    50, 210, 100,
                                    gsLanguaje.GetLanguajeString("Impuestos"),
                                    GetDataSourceFindById("main").FieldCollectionFindByName("Impuestos"), "DM_MONEY");
 
-            EditorAdd("main", EditorKindEnum.Label, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                    50, 210, 100,
                                    gsLanguaje.GetLanguajeString("Total"),
                                    GetDataSourceFindById("main").FieldCollectionFindByName("Importe"), "DM_MONEY");
@@ -108,14 +108,14 @@ namespace EVTEREL
             // missing setting. Only "S" switches the column to the station.
             if (ZonasSino != "S")
             {
-                EditorAdd("main", EditorKindEnum.Label, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+                EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                     50, 210, 100,
                                     gsLanguaje.GetLanguajeString("Nombre"),
                                     GetDataSourceFindById("main").FieldCollectionFindByName("NombreParking"), "DM_CODIGO_20");
             }
             else
             {
-                EditorAdd("main", EditorKindEnum.Label, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
+                EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"),
                                     50, 210, 100,
                                     gsLanguaje.GetLanguajeString("Puesto"),
                                     GetDataSourceFindById("main").FieldCollectionFindByName("Puesto"), "DM_CODIGO_20");
@@ -123,20 +123,20 @@ namespace EVTEREL
 
             //Aplitacion de columnas operaciones
 
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.COUNT;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Count;
             // The code column shows a row count under the grid, not a sum. Summing ticket numbers
             // would have no meaning.
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Codigo").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Líneas: ");
 
             // Base, tax and total show column sums. These sums follow the rows the grid holds,
             // which are the pending tickets the query returns.
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.TOTAL;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Base").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("B.Imp: ");
 
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Impuestos").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.TOTAL;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Impuestos").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Impuestos").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Imp: ");
 
-            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.TOTAL;
+            GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = gsEditor.ColumnOperationKindEnum.Sum;
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationLiteral = gsLanguaje.GetLanguajeString("Total: ");
         }
 
@@ -177,7 +177,7 @@ namespace EVTEREL
             {
                 // New is consumed here so the popup cannot create tickets. Every other action
                 // still goes to the base handler.
-                case ToolBarAction.New: break;
+                case ToolBarAction.Insert: break;
                 default: base.gda_OnDataActionExecute(gsA); break;
             }
         }

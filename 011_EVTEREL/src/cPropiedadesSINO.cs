@@ -5,6 +5,7 @@ using System.Windows.Media;
 using pellaVo.WPF;
 using System.Windows;
 using System.Windows.Controls;
+using gsCore = pellaVo.WPF.gsCore;
 namespace EVTEREL
 {
     /// <summary>
@@ -39,7 +40,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsGenericDataKindProperties;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
             HelpCaption = "Ayuda - CLASIFICACIONES SI/NO";
             HelpMessage = "HELPCLASIFICACIONESSINO";
@@ -77,7 +78,7 @@ namespace EVTEREL
 
             //Creo el EditGirdView y cargo los datos
             this.eGV = new gsAbstractEditGridView(this.Parent);
-            this.eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.ButtonsGridHoriontalModeRepeat;
+            this.eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONE;
             this.eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.gsGridViewVerticalScrollerBar;
             this.eGV.Top = 220;
             this.eGV.Left = 212;
@@ -171,7 +172,7 @@ namespace EVTEREL
                         return true;
                 }
             gsAbstractMessage gsaMensaje = new gsAbstractMessage(this.WindowParent);
-            gsaMensaje.Kind = pellaVo.gsMessage.MensajeKind.gsMensajeWarning;
+            gsaMensaje.Kind = pellaVo.gsMessage.MensajeKind.Alert;
             gsaMensaje.Message = gsLanguaje.GetLanguajeString("Debe seleccionar primero una de las opciones.");
             gsaMensaje.StackTrace = "";
             gsaMensaje.Run(this.WindowParent);

@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using System;
 using System.Data;
@@ -22,7 +22,7 @@ namespace EVTEREL
             base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = gsGenericDataKindEnum.EasyGeneric;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             this.CardHeight = 350;
@@ -32,8 +32,8 @@ namespace EVTEREL
         protected override void CreateFields()
         {
             base.CreateFields();
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            base.EditorAdd("main", EditorKindEnum.TextBox, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            base.EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
         }
     }
     /// <summary>
@@ -48,7 +48,7 @@ namespace EVTEREL
             base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = gsGenericDataKindEnum.EasyGeneric;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             this.CardHeight = 420;
@@ -58,8 +58,8 @@ namespace EVTEREL
         protected override void CreateFields()
         {
             base.CreateFields();
-            base.EditorAdd("valores", EditorKindEnum.TextBox, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            base.EditorAdd("valores", EditorKindEnum.TextBox, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("valores", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            base.EditorAdd("valores", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
             base.EditorAdd("valores", EditorKindEnum.ComboBox, "Ed_Propiedad", null, 20, 200, 125, gsLanguaje.GetLanguajeString("Clasificación"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo_Propiedad"), "DM_PROPIEDADES");
         }
     }
@@ -83,7 +83,7 @@ namespace EVTEREL
             base.Parent = pAP._ContentCanvas;
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
-            this.gsGenericDataKind = gsGenericDataKindEnum.EasyGeneric;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Gestión de Clasificaciones de Artículo";
             this.HelpMessage = "HELPCLASIFICACIONES";
         }
@@ -99,7 +99,7 @@ namespace EVTEREL
 
             // The "main" view shows classifications on the left and the values of the selected one
             // on the right.
-            base.EditorAdd("main", EditorKindEnum.Grid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Clasificaciones"), this.GetDataSourceFindById("main"), true, "");
+            base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Clasificaciones"), this.GetDataSourceFindById("main"), true, "");
             gsEditor grv = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Propiedades");
             grv.GridOrderMode = gsGridOrderModeEnum.ByText;
             grv.GridItemsType = "Imageless";
@@ -109,7 +109,7 @@ namespace EVTEREL
             grv.GridRows = 10;
             grv.GridItemsWidth = 100;
             grv.GridItemsHeight = 40;
-            grv.ButtonsGridMode = ButtonsGridModeEnum.Hide;
+            grv.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             grv.FieldCodigo = this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             grv.FieldImage = null;
             grv.FieldOrder = null;
@@ -121,7 +121,7 @@ namespace EVTEREL
             base.FieldAdd("valores", "Codigo_Propiedad", "DM_PROPIEDADES", true, false);
             base.FieldAdd("valores", "Nombre", "DM_NOMBRE_60", true, false);
 
-            base.EditorAdd("main", EditorKindEnum.Grid, "Grv_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), this.GetDataSourceFindById("valores"), true, "");
+            base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), this.GetDataSourceFindById("valores"), true, "");
             gsEditor grv2 = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Valores");
             grv2.GridOrderMode = gsGridOrderModeEnum.ByText;
             grv2.GridItemsType = "Articulo";
@@ -131,7 +131,7 @@ namespace EVTEREL
             grv2.GridRows = 5;
             grv2.GridItemsWidth = 75;
             grv2.GridItemsHeight = 75;
-            grv2.ButtonsGridMode = ButtonsGridModeEnum.Hide;
+            grv2.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             grv2.FieldCodigo = this.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo");
             grv2.FieldImage = null;
             grv2.FieldOrder = null;
@@ -145,7 +145,7 @@ namespace EVTEREL
            
             // The "grid" view repeats the classification list but edits values in a data grid with
             // inline code and name editors.
-            base.EditorAdd("grid", EditorKindEnum.Grid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Clasificaciones"), this.GetDataSourceFindById("main"), true, "");
+            base.EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Clasificaciones"), this.GetDataSourceFindById("main"), true, "");
             gsEditor grvgrid = this.GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Propiedades");
             grvgrid.GridOrderMode = gsGridOrderModeEnum.ByText;
             grvgrid.GridItemsType = "Imageless";
@@ -155,7 +155,7 @@ namespace EVTEREL
             grvgrid.GridRows = 10;
             grvgrid.GridItemsWidth = 100;
             grvgrid.GridItemsHeight = 40;
-            grvgrid.ButtonsGridMode = ButtonsGridModeEnum.SpecialKeepViewToOpenCardWithSelectionOnly;
+            grvgrid.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             grvgrid.FieldCodigo = this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             grvgrid.FieldImage = null;
             grvgrid.FieldOrder = null;
@@ -163,10 +163,10 @@ namespace EVTEREL
             grvgrid.FieldTexto = this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre");
             grvgrid.GridCanChangeValues = false;
 
-            base.EditorAdd("grid", EditorKindEnum.DataGrid, "Gr_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), this.GetDataSourceFindById("valores"), true, "");
+            base.EditorAdd("grid", EditorKindEnum.Grid, "Gr_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), this.GetDataSourceFindById("valores"), true, "");
             
-            base.EditorAdd("grid", EditorKindEnum.TextBox, "Ed_Codigo", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            base.EditorAdd("grid", EditorKindEnum.TextBox, "Ed_Nombre", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 315, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            base.EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 315, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
             
             base.EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), this.GetDataSourceFindById("main"), true, "");
             this.GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = this.GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
@@ -206,8 +206,8 @@ namespace EVTEREL
             base.CreateDefaultActions("gridvalores", "valores");
             // These two actions swap between the "main" and "grid" views; each button shows only
             // in its own view.
-            base.ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.View, "grid");
-            base.ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.View, "main");
+            base.ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
+            base.ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.ChangeView, "main");
             
         }
 
@@ -230,7 +230,7 @@ namespace EVTEREL
             // deleted.
             if (this.GetDataSourceFindById("valores").DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
             {
-                new gsAbstractMessage(this.WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Warning, Message = gsLanguaje.GetLanguajeString("No se puede eliminar una clasificación que tiene valores. Elimine primero los valores."), StackTrace = "" }.
+                new gsAbstractMessage(this.WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("No se puede eliminar una clasificación que tiene valores. Elimine primero los valores."), StackTrace = "" }.
                     Run(this.WindowParent);
                 return false;
             }
@@ -241,7 +241,7 @@ namespace EVTEREL
             bool can = cQuestions.CanDeletePropiedad(rowchanged.Field<string>("Codigo"), this.WindowParent, out whyMessage);
             if (can == false)
             {
-                new gsAbstractMessage(this.WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Warning, Message = whyMessage, StackTrace = "" }.
+                new gsAbstractMessage(this.WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Alert, Message = whyMessage, StackTrace = "" }.
                 Run(this.WindowParent);
                 return false;
             }
@@ -257,7 +257,7 @@ namespace EVTEREL
             bool can = cQuestions.CanDeletePropiedadValores(rowchanged.Field<string>("Codigo_Propiedad"), rowchanged.Field<string>("Codigo"), this.WindowParent, out whyMessage);
             if (can == false)
             {
-                new gsAbstractMessage(this.WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Warning, Message = whyMessage, StackTrace = "" }.
+                new gsAbstractMessage(this.WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Alert, Message = whyMessage, StackTrace = "" }.
                 Run(this.WindowParent);
                 return false;
             }

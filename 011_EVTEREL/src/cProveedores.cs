@@ -4,8 +4,8 @@ using pellaVo;
 using pellaVo.Data;
 using pellaVo.Persistence;
 
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using System.Windows;
 using pellaVo.Abstract;
 using pellaVo.WPF;
@@ -25,7 +25,7 @@ namespace EVTEREL
             : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.Browser;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 550;
@@ -36,18 +36,18 @@ namespace EVTEREL
         {
             base.CreateFields();
 
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", EditorKindEnum.gsCheckBox, "Ed_Estado", null, 390, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Nombre", null, 20, 140, 500, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Direccion", null, 20, 200, 300, gsLanguaje.GetLanguajeString("Dirección"), GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_CPostal", null, 340, 200, 180, gsLanguaje.GetLanguajeString("CPostal"), GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Provincia", null, 340, 260, 180, gsLanguaje.GetLanguajeString("Provincia"), GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_NIF", null, 20, 320, 150, gsLanguaje.GetLanguajeString("NIF"), GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Telefono", null, 190, 320, 150, gsLanguaje.GetLanguajeString("Teléfono"), GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.gsAvailableList, "Ed_Descuento", null, 360, 320, 140, 50, gsLanguaje.GetLanguajeString("Descuento"), GetDataSourceFindById("main").FieldCollectionFindByName("Descuento"), "DM_DESCUENTOS");
-            EditorAdd("main", EditorKindEnum.gsAvailableList, "Ed_Tarifa", null, 340, 380, 150, gsLanguaje.GetLanguajeString("Tarifa"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"), "DM_TARIFAS_COMPRA");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_EMAIL", null, 20, 380, 300, gsLanguaje.GetLanguajeString("e-mail"), GetDataSourceFindById("main").FieldCollectionFindByName("Email"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", EditorKindEnum.Switch, "Ed_Estado", null, 390, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 500, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Direccion", null, 20, 200, 300, gsLanguaje.GetLanguajeString("Dirección"), GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_CPostal", null, 340, 200, 180, gsLanguaje.GetLanguajeString("CPostal"), GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Provincia", null, 340, 260, 180, gsLanguaje.GetLanguajeString("Provincia"), GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_NIF", null, 20, 320, 150, gsLanguaje.GetLanguajeString("NIF"), GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Telefono", null, 190, 320, 150, gsLanguaje.GetLanguajeString("Teléfono"), GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
+            EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Descuento", null, 360, 320, 140, 50, gsLanguaje.GetLanguajeString("Descuento"), GetDataSourceFindById("main").FieldCollectionFindByName("Descuento"), "DM_DESCUENTOS");
+            EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Tarifa", null, 340, 380, 150, gsLanguaje.GetLanguajeString("Tarifa"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa"), "DM_TARIFAS_COMPRA");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_EMAIL", null, 20, 380, 300, gsLanguaje.GetLanguajeString("e-mail"), GetDataSourceFindById("main").FieldCollectionFindByName("Email"), "DM_NOMBRE_60");
         }
     }
 
@@ -70,7 +70,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.Browser;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Mantenimiento de Proveedores";
             HelpMessage = "HELPPROVEEDORES";
         }
@@ -94,13 +94,13 @@ namespace EVTEREL
             // New suppliers default to state "A".
             FieldAdd("main", "Estado", "DM_ESTADO", true, false, "A");
 
-            EditorAdd("main", EditorKindEnum.gsDataGrid, "Gr_Clientes", null, 50, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Clientes"), GetDataSourceFindById("main"), true, "");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Clientes", null, 50, 90, 700, 490, gsLanguaje.GetLanguajeString("Lista de Clientes"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
             // NIF and Estado use the same position as Nombre. Their placement depends on how the
             // grid lays out its columns.
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_NIF", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
-            EditorAdd("main", EditorKindEnum.gsEditBox, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_NIF", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("NIF"), GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_60");
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Estado", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Clientes"), 50, 210, 100, gsLanguaje.GetLanguajeString("ESTADO"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
         }
 
         override protected void CreateDataConnection()
@@ -133,7 +133,7 @@ namespace EVTEREL
             if (!cQuestions.CanDeleteProveedor(rowchanged.Field<string>("Codigo"), WindowParent, out Message))
             {
                 gsAbstractMessage theMessage = new gsAbstractMessage(WindowParent);
-                theMessage.Kind = MensajeKind.Question;
+                theMessage.Kind = MensajeKind.Custom;
                 theMessage.Message = Message;
                 theMessage.StackTrace = "";
                 theMessage.Run(WindowParent);
@@ -148,20 +148,20 @@ namespace EVTEREL
             {
                 // Insert and modify open the card over the list's own data sources, so the card
                 // works on the same rows as the grid. Other actions use the default handling.
-                case ToolBarAction.gsActionInsert:
+                case ToolBarAction.Insert:
                     new cProveedores_Card(WindowParent)
                     {
                         CardCaption = gsLanguaje.GetLanguajeString("Insertar Proveedor"),
-                        CardKind = CardKind.EditInsert,
+                        CardKind = CardKind.Insert,
                         DataSources = this.DataSources,
                         CardParent=WindowParent
                     }.CreateLayout("main");
                     break;
-                case ToolBarAction.gsActionModify:
+                case ToolBarAction.Edit:
                     new cProveedores_Card(WindowParent)
                     {
                         CardCaption = gsLanguaje.GetLanguajeString("Modificar Proveedor"),
-                        CardKind = CardKind.EditModify,
+                        CardKind = CardKind.Edit,
                         CardParent = WindowParent,
                         DataSources = this.DataSources
                     }.CreateLayout("main");

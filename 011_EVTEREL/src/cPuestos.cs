@@ -8,10 +8,9 @@ using pellaVo.Persistence;
 using pellaVo.WPF;
 using pellaVo.Data;
 using pellaVo.Abstract;
-using pellaVo.Devices.Scales;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
-using pellaVo.ProcessNotify;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -40,7 +39,7 @@ namespace EVTEREL
               /* Mov */
               ((Canvas)theParent).Children.Clear();
               ((Canvas)theParent).Children.Add(pAP);
-              this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.View;
+              this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 
               /* Ayuda */
               HelpCaption = "Ayuda - Gestión de Zonas y Puestos de Consumo";
@@ -65,7 +64,7 @@ namespace EVTEREL
 
             // Zone list: a single column of ten text-only buttons at a fixed size, with the zone
             // name as the label and the code as the key.
-            EditorAdd("main", EditorKindEnum.Editor_Grid, "Grv_Zonas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Zonas"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Zonas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Zonas"), GetDataSourceFindById("main"), true, "");
             gsEditor eg = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Zonas");
             eg.GridOrderMode = gsGridOrderModeEnum.Vertical;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
             eg.GridItemsType = "Imageless";
@@ -75,7 +74,7 @@ namespace EVTEREL
             eg.GridRows = 10;
             eg.GridItemsWidth = 100.0d;
             eg.GridItemsHeight = 40.0d;
-            eg.ButtonsGridMode = ButtonsGridModeEnum.All;		/* ButtonsGridModeEnum.No_Buttons	=	0,	ButtonsGridModeEnum.DimensionButtons	=	1, ButtonsGridModeEnum.AlphabeticButtons	=	2,	ButtonsGridModeEnum.All = 3, ButtonsGridModeEnum.Only_ModifyDimension	=	4	 */
+            eg.ButtonsGridMode = ButtonsGridModeEnum.Normal;		/* ButtonsGridModeEnum.No_Buttons	=	0,	ButtonsGridModeEnum.DimensionButtons	=	1, ButtonsGridModeEnum.AlphabeticButtons	=	2,	ButtonsGridModeEnum.All = 3, ButtonsGridModeEnum.Only_ModifyDimension	=	4	 */
             eg.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             eg.FieldImage = null;
             eg.FieldOrder = null;
@@ -97,7 +96,7 @@ namespace EVTEREL
 
             // Seating points as picture buttons, 7 by 5 per page. Cells may resize here, unlike
             // the zone list.
-            EditorAdd("main", EditorKindEnum.Editor_Grid, "Grv_Puestos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Puestos"), GetDataSourceFindById("puestos"), true, "");
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Puestos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Puestos"), GetDataSourceFindById("puestos"), true, "");
             eg = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Puestos");
             eg.GridOrderMode = gsGridOrderModeEnum.Vertical;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
             eg.GridItemsType = "Articulo";		/* Articulo, Imageless, Comanda, ImageLeft, ImageRight, ImageTop, ImageBottom */
@@ -107,7 +106,7 @@ namespace EVTEREL
             eg.GridRows = 5;
             eg.GridItemsWidth = 75.0d;
             eg.GridItemsHeight = 75.0d;
-            eg.ButtonsGridMode = ButtonsGridModeEnum.All;		/* ButtonsGridModeEnum.No_Buttons	=	0,	ButtonsGridModeEnum.DimensionButtons	=	1, ButtonsGridModeEnum.AlphabeticButtons	=	2,	ButtonsGridModeEnum.All = 3, ButtonsGridModeEnum.Only_ModifyDimension	=	4	 */
+            eg.ButtonsGridMode = ButtonsGridModeEnum.Normal;		/* ButtonsGridModeEnum.No_Buttons	=	0,	ButtonsGridModeEnum.DimensionButtons	=	1, ButtonsGridModeEnum.AlphabeticButtons	=	2,	ButtonsGridModeEnum.All = 3, ButtonsGridModeEnum.Only_ModifyDimension	=	4	 */
             eg.FieldCodigo = GetDataSourceFindById("puestos").FieldCollectionFindByName("Codigo");
             eg.FieldImage = GetDataSourceFindById("puestos").FieldCollectionFindByName("Imagen");
             eg.FieldOrder = null;
@@ -116,8 +115,8 @@ namespace EVTEREL
             eg.GridCanChangeValues = false;
 
 
-            EditorAdd("main", EditorKindEnum.Editor_ActionControlButton, "Bt_ButtonGrid", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("main"), true, "");
-            EditorAdd("main", EditorKindEnum.Editor_ActionControlButton, "Bt_ButtonDesigner", null, 160, 90, 100, 30, gsLanguaje.GetLanguajeString("Plano"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonDesigner", null, 160, 90, 100, 30, gsLanguaje.GetLanguajeString("Plano"), GetDataSourceFindById("main"), true, "");
             // The click actions are looked up by name, so the names must match those registered in
             // CreateActions ("ButtonGrid", "GoDesigner").
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
@@ -126,7 +125,7 @@ namespace EVTEREL
             /****************************************************************
              *               GRID
              **************************************************************/
-            EditorAdd("grid", EditorKindEnum.Editor_Grid, "Grv_Zonas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Zonas"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Zonas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Zonas"), GetDataSourceFindById("main"), true, "");
             eg = GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Zonas");
             eg.GridOrderMode = gsGridOrderModeEnum.Vertical;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
             eg.GridItemsType = "Imageless";
@@ -138,7 +137,7 @@ namespace EVTEREL
             eg.GridItemsHeight = 40.0d;
             // In the list view the zone grid only offers the resize buttons, not the full button
             // set used by the button view.
-            eg.ButtonsGridMode = ButtonsGridModeEnum.OnlyModifyDimension;		/* ButtonsGridModeEnum.No_Buttons	=	0,	ButtonsGridModeEnum.DimensionButtons	=	1, ButtonsGridModeEnum.AlphabeticButtons	=	2,	ButtonsGridModeEnum.All = 3, ButtonsGridModeEnum.Only_ModifyDimension	=	4	 */
+            eg.ButtonsGridMode = ButtonsGridModeEnum.Normal;		/* ButtonsGridModeEnum.No_Buttons	=	0,	ButtonsGridModeEnum.DimensionButtons	=	1, ButtonsGridModeEnum.AlphabeticButtons	=	2,	ButtonsGridModeEnum.All = 3, ButtonsGridModeEnum.Only_ModifyDimension	=	4	 */
             eg.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             eg.FieldImage = null;
             eg.FieldOrder = null;
@@ -148,13 +147,13 @@ namespace EVTEREL
 
             // List view: an editable grid of seating points with code, name and diners columns,
             // replacing the picture buttons.
-            EditorAdd("grid", EditorKindEnum.Editor_NatureGrid, "Gr_Puestos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Puestos"), GetDataSourceFindById("puestos"), true, "");
-            EditorAdd("grid", EditorKindEnum.Editor_DesignedText, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Puestos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("grid", EditorKindEnum.Editor_DesignedText, "Ed_Nombre", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Puestos"), 50, 210, 315, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("grid", EditorKindEnum.Editor_DesignedText, "Ed_NumComensales", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Puestos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Comensales"), GetDataSourceFindById("puestos").FieldCollectionFindByName("NumComensales"), "DM_NUMERIC_0DEC");
+            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Puestos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Puestos"), GetDataSourceFindById("puestos"), true, "");
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Puestos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Puestos"), 50, 210, 315, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("puestos").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_NumComensales", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Puestos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Comensales"), GetDataSourceFindById("puestos").FieldCollectionFindByName("NumComensales"), "DM_NUMERIC_0DEC");
 
-            EditorAdd("grid", EditorKindEnum.Editor_ActionControlButton, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true, "");
-            EditorAdd("grid", EditorKindEnum.Editor_ActionControlButton, "Bt_ButtonViewDesigner", null, 160, 90, 100, 30, gsLanguaje.GetLanguajeString("Plano"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true, "");
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonViewDesigner", null, 160, 90, 100, 30, gsLanguaje.GetLanguajeString("Plano"), GetDataSourceFindById("main"), true, "");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonViewDesigner").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("GoDesigner");
         }
@@ -197,14 +196,14 @@ namespace EVTEREL
             CreateDefaultActions("gridzonas", "main");
             CreateDefaultActions("gridpuestos", "puestos");
 
-            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", gsEnum.ToolBarAction.ChangeDataView, "grid");
-            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", gsEnum.ToolBarAction.ChangeDataView, "main");
-            ActionAdd("main", 0, "GoDesigner", "GoDesigner", gsEnum.ToolBarAction.View, "main");
-            ActionAdd("grid", 0, "GoDesigner", "GoDesigner", gsEnum.ToolBarAction.View, "main");
+            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", gsEnum.ToolBarAction.ChangeView, "grid");
+            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", gsEnum.ToolBarAction.ChangeView, "main");
+            ActionAdd("main", 0, "GoDesigner", "GoDesigner", gsEnum.ToolBarAction.Custom, "main");
+            ActionAdd("grid", 0, "GoDesigner", "GoDesigner", gsEnum.ToolBarAction.Custom, "main");
             // "Generar" is a View action; gda_OnDataActionExecute tells it apart from "GoDesigner"
             // by its Codigo.
-            ActionAdd("mainpuestos", 3, "Generar", "Generar", ToolBarAction.View, "puestos",gsCore.ToolBar_Diferenciaciones);
-            ActionAdd("gridpuestos", 3, "Generar", "Generar", ToolBarAction.View, "puestos", gsCore.ToolBar_Diferenciaciones);
+            ActionAdd("mainpuestos", 3, "Generar", "Generar", ToolBarAction.Custom, "puestos",gsCore.ToolBar_Diferenciaciones);
+            ActionAdd("gridpuestos", 3, "Generar", "Generar", ToolBarAction.Custom, "puestos", gsCore.ToolBar_Diferenciaciones);
         }
         protected override void CreateToolBar()
         {
@@ -234,7 +233,7 @@ namespace EVTEREL
         {
             if (GetDataSourceFindById("puestos").DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
             {
-                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.INFORMATION, Message = gsLanguaje.GetLanguajeString("No se puede eliminar una zonas que tiene puestos. Elimine primero los puestos."), StackTrace = "" };
+                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No se puede eliminar una zonas que tiene puestos. Elimine primero los puestos."), StackTrace = "" };
                 gsam.Run(WindowParent);
                 return false;
             }
@@ -250,7 +249,7 @@ namespace EVTEREL
             bool b = cQuestions.CanDeletePuesto(rowchanged.Field<string>("Zona_Codigo"), rowchanged.Field<string>("Codigo"), WindowParent, out msg);
             if (!b)
             {
-                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.INFORMATION, Message = msg, StackTrace = "" };
+                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Information, Message = msg, StackTrace = "" };
                 gsam.Run(WindowParent);
                 return false;
             }
@@ -266,28 +265,28 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.Create:
+                case ToolBarAction.Insert:
                     switch (gsA.DataSourceId)
                     {
                         case "main":
-                            cZonas_Card c1 = new cZonas_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Crear nueva Zona"), CardKind = CardKind.FormKind_New, CardParent = WindowParent, DataSources = DataSources };
+                            cZonas_Card c1 = new cZonas_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Crear nueva Zona"), CardKind = CardKind.Insert, CardParent = WindowParent, DataSources = DataSources };
                             c1.CreateLayout("main");
                             break;
                         case "puestos":
-                            cPuestos_Card c2_ = new cPuestos_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Puesto"), CardKind = CardKind.FormKind_New, CardParent = WindowParent, DataSources = DataSources };
+                            cPuestos_Card c2_ = new cPuestos_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Puesto"), CardKind = CardKind.Insert, CardParent = WindowParent, DataSources = DataSources };
                             c2_.CreateLayout("puestos");
                             break;
                     }
                     break;
-                case ToolBarAction.Modify:
+                case ToolBarAction.Edit:
                     switch (gsA.DataSourceId)
                     {
                         case "main":
-                            cZonas_Card c1 = new cZonas_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Modificar Zona existente"), CardKind = CardKind.FormKind_Modify, CardParent = WindowParent, DataSources = DataSources };
+                            cZonas_Card c1 = new cZonas_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Modificar Zona existente"), CardKind = CardKind.Edit, CardParent = WindowParent, DataSources = DataSources };
                             c1.CreateLayout("main");
                             break;
                         case "puestos":
-                            cPuestos_Card c2_ = new cPuestos_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Modificar Puesto existente"), CardKind = CardKind.FormKind_Modify, CardParent = WindowParent, DataSources = DataSources };
+                            cPuestos_Card c2_ = new cPuestos_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Modificar Puesto existente"), CardKind = CardKind.Edit, CardParent = WindowParent, DataSources = DataSources };
                             c2_.CreateLayout("puestos");
                             break;
                     }
@@ -295,7 +294,7 @@ namespace EVTEREL
                   
                 // "GoDesigner" and "Generar" are both registered as View actions, so here they are
                 // dispatched by Codigo rather than by action kind.
-                case ToolBarAction.View:        /* Consultar */
+                case ToolBarAction.Custom:        /* Consultar */
                     switch (gsA.Codigo)
                     {
                         case "GoDesigner":
@@ -322,7 +321,7 @@ namespace EVTEREL
             /* Verificación de versión */
             if (cCore._Version == 0)
             {
-                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.INFORMATION, Message = gsLanguaje.GetLanguajeString("No puede acceder al plano con la versión ONE."), StackTrace = "" };
+                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No puede acceder al plano con la versión ONE."), StackTrace = "" };
                 gsam.Run(WindowParent);
                 return;
             }
@@ -347,7 +346,7 @@ namespace EVTEREL
             }
             else
             {
-                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.INFORMATION, Message = gsLanguaje.GetLanguajeString("No tiene ninguna Zona seleccionada."), StackTrace = "" };
+                gsAbstractMessage gsam = new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene ninguna Zona seleccionada."), StackTrace = "" };
                 gsam.Run(WindowParent);
             }
 
@@ -361,7 +360,7 @@ namespace EVTEREL
         {
             cPuestos_CardGenera c1 = new cPuestos_CardGenera(WindowParent);
             c1.CardCaption = gsLanguaje.GetLanguajeString("Generar Puestos");
-            c1.CardKind = CardKind.FormKind_Utility;
+            c1.CardKind = CardKind.Unbound;
             c1.CardParent = WindowParent;
             c1.DataSources = DataSources;
             c1.CreateLayout("main");
@@ -372,7 +371,7 @@ namespace EVTEREL
         private string gsAD_OnCreateNewPuestoClick(object sender)
         {
             string s;
-            cPuestos_Card c2_ = new cPuestos_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Puesto"), CardKind = CardKind.FormKind_New, CardParent = WindowParent, DataSources = DataSources };
+            cPuestos_Card c2_ = new cPuestos_Card(WindowParent) { CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Puesto"), CardKind = CardKind.Insert, CardParent = WindowParent, DataSources = DataSources };
             if (c2_.CreateLayout("puestos") == true)
             {
                 s = "";

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {

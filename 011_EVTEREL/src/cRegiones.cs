@@ -9,8 +9,8 @@ using pellaVo;
 using pellaVo.Data;
 using pellaVo.Persistence;
 
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 
 using pellaVo.Abstract;
 
@@ -51,7 +51,7 @@ namespace EVTEREL
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.PageControl;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Selección de la Región";
             HelpMessage = "HELPREGIONES";
         }
@@ -86,7 +86,7 @@ namespace EVTEREL
             eGV = new gsAbstractEditGridView(Parent);
             // Multi-selection mode lets several buttons be marked. CanClose and SaveSelection both
             // pick one of them, so the order of the items decides which one wins.
-            eGV.ButtonsGridMode = ButtonsGridModeEnum.MultiSelection;
+            eGV.ButtonsGridMode = ButtonsGridModeEnum.Selection;
             eGV.Top = 170;
             eGV.Left = 212;
             eGV.Width = 600;
@@ -187,7 +187,7 @@ namespace EVTEREL
                         if (OldValue != eGV.Items[Index].ItemCodigo)
                         {
                             gsAbstractMessage theMessage = new gsAbstractMessage(WindowParent);
-                            theMessage.Kind = MensajeKind.Question;
+                            theMessage.Kind = MensajeKind.Custom;
                             theMessage.Message = gsLanguaje.GetLanguajeString("Ha cambiado la Región del programa. ¿Desea guardar los cambios y generar de nuevo las tablas de impuestos, formas de pago y divisas?");
                             theMessage.StackTrace = "";
                             Nullable<bool> Answer = theMessage.Run(WindowParent);
@@ -210,7 +210,7 @@ namespace EVTEREL
             }
             //Se está intentando salir sin haber seleccionado ninguna región:
             gsAbstractMessage xMessage = new gsAbstractMessage(WindowParent);
-            xMessage.Kind = MensajeKind.Question;
+            xMessage.Kind = MensajeKind.Custom;
             xMessage.Message = gsLanguaje.GetLanguajeString("Debe seleccionar primero una Región");
             xMessage.StackTrace = "";
             xMessage.Run(WindowParent);
@@ -402,7 +402,7 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage theMessage = new gsAbstractMessage(WindowParent);
-                theMessage.Kind = MensajeKind.Question;
+                theMessage.Kind = MensajeKind.Custom;
                 theMessage.Message = gsLanguaje.GetLanguajeString("No se han creado los impuestos, formas de pago y divisas porque existían artículos creados. Por favor, cree manualmente los impuestos, formas de pago y divisas que necesite.");
                 theMessage.StackTrace = "";
                 theMessage.Run(WindowParent);

@@ -58,7 +58,7 @@ namespace EVTEREL
 
 
             //Marcamos la funcionalidad inicial del control
-            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsGenericDataKindEntity;
+            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
 
             //Definimos la ayuda del formulario
             HelpCaption = "Ayuda - Registro de la aplicación";
@@ -233,41 +233,41 @@ namespace EVTEREL
                 // nothing. Only the One, Pro and ProServer kinds, demo or retail, are stored.
                 switch (hwLicense)
                 {
-                    case gsUniqueID.Product.Error:
+                    case gsUniqueID.Product.Piracy:
                         ShowAlert(gsLanguaje.GetLanguajeString("La contaclave es incorrecta. Inténtelo de nuevo."));
                         break;
 
-                    case gsUniqueID.Product.One:
+                    case gsUniqueID.Product.OneRetail:
                         SaveLicense(__ContentEditLicencia.GetEditValue(), __ContentEditClave.GetEditValue(), __ContentEditContraClave.GetEditValue());
                         ShowInfo(gsLanguaje.GetLanguajeString("EVTEREL/one ha sido licenciado correctamente. Versión RETAIL."));
                         OnRegisterComplete();
                         break;
 
-                    case gsUniqueID.Product.DemoOne:
+                    case gsUniqueID.Product.OneDemo:
                         SaveLicense(__ContentEditLicencia.GetEditValue(), __ContentEditClave.GetEditValue(), __ContentEditContraClave.GetEditValue());
                         ShowInfo(gsLanguaje.GetLanguajeString("EVTEREL/one ha sido licenciado correctamente. Versión DEMO."));
                         OnRegisterComplete();
                         break;
 
-                    case gsUniqueID.Product.Pro:
+                    case gsUniqueID.Product.ProRetail:
                         SaveLicense(__ContentEditLicencia.GetEditValue(), __ContentEditClave.GetEditValue(), __ContentEditContraClave.GetEditValue());
                         ShowInfo(gsLanguaje.GetLanguajeString("EVTEREL/pro ha sido licenciado correctamente. Versión RETAIL."));
                         OnRegisterComplete();
                         break;
 
-                    case gsUniqueID.Product.DemoPro:
+                    case gsUniqueID.Product.ProDemo:
                         SaveLicense(__ContentEditLicencia.GetEditValue(), __ContentEditClave.GetEditValue(), __ContentEditContraClave.GetEditValue());
                         ShowInfo(gsLanguaje.GetLanguajeString("EVTEREL/pro ha sido licenciado correctamente. Versión DEMO."));
                         OnRegisterComplete();
                         break;
 
-                    case gsUniqueID.Product.ProServer:
+                    case gsUniqueID.Product.ProServerRetail:
                         SaveLicense(__ContentEditLicencia.GetEditValue(), __ContentEditClave.GetEditValue(), __ContentEditContraClave.GetEditValue());
                         ShowInfo(gsLanguaje.GetLanguajeString("EVTEREL/pro SERVER ha sido licenciado correctamente. Versión RETAIL."));
                         OnRegisterComplete();
                         break;
 
-                    case gsUniqueID.Product.DemoProServer:
+                    case gsUniqueID.Product.ProServerDemo:
                         SaveLicense(__ContentEditLicencia.GetEditValue(), __ContentEditClave.GetEditValue(), __ContentEditContraClave.GetEditValue());
                         ShowInfo(gsLanguaje.GetLanguajeString("EVTEREL/pro SERVER ha sido licenciado correctamente. Versión DEMO."));
                         OnRegisterComplete();
@@ -281,8 +281,8 @@ namespace EVTEREL
                         ShowAlert(gsLanguaje.GetLanguajeString("No se puede instalar una licencia de NANO desde esta pantalla. Consulte con su distribuidor."));
                         break;
 
-                    case gsUniqueID.Product.DemoDroid:
-                    case gsUniqueID.Product.Droid:
+                    case gsUniqueID.Product.DroidDemo:
+                    case gsUniqueID.Product.DroidRetail:
                         ShowAlert(gsLanguaje.GetLanguajeString("No se puede instalar una licencia de SIODROID desde esta pantalla. Consulte con su distribuidor."));
                         break;
                 }
@@ -541,7 +541,7 @@ namespace EVTEREL
         {
             new pellaVo.Abstract.gsAbstractMessage(this.WindowParent)
             {
-                Kind = gsMessage.MensajeKind.Alerta,
+                Kind = gsMessage.MensajeKind.Alert,
                 Message = alert,
                 StackTrace = ""
             }.Run(this);
@@ -559,7 +559,7 @@ namespace EVTEREL
         {
             new pellaVo.Abstract.gsAbstractMessage(this.WindowParent)
             {
-                Kind = gsMessage.MensajeKind.Informacion,
+                Kind = gsMessage.MensajeKind.Information,
                 Message = info,
                 StackTrace = ""
             }.Run(this);
@@ -584,33 +584,33 @@ namespace EVTEREL
             gsUniqueID.Product hwLicense = gsUniqueID.VerifyHW(clave, contraclave);
             switch (hwLicense)
             {
-                case gsUniqueID.Product.DemoOne:
+                case gsUniqueID.Product.OneDemo:
                     // _Version 0 is the One edition and 1 is the Pro edition. The ProServer kinds
                     // are also given 1.
                     cCore.IsDemo = true;
                     cCore._Version = 0;
                     return true;
 
-                case gsUniqueID.Product.One:
+                case gsUniqueID.Product.OneRetail:
                     cCore.IsDemo = false;
                     cCore._Version = 0;
                     return true;
 
-                case gsUniqueID.Product.DemoPro:
-                case gsUniqueID.Product.DemoProServer:
+                case gsUniqueID.Product.ProDemo:
+                case gsUniqueID.Product.ProServerDemo:
                     cCore.IsDemo = true;
                     cCore._Version = 1;
                     return true;
 
-                case gsUniqueID.Product.Pro:
+                case gsUniqueID.Product.ProRetail:
                 // An update licence is treated the same as a retail Pro licence.
                 case gsUniqueID.Product.ActRetail:
-                case gsUniqueID.Product.ProServer:
+                case gsUniqueID.Product.ProServerRetail:
                     cCore.IsDemo = false;
                     cCore._Version = 1;
                     return true;
 
-                case gsUniqueID.Product.Error:
+                case gsUniqueID.Product.Piracy:
                     // A key that does not verify falls back to the demo One settings and returns
                     // false.
                     cCore.IsDemo = true;

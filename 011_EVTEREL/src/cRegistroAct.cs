@@ -58,7 +58,7 @@ namespace EVTEREL
         {
             WindowParent = theParent;
 
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsGenericDataKindNotDefined;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
             HelpCaption = "Ayuda - Actualización de la versión";
             HelpMessage = "HELPACTUALIZACION";
@@ -261,7 +261,7 @@ namespace EVTEREL
                 gsUniqueID.Product Producto_License = gsUniqueID.VerifySW(__ContentEditLicencia.GetEditValue());
 
                 //El componente de licencia dice que es una licencia desconocida.
-                if ((int)Producto_License != (int)gsUniqueID.Product.Act) 
+                if ((int)Producto_License != (int)gsUniqueID.Product.ActRetail) 
                 {
                     ShowAlert(gsLanguaje.GetLanguajeString("Sólo se puede instalar una licencia de actualización desde esta pantalla. Consulte con su distribuidor."));
                     return;
@@ -277,7 +277,7 @@ namespace EVTEREL
                 //Salvamos y continuamos el flujo.
                 switch ((gsUniqueID.Product)Producto_Hardware)
                 {
-                    case gsUniqueID.Product.Act:
+                    case gsUniqueID.Product.ActRetail:
                         SaveLicense(__ContentEditLicencia.GetEditValue(),
                             __ContentEditClave.GetEditValue(),
                             __ContentEditContraClave.GetEditValue());
@@ -538,7 +538,7 @@ namespace EVTEREL
         protected void ShowAlert(string alert)
         {
             gsAbstractMessage gsAbsMsg = new gsAbstractMessage(this.WindowParent);
-            gsAbsMsg.Kind = pellaVo.gsMessage.MensajeKind.gsMensajeWarning;
+            gsAbsMsg.Kind = pellaVo.gsMessage.MensajeKind.Alert;
             gsAbsMsg.Message = alert;
             gsAbsMsg.StackTrace = "";
             gsAbsMsg.Run(this);
@@ -547,7 +547,7 @@ namespace EVTEREL
         protected void ShowError(string error)
         {
             gsAbstractMessage gsAbsMsg = new gsAbstractMessage(this.WindowParent);
-            gsAbsMsg.Kind = pellaVo.gsMessage.MensajeKind.gsMensajeError;
+            gsAbsMsg.Kind = pellaVo.gsMessage.MensajeKind.Error;
             gsAbsMsg.Message = error;
             gsAbsMsg.StackTrace = "";
             gsAbsMsg.Run(this);
@@ -556,7 +556,7 @@ namespace EVTEREL
         protected void ShowInfo(string info)
         {
             gsAbstractMessage gsAbsMsg = new gsAbstractMessage(this.WindowParent);
-            gsAbsMsg.Kind = pellaVo.gsMessage.MensajeKind.gsMensajeInfo;
+            gsAbsMsg.Kind = pellaVo.gsMessage.MensajeKind.Information;
             gsAbsMsg.Message = info;
             gsAbsMsg.StackTrace = "";
             gsAbsMsg.Run(this);
@@ -581,26 +581,26 @@ namespace EVTEREL
 
             switch (pellaVo.gsUniqueID.VerifyHW(clave, contraclave))
             {
-                case pellaVo.gsUniqueID.Product.Demo:
+                case pellaVo.gsUniqueID.Product.OneDemo:
                     cCore.IsDemo = true;
                     cCore._Version = 0;
                     break;
-                case pellaVo.gsUniqueID.Product.Client:
+                case pellaVo.gsUniqueID.Product.OneRetail:
                     cCore.IsDemo = false;
                     cCore._Version = 0;
                     break;
-                case pellaVo.gsUniqueID.Product.Dev:
-                case pellaVo.gsUniqueID.Product.NanoDemo:
+                case pellaVo.gsUniqueID.Product.ProDemo:
+                case pellaVo.gsUniqueID.Product.ProServerDemo:
                     cCore.IsDemo = true;
                     cCore._Version = 1;
                     break;
-                case pellaVo.gsUniqueID.Product.Dev2:
-                case pellaVo.gsUniqueID.Product.Act:
-                case pellaVo.gsUniqueID.Product.NanoDev:
+                case pellaVo.gsUniqueID.Product.ProRetail:
+                case pellaVo.gsUniqueID.Product.ActRetail:
+                case pellaVo.gsUniqueID.Product.ProServerRetail:
                     cCore.IsDemo = false;
                     cCore._Version = 1;
                     break;
-                case pellaVo.gsUniqueID.Product.UnKnown:
+                case pellaVo.gsUniqueID.Product.Piracy:
                     cCore.IsDemo = true;
                     cCore._Version = 0;
                     return false;

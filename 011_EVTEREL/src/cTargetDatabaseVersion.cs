@@ -12,11 +12,9 @@ namespace EVTEREL
 
 	using pellaVo;
 	using pellaVo.Nano;
-	using pellaVo.Automation;
 	using pellaVo.Abstract;
 	using pellaVo.Devices;
     using pellaVo.Data;
-    using pellaVo.Data.Providers.SQLite;
     using pellaVo.WPF;
 	using CustomPrinterLib;
     using CustomViewLib;
@@ -307,7 +305,7 @@ namespace EVTEREL
             if (!todoOK)
             {
                 gsAbstractMessage MensajeDialogo1 = new gsAbstractMessage(null);
-                MensajeDialogo1.Kind = pellaVo.gsMessage.MensajeKind.ERROR;
+                MensajeDialogo1.Kind = pellaVo.gsMessage.MensajeKind.Error;
                 MensajeDialogo1.Message = gsLanguaje.GetLanguajeString("Se ha producido un error en el proceso de actualización de versión de BBDD. El programa restaurará una copia de los datos. Consulte con su distribuidor.");
                 MensajeDialogo1.StackTrace = "";
                 MensajeDialogo1.Run(null);
@@ -317,7 +315,7 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage MensajeDialogo1 = new gsAbstractMessage(null);
-                MensajeDialogo1.Kind = pellaVo.gsMessage.MensajeKind.INFORMATION;
+                MensajeDialogo1.Kind = pellaVo.gsMessage.MensajeKind.Information;
                 MensajeDialogo1.Message = gsLanguaje.GetLanguajeString("Proceso de actualización de versión de BBDD completato satisfactoriamente.");
                 MensajeDialogo1.StackTrace = "";
                 MensajeDialogo1.Run(null);
@@ -409,8 +407,8 @@ namespace EVTEREL
                                 {
                                     switch (cCore.GetLicenseKind())
                                     {
-                                        case pellaVo.gsUniqueID.Product.SICKGESTSQLC:
-                                        case pellaVo.gsUniqueID.Product.SICKGESTSQLL:
+                                        case pellaVo.gsUniqueID.Product.ProServerDemo:
+                                        case pellaVo.gsUniqueID.Product.ProServerRetail:
                                         {
                                             // Paso -1 (the repair script) always runs centrally
                                             // but never on the local copy, because -1 is never
@@ -454,8 +452,8 @@ namespace EVTEREL
                                 {
                                     switch (cCore.GetLicenseKind())
                                     {
-                                        case pellaVo.gsUniqueID.Product.SICKGESTSQLC:
-                                        case pellaVo.gsUniqueID.Product.SICKGESTSQLL:
+                                        case pellaVo.gsUniqueID.Product.ProServerDemo:
+                                        case pellaVo.gsUniqueID.Product.ProServerRetail:
                                             if ((Paso>vActSQL||Paso==-1))
                                             {
                                                 if (!ExecuteScriptCommand(SQLSERVER, "training", cmdtextr)) todoOK = false;
@@ -475,8 +473,8 @@ namespace EVTEREL
                                 {
                                     switch (cCore.GetLicenseKind())
                                     {
-                                        case pellaVo.gsUniqueID.Product.SICKGESTSQLC:
-                                        case pellaVo.gsUniqueID.Product.SICKGESTSQLL:
+                                        case pellaVo.gsUniqueID.Product.ProServerDemo:
+                                        case pellaVo.gsUniqueID.Product.ProServerRetail:
                                             if ((Paso>vActSQL||Paso==-1))
                                             {
                                                 if (!ExecuteScriptCommand(SQLSERVER, "catalog", cmdtextr)) todoOK = false;
@@ -507,8 +505,8 @@ namespace EVTEREL
             {
                 switch (cCore.GetLicenseKind())
                 {
-                    case pellaVo.gsUniqueID.Product.SICKGESTSQLC:
-                    case pellaVo.gsUniqueID.Product.SICKGESTSQLL:
+                    case pellaVo.gsUniqueID.Product.ProServerDemo:
+                    case pellaVo.gsUniqueID.Product.ProServerRetail:
                         ExecuteScriptCommand(SQLSERVER, "main", "DELETE FROM _DBVERSION");
                         ExecuteScriptCommand(SQLSERVER, "main", "INSERT INTO _DBVERSION (Version) values ('" + DesiredDatabaseVersion + "')");
                         ExecuteScriptCommand(false, "local", "DELETE FROM _DBVERSION");
@@ -639,12 +637,12 @@ namespace EVTEREL
             Actualizacion = null;
             if (code == -1)
             {
-                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.ERROR, "(ERROR) [" + connection + "] " + command, "");
+                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.Error, "(ERROR) [" + connection + "] " + command, "");
                 return false;
             }
             else
             {
-                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.INFORMATION, "(OK) [" + connection + "] " + command, "");
+                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.Information, "(OK) [" + connection + "] " + command, "");
                 return true;
             }
 
@@ -786,8 +784,8 @@ namespace EVTEREL
                     case "GO":
                         switch (licenciaactual)
                         {
-                            case gsUniqueID.Product.SICKGESTSQLC:
-                            case gsUniqueID.Product.SICKGESTSQLL:
+                            case gsUniqueID.Product.ProServerDemo:
+                            case gsUniqueID.Product.ProServerRetail:
                                 if (!ExecuteScriptCommand(true, connectionid, cmdtextr)) todoOK = false;
                                 break;
                         }
@@ -800,8 +798,8 @@ namespace EVTEREL
             }
             switch (cCore.GetLicenseKind())
             {
-                case pellaVo.gsUniqueID.Product.SICKGESTSQLC:
-                case pellaVo.gsUniqueID.Product.SICKGESTSQLL:
+                case pellaVo.gsUniqueID.Product.ProServerDemo:
+                case pellaVo.gsUniqueID.Product.ProServerRetail:
                     // The catalog database keeps no version row, so only main and training are
                     // stamped with CreationDatabaseVersion.
                     if (connectionid != "catalogsqlserver")
@@ -928,7 +926,7 @@ namespace EVTEREL
                 if (result == true)
                 {
                     gsAbstractMessage MensajeDialogo1 = new gsAbstractMessage(null);
-                    MensajeDialogo1.Kind = pellaVo.gsMessage.MensajeKind.OK_CANCEL;
+                    MensajeDialogo1.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                     MensajeDialogo1.Message = gsLanguaje.GetLanguajeString("¿Desea realmente transferir la copia de seguridad seleccionada?. Este paso no puede deshacerse.");
                     MensajeDialogo1.StackTrace = "";
                     Nullable<bool> result1 = MensajeDialogo1.Run(null);
@@ -972,7 +970,7 @@ namespace EVTEREL
             catch (Exception e1)
             {
                 gsAbstractMessage MensajeDialogo = new gsAbstractMessage(null);
-                MensajeDialogo.Kind = gsMessage.MensajeKind.ERROR;
+                MensajeDialogo.Kind = gsMessage.MensajeKind.Error;
                 MensajeDialogo.Message = gsLanguaje.GetLanguajeString("No se ha podido restaurar la copia de seguridad. Reinicie el programa e inténtelo de nuevo. Si el problema persiste, contacte con su distribuidor.");
                 MensajeDialogo.StackTrace = e1.StackTrace;
                 Nullable<bool> result = MensajeDialogo.Run(null);
@@ -1052,7 +1050,7 @@ namespace EVTEREL
         private static bool ShowAlert(String alert)
         {
             gsAbstractMessage MensajeDialogo = new gsAbstractMessage(null);
-            MensajeDialogo.Kind = gsMessage.MensajeKind.OK_CANCEL;
+            MensajeDialogo.Kind = gsMessage.MensajeKind.Custom;
             MensajeDialogo.Message = alert;
             MensajeDialogo.StackTrace = "";
             Nullable<bool> result = MensajeDialogo.Run(null);
@@ -1064,7 +1062,7 @@ namespace EVTEREL
         private static bool ShowError(String error)
         {
             gsAbstractMessage MensajeDialogo = new gsAbstractMessage(null);
-            MensajeDialogo.Kind = gsMessage.MensajeKind.ERROR;
+            MensajeDialogo.Kind = gsMessage.MensajeKind.Error;
             MensajeDialogo.Message = error;
             MensajeDialogo.StackTrace = "";
             Nullable<bool> result = MensajeDialogo.Run(null);
@@ -1075,7 +1073,7 @@ namespace EVTEREL
         private static void ShowInfo(String info)
         {
             gsAbstractMessage MensajeDialogo = new gsAbstractMessage(null);
-            MensajeDialogo.Kind = gsMessage.MensajeKind.INFORMATION;
+            MensajeDialogo.Kind = gsMessage.MensajeKind.Information;
             MensajeDialogo.Message = info;
             MensajeDialogo.StackTrace = "";
             MensajeDialogo.Run(null);
@@ -1256,12 +1254,12 @@ namespace EVTEREL
             Actualizacion = null;
             if (code == -1)
             {
-                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.ERROR, "(ERROR) [" + connection + "] " + command, "");
+                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.Error, "(ERROR) [" + connection + "] " + command, "");
                 return false;
             }
             else
             {
-                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.INFORMATION, "(OK) [" + connection + "] " + command, "");
+                pellaVo.gsLog.AppendLog(gsMessage.MensajeKind.Information, "(OK) [" + connection + "] " + command, "");
                 return true;
             }
 

@@ -4,9 +4,10 @@ using System.Windows.Controls;
 using pellaVo;
 using pellaVo.Data;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using pellaVo.Persistence;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -25,7 +26,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            gsGenericDataKind = gsGenericDataKindEnum.Maintenance;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - Gestión de Tarifas";
             HelpMessage = "HELPTARIFAS";
 
@@ -45,7 +46,7 @@ namespace EVTEREL
             FieldAdd("main", "Tipo", "DM_TIPO_TARIFA", true, false, "1");
             FieldAdd("main", "Impuesto", "DM_IVA_TARIFAS", true, false, "1");
 
-            EditorAdd("main", EditorKindEnum.GridView, "Grv_Tarifas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Tarifas"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Tarifas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Tarifas"), GetDataSourceFindById("main"), true);
             gsEditor gsE = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Tarifas");
             gsE.GridOrderMode = gsGridOrderModeEnum.ByText;
             gsE.GridItemsType = "Imageless";
@@ -55,7 +56,7 @@ namespace EVTEREL
             gsE.GridRows = 10;
             gsE.GridItemsWidth = 100;
             gsE.GridItemsHeight = 40;
-            gsE.ButtonsGridMode = ButtonsGridModeEnum.NoButtons;
+            gsE.ButtonsGridMode = ButtonsGridModeEnum.SelectionONEPLUS;
             gsE.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             gsE.FieldImage = null;
             gsE.FieldOrder = null;
@@ -69,11 +70,11 @@ namespace EVTEREL
             FieldAdd("articulos", "Unbound_Nombre_Familia", "DM_ARTICULOSFAMILIAS", false, false, true, "Codigo_Articulo");
             FieldAdd("articulos", "Importe", "DM_MONEY", true, false);
 
-            EditorAdd("main", EditorKindEnum.EditGrid, "Gr_Articulos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("articulos"), false);
-            EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo_Articulo"), "DM_CODIGO_20", true);
-            EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Unbound_Nombre_Articulo"), "DM_NOMBRE_60", true);
-            EditorAdd("main", EditorKindEnum.Edit, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60", true);
-            EditorAdd("main", EditorKindEnum.Edit, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Importe"), "DM_MONEY", false);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("articulos"), false);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo_Articulo"), "DM_CODIGO_20", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Unbound_Nombre_Articulo"), "DM_NOMBRE_60", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60", true);
+            EditorAdd("main", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Importe"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Importe"), "DM_MONEY", false);
 
             FieldAdd("familias", "Codigo", "DM_CODIGO_20", true, false);
             FieldAdd("familias", "Nombre", "DM_NOMBRE_60", true, false);
@@ -232,10 +233,10 @@ namespace EVTEREL
             // the cases in gda_OnDataActionExecute exactly, including the period in "Inc.".
             CreateDefaultActions("maintarifas", "main");
 
-            ActionAdd("mainarticulos", 0, "Duplicar", "Duplicar", ToolBarAction.UserDefined, "articulos", gsCore.ToolBar_Duplicar);
-            ActionAdd("mainarticulos", 1, "Completa", "Completa", ToolBarAction.UserDefined, "articulos", gsCore.ToolBar_Completar);
-            ActionAdd("mainarticulos", 2, "Inc.", "Inc.", ToolBarAction.UserDefined, "articulos", gsCore.ToolBar_Incrementar);
-            ActionAdd("mainarticulos", 3, "Cambiar", "Cambiar", ToolBarAction.UserDefined, "articulos", gsCore.ToolBar_Cambiar);
+            ActionAdd("mainarticulos", 0, "Duplicar", "Duplicar", ToolBarAction.Custom, "articulos", gsCore.ToolBar_Duplicar);
+            ActionAdd("mainarticulos", 1, "Completa", "Completa", ToolBarAction.Custom, "articulos", gsCore.ToolBar_Completar);
+            ActionAdd("mainarticulos", 2, "Inc.", "Inc.", ToolBarAction.Custom, "articulos", gsCore.ToolBar_Incrementar);
+            ActionAdd("mainarticulos", 3, "Cambiar", "Cambiar", ToolBarAction.Custom, "articulos", gsCore.ToolBar_Cambiar);
 
 
         }
@@ -267,7 +268,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case pellaVo.gsEnum.ToolBarAction.Add:
+                case pellaVo.gsEnum.ToolBarAction.Insert:
 
                     switch (gsA.DataSourceId)
                     {
@@ -275,7 +276,7 @@ namespace EVTEREL
 
                             var cTC_A = new cTarifas_Card(WindowParent);
                             cTC_A.CardCaption = gsLanguaje.GetLanguajeString("Crear nueva Tarifa");
-                            cTC_A.CardKind = CardKind.LCA_Alta;
+                            cTC_A.CardKind = CardKind.Insert;
                             cTC_A.CardParent = WindowParent;
                             cTC_A.DataSources = DataSources;
                             cTC_A.DataSubscriptors = DataSubscriptors;
@@ -294,7 +295,7 @@ namespace EVTEREL
 
                             var cTC_E = new cTarifas_Card(WindowParent);
                             cTC_E.CardCaption = gsLanguaje.GetLanguajeString("Modificar Tarifa existente");
-                            cTC_E.CardKind = CardKind.LCA_Ficha;
+                            cTC_E.CardKind = CardKind.Edit;
                             cTC_E.CardParent = WindowParent;
                             cTC_E.DataSources = DataSources;
                             cTC_E.DataSubscriptors = DataSubscriptors;
@@ -305,7 +306,7 @@ namespace EVTEREL
                     break;
 
 
-                case ToolBarAction.UserDefined:
+                case ToolBarAction.Custom:
 
 
                     switch (gsA.Codigo)
@@ -318,7 +319,7 @@ namespace EVTEREL
                             {
                                 var cTC_D = new cTarifas_CardDuplicate(WindowParent);
                                 cTC_D.CardCaption = gsLanguaje.GetLanguajeString("Duplicar Tarifa existente");
-                                cTC_D.CardKind = CardKind.LCA_Procesar;
+                                cTC_D.CardKind = CardKind.Unbound;
                                 cTC_D.CardParent = WindowParent;
                                 cTC_D.DataSources = DataSources;
                                 cTC_D.DataSubscriptors = DataSubscriptors;
@@ -327,7 +328,7 @@ namespace EVTEREL
                             }
                             else
                             {
-                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.OkOnly, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
+                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
                             }
                             break;
 
@@ -340,7 +341,7 @@ namespace EVTEREL
                             {
                                 var cTC_C = new cTarifas_CardCambiar(WindowParent);
                                 cTC_C.CardCaption = gsLanguaje.GetLanguajeString("Cambiar Tarifa");
-                                cTC_C.CardKind = CardKind.LCA_Procesar;
+                                cTC_C.CardKind = CardKind.Unbound;
                                 cTC_C.CardParent = WindowParent;
                                 cTC_C.DataSources = DataSources;
                                 cTC_C.DataSubscriptors = DataSubscriptors;
@@ -349,7 +350,7 @@ namespace EVTEREL
                             }
                             else
                             {
-                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.OkOnly, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
+                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
                             }
                             break;
 
@@ -360,7 +361,7 @@ namespace EVTEREL
                             {
                                 var cTC_C = new cTarifas_CardIncrementa(WindowParent);
                                 cTC_C.CardCaption = gsLanguaje.GetLanguajeString("Incrementar Tarifa");
-                                cTC_C.CardKind = CardKind.LCA_Procesar;
+                                cTC_C.CardKind = CardKind.Unbound;
                                 cTC_C.CardParent = WindowParent;
                                 cTC_C.DataSources = DataSources;
                                 cTC_C.DataSubscriptors = DataSubscriptors;
@@ -369,7 +370,7 @@ namespace EVTEREL
                             }
                             else
                             {
-                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.OkOnly, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
+                                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
                             }
                             break;
 
@@ -400,7 +401,7 @@ namespace EVTEREL
             if (GetDataSourceFindById("main").DatabaseTable.BindingSource.Current != null)
             {
 
-                if (new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.OkOnly, Message = gsLanguaje.GetLanguajeString("¿Desea añadir a la tarifa los artículos nuevos?"), StackTrace = "" }.Run(WindowParent) == true)
+                if (new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("¿Desea añadir a la tarifa los artículos nuevos?"), StackTrace = "" }.Run(WindowParent) == true)
                 {
 
                     gsGenericDataSource gsGT = GetDataSourceFindById("articulos");
@@ -441,13 +442,13 @@ namespace EVTEREL
                         gsGT.DatabaseTable.BindingSource.MustRefreshData();
                     }
 
-                    new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.YesOrNo, Message = gsLanguaje.GetLanguajeString("La tarifa se ha completado correctamente."), StackTrace = "" }.Run(WindowParent);
+                    new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("La tarifa se ha completado correctamente."), StackTrace = "" }.Run(WindowParent);
 
                 }
             }
             else
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.OkOnly, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
             }
         }
             
@@ -464,7 +465,7 @@ namespace EVTEREL
             bool r = cQuestions.CanDeleteTarifa(rowchanged.Field<string>("Codigo"), WindowParent, out errormsg);
             if (r == false)
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.OkOnly, Message = errormsg, StackTrace = "" }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = errormsg, StackTrace = "" }.Run(WindowParent);
                 return false;
             }
             else
@@ -526,7 +527,7 @@ namespace EVTEREL
 
             if (!EsCorrecto())
             {
-                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.OkOnly, Message = gsLanguaje.GetLanguajeString("Debe crear como mínimo una tarifa de venta y una de compra."), StackTrace = "" }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("Debe crear como mínimo una tarifa de venta y una de compra."), StackTrace = "" }.Run(WindowParent);
                 return false;
             }
             else

@@ -39,7 +39,7 @@ namespace EVTEREL
 
       // This screen has no standard data kind of its own; the grid is filled by hand from a local
       // table instead of from a query.
-      this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.gsdNone;
+      this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
       this.HelpCaption = "Ayuda - Gestión Rápida de Tarifas";
       this.HelpMessage = "HELPTARIFASWIDE";
     }
@@ -58,20 +58,20 @@ namespace EVTEREL
       this.FieldAdd("main", "Familia", "DM_NOMBRE_40", false, true);
       this.FieldAdd("main", "CodBarras", "DM_NOMBRE_50", false, true);
       //PopupBuscarCodBarras
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Filtro", null, 20, 70, 200, gsLanguaje.GetLanguajeString("Cod. Barras"), null, "DM_NOMBRE_20");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Filtro", null, 20, 70, 200, gsLanguaje.GetLanguajeString("Cod. Barras"), null, "DM_NOMBRE_20");
       // The button is bound to the main data source and reaches its action further down, once
       // CreateActions has registered that action.
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindButton, "Bt_ButtonArticulosFiltro", null, 230, 87, 70, 30, gsLanguaje.GetLanguajeString("Buscar"), (object)this.GetDataSourceFindById("main"), true, "");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonArticulosFiltro", null, 230, 87, 70, 30, gsLanguaje.GetLanguajeString("Buscar"), (object)this.GetDataSourceFindById("main"), true, "");
 
       //Grid Artículos Tarifas
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindGridView, "Gr_Tarifas", null, 20, 130, 984, 470, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), (object)this.GetDataSourceFindById("main"), false, "");
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Tarifas", null, 20, 130, 984, 470, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), (object)this.GetDataSourceFindById("main"), false, "");
 
       // The grid columns are listed in the same order as the first four columns of TTable, which
       // the price loops skip by starting at index 4.
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_Familia", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
-      this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, "Ed_CodBarras", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 130, 0, gsLanguaje.GetLanguajeString("Cod. Barras"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CodBarras"), "DM_NOMBRE_50", true);
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Familia", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
+      this.EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_CodBarras", this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 130, 0, gsLanguaje.GetLanguajeString("Cod. Barras"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CodBarras"), "DM_NOMBRE_50", true);
       // The click action is linked here by name, so the editor name and the action name must stay
       // equal to "Bt_ButtonArticulosFiltro".
       this.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonArticulosFiltro").ActionOnClick = this.GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonArticulosFiltro");
@@ -146,7 +146,7 @@ namespace EVTEREL
     {
       base.CreateActions();
       // Acción sobre detalle
-      this.ActionAdd("main", 0, "Bt_ButtonArticulosFiltro", "Bt_ButtonArticulosFiltro", gsEnum.ToolBarAction.gsaUser1, "main");
+      this.ActionAdd("main", 0, "Bt_ButtonArticulosFiltro", "Bt_ButtonArticulosFiltro", gsEnum.ToolBarAction.Custom, "main");
     }
 
     /// <summary>
@@ -221,7 +221,7 @@ namespace EVTEREL
             TTable.Columns.Add(clmn2);
             this.FieldAdd("main", dw.Field<string>("Codigo"), "DM_MONEY", false, false);
             // Edit de Tarifas
-            this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, dw.Field<string>("Codigo"), this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, dw.Field<string>("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName(dw.Field<string>("Codigo")), "DM_MONEY");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, dw.Field<string>("Codigo"), this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, dw.Field<string>("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName(dw.Field<string>("Codigo")), "DM_MONEY");
             this.GetDataViewFindById("main").EditorCollectionFindByName(dw.Field<string>("Codigo")).ColumnClass = "CellGreenStyle";
           }
         }
@@ -238,7 +238,7 @@ namespace EVTEREL
             TTable.Columns.Add(clmn2);
             this.FieldAdd("main", dw.Field<string>("Codigo"), "DM_MONEY", false, false);
             // Edit de Tarifas
-            this.EditorAdd("main", gsEnum.EditorKindEnum.gseKindEdit, dw.Field<string>("Codigo"), this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, dw.Field<string>("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName(dw.Field<string>("Codigo")), "DM_MONEY");
+            this.EditorAdd("main", gsEnum.EditorKindEnum.Text, dw.Field<string>("Codigo"), this.GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, dw.Field<string>("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName(dw.Field<string>("Codigo")), "DM_MONEY");
             this.GetDataViewFindById("main").EditorCollectionFindByName(dw.Field<string>("Codigo")).ColumnClass = "CellRedStyle";
           }
         }
@@ -253,7 +253,7 @@ namespace EVTEREL
         // Any error here is shown to the user and the screen carries on with whatever columns were
         // added before it.
         gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowParent);
-        gsAM.Kind = gsMessage.MensajeKind.ERROR;
+        gsAM.Kind = gsMessage.MensajeKind.Error;
         gsAM.Message = e.Message;
         gsAM.StackTrace = e.StackTrace;
         gsAM.Run(this.WindowParent);
@@ -323,7 +323,7 @@ namespace EVTEREL
       catch (Exception e)
       {
         gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowParent);
-        gsAM.Kind = gsMessage.MensajeKind.ERROR;
+        gsAM.Kind = gsMessage.MensajeKind.Error;
         gsAM.Message = e.Message;
         gsAM.StackTrace = e.StackTrace;
         gsAM.Run(this.WindowParent);
@@ -383,7 +383,7 @@ namespace EVTEREL
       catch (Exception e)
       {
         gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowParent);
-        gsAM.Kind = gsMessage.MensajeKind.ERROR;
+        gsAM.Kind = gsMessage.MensajeKind.Error;
         gsAM.Message = e.Message;
         gsAM.StackTrace = e.StackTrace;
         gsAM.Run(this.WindowParent);
@@ -400,7 +400,7 @@ namespace EVTEREL
       bool? Salida = null;
 
       gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowParent);
-      gsAM.Kind = gsMessage.MensajeKind.CONFIRMATION;
+      gsAM.Kind = gsMessage.MensajeKind.Custom;
       gsAM.Message = gsLanguaje.GetLanguajeString("Desea guardar los cambios que ha realizado en las tarifas?");
       gsAM.StackTrace = "";
       Salida = gsAM.Run(this.WindowParent);
@@ -446,7 +446,7 @@ namespace EVTEREL
 
       switch (gsA.Action)
       {
-        case gsEnum.ToolBarAction.gsaUser1:
+        case gsEnum.ToolBarAction.Custom:
           switch (gsA.Codigo)
           {
             case "Bt_ButtonArticulosFiltro":

@@ -4,12 +4,9 @@ using System.Windows.Controls;
 
 using pellaVo;
 using pellaVo.Data;
-using pellaVo.Auxiliary;
-using pellaVo.Windows;
 using pellaVo.WPF;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
-using pellaVo.Controls;
 using pellaVo.Devices;
 
 using System.Windows.Threading;
@@ -29,7 +26,7 @@ namespace EVTEREL
             : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Card;
+            gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 360;
@@ -42,11 +39,11 @@ namespace EVTEREL
             
             // The editor placements are fixed positions on the card, so any new editor must fit
             // inside the 620 by 360 size set in the constructor.
-            EditorAdd("main", gsEnum.EditorKindEnum.EDIT, "Ed_Codigo", null, 20, 80, (int)100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.COMBO, "Ed_Visible", null, 220, 86, (int)(130), 40, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
-            EditorAdd("main", gsEnum.EditorKindEnum.EDIT, "Ed_Nombre", null, 20, 140, (int)350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("main", gsEnum.EditorKindEnum.DROPDOWN, "Ed_Tipo", null, 400, 140, 130, 50, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_TARIFA");
-            EditorAdd("main", gsEnum.EditorKindEnum.DROPDOWN, "Ed_TipoIva", null, 400, 200, 130, 50, gsLanguaje.GetLanguajeString("Tipo Iva"), GetDataSourceFindById("main").FieldCollectionFindByName("Impuesto"), "DM_IVA_TARIFAS");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, (int)100, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("main", gsEnum.EditorKindEnum.Switch, "Ed_Visible", null, 220, 86, (int)(130), 40, gsLanguaje.GetLanguajeString("Estado"), GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, (int)350, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Tipo", null, 400, 140, 130, 50, gsLanguaje.GetLanguajeString("Tipo"), GetDataSourceFindById("main").FieldCollectionFindByName("Tipo"), "DM_TIPO_TARIFA");
+            EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_TipoIva", null, 400, 200, 130, 50, gsLanguaje.GetLanguajeString("Tipo Iva"), GetDataSourceFindById("main").FieldCollectionFindByName("Impuesto"), "DM_IVA_TARIFAS");
          }
     }
 }

@@ -1,10 +1,11 @@
 using System;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
 using pellaVo;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -19,7 +20,7 @@ namespace EVTEREL
         public cTarifas_CardCambiar(object theParent): base (null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.gsGDK_Card;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
 
@@ -35,15 +36,15 @@ namespace EVTEREL
             base.CreateFields();
 
             // Etiqueta
-            this.EditorAdd("main", EditorKindEnum.gsEK_HelpPanel, "Ed_Label", null, 20, 80, 540, 50,
+            this.EditorAdd("main", EditorKindEnum.Label, "Ed_Label", null, 20, 80, 540, 50,
                 "HELPREF:INFOCAMBIARTARIFA",null, "DM_TARIFAS");
 
 
             // Desde tarifa
-            this.EditorAdd("main", EditorKindEnum.gsEK_ShortText, "Ed_Desde", null, 20, 160, 160, 50, gsLanguaje.GetLanguajeString("De la Tarifa"), null, "DM_TARIFAS");
+            this.EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Desde", null, 20, 160, 160, 50, gsLanguaje.GetLanguajeString("De la Tarifa"), null, "DM_TARIFAS");
             
             // Hasta tarifa
-            this.EditorAdd("main", EditorKindEnum.gsEK_ShortText, "Ed_Hasta", null, 340, 160, 160, 50, gsLanguaje.GetLanguajeString("A la Tarifa"), null, "DM_TARIFAS");
+            this.EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Hasta", null, 340, 160, 160, 50, gsLanguaje.GetLanguajeString("A la Tarifa"), null, "DM_TARIFAS");
             
         }
         // Método al que se llama cuando se pulsa alguno de los botones de la tarjeta
@@ -75,7 +76,7 @@ namespace EVTEREL
                         // the card stays open for another choice.
                         if (TarifaOrigen == TarifaDestino)
                         {
-                            new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.gsMsgError, 
+                            new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.Error, 
                                 Message = gsLanguaje.GetLanguajeString("Las tarifas tienen que ser diferentes."), StackTrace = "" }.Run(WindowParent);
                             return false; // Que siga la tarjeta
                         }
@@ -87,7 +88,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(WindowParent)
                             {
-                                Kind = gsMessage.MensajeKind.gsMsgError,
+                                Kind = gsMessage.MensajeKind.Error,
                                 Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al intentar cambiar la tarifa."),
                                 StackTrace = ""
                             }.Run(WindowParent);
@@ -95,7 +96,7 @@ namespace EVTEREL
                         }
                         new gsAbstractMessage(WindowParent)
                         {
-                            Kind = gsMessage.MensajeKind.gsMsgInformation,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("La tarifa se ha cambiado correctamente."),
                             StackTrace = ""
                         }.Run(WindowParent);

@@ -8,12 +8,9 @@ using System.Windows.Data;
 
 using pellaVo;
 using pellaVo.Data;
-using pellaVo.Auxiliary;
-using pellaVo.Windows;
 using pellaVo.WPF;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
-using pellaVo.Controls;
 using pellaVo.Devices;
 
 using System.Windows.Threading;
@@ -32,7 +29,7 @@ namespace EVTEREL
         public cTarifas_CardDuplicate(object theParent) : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Card;
+            gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 230;
@@ -46,7 +43,7 @@ namespace EVTEREL
             
             // The editor is not bound to a field; its value is read only when the OK button is
             // pressed.
-            EditorAdd("main", gsEnum.EditorKindEnum.DROPDOWN, "Ed_Referencia", null, 20, 80, (int)160, 50, gsLanguaje.GetLanguajeString("Tarifa Referencia"), null, "DM_TARIFAS");
+            EditorAdd("main", gsEnum.EditorKindEnum.ComboBox, "Ed_Referencia", null, 20, 80, (int)160, 50, gsLanguaje.GetLanguajeString("Tarifa Referencia"), null, "DM_TARIFAS");
         }
 
         /// <summary>
@@ -66,7 +63,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(WindowParent)
                             {
-                                Kind = gsMessage.MensajeKind.Warning,
+                                Kind = gsMessage.MensajeKind.Alert,
                                 Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."),
                                 StackTrace = ""
                             }.Run(WindowParent);
@@ -81,7 +78,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(WindowParent)
                             {
-                                Kind = gsMessage.MensajeKind.Warning,
+                                Kind = gsMessage.MensajeKind.Alert,
                                 Message = gsLanguaje.GetLanguajeString("No se puede duplicar una tarifa sobre si misma."),
                                 StackTrace = ""
                             }.Run(WindowParent);
@@ -92,7 +89,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(WindowParent)
                             {
-                                Kind = gsMessage.MensajeKind.Warning,
+                                Kind = gsMessage.MensajeKind.Alert,
                                 Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al intentar duplicar la tarifa."),
                                 StackTrace = ""
                             }.Run(WindowParent);
@@ -102,7 +99,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(WindowParent)
                             {
-                                Kind = gsMessage.MensajeKind.Info,
+                                Kind = gsMessage.MensajeKind.Information,
                                 Message = gsLanguaje.GetLanguajeString("La tarifa se ha duplicado correctamente."),
                                 StackTrace = ""
                             }.Run(WindowParent);

@@ -1,6 +1,6 @@
 using System;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
@@ -20,7 +20,7 @@ namespace EVTEREL
         public cTarifas_CardIncrementa(object theParent): base (null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.gsGDK_Card;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
 
@@ -36,15 +36,15 @@ namespace EVTEREL
             base.CreateFields();
 
             // Etiqueta
-            this.EditorAdd("main", EditorKindEnum.gsEK_HelpPanel, "Ed_Label", null, 320, 80, 250, 100,
+            this.EditorAdd("main", EditorKindEnum.Label, "Ed_Label", null, 320, 80, 250, 100,
                 "HELPREF:INFOINCREMENTARTARIFA",null, null);
 
 
             // Incremento %
-            this.EditorAdd("main", EditorKindEnum.gsEK_Number, "Ed_Referencia", null, 320, 220, 160, 50, gsLanguaje.GetLanguajeString("% Incremento"), null, "DM_PERCENT_2DEC");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Referencia", null, 320, 220, 160, 50, gsLanguaje.GetLanguajeString("% Incremento"), null, "DM_PERCENT_2DEC");
             
             // Seleccionar Familias
-            this.EditorAdd("main", EditorKindEnum.gsEK_Grid, "Grv_Familias", null, 20, 80, 274, 470, 
+            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Familias", null, 20, 80, 274, 470, 
                 gsLanguaje.GetLanguajeString("Familias"), GetDataSourceFindById("familias"), true,"");
 
             ed_Familias = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Familias");
@@ -57,7 +57,7 @@ namespace EVTEREL
             ed_Familias.GridRows = 8;
             ed_Familias.GridItemsWidth = 220.0;
             ed_Familias.GridItemsHeight = 46.0;    
-            ed_Familias.ButtonsGridMode = ButtonsGridModeEnum.gsBGM_GridZoom;
+            ed_Familias.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             ed_Familias.FieldCodigo = GetDataSourceFindById("familias").FieldCollectionFindByName("Codigo");
             ed_Familias.FieldImage = null;
             ed_Familias.FieldOrder = null;
@@ -89,7 +89,7 @@ namespace EVTEREL
                         // selected nothing happens and the card stays open.
                         if (GetDataSourceFindById("main").DatabaseTable.BindingSource.Current == null)
                         {
-                            new gsAbstractMessage(WindowParent){ Kind = gsMessage.MensajeKind.gsMsgError, 
+                            new gsAbstractMessage(WindowParent){ Kind = gsMessage.MensajeKind.Error, 
                                 Message = gsLanguaje.GetLanguajeString("No tiene ninguna tarifa seleccionada."), StackTrace = "" }.Run(WindowParent);
                             return false; // Que siga la tarjeta
                         }
@@ -103,7 +103,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(WindowParent)
                             {
-                                Kind = gsMessage.MensajeKind.gsMsgError,
+                                Kind = gsMessage.MensajeKind.Error,
                                 Message = gsLanguaje.GetLanguajeString("Se ha producido un fallo al intentar incrementar la tarifa."),
                                 StackTrace = ""
                             }.Run(WindowParent);
@@ -111,7 +111,7 @@ namespace EVTEREL
                         }
                         new gsAbstractMessage(WindowParent)
                         {
-                            Kind = gsMessage.MensajeKind.gsMsgInformation,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("La tarifa se ha incrementado correctamente."),
                             StackTrace = ""
                         }.Run(WindowParent);

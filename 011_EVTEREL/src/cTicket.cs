@@ -524,7 +524,7 @@ namespace EVTEREL
                                 System.Nullable<bool> answerCont = new gsAbstractMessage(System.Windows.Application.Current.MainWindow)
                                 {
                                     Message = gsLanguaje.GetLanguajeString("¿Desea actualizar el precio de las líneas con la nueva tarifa?"),
-                                    Kind = gsMessage.MensajeKind.QUESTION,
+                                    Kind = gsMessage.MensajeKind.Custom,
                                     StackTrace = ""
                                 }.Run(System.Windows.Application.Current.MainWindow);
                                 // A cancelled or dismissed dialog returns false or null, and in
@@ -1238,7 +1238,7 @@ namespace EVTEREL
             {
                 cVenta_NombrePark TheCard = new cVenta_NombrePark(System.Windows.Application.Current.MainWindow);
                 TheCard.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar nombre");
-                TheCard.CardKind = gsEnum.CardKind.Menu;
+                TheCard.CardKind = gsEnum.CardKind.Unbound;
                 TheCard.CardParent = System.Windows.Application.Current.MainWindow;
                 TheCard.VALOR = ticket.GetCabecera().NombreParking;
                 System.Nullable<bool> CreateLayoutResult = TheCard.CreateLayout("main");

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using pellaVo;
 using pellaVo.Persistence;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Data;
 using System.Windows.Controls;
 using System.Windows;
@@ -35,7 +35,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
 
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsGenericDataKindMaster;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Gestión de Usuarios";
             this.HelpMessage = "HELPUSUARIOS";
 
@@ -69,7 +69,7 @@ namespace EVTEREL
             gsEditor gsEd;
 
             // Editores
-            EditorAdd("main", EditorKindEnum.gsEditorKindGridView, "Grv_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"));
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"));
             gsEd = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Usuarios");
             gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.gsGridOrderModeWidthDescending;
             gsEd.GridItemsType = "Button";
@@ -79,7 +79,7 @@ namespace EVTEREL
             gsEd.GridRows = 4;
             gsEd.GridItemsWidth = 100;
             gsEd.GridItemsHeight = 100;
-            gsEd.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.gsButtonsGridModeImageCaption;
+            gsEd.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONEPLUS;
             gsEd.FieldCodigo = this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             gsEd.FieldImage = this.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen");
             gsEd.FieldOrder = null;
@@ -95,7 +95,7 @@ namespace EVTEREL
             // the DM_PERMISOS domain, not stored in ts_PermisosUsuario.
             FieldAdd("permisosusuario", "Unbound_Nombre_Permiso", "DM_PERMISOS", false, false, true, "Codigo_Permiso");
 
-            EditorAdd("main", EditorKindEnum.gsEditorKindGridView, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"));
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"));
             gsEd = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_PermisosUsuario");
             gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.gsGridOrderModeWidthDescending;
             gsEd.GridItemsType = "Permission";
@@ -105,7 +105,7 @@ namespace EVTEREL
             gsEd.GridRows = 8;
             gsEd.GridItemsWidth = 220;
             gsEd.GridItemsHeight = 46;
-            gsEd.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.gsButtonsGridModeImageCaption;
+            gsEd.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONEPLUS;
             gsEd.FieldCodigo = this.GetDataSourceFindById("permisosusuario").FieldCollectionFindByName("Codigo_Permiso");
             gsEd.FieldImage = null;
             gsEd.FieldOrder = null;
@@ -117,18 +117,18 @@ namespace EVTEREL
             gsEd.MustBeTranslated = true;
 
             // Botones para acceder a vistas rejilla
-            EditorAdd("main", EditorKindEnum.gsEditorKindButton, "Bt_ButtonGrid", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), this.GetDataSourceFindById("main"));
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), this.GetDataSourceFindById("main"));
             this.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = this.GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
 
             // Segunda vista en rejilla
-            EditorAdd("grid", EditorKindEnum.gsEditorKindGrid, "Gr_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"));
-            EditorAdd("grid", EditorKindEnum.gsEditorKindText, "Ed_Codigo", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            EditorAdd("grid", EditorKindEnum.gsEditorKindText, "Ed_Nombre", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            EditorAdd("grid", EditorKindEnum.gsEditorKindText, "Ed_Estado", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 210, 100, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"));
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            EditorAdd("grid", EditorKindEnum.Text, "Ed_Estado", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 210, 100, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
 
             // The permission grid is declared again for the "grid" view; settings are duplicated
             // by hand, so a change to one must be repeated in the other.
-            EditorAdd("grid", EditorKindEnum.gsEditorKindGridView, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"));
+            EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"));
             gsEd = this.GetDataViewFindById("grid").EditorCollectionFindByName("Grv_PermisosUsuario");
             gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.gsGridOrderModeWidthDescending;
             gsEd.GridItemsType = "Permission";
@@ -138,7 +138,7 @@ namespace EVTEREL
             gsEd.GridRows = 8;
             gsEd.GridItemsWidth = 220;
             gsEd.GridItemsHeight = 46;
-            gsEd.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.gsButtonsGridModeImageCaption;
+            gsEd.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONEPLUS;
             gsEd.FieldCodigo = this.GetDataSourceFindById("permisosusuario").FieldCollectionFindByName("Codigo_Permiso");
             gsEd.FieldImage = null;
             gsEd.FieldOrder = null;
@@ -147,7 +147,7 @@ namespace EVTEREL
             gsEd.GridCanChangeValues = true;
             gsEd.MustBeTranslated = true;
 
-            EditorAdd("grid", EditorKindEnum.gsEditorKindButton, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), this.GetDataSourceFindById("main"));
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), this.GetDataSourceFindById("main"));
             this.GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = this.GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
 
         }
@@ -185,8 +185,8 @@ namespace EVTEREL
 
             // Both views share the Custom3 toolbar slot: in "main" it switches to "grid", and in
             // "grid" it switches back.
-            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.gsToolActionCustom3, "grid");
-            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.gsToolActionCustom3, "main");
+            ActionAdd("main", 0, "ButtonGrid", "ButtonGrid", ToolBarAction.ChangeView, "grid");
+            ActionAdd("grid", 0, "ButtonGridView", "ButtonGridView", ToolBarAction.ChangeView, "main");
         }
 
         protected override void CreateToolBar()
@@ -204,20 +204,20 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.gsToolActionAdd:
+                case ToolBarAction.Insert:
                     cUsuarios_Card cCard = new cUsuarios_Card(this.WindowParent);
 
                     cCard.CardCaption = gsLanguaje.GetLanguajeString("Crear nuevo Usuario");
-                    cCard.CardKind = pellaVo.gsEnum.CardKind.gsCardKindNew;
+                    cCard.CardKind = pellaVo.gsEnum.CardKind.Insert;
                     cCard.CardParent = this.WindowParent;
                     cCard.DataSources = DataSources;
 
                     cCard.CreateLayout("main");
                     break;
-                case ToolBarAction.gsToolActionEdit:
+                case ToolBarAction.Edit:
                     cUsuarios_Card cCard2 = new cUsuarios_Card(this.WindowParent);
                     cCard2.CardCaption = gsLanguaje.GetLanguajeString("Modificar Usuario existente");
-                    cCard2.CardKind = pellaVo.gsEnum.CardKind.gsCardKindEdit;
+                    cCard2.CardKind = pellaVo.gsEnum.CardKind.Edit;
                     cCard2.CardParent = this.WindowParent;
                     cCard2.DataSources = DataSources;
 
@@ -301,7 +301,7 @@ namespace EVTEREL
             if (this.GetDataSourceFindById("main").DatabaseTable.BindingSource.TheDataTable.Rows.Count < 1)
             {
                 gsAbstractMessage gsMessage = new gsAbstractMessage(this.WindowParent);
-                gsMessage.Kind = pellaVo.gsMessage.MensajeKind.gsMessageKindWarning;
+                gsMessage.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                 gsMessage.Message = gsLanguaje.GetLanguajeString("Debe crear como mínimo un usuario.");
                 gsMessage.StackTrace = "";
                 gsMessage.Run(this.WindowParent);

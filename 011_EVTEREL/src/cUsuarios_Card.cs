@@ -5,12 +5,10 @@ using System.Windows;
 using System.Data;
 using pellaVo.Data;
 using pellaVo.Persistence;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Abstract;
-using pellaVo.Catalog;
 using pellaVo.Devices;
 using pellaVo.WebServer.Client;
-using pellaVo.Automation;
 
 namespace EVTEREL
 {
@@ -27,7 +25,7 @@ namespace EVTEREL
             base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.gsGenericDataKindMaster;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 
             this.HelpCaption = "";
             this.HelpMessage = "";
@@ -41,21 +39,21 @@ namespace EVTEREL
         {
             base.CreateFields();
 
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindCheck, "Ed_Estado", null, 220, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindImage, "Ed_Imagen", null, 420, 80, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Codigo", null, 20, 80, 100, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
+            this.EditorAdd("main", EditorKindEnum.Switch, "Ed_Estado", null, 220, 86, 130, 40, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
+            this.EditorAdd("main", EditorKindEnum.Image, "Ed_Imagen", null, 420, 80, 155, 150, gsLanguaje.GetLanguajeString("Imagen"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
 
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_Direccion", null, 20, 200, 350, gsLanguaje.GetLanguajeString("Dirección"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_CPostal", null, 340, 260, 160, gsLanguaje.GetLanguajeString("CPostal"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_Provincia", null, 20, 320, 300, gsLanguaje.GetLanguajeString("Provincia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_Telefono", null, 340, 320, 160, gsLanguaje.GetLanguajeString("Teléfono"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Nombre", null, 20, 140, 350, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Direccion", null, 20, 200, 350, gsLanguaje.GetLanguajeString("Dirección"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Poblacion", null, 20, 260, 300, gsLanguaje.GetLanguajeString("Población"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_40");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_CPostal", null, 340, 260, 160, gsLanguaje.GetLanguajeString("CPostal"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_POSTAL");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Provincia", null, 20, 320, 300, gsLanguaje.GetLanguajeString("Provincia"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Telefono", null, 340, 320, 160, gsLanguaje.GetLanguajeString("Teléfono"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_20");
 
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_Password", null, 20, 380, 150, gsLanguaje.GetLanguajeString("Contraseña"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Password"), "DM_PASSWORD_100");
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindButtonCombobox, "Ed_TipoAcceso", null, 190, 380, 160, 50, gsLanguaje.GetLanguajeString("Tipo de Acceso"), this.GetDataSourceFindById("main").FieldCollectionFindByName("TipoAcceso"), "DM_TIPO_ACCESO");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_Password", null, 20, 380, 150, gsLanguaje.GetLanguajeString("Contraseña"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Password"), "DM_PASSWORD_100");
+            this.EditorAdd("main", EditorKindEnum.ComboBox, "Ed_TipoAcceso", null, 190, 380, 160, 50, gsLanguaje.GetLanguajeString("Tipo de Acceso"), this.GetDataSourceFindById("main").FieldCollectionFindByName("TipoAcceso"), "DM_TIPO_ACCESO");
 
-            this.EditorAdd("main", EditorKindEnum.gsEditorKindText, "Ed_CodigoTarjeta", null, 20, 440, 300, gsLanguaje.GetLanguajeString("Tarjeta Cliente"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CodigoTarjeta"), "DM_CODIGO_50");
+            this.EditorAdd("main", EditorKindEnum.Edit, "Ed_CodigoTarjeta", null, 20, 440, 300, gsLanguaje.GetLanguajeString("Tarjeta Cliente"), this.GetDataSourceFindById("main").FieldCollectionFindByName("CodigoTarjeta"), "DM_CODIGO_50");
 
             // The card reader is opened once the editors exist, so a badge read can be written
             // into the CodigoTarjeta field; with no reader configured, the code can only be typed
@@ -106,7 +104,7 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage gsMessage = new gsAbstractMessage(this.WindowParent);
-                gsMessage.Kind = pellaVo.gsMessage.MensajeKind.gsMessageKindWarning;
+                gsMessage.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                 gsMessage.Message = gsLanguaje.GetLanguajeString("La tarjeta no continene una codificación válida para usarse en el empleado.");
                 gsMessage.StackTrace = "";
                 gsMessage.Run(this.WindowParent);
@@ -184,7 +182,7 @@ namespace EVTEREL
                 else
                 {
                     gsAbstractMessage gsMessage = new gsAbstractMessage(this.WindowParent);
-                    gsMessage.Kind = pellaVo.gsMessage.MensajeKind.gsMessageKindWarning;
+                    gsMessage.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                     gsMessage.Message = gsLanguaje.GetLanguajeString("La tarjeta ya se ha asignado a otro empleado.");
                     gsMessage.StackTrace = "";
                     gsMessage.Run(this.WindowParent);

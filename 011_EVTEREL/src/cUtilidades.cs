@@ -58,7 +58,7 @@ namespace EVTEREL
                     {
                         if (new gsAbstractMessage(Ventana)
                         {
-                            Kind = gsMessage.MensajeKind.Question,
+                            Kind = gsMessage.MensajeKind.Custom,
                             Message = gsLanguaje.GetLanguajeString("El archivo ya existe. Si continúa se sobreescribirá.\n¿Desea continuar?"),
                             StackTrace = ""
                         }.Run(Ventana) == true)
@@ -72,7 +72,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(Ventana)
                             {
-                                Kind = gsMessage.MensajeKind.Question,
+                                Kind = gsMessage.MensajeKind.Custom,
                                 Message = gsLanguaje.GetLanguajeString("Proceso de copia de seguridad cancelado."),
                                 StackTrace = ""
                             }.Run(Ventana);
@@ -92,7 +92,7 @@ namespace EVTEREL
 
                         new gsAbstractMessage(Ventana)
                         {
-                            Kind = gsMessage.MensajeKind.Info,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("Copia de seguridad realizada con éxito."),
                             StackTrace = ""
                         }.Run(Ventana);
@@ -128,8 +128,8 @@ namespace EVTEREL
             // in SQL Server.
             switch (cCore.GetLicenseKind())
             {
-                case gsUniqueID.Product.RestaurantesConMesas:
-                case gsUniqueID.Product.RestaurantesSinMesas:
+                case gsUniqueID.Product.ProServerDemo:
+                case gsUniqueID.Product.ProServerRetail:
                     return DoBackupSQL(filename);
                 default:
                     return DoBackupCE(filename);
@@ -339,7 +339,7 @@ namespace EVTEREL
                 {
                     if (new gsAbstractMessage(Ventana)
                     {
-                        Kind = gsMessage.MensajeKind.Question,
+                        Kind = gsMessage.MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("¿Desea realmente recuperar la copia de seguridad seleccionada?. Este paso no puede deshacerse."),
                         StackTrace = ""
                     }.Run(Ventana) == true)
@@ -591,8 +591,8 @@ namespace EVTEREL
 
             switch (p) 
             {
-                case gsUniqueID.Product.RestaurantesConMesas:
-                case gsUniqueID.Product.RestaurantesSinMesas:
+                case gsUniqueID.Product.ProServerDemo:
+                case gsUniqueID.Product.ProServerRetail:
                     server = pellaVo.Data.gsConfigData.GetConfig("CAJA", "SQLSERVER");
                     user = pellaVo.Data.gsConfigData.GetConfig("CAJA", "SQLUSUARIO");
                     password = pellaVo.Data.gsConfigData.GetConfig("CAJA", "SQLPASSWORD");
@@ -696,7 +696,7 @@ namespace EVTEREL
         {
             if (new gsAbstractMessage(Ventana)
             {
-                Kind = gsMessage.MensajeKind.Question,
+                Kind = gsMessage.MensajeKind.Custom,
                 Message = gsLanguaje.GetLanguajeString("¿Desea realmente borrar toda la información del programa?. Este paso no puede deshacerse."),
                 StackTrace = ""
             }.Run(Ventana) == true)
@@ -727,7 +727,7 @@ namespace EVTEREL
                     // This message is built but never shown. The restart follows at once.
                     gsAbstractMessage am;
                     am = new gsAbstractMessage(Ventana);
-                    am.Kind = gsMessage.MensajeKind.Info;
+                    am.Kind = gsMessage.MensajeKind.Information;
                     am.Message = gsLanguaje.GetLanguajeString("La información ha sido eliminada.");
                     am.StackTrace = "";
 
@@ -841,7 +841,7 @@ namespace EVTEREL
                 // Preguntamos
                 if (new gsAbstractMessage(Ventana)
                 {
-                    Kind = gsMessage.MensajeKind.Question,
+                    Kind = gsMessage.MensajeKind.Custom,
                     Message = gsLanguaje.GetLanguajeString("¿Desea realmente borrar los datos de compras y ventas?. Este paso no puede deshacerse."),
                     StackTrace = ""
                 }.Run(Ventana) == true)

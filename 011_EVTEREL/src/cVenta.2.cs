@@ -13,8 +13,8 @@ using pellaVo.Persistence;
 using pellaVo.WPF;
 using EVTEREL;
 using pellaVo;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 
 namespace EVTEREL {
     public partial class cVenta : gsGenericData {
@@ -272,7 +272,7 @@ namespace EVTEREL {
                     // right after, before the answer is acted on.
                     WindowParent.IsEnabled = false;
                     var AbstractMessage1 = new gsAbstractMessage(WindowParent);
-                    AbstractMessage1.Kind = MensajeKind.Question;
+                    AbstractMessage1.Kind = MensajeKind.Custom;
                     AbstractMessage1.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar el nombre personalizado del artículo?.");
                     AbstractMessage1.StackTrace = "";
                     var result1 = AbstractMessage1.Run(WindowParent);
@@ -286,7 +286,7 @@ namespace EVTEREL {
                 case "SET NOMBRE":
                     var cIF_Ti = new cVenta_CambioNombre(WindowParent);
                     cIF_Ti.CardCaption = gsLanguaje.GetLanguajeString("Modificar nombre del artículo en el ticket");
-                    cIF_Ti.CardKind = CardKind.CARD;
+                    cIF_Ti.CardKind = CardKind.Unbound;
                     cIF_Ti.CardParent = this.WindowParent;
                     cIF_Ti.CambioNombreButtonClick += new cVenta_CambioNombre.CambiNombreButtonClickHandler(cIF_Ti_CambioNombreButtonClick);
                     cIF_Ti.CreateLayout("main");
@@ -297,7 +297,7 @@ namespace EVTEREL {
                     break;
                 case "SET INVITACION":
                     var AbstractMessage2 = new gsAbstractMessage(WindowParent);
-                    AbstractMessage2.Kind = MensajeKind.Question;
+                    AbstractMessage2.Kind = MensajeKind.Custom;
                     AbstractMessage2.Message = gsLanguaje.GetLanguajeString("¿Desea aplicar una invitación del 100% del importe a la línea?.");
                     AbstractMessage2.StackTrace = "";
                     var result2 = AbstractMessage2.Run(WindowParent);
@@ -314,7 +314,7 @@ namespace EVTEREL {
                 case "DEL INVITACION":
                     WindowParent.IsEnabled = false;
                     var AbstractMessage3 = new gsAbstractMessage(WindowParent);
-                    AbstractMessage3.Kind = MensajeKind.Question;
+                    AbstractMessage3.Kind = MensajeKind.Custom;
                     AbstractMessage3.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la invitación aplicada a la línea?.");
                     AbstractMessage3.StackTrace = "";
                     var result3 = AbstractMessage3.Run(WindowParent);
@@ -329,7 +329,7 @@ namespace EVTEREL {
                 case "SET MODIFICADORES":
                     var cMMM_Sel = new cVentaModificadores(WindowParent);
                     cMMM_Sel.CardCaption = gsLanguaje.GetLanguajeString("Editar los modificadores del artículo");
-                    cMMM_Sel.CardKind = CardKind.CARD;
+                    cMMM_Sel.CardKind = CardKind.Unbound;
                     cMMM_Sel.CardParent = this.WindowParent;
                     cMMM_Sel.Master = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.CodigoArticulo;
                     cMMM_Sel.TicketActual = TicketActual;
@@ -343,7 +343,7 @@ namespace EVTEREL {
                 case "SET SUPLEMENTOS":
                     var cMMS_Sel = new cVentaSuplementos(WindowParent);
                     cMMS_Sel.CardCaption = gsLanguaje.GetLanguajeString("Editar los suplementos del artículo");
-                    cMMS_Sel.CardKind = CardKind.CARD;
+                    cMMS_Sel.CardKind = CardKind.Unbound;
                     cMMS_Sel.CardParent = this.WindowParent;
                     cMMS_Sel.Master = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.CodigoArticulo;
                     cMMS_Sel.TicketActual = TicketActual;
@@ -363,7 +363,7 @@ namespace EVTEREL {
                 case "SET TEXTO COCINA":
                     var cIF_Ti1 = new cVenta_TextoCocina(WindowParent);
                     cIF_Ti1.CardCaption = gsLanguaje.GetLanguajeString("Modificar texto a cocina");
-                    cIF_Ti1.CardKind = CardKind.CARD;
+                    cIF_Ti1.CardKind = CardKind.Unbound;
                     cIF_Ti1.CardParent = this.WindowParent;
                     cIF_Ti1.VALOR = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina;
                     cIF_Ti1.NombreButtonClick += new cVenta_TextoCocina.NombreButtonClickHandler(cIF_Ti1_NombreButtonClick);
@@ -391,7 +391,7 @@ namespace EVTEREL {
                 if (String.IsNullOrEmpty(((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina) == false) {
                     WindowParent.IsEnabled = false;
                     var AbstractMessage1 = new gsAbstractMessage(WindowParent);
-                    AbstractMessage1.Kind = MensajeKind.Question;
+                    AbstractMessage1.Kind = MensajeKind.Custom;
                     AbstractMessage1.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar el texto a cocina?.");
                     AbstractMessage1.StackTrace = "";
                     var result1 = AbstractMessage1.Run(WindowParent);

@@ -7,12 +7,11 @@ using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
-using pellaVo.Automation;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using System.Windows.Controls;
-using EVTEREL.Web_API.Offline;
 using pellaVo.WebServer.Client;
 using System.Windows.Media.Animation;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -386,7 +385,6 @@ namespace EVTEREL
             return true;
         }
 
-        public delegate void TarifaChangedHandler(string nombre);
         public event TarifaChangedHandler OnTarifaChanged
         {
             // Events are backed by the single letter fields; the raise methods check for null so
@@ -402,7 +400,6 @@ namespace EVTEREL
             }
         }
 
-        public delegate void ClienteChangedHandler(string nombre);
         public event ClienteChangedHandler OnClienteChanged
         {
             add { k += value; }
@@ -416,7 +413,6 @@ namespace EVTEREL
             }
         }
 
-        public delegate void CrearArticuloHandler();
         public event CrearArticuloHandler OnCrearArticulo
         {
             add { l += value; }
@@ -430,7 +426,6 @@ namespace EVTEREL
             }
         }
 
-        public delegate void DisableUIHandler();
         public event DisableUIHandler OnDisableUI
         {
             add { m += value; }
@@ -452,7 +447,6 @@ namespace EVTEREL
             }
         }
 
-        public delegate void EnableUIHandler();
         public event EnableUIHandler OnEnableUI
         {
             add { n += value; }
@@ -518,7 +512,7 @@ namespace EVTEREL
             // before Close is reached.
             cPopup_Clientes cPopup = new cPopup_Clientes(WindowParent);
             cPopup.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Cliente");
-            cPopup.CardKind = CardKind.Little;
+            cPopup.CardKind = CardKind.Unbound;
             cPopup.CardParent = this.WindowParent;
             cPopup.ClienteButtonClick += new cPopup_Clientes.ClienteButtonClickHandler(cIF_Sc_ClienteButtonClick);
             cPopup.CreateLayout("main");
@@ -557,7 +551,7 @@ namespace EVTEREL
                             ((Window)((cPopup_Clientes)sender).WindowParent).IsEnabled = false;
                             bool? result = new gsAbstractMessage(((cPopup_Clientes)sender).WindowParent)
                             {
-                                Kind = gsMessage.MensajeKind.Question,
+                                Kind = gsMessage.MensajeKind.Custom,
                                 Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la asignación de cliente al ticket?. Esta operación no elimina el descuento del ticket."),
                                 StackTrace = ""
                             }.Run(((cPopup_Clientes)sender).WindowParent);
@@ -717,7 +711,7 @@ namespace EVTEREL
                 ((Window)WindowParent).IsEnabled = false;
                 bool? result = new gsAbstractMessage(this.WindowParent)
                 {
-                    Kind = gsMessage.MensajeKind.Question,
+                    Kind = gsMessage.MensajeKind.Custom,
                     Message = gsLanguaje.GetLanguajeString("No existe el producto que está buscando.\n¿Desea crearlo ahora?"),
                     StackTrace = ""
                 }.Run(this.WindowParent);
@@ -743,7 +737,7 @@ namespace EVTEREL
         {
             cVenta_CambioPrecio cArtPrecio = new cVenta_CambioPrecio(this.WindowParent);
             cArtPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en ticket");
-            cArtPrecio.CardKind = CardKind.Little;
+            cArtPrecio.CardKind = CardKind.Unbound;
             cArtPrecio.CardParent = this.WindowParent;
             cArtPrecio.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ti_CambioPrecioButtonClick1);
 
@@ -757,7 +751,7 @@ namespace EVTEREL
         {
             cVenta_CambioPrecio cArtPrecio = new cVenta_CambioPrecio(this.WindowParent);
             cArtPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Tarifa y Ticket");
-            cArtPrecio.CardKind = CardKind.Little;
+            cArtPrecio.CardKind = CardKind.Unbound;
             cArtPrecio.CardParent = this.WindowParent;
             cArtPrecio.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ta_CambioPrecioButtonClick1);
 
@@ -856,7 +850,7 @@ namespace EVTEREL
             cVentaArticulosGenera objArticulos = new cVentaArticulosGenera(this.WindowParent);
             objArticulos.Master = (string)row.Field<string>("Codigo");
             objArticulos.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Diferenciación");
-            objArticulos.CardKind = CardKind.Little;
+            objArticulos.CardKind = CardKind.Unbound;
             objArticulos.CardParent = this.WindowParent;
             objArticulos.CreateLayout("main");
             DataRow dr = objArticulos.NEWROW;

@@ -7,16 +7,14 @@ using pellaVo.Persistence;
 using pellaVo.Abstract;
 using pellaVo.WPF;
 using System.Windows.Input;
-using interchange.DataManagement;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows;
-using QueryLibrary;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using System.Windows.Media.Effects;
 using pellaVo.Devices;
-using pellaVo.Automation;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -79,7 +77,7 @@ namespace EVTEREL
                     case 1:
                         cVenta_CambioPrecio wp = new cVenta_CambioPrecio(WindowParent);
                         wp.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en ticket");
-                        wp.CardKind = gsEnum.CardKind.Keyboard;
+                        wp.CardKind = gsEnum.CardKind.Unbound;
                         wp.CardParent = WindowParent;
                         wp.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ti_CambioPrecioButtonPadreClick);
                         wp.CreateLayout("main");
@@ -91,7 +89,7 @@ namespace EVTEREL
                     case 2:
                         cVenta_CambioPrecio wp2 = new cVenta_CambioPrecio(this.WindowParent);
                         wp2.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en ticket");
-                        wp2.CardKind = gsEnum.CardKind.Keyboard;
+                        wp2.CardKind = gsEnum.CardKind.Unbound;
                         wp2.CardParent = WindowParent;
                         wp2.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ta_CambioPrecioButtonPadreClick);
                         wp2.CreateLayout("main");
@@ -141,7 +139,7 @@ namespace EVTEREL
                 WindowParent.IsEnabled = false;
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = gsMessage.MensajeKind.OK,
+                    Kind = gsMessage.MensajeKind.Information,
                     Message = gsLanguaje.GetLanguajeString("Ya ha realizado 20 tickets hoy.\nLa versión de demostración sólo permite 20 tickets por día."),
                     StackTrace = ""
                 }.Run(WindowParent);

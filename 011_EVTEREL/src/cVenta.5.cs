@@ -11,8 +11,7 @@ using pellaVo.Data;
 using pellaVo.WPF;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
-using pellaVo.Device.Abstract;
-using pellaVo.Configuration;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -38,7 +37,7 @@ namespace EVTEREL
                 {
                     this.WindowParent.IsEnabled = false;
                     gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
-                    mensaje.Kind = gsMessage.MensajeKind.MK_INFO;
+                    mensaje.Kind = gsMessage.MensajeKind.Information;
                     mensaje.Message = gsLanguaje.GetLanguajeString("Ticket asociado a otro usuario.");
                     mensaje.StackTrace = "";
                     mensaje.Run(this.WindowParent);
@@ -135,7 +134,7 @@ namespace EVTEREL
                     if (!cTicket.IsPuestoExists(((gsGridViewItemArticulo)sender).ItemCodigo, puesto))
                     {
                         gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
-                        mensaje.Kind = gsMessage.MensajeKind.MK_INFO;
+                        mensaje.Kind = gsMessage.MensajeKind.Information;
                         mensaje.Message = gsLanguaje.GetLanguajeString("No existe el código de mesa.");
                         mensaje.StackTrace = "";
                         mensaje.Run(this.WindowParent);
@@ -161,7 +160,7 @@ namespace EVTEREL
                         if (Encontrado.GetCabecera().Owner != "" && Encontrado.GetCabecera().Owner != null)
                         {
                             gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
-                            mensaje.Kind = gsMessage.MensajeKind.MK_INFO;
+                            mensaje.Kind = gsMessage.MensajeKind.Information;
                             mensaje.Message = gsLanguaje.GetLanguajeString("Ticket bloqueado por otro usuario.");
                             mensaje.StackTrace = "";
                             mensaje.Run(this.WindowParent);
@@ -173,7 +172,7 @@ namespace EVTEREL
                         {
                             this.WindowParent.IsEnabled = false;
                             gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
-                            mensaje.Kind = gsMessage.MensajeKind.MK_INFO;
+                            mensaje.Kind = gsMessage.MensajeKind.Information;
                             mensaje.Message = gsLanguaje.GetLanguajeString("Ticket asociado a otro usuario.");
                             mensaje.StackTrace = "";
                             mensaje.Run(this.WindowParent);
@@ -233,7 +232,7 @@ namespace EVTEREL
                         // just clears the typed code.
                         bool? ReturnValue = new gsAbstractMessage(this.WindowParent)
                         {
-                            Kind = gsMessage.MensajeKind.MK_INFO,
+                            Kind = gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("¿Desea crear un nuevo ticket en este puesto?."),
                             StackTrace = ""
                         }.Run(this.WindowParent);
@@ -520,7 +519,7 @@ namespace EVTEREL
                 if (formato == null || formato == "")
                 {
                     gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
-                    mensaje.Kind = gsMessage.MensajeKind.MK_INFO;
+                    mensaje.Kind = gsMessage.MensajeKind.Information;
                     mensaje.Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado.");
                     mensaje.StackTrace = "";
                     mensaje.Run(this.WindowParent);
@@ -560,7 +559,7 @@ namespace EVTEREL
             {
                 this.WindowParent.IsEnabled = false;
                 gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
-                mensaje.Kind = gsMessage.MensajeKind.MK_INFO;
+                mensaje.Kind = gsMessage.MensajeKind.Information;
                 mensaje.Message = gsLanguaje.GetLanguajeString("Ticket asociado a otro usuario.");
                 mensaje.StackTrace = "";
                 mensaje.Run(this.WindowParent);
@@ -579,7 +578,7 @@ namespace EVTEREL
             {
                 this.WindowParent.IsEnabled = false;
                 gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
-                mensaje.Kind = gsMessage.MensajeKind.MK_INFO;
+                mensaje.Kind = gsMessage.MensajeKind.Information;
                 mensaje.Message = gsLanguaje.GetLanguajeString("Ya ha realizado 20 tickets hoy.\nLa versión de demostración sólo permite 20 tickets por día.");
                 mensaje.StackTrace = "";
                 mensaje.Run(this.WindowParent);
@@ -745,7 +744,7 @@ namespace EVTEREL
 
                 bool? MessageAnswer = new gsAbstractMessage(this.WindowParent)
                 {
-                    Kind = gsMessage.MensajeKind.MK_WARNING,
+                    Kind = gsMessage.MensajeKind.Alert,
                     Message = gsLanguaje.GetLanguajeString("Tiene tickets en edición. Si sale se guardarán automáticamente en la BB.DD."),
                     StackTrace = ""
                 }.Run(this.WindowParent);

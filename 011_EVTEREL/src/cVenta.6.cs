@@ -12,7 +12,7 @@ using pellaVo.WPF;
 using pellaVo.Persistence;
 using pellaVo.Devices;
 using pellaVo.Abstract;
-using pellaVo.Web;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -32,7 +32,7 @@ namespace EVTEREL
                                 // must be re-enabled and refocused on every path.
                                 WindowParent.IsEnabled = false;
                                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                                message.Kind = gsMessage.MensajeKind.QUESTIONSIMPLE;
+                                message.Kind = gsMessage.MensajeKind.Custom;
                                 message.Message = gsLanguaje.GetLanguajeString("¿Desea descartar el ticket actual?");
                                 message.StackTrace = "";
                                 bool? result = message.Run(WindowParent);
@@ -65,7 +65,7 @@ namespace EVTEREL
                             else
                             {
                                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                                message.Kind = gsMessage.MensajeKind.ERROR;
+                                message.Kind = gsMessage.MensajeKind.Error;
                                 message.Message = gsLanguaje.GetLanguajeString("No tiene permisos para descartar tickets.");
                                 message.StackTrace = "";
                                 message.Run(WindowParent);
@@ -98,7 +98,7 @@ namespace EVTEREL
                         {
                             WindowParent.IsEnabled = false;
                             gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                            message.Kind = gsMessage.MensajeKind.ERROR;
+                            message.Kind = gsMessage.MensajeKind.Error;
                             message.Message = gsLanguaje.GetLanguajeString("No tiene permiso para abrir el cajón.");
                             message.StackTrace = "";
                             message.Run(WindowParent);
@@ -157,7 +157,7 @@ namespace EVTEREL
                                     {
                                         WindowParent.IsEnabled = false;
                                         gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                                        message.Kind = gsMessage.MensajeKind.ERROR;
+                                        message.Kind = gsMessage.MensajeKind.Error;
                                         message.Message = gsLanguaje.GetLanguajeString("No puede realizar un cobro rápido de un ticket de importe negativos.");
                                         message.StackTrace = "";
                                         message.Run(WindowParent);
@@ -170,7 +170,7 @@ namespace EVTEREL
                                 {
                                     WindowParent.IsEnabled = false;
                                     gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                                    message.Kind = gsMessage.MensajeKind.ERROR;
+                                    message.Kind = gsMessage.MensajeKind.Error;
                                     message.Message = gsLanguaje.GetLanguajeString("No puede cobrar un ticket sin líneas.");
                                     message.StackTrace = "";
                                     message.Run(WindowParent);
@@ -183,7 +183,7 @@ namespace EVTEREL
                             {
                                 WindowParent.IsEnabled = false;
                                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                                message.Kind = gsMessage.MensajeKind.ERROR;
+                                message.Kind = gsMessage.MensajeKind.Error;
                                 message.Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket activado para cobrar.");
                                 message.StackTrace = "";
                                 message.Run(WindowParent);
@@ -196,7 +196,7 @@ namespace EVTEREL
                         {
                             WindowParent.IsEnabled = false;
                             gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                            message.Kind = gsMessage.MensajeKind.ERROR;
+                            message.Kind = gsMessage.MensajeKind.Error;
                             message.Message = gsLanguaje.GetLanguajeString("No tiene permiso para efectuar un Cobro Rápido.");
                             message.StackTrace = "";
                             message.Run(WindowParent);
@@ -223,7 +223,7 @@ namespace EVTEREL
                             {
                                 WindowParent.IsEnabled = false;
                                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                                message.Kind = gsMessage.MensajeKind.ERROR;
+                                message.Kind = gsMessage.MensajeKind.Error;
                                 message.Message = gsLanguaje.GetLanguajeString("No puede cobrar un ticket sin líneas.");
                                 message.StackTrace = "";
                                 message.Run(WindowParent);
@@ -235,7 +235,7 @@ namespace EVTEREL
                         {
                             WindowParent.IsEnabled = false;
                             gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                            message.Kind = gsMessage.MensajeKind.ERROR;
+                            message.Kind = gsMessage.MensajeKind.Error;
                             message.Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket activado para cobrar.");
                             message.StackTrace = "";
                             message.Run(WindowParent);
@@ -585,7 +585,7 @@ namespace EVTEREL
                     {
                         WindowParent.IsEnabled = false;
                         amsg = new gsAbstractMessage(WindowParent);
-                        amsg.Kind = gsMessage.MensajeKind.ERROR;
+                        amsg.Kind = gsMessage.MensajeKind.Error;
                         amsg.Message = gsLanguaje.GetLanguajeString("No existe un cliente asociado a esta tarjeta.");
                         amsg.StackTrace = "";
                         amsg.Run(WindowParent);
@@ -610,7 +610,7 @@ namespace EVTEREL
                         {
                             WindowParent.IsEnabled = false;
                             amsg = new gsAbstractMessage(WindowParent);
-                            amsg.Kind = gsMessage.MensajeKind.ERROR;
+                            amsg.Kind = gsMessage.MensajeKind.Error;
                             amsg.Message = gsLanguaje.GetLanguajeString("Para poder seleccionar este usuario, deberá salir de la pantalla de venta.");
                             amsg.StackTrace = "";
                             amsg.Run(WindowParent);
@@ -626,7 +626,7 @@ namespace EVTEREL
                     {
                         WindowParent.IsEnabled = false;
                         amsg = new gsAbstractMessage(WindowParent);
-                        amsg.Kind = gsMessage.MensajeKind.ERROR;
+                        amsg.Kind = gsMessage.MensajeKind.Error;
                         amsg.Message = gsLanguaje.GetLanguajeString("No existe un empleado asociado a esta tarjeta.");
                         amsg.StackTrace = "";
                         amsg.Run(WindowParent);
@@ -638,7 +638,7 @@ namespace EVTEREL
                 case gsEnum.CardCodeKindEnum.BAD:
                     WindowParent.IsEnabled = false;
                     amsg = new gsAbstractMessage(WindowParent);
-                    amsg.Kind = gsMessage.MensajeKind.ERROR;
+                    amsg.Kind = gsMessage.MensajeKind.Error;
                     amsg.Message = gsLanguaje.GetLanguajeString("La codificación de la tarjeta es inválida.");
                     amsg.StackTrace = "";
                     amsg.Run(WindowParent);
@@ -670,7 +670,7 @@ namespace EVTEREL
             {
                 WindowParent.IsEnabled = false;
                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
-                message.Kind = gsMessage.MensajeKind.ERROR;
+                message.Kind = gsMessage.MensajeKind.Error;
                 message.Message = gsLanguaje.GetLanguajeString("No tiene permiso para abrir el cajón.");
                 message.StackTrace = "";
                 message.Run(WindowParent);
@@ -727,12 +727,12 @@ namespace EVTEREL
 
         private bool PreTicketCreationActionUsuario()
         {
-            // With no handler subscribed to i, the user check fails and ticket creation is
-            // blocked.
+            // With no handler subscribed to OnChangeUserItemClick, the user check fails and
+            // ticket creation is blocked.
             bool start = false;
-            if (i != null)
+            if (OnChangeUserItemClick != null)
             {
-                start = i(this);
+                start = OnChangeUserItemClick(this);
             }
             return start;
         }
@@ -742,7 +742,7 @@ namespace EVTEREL
             bool? result;
             cVenta_NumeroComensales comensales = new cVenta_NumeroComensales(WindowParent);
             comensales.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar número de comensales");
-            comensales.CardKind = gsEnum.CardKind.NumPad;
+            comensales.CardKind = gsEnum.CardKind.Unbound;
             comensales.CardParent = base.WindowParent;
             comensales.NumeroComensalesButtonClick += cIF_Ti_NumeroComensalesButtonClick;
             result = comensales.CreateLayout("main");
@@ -842,7 +842,7 @@ namespace EVTEREL
         {
             cVentaModificadores modlinea = new cVentaModificadores(WindowParent);
             modlinea.CardCaption = gsLanguaje.GetLanguajeString("Editar los modificadores del artículo");
-            modlinea.CardKind = gsEnum.CardKind.NumPad;
+            modlinea.CardKind = gsEnum.CardKind.Unbound;
             modlinea.CardParent = base.WindowParent;
             modlinea.Master = ticketlinea.CodigoArticulo;
             modlinea.TicketActual = ticket;
@@ -858,7 +858,7 @@ namespace EVTEREL
         {
             cVentaSuplementos supllinea = new cVentaSuplementos(WindowParent);
             supllinea.CardCaption = gsLanguaje.GetLanguajeString("Editar los suplementos del artículo");
-            supllinea.CardKind = gsEnum.CardKind.NumPad;
+            supllinea.CardKind = gsEnum.CardKind.Unbound;
             supllinea.CardParent = base.WindowParent;
             supllinea.Master = ticketlinea.CodigoArticulo;
             supllinea.TicketActual = ticket;

@@ -17,6 +17,7 @@ using pellaVo.WPF;
 using pellaVo.Data;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -368,7 +369,7 @@ namespace EVTEREL
                         {
                             WindowParent.IsEnabled = false;
                             gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
-                            zDiag.Kind = gsMessage.MensajeKind.Exclamation;
+                            zDiag.Kind = gsMessage.MensajeKind.Alert;
                             zDiag.Message = gsLanguaje.GetLanguajeString("No tiene permisos para aplicar descuentos a las líneas del ticket.");
                             zDiag.StackTrace = "";
                             zDiag.Run(WindowParent);
@@ -401,7 +402,7 @@ namespace EVTEREL
                                 // No permitimos cambiar unidades a un pack
                                 WindowParent.IsEnabled = false;
                                 gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
-                                zDiag.Kind = gsMessage.MensajeKind.Exclamation;
+                                zDiag.Kind = gsMessage.MensajeKind.Alert;
                                 zDiag.Message = gsLanguaje.GetLanguajeString("No puede variar las unidades de un pack desde esta pantalla.");
                                 zDiag.StackTrace = "";
                                 zDiag.Run(WindowParent);
@@ -613,7 +614,7 @@ namespace EVTEREL
                 {
                     WindowParent.IsEnabled = false;
                     gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
-                    zDiag.Kind = gsMessage.MensajeKind.Exclamation;
+                    zDiag.Kind = gsMessage.MensajeKind.Alert;
                     zDiag.Message = gsLanguaje.GetLanguajeString("Si elimina el pack, borrará todo su contenido.\n¿Desea realmente eliminarlo?.");
                     zDiag.StackTrace = "";
                     bool? result = zDiag.Run(WindowParent);
@@ -672,7 +673,7 @@ namespace EVTEREL
             {
                 WindowParent.IsEnabled = false;
                 gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
-                zDiag.Kind = gsMessage.MensajeKind.Exclamation;
+                zDiag.Kind = gsMessage.MensajeKind.Alert;
                 zDiag.Message = gsLanguaje.GetLanguajeString("No tiene permisos para eliminar descuentos a las líneas del ticket.");
                 zDiag.StackTrace = "";
                 zDiag.Run(WindowParent);
@@ -694,7 +695,7 @@ namespace EVTEREL
             // Editar el pack
             cVentaPacks zVentaPacks = new cVentaPacks(WindowParent);
             zVentaPacks.CardCaption = gsLanguaje.GetLanguajeString("Editar el pack");
-            zVentaPacks.CardKind = gsEnum.CardKind.Window;
+            zVentaPacks.CardKind = gsEnum.CardKind.Unbound;
             zVentaPacks.CardParent = WindowParent;
             zVentaPacks.Master = CodigoArticulo;
             zVentaPacks.TicketActual = TicketActual;

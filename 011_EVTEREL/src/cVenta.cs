@@ -14,6 +14,7 @@ using pellaVo.WPF;
 using pellaVo.Persistence;
 using pellaVo.Data;
 using pellaVo.Devices;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -56,6 +57,15 @@ namespace EVTEREL
         private gsTicket ticketActual;
         private int TarifaActual = -1;
         private Action EmptyDelegate = delegate { };
+        // Backing fields of the custom events below and in the other parts.
+        private TarifaChangedHandler j;
+        private ClienteChangedHandler k;
+        private CrearArticuloHandler l;
+        private DisableUIHandler m;
+        private EnableUIHandler n;
+        private CobroButtonHandler q;
+        private CobroFastButtonHandler r;
+        private ChangeUserForceHandler t;
         public cVenta(Object theParent)
       : base(null)
         {
@@ -68,7 +78,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
             // Creamos nuestro contenido
-            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Edit;
+            this.gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Venta";
             this.HelpMessage = "HELPVENTA";
             // A static list is reset here, so creating a new sales screen discards the articles
@@ -115,7 +125,7 @@ namespace EVTEREL
             #region "Familias"
             gvFamilias = new gsAbstractEditGridView(this.Parent);
             gvFamilias.Clase = "Orange";
-            gvFamilias.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.ButtonsReadModeAI;
+            gvFamilias.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             gvFamilias.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeCustom;
             gvFamilias.Top = 10;
             gvFamilias.Left = 4;
@@ -150,7 +160,7 @@ namespace EVTEREL
 
             #region "Artículos"
             gvArticulos = new gsAbstractEditGridView(this.Parent);
-            gvArticulos.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.ButtonsReadMode;
+            gvArticulos.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             gvArticulos.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeCustom;
             gvArticulos.Top = 120;
             gvArticulos.Left = 4;
@@ -208,7 +218,7 @@ namespace EVTEREL
                 gvTicket.AllowDeleting = false;
             gvTicket.AllowSorting = true;
             gvTicket.ElementClass = "LightBlue";
-            gvTicket.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.ButtonsReadMode;
+            gvTicket.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             gvTicket.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeCustom;
             gvTicket.Top = 120;
             gvTicket.Left = 710;
@@ -234,7 +244,7 @@ namespace EVTEREL
             #endregion
             #region "Ticket Aparcados"
             gvAparcados = new gsAbstractEditGridView(this.Parent);
-            gvAparcados.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.ButtonsReadModeAI;
+            gvAparcados.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             gvAparcados.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeDescending;
             gvAparcados.Top = 600;
             gvAparcados.Left = 323;
@@ -332,7 +342,7 @@ namespace EVTEREL
             // Selección de un ticket para recuperarlo
             cPopup_Tickets newPop = new cPopup_Tickets(this.WindowParent);
             newPop.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Ticket");
-            newPop.CardKind = gsEnum.CardKind.WHITE;
+            newPop.CardKind = gsEnum.CardKind.Unbound;
             newPop.CardParent = this.WindowParent;
             if (newPop.CreateLayout("main") == true)
             {
@@ -348,7 +358,7 @@ namespace EVTEREL
                     ((Window)this.WindowParent).IsEnabled = false;
                     new gsAbstractMessage((Window)this.WindowParent)
                     {
-                        Kind = gsMessage.MensajeKind.Warning,
+                        Kind = gsMessage.MensajeKind.Alert,
                         Message = gsLanguaje.GetLanguajeString("Ticket asociado a otro usuario."),
                         StackTrace = ""
                     }.Run((Window)this.WindowParent);
@@ -402,7 +412,7 @@ namespace EVTEREL
                     {
                         new gsAbstractMessage(this.WindowParent)
                         {
-                            Kind = gsMessage.MensajeKind.Warning,
+                            Kind = gsMessage.MensajeKind.Alert,
                             Message = gsLanguaje.GetLanguajeString("Ticket bloqueado por otro usuario."),
                             StackTrace = ""
                         }.Run(this.WindowParent);
@@ -468,7 +478,6 @@ namespace EVTEREL
             }
         }
 
-        public delegate void ChangeUserItemClickHandler(object sender);
         public event ChangeUserItemClickHandler OnChangeUserItemClick;
         void gvCabecera_OnChangeUserItemClick(object sender)
         {
@@ -608,7 +617,7 @@ namespace EVTEREL
                         // Llamada a Popup Cambio Precio
                         cVenta_CambioPrecio newPop = new cVenta_CambioPrecio(this.WindowParent);
                         newPop.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en ticket");
-                        newPop.CardKind = gsEnum.CardKind.WHITE;
+                        newPop.CardKind = gsEnum.CardKind.Unbound;
                         newPop.CardParent = this.WindowParent;
                         newPop.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ti_CambioPrecioButtonClick);
                         // The popup runs modally, and the price is applied through the event
@@ -629,7 +638,7 @@ namespace EVTEREL
                         // Llamada a Popup Cambio Precio
                         cVenta_CambioPrecio newPop = new cVenta_CambioPrecio(this.WindowParent);
                         newPop.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en ticket");
-                        newPop.CardKind = gsEnum.CardKind.WHITE;
+                        newPop.CardKind = gsEnum.CardKind.Unbound;
                         newPop.CardParent = this.WindowParent;
                         newPop.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ta_CambioPrecioButtonClick);
                         newPop.CreateLayout("main");

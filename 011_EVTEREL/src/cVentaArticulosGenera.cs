@@ -14,6 +14,7 @@ using pellaVo.Data;
 using pellaVo.Persistence;
 using CustomViewLib;
 using CustomPrinterLib;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -47,7 +48,7 @@ namespace EVTEREL
         public cVentaArticulosGenera(object theParent) : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.WindowCard;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 660;
@@ -89,7 +90,7 @@ namespace EVTEREL
                 int ANCHO = ((882 / Propiedades.Rows.Count));
                 // The editor name and its data source id are both the property Codigo, which is
                 // how later code finds this grid again.
-                EditorAdd("main", gsEnum.EditorKindEnum.SimpleCheckGridView, Propiedades.Rows[j].Field<string>("Codigo"), null, 20 + i * ANCHO, 180, ANCHO-20, 370, Propiedades.Rows[j].Field<string>("Nombre"), GetDataSourceFindById(Propiedades.Rows[j].Field<string>("Codigo")), true, "");
+                EditorAdd("main", gsEnum.EditorKindEnum.ButtonsGrid, Propiedades.Rows[j].Field<string>("Codigo"), null, 20 + i * ANCHO, 180, ANCHO-20, 370, Propiedades.Rows[j].Field<string>("Nombre"), GetDataSourceFindById(Propiedades.Rows[j].Field<string>("Codigo")), true, "");
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridOrderMode = gsEnum.gsGridOrderModeEnum.List;
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridItemsType = "PermissionSimple";
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridCellsCanDecreaseSize = false;
@@ -100,7 +101,7 @@ namespace EVTEREL
                 // gives 214-pixel items.
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridItemsWidth = (ANCHO - 80);
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridItemsHeight = 46;
-                GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Fixed;
+                GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Selection;
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).FieldCodigo = GetDataSourceFindById(Propiedades.Rows[j].Field<string>("Codigo")).FieldCollectionFindByName("PV.Codigo");
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).FieldImage = null;
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).FieldOrder = null;

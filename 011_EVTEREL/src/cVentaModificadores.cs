@@ -3,13 +3,13 @@ using System.Data;
 
 using pellaVo;
 using pellaVo.Abstract;
-using pellaVo.Abstract.gsAbstractCommon;
+using static pellaVo.Abstract.gsAbstractCommon;
 using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 
 using pellaVo.WebServer.Client;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using EVTEREL;
 using pellaVo.WPF;
 
@@ -40,7 +40,7 @@ namespace EVTEREL
 		public cVentaModificadores(object theParent) : base(null)
 		{
 			base.WindowParent = theParent;
-            base.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.PreloadList;
+            base.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             base.HelpCaption = "";
             base.HelpMessage = "";
             base.CardHeight =660;
@@ -59,17 +59,17 @@ namespace EVTEREL
             base.FieldAdd("articulo", "Imagen", "DM_IMAGEN", false, true);
 
             //PESTAÑA MAIN
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.CARD_EDITOR_0, "Edd_Panel", null, 20, 60, 862, 110, null, null, "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Panel, "Edd_Panel", null, 20, 60, 862, 110, null, null, "DM_NOMBRE_60");
             base.GetDataViewFindById("main").EditorCollectionFindByName("Edd_Panel").LabelClass = "BorderlessBlack";
 
 
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.LABEL, "Edd_Codigo", null, 150, 60, 350, 60, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("articulo").FieldCollectionFindByName("Codigo"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Label, "Edd_Codigo", null, 150, 60, 350, 60, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("articulo").FieldCollectionFindByName("Codigo"), "DM_NOMBRE_60");
             base.GetDataViewFindById("main").EditorCollectionFindByName("Edd_Codigo").LabelClass = "LeftBigTransparent";
 
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.LABEL, "Edd_Nombre", null, 150, 120, 350, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("articulo").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Label, "Edd_Nombre", null, 150, 120, 350, gsLanguaje.GetLanguajeString("Nombre"), base.GetDataSourceFindById("articulo").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
             base.GetDataViewFindById("main").EditorCollectionFindByName("Edd_Nombre").LabelClass = "LeftNormalTransparent";
                        
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.IMAGE, "Edd_Imagen", null, 30, 60, 100, 90, null, base.GetDataSourceFindById("articulo").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Image, "Edd_Imagen", null, 30, 60, 100, 90, null, base.GetDataSourceFindById("articulo").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
 
 
             // Pos always matches i, so each group takes the next column from the left.
@@ -82,7 +82,7 @@ namespace EVTEREL
                 // too narrow and the width can go negative.
                 int ancho = 882 / MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows.Count;
                 //Etiqueta
-                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.GRIDVIEW_PERMISSION_SIMPLE, (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 180, ancho - 20, 330, (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Nombre"), base.GetDataSourceFindById(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")), true,""); 
+                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ButtonsGrid, (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 180, ancho - 20, 330, (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Nombre"), base.GetDataSourceFindById(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")), true,""); 
 
                 gsEditor editorTemp_1 = this.GetDataViewFindById("main").EditorCollectionFindByName((string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"));
 
@@ -94,7 +94,7 @@ namespace EVTEREL
                 editorTemp_1.GridRows = 6;
                 editorTemp_1.GridItemsWidth = ancho - 80;
                 editorTemp_1.GridItemsHeight = 46;
-                editorTemp_1.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.LANDSCAPE;
+                editorTemp_1.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Selection;
 
 
                 editorTemp_1.FieldCodigo = base.GetDataSourceFindById(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")).FieldCollectionFindByName("Codigo");
@@ -105,10 +105,10 @@ namespace EVTEREL
                 editorTemp_1.GridCanChangeValues = false;
 
                 //Desmarcar Todos
-                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.BUTTON_0, "BT_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 520, ancho - 20, 40, gsLanguaje.GetLanguajeString("Desmarcar todos"), null, false, "");
+                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "BT_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 520, ancho - 20, 40, gsLanguaje.GetLanguajeString("Desmarcar todos"), null, false, "");
                 // The action name is "BC_" plus the code; the execute handler removes that
                 // 3-character prefix to recover the code.
-                base.ActionAdd("main", 0, "BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), pellaVo.gsEnum.ToolBarAction.Custom_10, null);
+                base.ActionAdd("main", 0, "BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), pellaVo.gsEnum.ToolBarAction.Custom, null);
                 base.GetDataViewFindById("main").EditorCollectionFindByName("BT_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")).ActionOnClick = base.GetDataActionFindById("main").ActionCollectionFindByName("BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"));
 
                 Pos++;
@@ -120,7 +120,7 @@ namespace EVTEREL
         {
             switch (gsA.Action)
             {
-                case ToolBarAction.Custom_10:
+                case ToolBarAction.Custom:
                     {
                         // Any Custom_10 action is assumed to carry a 3-character prefix; a shorter
                         // Codigo throws here.
@@ -225,7 +225,7 @@ namespace EVTEREL
                     {
                         bool? Resultado = new gsAbstractMessage(this.WindowParent)
                         {
-                            Kind = pellaVo.gsMessage.MensajeKind.INFORMATION,
+                            Kind = pellaVo.gsMessage.MensajeKind.Information,
                             Message = gsLanguaje.GetLanguajeString("¿Desea eliminar los modificadores del artículo?."),
                             StackTrace = ""
                         }.Run(this.WindowParent);

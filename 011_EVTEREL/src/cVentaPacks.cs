@@ -9,11 +9,10 @@ using System.Windows.Media.Imaging;
 
 using pellaVo;
 using pellaVo.Abstract;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
-using InterchangeDataLib.V2013;
 using CustomViewLib;
 
 namespace EVTEREL
@@ -54,7 +53,7 @@ namespace EVTEREL
         {
             WindowParent = theParent;
 
-            gsGenericDataKind = gsGenericDataKindEnum.gsgdkQUERY;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             HelpCaption = "";
             HelpMessage = "";
@@ -72,7 +71,7 @@ namespace EVTEREL
         {
             gvFamilias = new gsAbstractEditGridView(Parent);
             gvFamilias.Clase = "Orange";
-            gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.BothCategoriesAndProducts;
+            gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvFamilias.GridOrderMode = gsGridOrderModeEnum.ogmBySpecifiedOrder;
             gvFamilias.Top = 70;
             gvFamilias.Left = 4;
@@ -93,7 +92,7 @@ namespace EVTEREL
             gvFamilias.CreateComponent();
 
             gvArticulos = new gsAbstractEditGridView(Parent);
-            gvArticulos.ButtonsGridMode = ButtonsGridModeEnum.OnlyProducts;
+            gvArticulos.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvArticulos.GridOrderMode = gsGridOrderModeEnum.ogmBySpecifiedOrder;
             gvArticulos.Top = 180;
             gvArticulos.Left = 4;
@@ -121,7 +120,7 @@ namespace EVTEREL
             gvTicket.AllowDeleting = false;
             gvTicket.AllowSorting = false;
             gvTicket.ElementClass = "LightBlue";
-            gvTicket.ButtonsGridMode = ButtonsGridModeEnum.OnlyProducts;
+            gvTicket.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             gvTicket.GridOrderMode = gsGridOrderModeEnum.ogmBySpecifiedOrder;
             gvTicket.Top = 180;
             gvTicket.Left = 700;
@@ -180,7 +179,7 @@ namespace EVTEREL
                     // again afterwards.
                     WindowParent.IsEnabled = false;
                     gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
-                    gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.YesNo;
+                    gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                     gsAMessage.Message = gsLanguaje.GetLanguajeString("¿Desea descatar los cambios realizados en el pack?");
                     gsAMessage.StackTrace = "";
                     bool? gsAMessageResponse = gsAMessage.Run(WindowParent);
@@ -652,7 +651,7 @@ namespace EVTEREL
             cVentaArticulosGenera Form = new cVentaArticulosGenera(WindowParent);
             Form.Master = row.Field<string>("Codigo");
             Form.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Diferenciación");
-            Form.CardKind = CardKind.Modal;
+            Form.CardKind = CardKind.Unbound;
             Form.CardParent = WindowParent;
 
             Form.CreateLayout("main");
@@ -700,7 +699,7 @@ namespace EVTEREL
                 {
                     WindowParent.IsEnabled = false;
                     gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
-                    gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.YesNo;
+                    gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                     gsAMessage.Message = gsLanguaje.GetLanguajeString("Ya ha completado este grupo del pack.");
                     gsAMessage.StackTrace = "";
                     gsAMessage.Run(WindowParent);
@@ -870,7 +869,7 @@ namespace EVTEREL
                             else
                             {
                                 gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
-                                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.OkCancel;
+                                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                                 gsAMessage.Message = gsLanguaje.GetLanguajeString("No se puede reducir la cantidad de packs");
                                 gsAMessage.StackTrace = "";
                                 gsAMessage.Run(WindowParent);
@@ -884,7 +883,7 @@ namespace EVTEREL
                         if (cTicket.IsPackGroupComplete(TicketDummy, TicketDummy.GetLineasTicket()[0], ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.GrupoPack))
                         {
                                 gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
-                                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.OkCancel;
+                                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                                 gsAMessage.Message = gsLanguaje.GetLanguajeString("Este grupo del pack, ya está completo.");
                                 gsAMessage.StackTrace = "";
                                 gsAMessage.Run(WindowParent);
@@ -898,7 +897,7 @@ namespace EVTEREL
                         else
                         {
                                 gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
-                                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.OkCancel;
+                                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                                 gsAMessage.Message = gsLanguaje.GetLanguajeString("Si desea eliminar la línea, utilice la opción Eliminar Línea.");
                                 gsAMessage.StackTrace = "";
                                 gsAMessage.Run(WindowParent);
@@ -927,7 +926,7 @@ namespace EVTEREL
 
                     cVentaModificadores Form = new cVentaModificadores(WindowParent);
                     Form.CardCaption = gsLanguaje.GetLanguajeString("Editar los modificadores del artículo");
-                    Form.CardKind = CardKind.Modal;
+                    Form.CardKind = CardKind.Unbound;
                     Form.CardParent = WindowParent;
                     Form.Master = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.CodigoArticulo;
                     Form.TicketActual = TicketDummy;
@@ -942,7 +941,7 @@ namespace EVTEREL
                     // after this case returns.
                     cVenta_TextoCocina ven = new cVenta_TextoCocina(WindowParent);
                     ven.CardCaption = gsLanguaje.GetLanguajeString("Modificar texto a cocina");
-                    ven.CardKind = CardKind.Modal;
+                    ven.CardKind = CardKind.Unbound;
                     ven.CardParent = WindowParent;
                     ven.VALOR = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina;
                     ven.NombreButtonClick += cIF_Ti1_NombreButtonClick;
@@ -970,7 +969,7 @@ namespace EVTEREL
             {
                 WindowParent.IsEnabled = false;
                 gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
-                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.YesNo;
+                gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                 gsAMessage.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar el texto a cocina?.");
                 gsAMessage.StackTrace = "";
                 bool? gsAMessageResponse = gsAMessage.Run(WindowParent);

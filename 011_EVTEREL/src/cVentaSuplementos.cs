@@ -3,11 +3,12 @@ using System.Data;
 using System.Collections.Generic;
 
 using pellaVo;
-using pellaVo.gsEnum;
-using pellaVo.gsMessage;
+using static pellaVo.gsEnum;
+using static pellaVo.gsMessage;
 using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -38,7 +39,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = gsGenericDataKindEnum.gsGDKConfig;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             this.HelpCaption = "";
             this.HelpMessage = "";
             this.CardHeight = 660;
@@ -56,7 +57,7 @@ namespace EVTEREL
             this.FieldAdd("suplementos", "Imagen", "DM_IMAGEN", false, false, "noimage.png");
             this.FieldAdd("suplementos", "Color", "", false, false, null);
 
-            this.EditorAdd("main", EditorKindEnum.TouchGrid, "Grv_Articulos", null, 20, 80, 614, 470, gsLanguaje.GetLanguajeString("Lista de Suplementos"), this.GetDataSourceFindById("suplementos"), true, "");
+            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 80, 614, 470, gsLanguaje.GetLanguajeString("Lista de Suplementos"), this.GetDataSourceFindById("suplementos"), true, "");
             gsEditor GP1 = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Articulos");
             GP1.GridOrderMode = gsGridOrderModeEnum.gsGOMGridCode;
             GP1.GridItemsType = "Articulo";
@@ -66,7 +67,7 @@ namespace EVTEREL
             GP1.GridRows = 4;
             GP1.GridItemsWidth = 95;
             GP1.GridItemsHeight = 105;
-            GP1.ButtonsGridMode = ButtonsGridModeEnum.gbgmStandardButtons;
+            GP1.ButtonsGridMode = ButtonsGridModeEnum.Selection;
             GP1.FieldCodigo = this.GetDataSourceFindById("suplementos").FieldCollectionFindByName("Codigo");
             GP1.FieldImage = this.GetDataSourceFindById("suplementos").FieldCollectionFindByName("Imagen");
             GP1.FieldSelected = this.GetDataSourceFindById("suplementos").FieldCollectionFindByName("Estado");
@@ -226,7 +227,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.gceMKError, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Error, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
             }
         }
 
@@ -261,7 +262,7 @@ namespace EVTEREL
             }
             catch (Exception ex)
             {
-                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.gceMKError, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
+                new gsAbstractMessage(WindowParent) { Kind = MensajeKind.Error, Message = ex.Message, StackTrace = ex.StackTrace }.Run(WindowParent);
             }
         }
 

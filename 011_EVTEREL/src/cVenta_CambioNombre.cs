@@ -19,7 +19,7 @@ namespace EVTEREL
 		{
 			WindowParent = theParent;
 
-			this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.DataEditor;
+			this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
 			this.HelpCaption = "";
 			this.HelpMessage = "";
 			this.CardHeight = 240;

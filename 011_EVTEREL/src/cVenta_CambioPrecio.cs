@@ -4,7 +4,7 @@ namespace EVTEREL
     using pellaVo;
     using pellaVo.Abstract;
     using pellaVo.Data;
-    using pellaVo.gsEnum;
+    using static pellaVo.gsEnum;
     using pellaVo.Persistence;
 
     /// <summary>
@@ -37,7 +37,7 @@ namespace EVTEREL
             : base(null)
         {
             this.WindowParent = theParent;
-            this.gsGenericDataKind = gsGenericDataKindEnum.gsGDNewData;
+            this.gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
 
@@ -51,7 +51,7 @@ namespace EVTEREL
 
             // Single numeric editor formatted by the "DM_MONEY" domain; its text is what button 0
             // converts to decimal.
-            EditorAdd("main", EditorKindEnum.gsETKeyNum, "Ed_Referencia", null, 20, 80, 160, 50, pellaVo.gsLanguaje.GetLanguajeString("Nuevo Precio"), null, "DM_MONEY");
+            EditorAdd("main", EditorKindEnum.Edit, "Ed_Referencia", null, 20, 80, 160, 50, pellaVo.gsLanguaje.GetLanguajeString("Nuevo Precio"), null, "DM_MONEY");
         }
 
         /// <summary>

@@ -1,12 +1,12 @@
 using pellaVo;
 using pellaVo.Abstract;
-using pellaVo.Abstract.gsAbstractCommon;
+using static pellaVo.Abstract.gsAbstractCommon;
 using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 
 using pellaVo.WebServer.Client;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -27,7 +27,7 @@ namespace EVTEREL
 			base.WindowParent = theParent;
             // Card is 420x360; the three editors below sit at tops 80, 150 and 220 with height 50
             // to fit inside it.
-            base.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.PreloadList;
+            base.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             base.HelpCaption = "";
             base.HelpMessage = "";
             base.CardHeight = 360;
@@ -42,10 +42,10 @@ namespace EVTEREL
             base.CreateFields();
 
             //// PESTAÑA MAIN
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.TEXTBOX, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Número de Comensales"), null, "DM_NUMERIC_0DEC");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Número de Comensales"), null, "DM_NUMERIC_0DEC");
             // The diners field allows no decimals; the total and tax fields allow two.
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.TEXTBOX, "Ed_Importe", null, 20, 150, 240, 50, gsLanguaje.GetLanguajeString("Importe Total"), null, "DM_NUMERIC_2DEC");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.TEXTBOX, "Ed_Imppuesto1", null, 20, 220, 240, 50, gsLanguaje.GetLanguajeString("Importe Imp.1"), null, "DM_NUMERIC_2DEC");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Importe", null, 20, 150, 240, 50, gsLanguaje.GetLanguajeString("Importe Total"), null, "DM_NUMERIC_2DEC");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Imppuesto1", null, 20, 220, 240, 50, gsLanguaje.GetLanguajeString("Importe Imp.1"), null, "DM_NUMERIC_2DEC");
         }
         public delegate bool FicheRepasButtonClickHandler(object sender, int ButtonId, string comensales, string total, string imp1);
 
@@ -88,7 +88,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(this.WindowParent)
                                 {
-                                    Kind = pellaVo.gsMessage.MensajeKind.INFORMATION,
+                                    Kind = pellaVo.gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("Los valores introducidos no son correctos."),
                                     StackTrace = ""
                                 }.Run(this.WindowParent);
@@ -99,7 +99,7 @@ namespace EVTEREL
                         {
                             new gsAbstractMessage(this.WindowParent)
                             {
-                                Kind = pellaVo.gsMessage.MensajeKind.INFORMATION,
+                                Kind = pellaVo.gsMessage.MensajeKind.Information,
                                 Message = gsLanguaje.GetLanguajeString("Rellene los dos valores."),
                                 StackTrace = ""
                             }.Run(this.WindowParent);

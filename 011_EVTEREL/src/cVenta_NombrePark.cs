@@ -25,7 +25,7 @@ namespace EVTEREL
         public cVenta_NombrePark(object theParent) : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Search;
+            gsGenericDataKind = gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 240;
@@ -36,7 +36,7 @@ namespace EVTEREL
         {
             base.CreateFields();
 
-            EditorAdd("main", gsEnum.EditorKindEnum.CardEdit, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Nombre"), null, "DM_CODIGO_20");
+            EditorAdd("main", gsEnum.EditorKindEnum.Edit, "Ed_Referencia", null, 20, 80, 240, 50, gsLanguaje.GetLanguajeString("Nombre"), null, "DM_CODIGO_20");
         }
 
         // Events
@@ -95,7 +95,7 @@ namespace EVTEREL
                     }
                     catch
                     {
-                        new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.OK, Message = gsLanguaje.GetLanguajeString("El valor introducido no es correcto."), StackTrace = "" }.Run(WindowParent);
+                        new gsAbstractMessage(WindowParent) { Kind = gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("El valor introducido no es correcto."), StackTrace = "" }.Run(WindowParent);
                         return false;
                     }
                 case 2: // TECLADO

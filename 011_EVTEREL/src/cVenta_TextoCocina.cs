@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using System;
 using System.Windows;
@@ -19,7 +19,7 @@ namespace EVTEREL
         public cVenta_TextoCocina(Object theParent) : base(null)
         {
             base.WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.System;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             HelpCaption = "";
             HelpMessage = "";
@@ -79,7 +79,7 @@ namespace EVTEREL
                     }
                     catch
                     {
-                        (new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Aviso, Message = gsLanguaje.GetLanguajeString("El valor introducido no es correcto."), StackTrace = "" }).Run(WindowParent);
+                        (new gsAbstractMessage(WindowParent) { Kind = pellaVo.gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("El valor introducido no es correcto."), StackTrace = "" }).Run(WindowParent);
                         ret = false;
                     }
                     break;

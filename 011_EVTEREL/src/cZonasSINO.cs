@@ -5,6 +5,7 @@ using pellaVo.Persistence;
 using pellaVo.WPF;
 using System;
 using System.Windows.Media;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -31,7 +32,7 @@ namespace EVTEREL
             Parent = pAP._ContentCanvas;
             ((System.Windows.Controls.Canvas)theParent).Children.Clear();
             ((System.Windows.Controls.Canvas)theParent).Children.Add(pAP);
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Local;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             HelpCaption = "Ayuda - ZONAS SI/NO";
             HelpMessage = "HELPZONASSINO";
         }
@@ -66,7 +67,7 @@ namespace EVTEREL
 
             // Anadimos la GridView
             eGV = new gsAbstractEditGridView(Parent);
-            eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.ModeCentralFull;
+            eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONE;
             eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.NoAuto;
             eGV.Top = 220;
             eGV.Left = 212;
@@ -153,7 +154,7 @@ namespace EVTEREL
                         if (ValorAnterior != eGV.Items[e].ItemCodigo)
                         {
                             gsAbstractMessage AM = new gsAbstractMessage(WindowParent);
-                            AM.Kind = pellaVo.gsMessage.MensajeKind.Confirmacion;
+                            AM.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                             AM.Message = gsLanguaje.GetLanguajeString("Ha cambiado la selección. ¿Desea guardar los cambios?");
                             AM.StackTrace = "";
                             if (AM.Run(WindowParent) == true)
@@ -182,7 +183,7 @@ namespace EVTEREL
                 }
             }
             gsAbstractMessage AM2 = new gsAbstractMessage(WindowParent);
-            AM2.Kind = pellaVo.gsMessage.MensajeKind.Aviso;
+            AM2.Kind = pellaVo.gsMessage.MensajeKind.Alert;
             AM2.Message = gsLanguaje.GetLanguajeString("Debe seleccionar primero una de las opciones.");
             AM2.StackTrace = "";
             AM2.Run(WindowParent);

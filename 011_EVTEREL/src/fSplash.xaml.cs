@@ -33,7 +33,7 @@ namespace EVTEREL
         public fSplash()
         {
             this.InitializeComponent();
-            if (gsCore.ApplicationTheme == gsCore.ApplicationThemeEnum.ThemeStandard)
+            if (gsCore.ApplicationTheme == gsCore.ApplicationThemeEnum.Gray)
             {
                 SplashImage.Source = loadBitmap(global::EVTEREL.Properties.Resources.inicio);
             }

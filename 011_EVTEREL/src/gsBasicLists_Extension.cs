@@ -36,7 +36,7 @@ namespace EVTEREL
             Parent = pAP._ContentCanvas;
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.List;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Ventas por Medios de Pago";
             this.HelpMessage = "HELPVENTASMEDIOSPAGO";
         }
@@ -56,13 +56,13 @@ namespace EVTEREL
             FieldAdd("main", "Unbound_Nombre_Medio", "DM_MEDIOSPAGO", false, true, true, "MEDIO");
 
             // Editores:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Date, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
             // Grids:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Datagrid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Medios"), GetDataSourceFindById("main"));
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Medios"), GetDataSourceFindById("main"));
             // Editores en Grid:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Medio", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Medio de Pago"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Medio"), "DM_MEDIOSPAGO");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), "DM_MONEY");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Medio", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Medio de Pago"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Medio"), "DM_MEDIOSPAGO");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), "DM_MONEY");
             // The amount column shows a running sum in the grid footer, labelled with the Total
             // text.
             GetDataViewFindById("main").EditorCollectionFindByName("Ed_Importe").ColumnOperationKind = pellaVo.Persistence.gsEditor.ColumnOperationKindEnum.Sum;
@@ -159,7 +159,7 @@ namespace EVTEREL
         {
             base.CreateActions(); //Crea bAdd, bEdit, bDel, bFirst, bPrev, bNext, bLast
             // Acciones lógicas:
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Other, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 
         //Creación de la barra de herramientas: a heredar
@@ -176,7 +176,7 @@ namespace EVTEREL
 
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.Other:
+                case gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":
@@ -287,7 +287,7 @@ namespace EVTEREL
             Parent = pAP._ContentCanvas;
             ((Canvas)theParent).Children.Clear();
             ((Canvas)theParent).Children.Add(pAP);
-            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.List;
+            this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
             this.HelpCaption = "Ayuda - Comparativa de Tarifas";
             this.HelpMessage = "HELPCOMPARATIVATARIFAS";
         }
@@ -307,20 +307,20 @@ namespace EVTEREL
             FieldAdd("main", "Margen", "DM_MONEY", false, true);
 
             // Editores:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboStaticData, "Ed_Tarifa1", null, 20, 70, 180, 50, gsLanguaje.GetLanguajeString("Tarifa 1"), null, "DM_TARIFAS");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboStaticData, "Ed_Tarifa2", null, 220, 70, 180, 50, gsLanguaje.GetLanguajeString("Tarifa 2"), null, "DM_TARIFAS");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Tarifa1", null, 20, 70, 180, 50, gsLanguaje.GetLanguajeString("Tarifa 1"), null, "DM_TARIFAS");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Tarifa2", null, 220, 70, 180, 50, gsLanguaje.GetLanguajeString("Tarifa 2"), null, "DM_TARIFAS");
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 420, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
 
             // Grids:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Datagrid, "Gr_Tarifas", null, 10, 130, 1000, 470, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("main"));
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Tarifas", null, 10, 130, 1000, 470, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("main"));
             // Editores en Grid:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Tarifa1", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Tarifa1"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa1"), "DM_MONEY");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Tarifa2", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Tarifa2"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa2"), "DM_MONEY");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Diferencia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Diferencia"), GetDataSourceFindById("main").FieldCollectionFindByName("Diferencia"), "DM_MONEY");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Margen", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("% Margen"), GetDataSourceFindById("main").FieldCollectionFindByName("Margen"), "DM_PERCENT_2DEC");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Familia"), "DM_NOMBRE_40", true);
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Tarifa1", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Tarifa1"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa1"), "DM_MONEY");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Tarifa2", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Tarifa2"), GetDataSourceFindById("main").FieldCollectionFindByName("Tarifa2"), "DM_MONEY");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Diferencia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("Diferencia"), GetDataSourceFindById("main").FieldCollectionFindByName("Diferencia"), "DM_MONEY");
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Margen", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 90, 0, gsLanguaje.GetLanguajeString("% Margen"), GetDataSourceFindById("main").FieldCollectionFindByName("Margen"), "DM_PERCENT_2DEC");
             // Ligar acciones:
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
 
@@ -346,7 +346,7 @@ namespace EVTEREL
         {
             base.CreateActions(); //Crea bAdd, bEdit, bDel, bFirst, bPrev, bNext, bLast
             // Acciones lógicas:
-            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Other, "main");
+            ActionAdd("main", 0, "Bt_ButtonTicketsFiltro", "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 
         //Creación de la barra de herramientas: a heredar
@@ -363,7 +363,7 @@ namespace EVTEREL
 
             switch (gsA.Action)
             {
-                case gsEnum.ToolBarAction.Other:
+                case gsEnum.ToolBarAction.Custom:
                     switch (gsA.Codigo)
                     {
                         case "Bt_ButtonTicketsFiltro":
@@ -380,7 +380,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(WindowParent)
                                 {
-                                    Kind = gsMessage.MensajeKind.OK,
+                                    Kind = gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("Seleccione correctamente la Tarifa1 y la Tarifa2"),
                                     StackTrace = ""
                                 }.Run(WindowParent);
@@ -459,7 +459,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = gsMessage.MensajeKind.ERROR,
+                    Kind = gsMessage.MensajeKind.Error,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 }.Run(WindowParent);
@@ -547,7 +547,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(WindowParent)
                 {
-                    Kind = gsMessage.MensajeKind.ERROR,
+                    Kind = gsMessage.MensajeKind.Error,
                     Message = ex.Message,
                     StackTrace = ex.StackTrace
                 }.Run(WindowParent);

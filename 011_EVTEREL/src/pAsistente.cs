@@ -175,20 +175,20 @@ namespace EVTEREL
             // Plus or Profesional, or an unknown server, leaves the image without a source.
             switch (EVTEREL.cCore._Server)
             {
-                case (int)EVTEREL.cCore.Servers.SERVER_CLOUD:
+                case (int)pellaVo.gsEnum.ServerEnum.CLIENT:
                     switch (EVTEREL.cCore._Version)
                     {
-                        case (int)EVTEREL.cCore.Edition.EDITION_PLUS:
+                        case (int)pellaVo.gsEnum.VersionEnum.BASIC:
                             this._ContentImageLogotipo.Source = (System.Windows.Media.ImageSource)pellaVo.WPF.gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal);
                             break;
 
-                        case (int)EVTEREL.cCore.Edition.EDITION_PROFESIONAL:
+                        case (int)pellaVo.gsEnum.VersionEnum.FULL:
                             this._ContentImageLogotipo.Source = (System.Windows.Media.ImageSource)pellaVo.WPF.gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal_P);
                             break;
                     }
                     break;
 
-                case (int)EVTEREL.cCore.Servers.SERVER_LOCAL:
+                case (int)pellaVo.gsEnum.ServerEnum.SERVER:
                     this._ContentImageLogotipo.Source = (System.Windows.Media.ImageSource)pellaVo.WPF.gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal_S);
                     break;
             }
@@ -314,7 +314,7 @@ namespace EVTEREL
             this._ContentButtonKeyboard.ItemImage = gsCore.Command_Keyboard;
             this._ContentButtonKeyboard.ItemText = pellaVo.gsLanguaje.GetLanguajeString("Teclado");
             // Toggle mode keeps the keyboard button visually pressed while it is active.
-            this._ContentButtonKeyboard.GridViewMode = pellaVo.gsEnum.ButtonsGridModeEnum.ButtonsGridMode_Toogle;
+            this._ContentButtonKeyboard.GridViewMode = pellaVo.gsEnum.ButtonsGridModeEnum.Selection;
             myIbuttonKeyboard.EndInit();
             this.PosicionaLeftTop(this._ContentButtonKeyboard, 220, 680);
             this._ContentCanvas.Children.Add(this._ContentButtonKeyboard);
@@ -371,7 +371,7 @@ namespace EVTEREL
             // In the Plus edition the differentiation answer is forced to "N" every time the
             // layout is built, because the navigation for this edition never shows the page that
             // asks for it.
-            if (cCore._Version == (int)cCore.Edition.EDITION_PLUS)
+            if (cCore._Version == (int)pellaVo.gsEnum.VersionEnum.BASIC)
             {
                 pellaVo.Data.gsConfigData.SetConfig("CLNT", "DIFERENCIACIONESSINO", "N");
             }
@@ -459,7 +459,7 @@ namespace EVTEREL
                 // On Bienvenida, exiting removes the stored language so that it is asked for again
                 // on the next start, as the message tells the user.
                 pellaVo.Abstract.gsAbstractMessage fMsg = new pellaVo.Abstract.gsAbstractMessage(this.WindowOwner);
-                fMsg.Kind = pellaVo.gsMessage.MensajeKind.mkYESNO;
+                fMsg.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                 fMsg.Message = pellaVo.gsLanguaje.GetLanguajeString("Si sale ahora del programa, al reiniciarlo, le volverá a solicitar la selección de idioma.\n¿Desea realmente salir?");
                 fMsg.StackTrace = "";
 
@@ -510,7 +510,7 @@ namespace EVTEREL
                 // The Plus edition never shows the product-option pages 14 to 23. From Medios it
                 // jumps straight to Tarifas. This matches Previous, which jumps back from Tarifas
                 // to Medios.
-                case (int)cCore.Edition.EDITION_PLUS:
+                case (int)pellaVo.gsEnum.VersionEnum.BASIC:
                     switch (PageActual)
                     {
                         case Fichas.Medios:
@@ -529,7 +529,7 @@ namespace EVTEREL
                     }
                     break;
 
-                case (int)cCore.Edition.EDITION_PROFESIONAL:
+                case (int)pellaVo.gsEnum.VersionEnum.FULL:
                     switch (this.PageActual)
                     {
                         case Fichas.MultiTPV:
@@ -655,7 +655,7 @@ namespace EVTEREL
 
             switch (cCore._Version)
             {
-                case (int)cCore.Edition.EDITION_PLUS:
+                case (int)pellaVo.gsEnum.VersionEnum.BASIC:
                     switch (PageActual)
                     {
                         case Fichas.Tarifas:
@@ -674,7 +674,7 @@ namespace EVTEREL
                     }
                     break;
 
-                case (int)cCore.Edition.EDITION_PROFESIONAL:
+                case (int)pellaVo.gsEnum.VersionEnum.FULL:
                     switch (this.PageActual)
                     {
                         // Going back from a yes/no page lands on the previous detail page only
@@ -1143,8 +1143,8 @@ namespace EVTEREL
                     // leaving ConfigSQL needs no CanClose check.
                     switch (cCore.GetLicenseKind())
                     {
-                        case pellaVo.gsUniqueID.Product.SIOPOS_COMUNIDAD:
-                        case pellaVo.gsUniqueID.Product.SIOPOS_AUTONOMO:
+                        case pellaVo.gsUniqueID.Product.ProServerDemo:
+                        case pellaVo.gsUniqueID.Product.ProServerRetail:
                             SetButtonsNavigation(false, false);
                             break;
 
@@ -1457,20 +1457,20 @@ namespace EVTEREL
         {
             switch (EVTEREL.cCore._Server)
             {
-                case (int)EVTEREL.cCore.Servers.SERVER_CLOUD:
+                case (int)pellaVo.gsEnum.ServerEnum.CLIENT:
                     switch (EVTEREL.cCore._Version)
                     {
-                        case (int)EVTEREL.cCore.Edition.EDITION_PLUS:
+                        case (int)pellaVo.gsEnum.VersionEnum.BASIC:
                             this._ContentImageLogotipo.Source = (System.Windows.Media.ImageSource)pellaVo.WPF.gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal);
                             break;
 
-                        case (int)EVTEREL.cCore.Edition.EDITION_PROFESIONAL:
+                        case (int)pellaVo.gsEnum.VersionEnum.FULL:
                             this._ContentImageLogotipo.Source = (System.Windows.Media.ImageSource)pellaVo.WPF.gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal_P);
                             break;
                     }
                     break;
 
-                case (int)EVTEREL.cCore.Servers.SERVER_LOCAL:
+                case (int)pellaVo.gsEnum.ServerEnum.SERVER:
                     this._ContentImageLogotipo.Source = (System.Windows.Media.ImageSource)pellaVo.WPF.gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal_S);
                     break;
             }
@@ -1494,13 +1494,13 @@ namespace EVTEREL
                     {
                         switch (cCore.GetLicenseKind())
                         {
-                            case pellaVo.gsUniqueID.Product.SIOPOS_COMUNIDAD:
-                            case pellaVo.gsUniqueID.Product.SIOPOS_AUTONOMO:
+                            case pellaVo.gsUniqueID.Product.ProServerDemo:
+                            case pellaVo.gsUniqueID.Product.ProServerRetail:
                                 Run((int)Fichas.ConfigSQL);
                                 return;
 
-                            case pellaVo.gsUniqueID.Product.SIOPOS_PLUS:
-                            case pellaVo.gsUniqueID.Product.SIOPOS_PROFESIONAL:
+                            case pellaVo.gsUniqueID.Product.ProDemo:
+                            case pellaVo.gsUniqueID.Product.ProRetail:
                                 Run((int)Fichas.MultiTPV);
                                 return;
                         }
@@ -1521,13 +1521,13 @@ namespace EVTEREL
                         pellaVo.gsUniqueID.Product myPRODUCT = cCore.GetLicenseKind();
                         switch (myPRODUCT)
                         {
-                            case pellaVo.gsUniqueID.Product.SIOPOS_COMUNIDAD:
-                            case pellaVo.gsUniqueID.Product.SIOPOS_AUTONOMO:
+                            case pellaVo.gsUniqueID.Product.ProServerDemo:
+                            case pellaVo.gsUniqueID.Product.ProServerRetail:
                                 Run((int)Fichas.ConfigSQL);
                                 break;
 
-                            case pellaVo.gsUniqueID.Product.SIOPOS_PLUS:
-                            case pellaVo.gsUniqueID.Product.SIOPOS_PROFESIONAL:
+                            case pellaVo.gsUniqueID.Product.ProDemo:
+                            case pellaVo.gsUniqueID.Product.ProRetail:
                                 Run((int)Fichas.MultiTPV);
                                 break;
 
@@ -1554,13 +1554,13 @@ namespace EVTEREL
                     {
                         switch (cCore.GetLicenseKind())
                         {
-                            case pellaVo.gsUniqueID.Product.SIOPOS_COMUNIDAD:
-                            case pellaVo.gsUniqueID.Product.SIOPOS_AUTONOMO:
+                            case pellaVo.gsUniqueID.Product.ProServerDemo:
+                            case pellaVo.gsUniqueID.Product.ProServerRetail:
                                 Run((int)Fichas.ConfigSQL);
                                 return;
 
-                            case pellaVo.gsUniqueID.Product.SIOPOS_PLUS:
-                            case pellaVo.gsUniqueID.Product.SIOPOS_PROFESIONAL:
+                            case pellaVo.gsUniqueID.Product.ProDemo:
+                            case pellaVo.gsUniqueID.Product.ProRetail:
                                 Run((int)Fichas.MultiTPV);
                                 return;
                         }

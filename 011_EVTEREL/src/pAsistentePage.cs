@@ -5,6 +5,7 @@ using System.Windows.Shapes;
 using pellaVo.WPF;
 using pellaVo.Persistence;
 using pellaVo.Data;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -96,13 +97,13 @@ namespace EVTEREL
             _ContentLabelLine.Height = 3;
 
 
-            // Any theme other than Dark or Light leaves the line with no fill, so it is not drawn.
+            // Any theme other than Blue or Gray leaves the line with no fill, so it is not drawn.
             switch (gsCore.ApplicationTheme)
             {
-                case gsCore.ApplicationThemeEnum.Dark:
+                case gsCore.ApplicationThemeEnum.Blue:
                     _ContentLabelLine.Fill = new SolidColorBrush(Colors.White);
                     break;
-                case gsCore.ApplicationThemeEnum.Light:
+                case gsCore.ApplicationThemeEnum.Gray:
                     _ContentLabelLine.Fill = new SolidColorBrush(Colors.Black);
                     break;
             }
@@ -126,10 +127,10 @@ namespace EVTEREL
                     _ContentLabel.Height = 50;
                     switch (gsCore.ApplicationTheme)
                     {
-                        case gsCore.ApplicationThemeEnum.Dark:
+                        case gsCore.ApplicationThemeEnum.Blue:
                             _ContentLabel.Foreground = new SolidColorBrush(Colors.White);
                             break;
-                        case gsCore.ApplicationThemeEnum.Light:
+                        case gsCore.ApplicationThemeEnum.Gray:
                             _ContentLabel.Foreground = new SolidColorBrush(Colors.Black);
                             break;
                     }

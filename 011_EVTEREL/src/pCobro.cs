@@ -13,10 +13,8 @@ using System.Windows.Threading;
 using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Nano;
-using pellaVo.Automation;
 using System.Diagnostics;
-using HZCustomView;
-using HZCustomPrinter;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -262,7 +260,7 @@ namespace EVTEREL
             this._ContentButtonKeyboard.ItemCodigo = "0";
             this._ContentButtonKeyboard.ItemImage = gsCore.Command_Keyboard;
             this._ContentButtonKeyboard.ItemText = gsLanguaje.GetLanguajeString("Teclado");
-            this._ContentButtonKeyboard.GridViewMode = pellaVo.gsEnum.ButtonsGridModeEnum.BUTTONS_MENU;
+            this._ContentButtonKeyboard.GridViewMode = pellaVo.gsEnum.ButtonsGridModeEnum.Selection;
             this._ContentButtonKeyboard.EndInit();
 
             this.PosicionaLeftTop(this._ContentButtonKeyboard, 220, 680);
@@ -545,7 +543,7 @@ namespace EVTEREL
                                 // re-enabled afterwards, so it takes no input behind the dialog.
                                 this.WindowOwner.IsEnabled = false;
                                 gsAbstractMessage gsaMessage = new gsAbstractMessage(this.WindowOwner);
-                                gsaMessage.Kind = gsMessage.MensajeKind.WARNING;
+                                gsaMessage.Kind = gsMessage.MensajeKind.Alert;
                                 gsaMessage.Message = gsLanguaje.GetLanguajeString("El ticket actual no contiene líneas.");
                                 gsaMessage.StackTrace = "";
                                 gsaMessage.Run(this.WindowOwner);
@@ -557,7 +555,7 @@ namespace EVTEREL
                         {
                             this.WindowOwner.IsEnabled = false;
                             gsAbstractMessage gsaMessage = new gsAbstractMessage(this.WindowOwner);
-                            gsaMessage.Kind = gsMessage.MensajeKind.WARNING;
+                            gsaMessage.Kind = gsMessage.MensajeKind.Alert;
                             gsaMessage.Message = gsLanguaje.GetLanguajeString("El ticket nuevo no contiene líneas.");
                             gsaMessage.StackTrace = "";
                             gsaMessage.Run(this.WindowOwner);
@@ -568,7 +566,7 @@ namespace EVTEREL
                     {
                         this.WindowOwner.IsEnabled = false;
                         gsAbstractMessage gsaMessage = new gsAbstractMessage(this.WindowOwner);
-                        gsaMessage.Kind = gsMessage.MensajeKind.WARNING;
+                        gsaMessage.Kind = gsMessage.MensajeKind.Alert;
                         gsaMessage.Message = gsLanguaje.GetLanguajeString("El ticket nuevo no contiene líneas.");
                         gsaMessage.StackTrace = "";
                         gsaMessage.Run(this.WindowOwner);
@@ -768,7 +766,7 @@ namespace EVTEREL
         {
             bool? retMessageVal = new gsAbstractMessage(this.WindowOwner)
             {
-                Kind = gsMessage.MensajeKind.QUERY,
+                Kind = gsMessage.MensajeKind.Custom,
                 Message = gsLanguaje.GetLanguajeString("¿Desea volver a la pantalla de venta?"),
                 StackTrace = ""
             }.Run(this);
@@ -857,7 +855,7 @@ namespace EVTEREL
                 else
                 {
                     gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowOwner);
-                    gsAM.Kind = gsMessage.MensajeKind.WARNING;
+                    gsAM.Kind = gsMessage.MensajeKind.Alert;
                     gsAM.Message = gsLanguaje.GetLanguajeString("No puede dividir un ticket si ha introducido líneas de pago.");
                     gsAM.StackTrace = "";
                     gsAM.Run(this.WindowOwner);
@@ -881,7 +879,7 @@ namespace EVTEREL
             {
                 new gsAbstractMessage(this.WindowOwner)
                 {
-                    Kind = gsMessage.MensajeKind.WARNING,
+                    Kind = gsMessage.MensajeKind.Alert,
                     Message = gsLanguaje.GetLanguajeString("No tiene permisos para aplicar descuentos."),
                     StackTrace = ""
                 }.Run(this.WindowOwner);

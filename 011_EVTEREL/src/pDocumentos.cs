@@ -11,13 +11,14 @@ using Microsoft.Win32;
 using System.Xml.Serialization;
 
 using pellaVo;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.Abstract;
 using pellaVo.Devices;
 using pellaVo.WPF;
 using pellaVo.Persistence;
 
 using EVTEREL.Properties;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -260,7 +261,7 @@ namespace EVTEREL
             _ContentButtonKeyboard.ItemImage = gsCore.Command_Keyboard;
             _ContentButtonKeyboard.ItemText = gsLanguaje.GetLanguajeString("Teclado");
             // Toggle mode lets ItemActive show whether the virtual keyboard is on.
-            _ContentButtonKeyboard.GridViewMode = ButtonsGridModeEnum.Toggle;
+            _ContentButtonKeyboard.GridViewMode = ButtonsGridModeEnum.Selection;
             _ContentButtonKeyboard.EndInit();
             PosicionaLeftTop( _ContentButtonKeyboard, 220, 680 );
             _ContentCanvas.Children.Add( _ContentButtonKeyboard );

@@ -1,7 +1,7 @@
 using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using System;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace EVTEREL
         {
             windowWidth = 500;
             windowHeight = 520;
-            Kind = CardKind.Popup;
+            Kind = CardKind.Unbound;
         }
 
         override public void EndInit()
@@ -72,7 +72,7 @@ namespace EVTEREL
             TheGridView.GridItemsHeight = 80;
             TheGridView.GridCanChangeValues = false;
             TheGridView.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.NoAuto;
-            TheGridView.ButtonsGridMode = ButtonsGridModeEnum.ModeLeft;
+            TheGridView.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             TheGridView.Left = 10;
             TheGridView.Top = 60;
             TheGridView.EndInit();
@@ -177,7 +177,7 @@ namespace EVTEREL
                 {
                     // The message result is nullable; a null answer is treated as "no", so the log
                     // window opens only on an explicit yes.
-                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Confirmacion, Message = gsLanguaje.GetLanguajeString("Proceso de exportación finalizado correctamente."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
+                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("Proceso de exportación finalizado correctamente."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
                     {
                         gsWindowCardViewLog win = new gsWindowCardViewLog(TheCallerWindow);
                         win.BeginInit();
@@ -189,7 +189,7 @@ namespace EVTEREL
                 }
                 else
                 {
-                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Aviso, Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de exportación."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
+                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de exportación."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
                     {
                         gsWindowCardViewLog win = new gsWindowCardViewLog(TheCallerWindow);
                         win.BeginInit();
@@ -214,7 +214,7 @@ namespace EVTEREL
                 TheExport.Filename = filename;
                 if (TheExport.DoAction() == 0)
                 {
-                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Confirmacion, Message = gsLanguaje.GetLanguajeString("Proceso de exportación finalizado correctamente."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
+                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("Proceso de exportación finalizado correctamente."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
                     {
                         gsWindowCardViewLog win = new gsWindowCardViewLog(TheCallerWindow);
                         win.BeginInit();
@@ -226,7 +226,7 @@ namespace EVTEREL
                 }
                 else
                 {
-                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Aviso, Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de exportación."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
+                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de exportación."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
                     {
                         gsWindowCardViewLog win = new gsWindowCardViewLog(TheCallerWindow);
                         win.BeginInit();
@@ -260,7 +260,7 @@ namespace EVTEREL
                 {
                     if (TheExport.DoInternalTableAction(GeneralTable) == 0)
                     {
-                        if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Confirmacion, Message = gsLanguaje.GetLanguajeString("Proceso de exportación finalizado correctamente."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
+                        if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("Proceso de exportación finalizado correctamente."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
                         {
                             gsWindowCardViewLog win = new gsWindowCardViewLog(TheCallerWindow);
                             win.BeginInit();
@@ -272,7 +272,7 @@ namespace EVTEREL
                     }
                     else
                     {
-                        if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Aviso, Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de exportación."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
+                        if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de exportación."), StackTrace = "" }).Run(TheCallerWindow) ?? false))
                         {
                             gsWindowCardViewLog win = new gsWindowCardViewLog(TheCallerWindow);
                             win.BeginInit();
@@ -285,7 +285,7 @@ namespace EVTEREL
                 }
                 else
                 {
-                    (new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Aviso, Message = gsLanguaje.GetLanguajeString("No se ha podigo generar la tabla interna de tarifas."), StackTrace = "" }).Run(TheCallerWindow);
+                    (new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("No se ha podigo generar la tabla interna de tarifas."), StackTrace = "" }).Run(TheCallerWindow);
                 }
             }
         }
@@ -312,13 +312,13 @@ namespace EVTEREL
                 // treats as "do nothing".
                 if (fi.Exists == true)
                 {
-                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Aviso, Message = gsLanguaje.GetLanguajeString("El archivo ya existe. Si continúa se sobreescribirá.\n¿Desea continuar?"), StackTrace = "" }).Run(TheCallerWindow) ?? false) == true)
+                    if ((((gsAbstractMessage)new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("El archivo ya existe. Si continúa se sobreescribirá.\n¿Desea continuar?"), StackTrace = "" }).Run(TheCallerWindow) ?? false) == true)
                     {
                         fi.Delete();
                     }
                     else
                     {
-                        (new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Aviso, Message = gsLanguaje.GetLanguajeString("Proceso de selección del archivo cancelado."), StackTrace = "" }).Run(TheCallerWindow);
+                        (new gsAbstractMessage(TheCallerWindow) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("Proceso de selección del archivo cancelado."), StackTrace = "" }).Run(TheCallerWindow);
                         return null;
                     }
                 }

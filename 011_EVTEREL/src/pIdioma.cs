@@ -55,22 +55,22 @@ namespace EVTEREL
                 #region Imagen de 640
                 _ContentImageLogotipo = new Image();
                 RenderOptions.SetBitmapScalingMode(_ContentImageLogotipo, BitmapScalingMode.HighQuality);
-                // The logo depends on the server kind, and for MySQL also on the edition. Any
+                // The logo depends on the server kind, and for CLIENT also on the edition. Any
                 // other combination leaves the image without a source, though it is still placed.
                 switch(cCore._Server)
                 {
-                    case (int)gsCore.gsServer.gsSMySQL:
+                    case (int)pellaVo.gsEnum.ServerEnum.CLIENT:
                         switch (cCore._Version)
                         {
-                            case cCoreEVTEREL._gsVersion.Basic:
+                            case (int)pellaVo.gsEnum.VersionEnum.BASIC:
                                 _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal400);
                                 break;
-                            case cCoreEVTEREL._gsVersion.Pro:
+                            case (int)pellaVo.gsEnum.VersionEnum.FULL:
                                 _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal400_P);
                                 break;
                         }
                         break;
-                    case (int)gsCore.gsServer.gsSSQLite:
+                    case (int)pellaVo.gsEnum.ServerEnum.SERVER:
                         _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal400_S);
                         break;
                 }

@@ -33,7 +33,7 @@ namespace EVTEREL
         {
             windowWidth = 500;
             windowHeight = 520;
-            this.Kind = gsEnum.CardKind.ccForm;
+            this.Kind = gsEnum.CardKind.Unbound;
         }
 
         public override void EndInit()
@@ -81,7 +81,7 @@ namespace EVTEREL
             _Eliminarx.GridItemsHeight = 80;
             _Eliminarx.GridCanChangeValues = false;
             _Eliminarx.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.NoScroller;
-            _Eliminarx.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Textless;
+            _Eliminarx.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
 
             _Eliminarx.Left = 10;
             _Eliminarx.Top = 60;
@@ -198,7 +198,7 @@ namespace EVTEREL
                     bool? _result;
                     _result = new gsAbstractMessage(this.TheCallerWindow)
                     {
-                        Kind = gsMessage.MensajeKind.MBK_QUESTION_YESNO,
+                        Kind = gsMessage.MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("Proceso de importación finalizado correctamente.\n¿Desea ver el log?"),
                         StackTrace = ""
                     }.Run(this.TheCallerWindow);
@@ -221,7 +221,7 @@ namespace EVTEREL
                     bool? _result;
                     _result = new gsAbstractMessage(this.TheCallerWindow)
                     {
-                        Kind = gsMessage.MensajeKind.MBK_ERROR,
+                        Kind = gsMessage.MensajeKind.Error,
                         Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de importación.\n¿Desea ver el log?"),
                         StackTrace = ""
                     }.Run(this.TheCallerWindow);
@@ -257,7 +257,7 @@ namespace EVTEREL
                     bool? _result;
                     _result = new gsAbstractMessage(this.TheCallerWindow)
                     {
-                        Kind = gsMessage.MensajeKind.MBK_QUESTION_YESNO,
+                        Kind = gsMessage.MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("Proceso de importación finalizado correctamente.\n¿Desea ver el log?"),
                         StackTrace = ""
                     }.Run(this.TheCallerWindow);
@@ -277,7 +277,7 @@ namespace EVTEREL
                     bool? _result;
                     _result = new gsAbstractMessage(this.TheCallerWindow)
                     {
-                        Kind = gsMessage.MensajeKind.MBK_ERROR,
+                        Kind = gsMessage.MensajeKind.Error,
                         Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de importación.\n¿Desea ver el log?"),
                         StackTrace = ""
                     }.Run(this.TheCallerWindow);
@@ -313,7 +313,7 @@ namespace EVTEREL
                     bool? _result;
                     _result = new gsAbstractMessage(this.TheCallerWindow)
                     {
-                        Kind = gsMessage.MensajeKind.MBK_QUESTION_YESNO,
+                        Kind = gsMessage.MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("Proceso de importación finalizado correctamente.\n¿Desea ver el log?"),
                         StackTrace = ""
                     }.Run(this.TheCallerWindow);
@@ -333,7 +333,7 @@ namespace EVTEREL
                     bool? _result;
                     _result = new gsAbstractMessage(this.TheCallerWindow)
                     {
-                        Kind = gsMessage.MensajeKind.MBK_ERROR,
+                        Kind = gsMessage.MensajeKind.Error,
                         Message = gsLanguaje.GetLanguajeString("Ha fallado el proceso de importación.\n¿Desea ver el log?"),
                         StackTrace = ""
                     }.Run(this.TheCallerWindow);

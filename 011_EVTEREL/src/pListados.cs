@@ -4,9 +4,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using pellaVo;
 using pellaVo.Abstract;
-using pellaVo.enumerados;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo.WPF;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -503,7 +503,7 @@ namespace EVTEREL
             _ContentButtonKeyboard.ItemCodigo = "0";
             _ContentButtonKeyboard.ItemImage = gsCore.Command_Keyboard;
             _ContentButtonKeyboard.ItemText = gsLanguaje.GetLanguajeString("Teclado");
-            _ContentButtonKeyboard.GridViewMode = ButtonsGridModeEnum.RadioButton;
+            _ContentButtonKeyboard.GridViewMode = ButtonsGridModeEnum.Selection;
             _ContentButtonKeyboard.EndInit();
             PosicionaLeftTop(_ContentButtonKeyboard, 220, 680);
             _ContentCanvas.Children.Add(_ContentButtonKeyboard);

@@ -12,10 +12,10 @@ using System.Windows.Media;
 using pellaVo.Abstract;
 using pellaVo.Devices;
 using System.Windows.Input;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using pellaVo.Dialog;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -207,7 +207,7 @@ namespace EVTEREL
 			_ContentButtonKeyboard.ItemCodigo	= "0";
 			_ContentButtonKeyboard.ItemImage	= gsCore.Command_Keyboard;
 			_ContentButtonKeyboard.ItemText		= gsLanguaje.GetLanguajeString("Teclado");
-			_ContentButtonKeyboard.GridViewMode		= ButtonsGridModeEnum.kMultipleSelect;
+			_ContentButtonKeyboard.GridViewMode		= ButtonsGridModeEnum.Selection;
 			_ContentButtonKeyboard.EndInit();
 			PosicionaLeftTop( _ContentButtonKeyboard , 220d , 680d );
 			_ContentCanvas.Children.Add( _ContentButtonKeyboard );
@@ -232,7 +232,7 @@ namespace EVTEREL
 			_ContentButtonActualizar.ItemCodigo				= "0";
 			_ContentButtonActualizar.ItemImage				= gsCore.Command_Actualizar;
 			_ContentButtonActualizar.ItemText				= gsLanguaje.GetLanguajeString("Actualizar");
-			_ContentButtonActualizar.GridViewMode			= ButtonsGridModeEnum.kMultipleSelect;
+			_ContentButtonActualizar.GridViewMode			= ButtonsGridModeEnum.Selection;
 			_ContentButtonActualizar.EndInit();
 			PosicionaLeftTop( _ContentButtonActualizar , 320D , 680D );
 			_ContentCanvas.Children.Add( _ContentButtonActualizar );
@@ -339,7 +339,7 @@ namespace EVTEREL
 			WindowOwner.IsEnabled						= false;
 			cRegistroAct RegistroAct					= new cRegistroAct(WindowOwner);
 			RegistroAct.CardCaption						= gsLanguaje.GetLanguajeString("Actualizar EVTEREL/one a EVTEREL/pro.");
-			RegistroAct.CardKind						= CardKind.kCustom;
+			RegistroAct.CardKind						= CardKind.Unbound;
 			RegistroAct.CardParent						= WindowOwner;
 			RegistroAct.CreateLayout( "main" );					
 			RegistroAct.Close();
@@ -592,7 +592,7 @@ namespace EVTEREL
 		{
 			if( gsTypes.GetCardCodeKind( cadena ) != CardCodeKindEnum.kCodeEmployee )
 			{
-				gsAbstractMessage message							= new gsAbstractMessage( ( object ) WindowOwner ) { Kind = gsMessage.MensajeKind.Warning , Message = gsLanguaje.GetLanguajeString( "La tarjeta no continene una codificación válida para empleados." ) , StackTrace = "" };
+				gsAbstractMessage message							= new gsAbstractMessage( ( object ) WindowOwner ) { Kind = gsMessage.MensajeKind.Alert , Message = gsLanguaje.GetLanguajeString( "La tarjeta no continene una codificación válida para empleados." ) , StackTrace = "" };
 				message.Run( WindowOwner );
 
 				return;
@@ -609,7 +609,7 @@ namespace EVTEREL
 			}
 			else
 			{
-				gsAbstractMessage message							= new gsAbstractMessage( ( object ) WindowOwner ) { Kind = gsMessage.MensajeKind.Warning , Message = gsLanguaje.GetLanguajeString( "La tarjeta no corresponde a ningún empleado." ) , StackTrace = "" };
+				gsAbstractMessage message							= new gsAbstractMessage( ( object ) WindowOwner ) { Kind = gsMessage.MensajeKind.Alert , Message = gsLanguaje.GetLanguajeString( "La tarjeta no corresponde a ningún empleado." ) , StackTrace = "" };
 				message.Run( WindowOwner );
 
 				cLOG.ClearTypedPassword();

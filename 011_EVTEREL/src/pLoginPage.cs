@@ -86,10 +86,10 @@ namespace EVTEREL
             // nothing.
             switch (gsCore.ApplicationTheme)
             {
-                case gsCore.ApplicationThemeEnum.DARK:
+                case gsCore.ApplicationThemeEnum.Blue:
                     this._ContentLabelLine.Fill = new SolidColorBrush(Colors.White);
                     break;
-                case gsCore.ApplicationThemeEnum.LIGHT:
+                case gsCore.ApplicationThemeEnum.Gray:
                     this._ContentLabelLine.Fill = new SolidColorBrush(Colors.Black);
                     break;
             }
@@ -113,10 +113,10 @@ namespace EVTEREL
                     this._ContentLabel.Height = 50;
                     switch (gsCore.ApplicationTheme)
                     {
-                        case gsCore.ApplicationThemeEnum.DARK:
+                        case gsCore.ApplicationThemeEnum.Blue:
                             this._ContentLabel.Foreground = new SolidColorBrush(Colors.White);
                             break;
-                        case gsCore.ApplicationThemeEnum.LIGHT:
+                        case gsCore.ApplicationThemeEnum.Gray:
                             this._ContentLabel.Foreground = new SolidColorBrush(Colors.Black);
                             break;
                     }

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using gsdlLibrary;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
 using pellaVo.Data;
@@ -13,7 +12,7 @@ using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using pellaVo;
 using pellaVo.Devices;
-using pellaVo.Objects;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -31,7 +30,7 @@ namespace EVTEREL
         public pLogin_Popup(Object theParent) : base(null)
         {
             WindowParent = theParent;
-            gsGenericDataKind = gsGenericDataKindEnum.DataGrid;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
             HelpCaption = "";
             HelpMessage = "";
             CardHeight = 700;
@@ -51,7 +50,7 @@ namespace EVTEREL
             FieldAdd("main", "Estado", "DM_ESTADO", true, false, "A");
             FieldAdd("main", "TipoAcceso", "DM_TIPO_ACCESO", true, false, "N");
             FieldAdd("main", "Imagen", "DM_IMAGEN", false, false, "icono-usuarios.png");
-            EditorAdd("main", EditorKindEnum.Grid, "Grv_Usuarios", null, 20, 100, 700, 500, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 20, 100, 700, 500, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"), true);
             gsEditor theEditor = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Usuarios");
             theEditor.GridOrderMode = gsGridOrderModeEnum.ByColumnRow;
             theEditor.GridItemsType = "Button";
@@ -61,7 +60,7 @@ namespace EVTEREL
             theEditor.GridRows = 4;
             theEditor.GridItemsWidth = 105;
             theEditor.GridItemsHeight = 105;
-            theEditor.ButtonsGridMode = ButtonsGridModeEnum.GridWithText;
+            theEditor.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             theEditor.FieldCodigo = GetDataSourceFindById("main").FieldCollectionFindByName("Codigo");
             theEditor.FieldImage = GetDataSourceFindById("main").FieldCollectionFindByName("Imagen");
             theEditor.FieldOrder = null;
@@ -121,7 +120,7 @@ namespace EVTEREL
                 else
                 {
                     gsAbstractMessage lMessage = new gsAbstractMessage(WindowParent);
-                    lMessage.Kind = pellaVo.gsMessage.MensajeKind.Message;
+                    lMessage.Kind = pellaVo.gsMessage.MensajeKind.Information;
                     lMessage.Message = gsLanguaje.GetLanguajeString("La tarjeta no corresponde a ningún empleado.");
                     lMessage.StackTrace = @"";
                     lMessage.Run(WindowParent);
@@ -132,7 +131,7 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage lMessage = new gsAbstractMessage(WindowParent);
-                lMessage.Kind = pellaVo.gsMessage.MensajeKind.Message;
+                lMessage.Kind = pellaVo.gsMessage.MensajeKind.Information;
                 lMessage.Message = gsLanguaje.GetLanguajeString("La tarjeta no continene una codificación válida para empleados.");
                 lMessage.StackTrace = @"";
                 lMessage.Run(WindowParent);
@@ -292,7 +291,7 @@ namespace EVTEREL
                 else
                 {
                     gsAbstractMessage lMessage = new gsAbstractMessage(WindowParent);
-                    lMessage.Kind = pellaVo.gsMessage.MensajeKind.Warning;
+                    lMessage.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                     lMessage.Message = gsLanguaje.GetLanguajeString("PASSWORD INCORRECTO");
                     lMessage.StackTrace = @"";
                     lMessage.Run(WindowParent);
@@ -303,7 +302,7 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage lMessage = new gsAbstractMessage(WindowParent);
-                lMessage.Kind = pellaVo.gsMessage.MensajeKind.Warning;
+                lMessage.Kind = pellaVo.gsMessage.MensajeKind.Alert;
                 lMessage.Message = gsLanguaje.GetLanguajeString("SELECCIONE PRIMERO UN USUARIO");
                 lMessage.StackTrace = @"";
                 lMessage.Run(WindowParent);

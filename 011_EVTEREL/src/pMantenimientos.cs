@@ -9,9 +9,9 @@ using pellaVo.Data;
 using pellaVo.WPF;
 using EVTEREL.Properties;
 using pellaVo;
-using pellaVo.gsEnum;
-using EVTEREL.Devices;
+using static pellaVo.gsEnum;
 using pellaVo.Persistence;
+using gsCore = pellaVo.WPF.gsCore;
 
 
 namespace EVTEREL
@@ -202,7 +202,7 @@ namespace EVTEREL
             _ContentButtonKeyboard.ItemCodigo = "0";
             _ContentButtonKeyboard.ItemImage = gsCore.Command_Keyboard;
             _ContentButtonKeyboard.ItemText = gsLanguaje.GetLanguajeString("Teclado");
-            _ContentButtonKeyboard.GridViewMode = ButtonsGridModeEnum.Invisible;
+            _ContentButtonKeyboard.GridViewMode = ButtonsGridModeEnum.Selection;
             _ContentButtonKeyboard.EndInit();
             PosicionaLeftTop(_ContentButtonKeyboard, 220, 680);
             _ContentCanvas.Children.Add(_ContentButtonKeyboard);
@@ -899,7 +899,7 @@ namespace EVTEREL
                 // keep their current language until the program restarts.
                 gsConfigData.SetConfig("CAJA", "IDIOMA", Value.ToString());
                 gsAbstractMessage myMessage = new gsAbstractMessage(this.WindowOwner);
-                myMessage.Kind = gsMessage.MensajeKind.INF;
+                myMessage.Kind = gsMessage.MensajeKind.Information;
                 myMessage.Message = gsLanguaje.GetLanguajeString("El cambio de idioma no será efectivo hasta que no reinicie el programa.");
                 myMessage.StackTrace = "";
                 myMessage.Run(this);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using pellaVo;
 using pellaVo.WPF;
 using pellaVo.Abstract;
-using pellaVo.Automation;
 using pellaVo.Persistence;
 using System.Windows.Controls;
 
@@ -24,7 +23,7 @@ namespace EVTEREL
         {
             this.windowWidth = 500;
             this.windowHeight = 450;
-            this.Kind = gsEnum.CardKind.Admin;
+            this.Kind = gsEnum.CardKind.Unbound;
         }
         #endregion
 
@@ -83,7 +82,7 @@ namespace EVTEREL
             nMenu.GridItemsHeight = 80;
             nMenu.GridCanChangeValues = false;
             nMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.ScrollBarHidden;
-            nMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Absolute;
+            nMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             // -
             nMenu.Left = 10;
             nMenu.Top = 60;

@@ -6,7 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using pellaVo.WPF;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo;
 
 namespace EVTEREL
@@ -27,7 +27,7 @@ namespace EVTEREL
             this.windowWidth = 500;
             this.windowHeight = 520;
 
-            this.Kind = CardKind.BusquedaMenu;
+            this.Kind = CardKind.Unbound;
         }
 
         public override void EndInit()
@@ -74,7 +74,7 @@ namespace EVTEREL
             grid.GridItemsHeight = 80;
             grid.GridCanChangeValues = false;
             grid.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Automatic;
-            grid.ButtonsGridMode = ButtonsGridModeEnum.Sales;
+            grid.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 
             grid.Left = 10;
             grid.Top = 60;

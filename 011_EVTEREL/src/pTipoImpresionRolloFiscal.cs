@@ -23,7 +23,7 @@ namespace EVTEREL
         {
             windowWidth = 500;
             windowHeight = 350;
-            Kind = pellaVo.gsEnum.CardKind.Exito;
+            Kind = pellaVo.gsEnum.CardKind.Unbound;
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace EVTEREL
             iSubmenu.GridItemsHeight = 80;
             iSubmenu.GridCanChangeValues = false;
             iSubmenu.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Hidden;
-            iSubmenu.ButtonsGridMode = ButtonsGridModeEnum.NoButtons;
+            iSubmenu.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             iSubmenu.Left = 10;
             iSubmenu.Top = 60;
             iSubmenu.EndInit();

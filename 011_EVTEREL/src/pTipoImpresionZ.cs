@@ -22,7 +22,7 @@ namespace EVTEREL
         {
             windowWidth = 500;
             windowHeight = 550;
-            this.Kind = gsEnum.CardKind.Modal;
+            this.Kind = gsEnum.CardKind.Unbound;
         }
 
         public override void EndInit()
@@ -71,7 +71,7 @@ namespace EVTEREL
             IGridEditFamilia.GridItemsHeight = 80;
             IGridEditFamilia.GridCanChangeValues = false;
             IGridEditFamilia.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.NoPagination;
-            IGridEditFamilia.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.NoButtons;
+            IGridEditFamilia.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             IGridEditFamilia.Left = 10;
             IGridEditFamilia.Top = 60;
             IGridEditFamilia.EndInit();

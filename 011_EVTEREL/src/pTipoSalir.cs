@@ -6,7 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using pellaVo.WPF;
-using pellaVo.gsEnum;
+using static pellaVo.gsEnum;
 using pellaVo;
 using pellaVo.Data;
 using System.Windows.Threading;
@@ -32,7 +32,7 @@ namespace EVTEREL
             this.windowWidth = 570;
             this.windowHeight = 410;
 
-            this.Kind = CardKind.BusquedaMenu;
+            this.Kind = CardKind.Unbound;
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace EVTEREL
             grid.GridItemsHeight = 180;
             grid.GridCanChangeValues = false;
             grid.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Automatic;
-            grid.ButtonsGridMode = ButtonsGridModeEnum.Sales;
+            grid.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 
             grid.Left = 10;
             grid.Top = 60;
@@ -187,7 +187,7 @@ namespace EVTEREL
                 case "1":
                     if (new pellaVo.Abstract.gsAbstractMessage(Application.Current.MainWindow)
                     {
-                        Kind = pellaVo.gsMessage.MensajeKind.YesNo,
+                        Kind = pellaVo.gsMessage.MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("¿Desea realmente salir del programa?"),
                         StackTrace = ""
                     }.Run(Application.Current.MainWindow) == true)
@@ -203,7 +203,7 @@ namespace EVTEREL
                 case "2":
                     if (new pellaVo.Abstract.gsAbstractMessage(Application.Current.MainWindow)
                     {
-                        Kind = pellaVo.gsMessage.MensajeKind.YesNo,
+                        Kind = pellaVo.gsMessage.MensajeKind.Custom,
                         Message = gsLanguaje.GetLanguajeString("¿Desea realmente salir del programa y apagar el ordenador?"),
                         StackTrace = ""
                     }.Run(Application.Current.MainWindow) == true)

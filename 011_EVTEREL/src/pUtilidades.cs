@@ -26,7 +26,7 @@ namespace EVTEREL
             : base(_TheCallerForm)
         {
             this.windowWidth = 500; this.windowHeight = 600;
-            this.Kind = pellaVo.gsEnum.CardKind.Utilidades;
+            this.Kind = pellaVo.gsEnum.CardKind.Unbound;
         }
         /// <summary>
         /// Components are created after base initialization so that _ContentCanvas exists when the
@@ -75,7 +75,7 @@ namespace EVTEREL
             iSubmenuFamilias.GridItemsWidth = 440; iSubmenuFamilias.GridItemsHeight = 80;
             iSubmenuFamilias.GridCanChangeValues = false;
             iSubmenuFamilias.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.ScrollBarV;
-            iSubmenuFamilias.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.Simple;
+            iSubmenuFamilias.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.Normal;
 
             iSubmenuFamilias.Left = 10; iSubmenuFamilias.Top = 60;
 
@@ -162,7 +162,7 @@ namespace EVTEREL
                         // Option 4 only shows an error message over the main window saying the
                         // option is not available.
                         pellaVo.Abstract.gsAbstractMessage iMessage = new pellaVo.Abstract.gsAbstractMessage(System.Windows.Application.Current.MainWindow);
-                        iMessage.Kind = pellaVo.gsMessage.MensajeKind.ERROR;
+                        iMessage.Kind = pellaVo.gsMessage.MensajeKind.Error;
                         iMessage.Message = gsLanguaje.GetLanguajeString("Opción no implementada. Consulte con su distribuidor.");
                         iMessage.StackTrace = "";
                         iMessage.Run(System.Windows.Application.Current.MainWindow);

@@ -13,6 +13,7 @@ using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo;
+using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
 {
@@ -120,18 +121,18 @@ namespace EVTEREL
             // and PLAYA, set a logo. Any other combination leaves the image without a source.
             switch (cCore._Server)
             {
-                case (int)cCore.ServerType.PRINCIPAL:
+                case (int)gsEnum.ServerEnum.CLIENT:
                     switch (cCore._Version)
                     {
-                        case (int)cCore.AppVersion.MOSTRADOR:
+                        case (int)gsEnum.VersionEnum.BASIC:
                             _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal);
                             break;
-                        case (int)cCore.AppVersion.PLAYA:
+                        case (int)gsEnum.VersionEnum.FULL:
                             _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal_P);
                             break;
                     }
                     break;
-                case (int)cCore.ServerType.SECUNDARIO:
+                case (int)gsEnum.ServerEnum.SERVER:
                     _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(EVTEREL.Properties.Resources.LogotipoPrincipal_S);
                     break;
             }
@@ -229,7 +230,7 @@ namespace EVTEREL
 
             _ContentButtonKeyboard.ItemImage = (ImageSource)gsCore.Command_Keyboard;
             _ContentButtonKeyboard.ItemText = gsLanguaje.GetLanguajeString("Teclado");
-            _ContentButtonKeyboard.GridViewMode = pellaVo.gsEnum.ButtonsGridModeEnum.Navigator;
+            _ContentButtonKeyboard.GridViewMode = pellaVo.gsEnum.ButtonsGridModeEnum.Selection;
             _ContentButtonKeyboard.EndInit();
             this.PosicionaLeftTop(_ContentButtonKeyboard, 170, 680);
             _ContentCanvas.Children.Add(_ContentButtonKeyboard);
@@ -503,7 +504,7 @@ namespace EVTEREL
         {
             cPopup_Acciones cAccion = new cPopup_Acciones(cCore._WindowMain);
             cAccion.CardCaption = gsLanguaje.GetLanguajeString("Acciones ...");
-            cAccion.CardKind = gsEnum.CardKind.BrushPopup;
+            cAccion.CardKind = gsEnum.CardKind.Unbound;
             cAccion.CardParent = cCore._WindowMain;
             cAccion.ButtonClick += new cPopup_Acciones.ButtonClickHandler(cIF_Sc_ButtonClick);
             // The popup is closed and dropped right after CreateLayout returns, so the action
@@ -602,7 +603,7 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                cMessage.Kind = gsMessage.MensajeKind.Information;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No tiene permiso para acceder a la configuración.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -650,7 +651,7 @@ namespace EVTEREL
         {
             cPopup_Busquedas cBuscar = new cPopup_Busquedas(cCore._WindowMain);
             cBuscar.CardCaption = gsLanguaje.GetLanguajeString("Búsquedas ...");
-            cBuscar.CardKind = gsEnum.CardKind.BrushPopup;
+            cBuscar.CardKind = gsEnum.CardKind.Unbound;
             cBuscar.CardParent = cCore._WindowMain;
             cBuscar.OnArticuloButtonClick += new cPopup_Busquedas.ArticuloButtonClickHandler(cIF_Sc_OnArticuloButtonClick);
             cBuscar.OnTicketButtonClick += new cPopup_Busquedas.TicketButtonClickHandler(cIF_Sc_OnTicketButtonClick);
@@ -691,7 +692,7 @@ namespace EVTEREL
                     // afterwards, so the screen behind cannot be used meanwhile.
                     this.WindowOwner.IsEnabled = false;
                     gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                    cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                    cMessage.Kind = gsMessage.MensajeKind.Information;
                     cMessage.Message = gsLanguaje.GetLanguajeString("No tiene permiso para acceder al Parte de Caja.");
                     cMessage.StackTrace = "";
                     cMessage.Run((object)this.WindowOwner);
@@ -707,7 +708,7 @@ namespace EVTEREL
 
                 cPopup_Caja cCaja = new cPopup_Caja(cCore._WindowMain);
                 cCaja.CardCaption = gsLanguaje.GetLanguajeString("Partes de Caja");
-                cCaja.CardKind = gsEnum.CardKind.BrushPopup;
+                cCaja.CardKind = gsEnum.CardKind.Unbound;
                 cCaja.CardParent = cCore._WindowMain;
                 cCaja.Codigo_Usuario = Codigo_Usuario;
                 cCaja.Nombre_Usuario = Nombre_Usuario;
@@ -753,7 +754,7 @@ namespace EVTEREL
             {
                 this.WindowOwner.IsEnabled = false;
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                cMessage.Kind = gsMessage.MensajeKind.Information;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No tiene permiso para acceder a las estadísticas.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -833,7 +834,7 @@ namespace EVTEREL
             {
                 this.WindowOwner.IsEnabled = false;
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.QUESTION;
+                cMessage.Kind = gsMessage.MensajeKind.Custom;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No tiene permiso para gestionar compras.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -987,7 +988,7 @@ namespace EVTEREL
             if (importe != 0 && importe < ticket.GetCabecera().Importe)
             {
                 gsAbstractMessage cMsg = new gsAbstractMessage((object)this.WindowOwner);
-                cMsg.Kind = gsMessage.MensajeKind.INFORMATION;
+                cMsg.Kind = gsMessage.MensajeKind.Information;
                 cMsg.Message = gsLanguaje.GetLanguajeString("Falta dinero para cubrir el importe.");
                 cMsg.StackTrace = "";
                 cMsg.Run((object)this);
@@ -1034,7 +1035,7 @@ namespace EVTEREL
                 if (importe > 0 && ticket.GetCabecera().Importe != importe)
                 {
                     gsAbstractMessage cMsg = new gsAbstractMessage((object)this.WindowOwner);
-                    cMsg.Kind = gsMessage.MensajeKind.QUESTION;
+                    cMsg.Kind = gsMessage.MensajeKind.Custom;
                     // The change is the amount entered minus the ticket total, formatted with the
                     // current culture's currency format. For example, 20 entered on a 12.50 ticket
                     // gives 7.50.
@@ -1128,7 +1129,7 @@ namespace EVTEREL
         void _ContentButtonExit_OnButtonsGridItemsClick(object sender, string ButtonCodigo)
         {
             gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-            cMessage.Kind = gsMessage.MensajeKind.QUESTION;
+            cMessage.Kind = gsMessage.MensajeKind.Custom;
             cMessage.Message = gsLanguaje.GetLanguajeString("¿Desea salir de la pantalla de Venta?");
             cMessage.StackTrace = "";
             bool? result = cMessage.Run((object)this);
@@ -1158,7 +1159,7 @@ namespace EVTEREL
             if (LastCobroCodigo == 0)
             {
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.QUESTION;
+                cMessage.Kind = gsMessage.MensajeKind.Custom;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No hay ningún ticket anterior.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -1167,7 +1168,7 @@ namespace EVTEREL
 
             bool? result = true;
             gsAbstractMessage cMessagePermission = new gsAbstractMessage((object)this.WindowOwner);
-            cMessagePermission.Kind = gsMessage.MensajeKind.QUESTION;
+            cMessagePermission.Kind = gsMessage.MensajeKind.Custom;
             cMessagePermission.Message = gsLanguaje.GetLanguajeString("¿Desea realmente reimprimir el último ticket?.");
             cMessagePermission.StackTrace = "";
             result = cMessagePermission.Run((object)this.WindowOwner);
@@ -1184,7 +1185,7 @@ namespace EVTEREL
                     if (TipoFormato == null || TipoFormato == "")
                     {
                         gsAbstractMessage cMessageEf = new gsAbstractMessage((object)this.WindowOwner);
-                        cMessageEf.Kind = gsMessage.MensajeKind.INFORMATION;
+                        cMessageEf.Kind = gsMessage.MensajeKind.Information;
                         cMessageEf.Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado.");
                         cMessageEf.StackTrace = "";
                         cMessageEf.Run((object)this.WindowOwner);
@@ -1207,7 +1208,7 @@ namespace EVTEREL
                 }
 
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                cMessage.Kind = gsMessage.MensajeKind.Information;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No tiene ninguna impresora definida en el programa.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -1223,7 +1224,7 @@ namespace EVTEREL
             if (LastCobroCodigo == 0)
             {
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.QUESTION;
+                cMessage.Kind = gsMessage.MensajeKind.Custom;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No hay ningún ticket anterior.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -1232,7 +1233,7 @@ namespace EVTEREL
 
             bool? result = true;
             gsAbstractMessage cMessagePermission = new gsAbstractMessage((object)this.WindowOwner);
-            cMessagePermission.Kind = gsMessage.MensajeKind.QUESTION;
+            cMessagePermission.Kind = gsMessage.MensajeKind.Custom;
             cMessagePermission.Message = gsLanguaje.GetLanguajeString("¿Desea realmente reimprimir el último ticket como ticket regalo?.");
             cMessagePermission.StackTrace = "";
             result = cMessagePermission.Run((object)this.WindowOwner);
@@ -1247,7 +1248,7 @@ namespace EVTEREL
                     if (TipoFormato == null || TipoFormato == "")
                     {
                         gsAbstractMessage cMessageEf = new gsAbstractMessage((object)this.WindowOwner);
-                        cMessageEf.Kind = gsMessage.MensajeKind.INFORMATION;
+                        cMessageEf.Kind = gsMessage.MensajeKind.Information;
                         cMessageEf.Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado.");
                         cMessageEf.StackTrace = "";
                         cMessageEf.Run((object)this.WindowOwner);
@@ -1263,7 +1264,7 @@ namespace EVTEREL
                 }
 
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                cMessage.Kind = gsMessage.MensajeKind.Information;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No tiene ninguna impresora definida en el programa.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -1284,7 +1285,7 @@ namespace EVTEREL
                 if (TipoFormato == null || TipoFormato == "")
                 {
                     gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                    cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                    cMessage.Kind = gsMessage.MensajeKind.Information;
                     cMessage.Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado.");
                     cMessage.StackTrace = "";
                     cMessage.Run((object)this.WindowOwner);
@@ -1297,7 +1298,7 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.QUESTION;
+                cMessage.Kind = gsMessage.MensajeKind.Custom;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No hay ningún ticket en edición.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -1314,7 +1315,7 @@ namespace EVTEREL
             if (LastCobroCodigo == 0)
             {
                 gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                cMessage.Kind = gsMessage.MensajeKind.QUESTION;
+                cMessage.Kind = gsMessage.MensajeKind.Custom;
                 cMessage.Message = gsLanguaje.GetLanguajeString("No hay ningún ticket anterior.");
                 cMessage.StackTrace = "";
                 cMessage.Run((object)this.WindowOwner);
@@ -1323,7 +1324,7 @@ namespace EVTEREL
 
             cVenta_FicheRepas cFiche = new cVenta_FicheRepas(cCore._WindowMain);
             cFiche.CardCaption = gsLanguaje.GetLanguajeString("Fiche Repas");
-            cFiche.CardKind = gsEnum.CardKind.BrushPopup;
+            cFiche.CardKind = gsEnum.CardKind.Unbound;
             cFiche.CardParent = cCore._WindowMain;
             cFiche.FicheRepasButtonClick += new cVenta_FicheRepas.FicheRepasButtonClickHandler(cI_E_FicheRepasButtonClick);
             bool? result = cFiche.CreateLayout("main");
@@ -1382,7 +1383,7 @@ namespace EVTEREL
 
             pLogin_Popup cLogin = new pLogin_Popup(cCore._WindowMain);
             cLogin.CardCaption = gsLanguaje.GetLanguajeString("Seleccione un nuevo usuario");
-            cLogin.CardKind = gsEnum.CardKind.BrushPopup;
+            cLogin.CardKind = gsEnum.CardKind.Unbound;
             cLogin.CardParent = cCore._WindowMain;
             cLogin.Training_Usuario = this.Training_Usuario;
             bool? result = cLogin.CreateLayout("main");
@@ -1436,7 +1437,7 @@ namespace EVTEREL
 
             pLogin_Popup cLogin = new pLogin_Popup(cCore._WindowMain);
             cLogin.CardCaption = gsLanguaje.GetLanguajeString("Seleccione un nuevo usuario");
-            cLogin.CardKind = gsEnum.CardKind.BrushPopup;
+            cLogin.CardKind = gsEnum.CardKind.Unbound;
             cLogin.CardParent = cCore._WindowMain;
             cLogin.Training_Usuario = this.Training_Usuario;
             bool? result = cLogin.CreateLayout("main");
@@ -1673,7 +1674,7 @@ namespace EVTEREL
         {
             cPopup_Caja_Movimientos cAccion = new cPopup_Caja_Movimientos(cCore._WindowMain);
             cAccion.CardCaption = gsLanguaje.GetLanguajeString("Movimientos Parte de Caja");
-            cAccion.CardKind = gsEnum.CardKind.BrushPopup;
+            cAccion.CardKind = gsEnum.CardKind.Unbound;
             cAccion.CardParent = cCore._WindowMain;
             cAccion.Codigo_Usuario = Codigo_Usuario;
             cAccion.Nombre_Usuario = Nombre_Usuario;
@@ -1706,7 +1707,7 @@ namespace EVTEREL
                         if (TipoFormato == null || TipoFormato == "")
                         {
                             gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                            cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                            cMessage.Kind = gsMessage.MensajeKind.Information;
                             cMessage.Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado.");
                             cMessage.StackTrace = "";
                             cMessage.Run((object)this.WindowOwner);
@@ -1724,7 +1725,7 @@ namespace EVTEREL
                     else
                     {
                         gsAbstractMessage cMessage = new gsAbstractMessage((object)this.WindowOwner);
-                        cMessage.Kind = gsMessage.MensajeKind.INFORMATION;
+                        cMessage.Kind = gsMessage.MensajeKind.Information;
                         cMessage.Message = gsLanguaje.GetLanguajeString("No tiene ninguna impresora definida en el programa.");
                         cMessage.StackTrace = "";
                         cMessage.Run((object)this.WindowOwner);

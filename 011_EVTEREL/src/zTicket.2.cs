@@ -6,6 +6,7 @@ using pellaVo;
 using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.Persistence;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {

@@ -15,7 +15,7 @@ namespace EVTEREL
     /// Clase de impresión de tickets
     /// 
     /// </summary>
-    public class zTicket
+    public partial class zTicket
     {
         public String ConnectionId = null;
 

@@ -11,12 +11,11 @@ using pellaVo.Persistence;
 using pellaVo.WPF;
 using pellaVo.Abstract;
 using pellaVo.Devices;
-using pellaVo.Forms;
-using pellaVo.Controls.Extended;
 using pellaVo.WebServer.Client;
 using CustomPrinterLib;
 using CustomViewLib;
 using System.Drawing.Printing;
+using gsCore = pellaVo.gsCore;
 
 namespace EVTEREL
 {
@@ -764,7 +763,7 @@ namespace EVTEREL
         /// </summary>
         public gsTicket AbonarTicket(string caja, decimal codigo)
         {
-            bool? Result = new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.QUESTION, Message = gsLanguaje.GetLanguajeString("¿Desea realmente abonar este ticket?.") + "\n\n" + gsLanguaje.GetLanguajeString("Esta operación no se puede deshacer."), StackTrace = "" }.Run(null);
+            bool? Result = new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("¿Desea realmente abonar este ticket?.") + "\n\n" + gsLanguaje.GetLanguajeString("Esta operación no se puede deshacer."), StackTrace = "" }.Run(null);
             if (Result == true)
             {
                 gsTicket pOriginal = GetTicketByCodigo(caja, codigo);
@@ -805,13 +804,13 @@ namespace EVTEREL
                 SaveTicket(pRectif);
 
                 // Imprimir si se desea
-                bool? ImprimirSINO = new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.QUESTION, Message = gsLanguaje.GetLanguajeString("¿Desea Imprimir el ticket de Abono?."), StackTrace = "" }.Run(null);
+                bool? ImprimirSINO = new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("¿Desea Imprimir el ticket de Abono?."), StackTrace = "" }.Run(null);
                 if (ImprimirSINO == true)
                 {
                     string formato = gsConfigData.GetConfig("CLNT", "FORMATO");
                     if (formato == null || formato == "")
                     {
-                        new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.QUESTION, Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado."), StackTrace = "" }.Run(null);
+                        new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Custom, Message = gsLanguaje.GetLanguajeString("No tiene ningún formato de ticket configurado."), StackTrace = "" }.Run(null);
                     }
                     else
                     {
@@ -823,7 +822,7 @@ namespace EVTEREL
                     }
                 }
 
-                new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.INFORMATION, Message = gsLanguaje.GetLanguajeString("Abono y Ticket Rectificativo generados correctamente."), StackTrace = "" }.Run(null);
+                new gsAbstractMessage(null) { Kind = gsMessage.MensajeKind.Information, Message = gsLanguaje.GetLanguajeString("Abono y Ticket Rectificativo generados correctamente."), StackTrace = "" }.Run(null);
 
                 return pRectif;
             }

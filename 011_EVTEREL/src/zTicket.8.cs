@@ -5,7 +5,6 @@ using System.Linq;
 using pellaVo.Data;
 using pellaVo.WPF;
 using pellaVo.Persistence;
-using pellaVo.Automation;
 using pellaVo.Abstract;
 using pellaVo;
 using pellaVo.Nano;
@@ -14,8 +13,6 @@ namespace EVTEREL
 {
     public partial class zTicket
     {
-        public string ConnectionId = "main";
-
         /// <summary>
         /// Builds a new ticket from TicketOrigen under a fresh number on this till; with abono set
         /// it becomes a credit note, negating units, line totals, tax amounts, discount amounts and
@@ -419,7 +416,7 @@ namespace EVTEREL
             aDataSource.Destroy();
             aDataSource = null;
 
-            gsLog.AppendLog(gsMessage.MensajeKind.Info, "Tiempo: " + (DateTime.Now - theTime).TotalMilliseconds.ToString(), "");
+            gsLog.AppendLog(gsMessage.MensajeKind.Information, "Tiempo: " + (DateTime.Now - theTime).TotalMilliseconds.ToString(), "");
         }
         public void ResetTicketsAparcados_OLD()
         {

@@ -619,7 +619,7 @@ namespace EVTEREL
             catch (Exception ex)
             {
                 gsAbstractMessage MyAbstractMessage = new gsAbstractMessage(null);
-                MyAbstractMessage.Kind = gsMessage.MensajeKind.mkError;
+                MyAbstractMessage.Kind = gsMessage.MensajeKind.Error;
                 MyAbstractMessage.Message = ex.Message;
                 MyAbstractMessage.StackTrace = ex.StackTrace;
                 MyAbstractMessage.Run(null);
