@@ -205,6 +205,8 @@ namespace pellaVo.WPF
         #region private-members
 
         public gsPopupMenu gsPM = null;
+        // The data source is always a CollectionViewSource over a DataTable.
+        private new System.Windows.Data.CollectionViewSource DataSource { get { return (System.Windows.Data.CollectionViewSource)base.DataSource; } }
         public gsPopupMenu gsPMONEPLUS = null;
         public bool MustBeTranslated = false;
         #endregion private-members

@@ -267,7 +267,7 @@ namespace pellaVo.WPF
             // The last key of each of the first three ticket rows is a Special key. It sends no
             // character, and the image named in KeyBitmapResource is set on the key that
             // AddTicketKeyboardKey returns.
-            AddTicketKeyboardKey("PARK TICKET", "PARK TICKET", "PARK TICKET", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal) .KeyBitmapResource="aparcar.png";
+            AddTicketKeyboardKey("PARK TICKET", "PARK TICKET", "PARK TICKET", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal, 60) .KeyBitmapResource="aparcar.png";
             // Each ticket row, including the last, holds exactly 5 keys: four input keys and one
             // Special key.
             TICK1 = 5;
@@ -279,7 +279,7 @@ namespace pellaVo.WPF
             AddTicketKeyboardKey("5", "5", "5", gsVirtualKey.KeyCodeEnum.Caracter, gsVirtualKey.KeyStateEnum.Normal, 60, false);
             AddTicketKeyboardKey("6", "6", "6", gsVirtualKey.KeyCodeEnum.Caracter, gsVirtualKey.KeyStateEnum.Normal, 60, false);
             AddTicketKeyboardKey("%", "%", "%", gsVirtualKey.KeyCodeEnum.Caracter, gsVirtualKey.KeyStateEnum.Normal, 60, false);
-            AddTicketKeyboardKey("DEL TICKET", "DEL TICKET", "DEL TICKET", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal).KeyBitmapResource = "descartar.png";
+            AddTicketKeyboardKey("DEL TICKET", "DEL TICKET", "DEL TICKET", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal, 60).KeyBitmapResource = "descartar.png";
             TICK2 = 5;
 
             //----------------------------------------------
@@ -291,7 +291,7 @@ namespace pellaVo.WPF
             AddTicketKeyboardKey("-", "-", "-", gsVirtualKey.KeyCodeEnum.Caracter, gsVirtualKey.KeyStateEnum.Normal, 60, false);
             // The fast-charge key uses a different image from the COBRAR key in the last row, so
             // the two stay visually distinct.
-            AddTicketKeyboardKey("COBRAR FAST", "COBRAR FAST", "COBRAR FAST", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal).KeyBitmapResource = "cobrar2.png";
+            AddTicketKeyboardKey("COBRAR FAST", "COBRAR FAST", "COBRAR FAST", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal, 60).KeyBitmapResource = "cobrar2.png";
             TICK3 = 5;
 
             //----------------------------------------------
@@ -305,7 +305,7 @@ namespace pellaVo.WPF
             AddTicketKeyboardKey("Enter", "Enter", "Enter", gsVirtualKey.KeyCodeEnum.EnterL, gsVirtualKey.KeyStateEnum.Normal, 60, false);
             // This is the only Special key on the bottom row. It closes the fourth column under
             // the other three Special keys.
-            AddTicketKeyboardKey("COBRAR", "COBRAR", "COBRAR", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal).KeyBitmapResource = "cobrar.png";
+            AddTicketKeyboardKey("COBRAR", "COBRAR", "COBRAR", gsVirtualKey.KeyCodeEnum.Special, gsVirtualKey.KeyStateEnum.Normal, 60).KeyBitmapResource = "cobrar.png";
             // 0, the separator, Del, Enter and COBRAR give 5 keys.
             TICK4 = 5;
 

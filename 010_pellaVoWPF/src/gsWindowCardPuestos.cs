@@ -1298,7 +1298,7 @@ namespace pellaVo.WPF
 
         private void NotifyErrorProcedure(String Cadena)
         {
-            gsLog.AppendLog(gsMessage.MensajeKind.Error, "THREAD_ERROR -> " + Cadena);
+            gsLog.AppendLog(gsMessage.MensajeKind.Error, "THREAD_ERROR -> " + Cadena, "");
         }
 
         delegate void RefreshDateTime();
@@ -1311,7 +1311,7 @@ namespace pellaVo.WPF
                 // then carries on with the refresh without holding the slot.
                 if (!ResourceLock.WaitOne(10000))
                 {
-                    gsLog.AppendLog(gsMessage.MensajeKind.Error, "aWO Refresh time limit");
+                    gsLog.AppendLog(gsMessage.MensajeKind.Error, "aWO Refresh time limit", "");
                 }
             }
             catch
@@ -1448,7 +1448,7 @@ namespace pellaVo.WPF
             }
             catch (Exception oeok)
             {
-                gsLog.AppendLog(gsMessage.MensajeKind.Error, "RefreshDateTimeProcedure -> " + oeok.Message);
+                gsLog.AppendLog(gsMessage.MensajeKind.Error, "RefreshDateTimeProcedure -> " + oeok.Message, oeok.StackTrace);
                 HACIENDO = false;
             }
             // HACIENDO is cleared and the slot released on both the success path and the error

@@ -1,0 +1,131 @@
+using System.Data;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media.Imaging;
+
+namespace pellaVo.WPF
+{
+    /// <summary>
+    /// Editor de imagen enlazado a un campo byte[]: muestra la imagen del registro actual y, al
+    /// pulsarla (si no es de sólo lectura), abre gsWindowCardSelectorImage y guarda en el registro
+    /// la imagen elegida.
+    /// </summary>
+    public class gsEditImage : gsEditBaseControl
+    {
+        private Image _ContentImage;
+
+        public gsEditImage()
+        {
+            _ContentImage = new Image();
+        }
+
+        protected override void InitializeLayout()
+        {
+            if (ComponentInitialized)
+            {
+                base.InitializeLayout();
+                _ContentCanvas.Children.Add(_ContentImage);
+                _ContentCanvas.MouseLeftButtonUp += new MouseButtonEventHandler(_ContentCanvas_MouseLeftButtonUp);
+            }
+        }
+
+        protected override void InitializeStyle()
+        {
+            if (ComponentInitialized)
+            {
+                base.InitializeStyle();
+                try
+                {
+                    // The caption band at the top is 16 high, as in the other editors.
+                    _ContentImage.Width = innerSize.Width - 10;
+                    _ContentImage.Height = innerSize.Height - 21;
+                    PosicionaLeftTop(_ContentImage, 5, 16);
+                }
+                catch
+                {
+                }
+            }
+        }
+
+        public void CreateComponent()
+        {
+            if ((this.Editor != null) && (this.DataSource != null))
+            {
+                ((System.Windows.Data.CollectionViewSource)this.DataSource).View.CurrentChanged += new System.EventHandler(View_CurrentChanged);
+                View_CurrentChanged(null, null);
+            }
+        }
+
+        private DataRow CurrentRow()
+        {
+            int cur = ((System.Windows.Data.CollectionViewSource)this.DataSource).View.CurrentPosition;
+            DataTable table = (DataTable)((System.Windows.Data.CollectionViewSource)this.DataSource).Source;
+            if ((cur != -1) && (cur < table.Rows.Count))
+                return table.Rows[cur];
+            return null;
+        }
+
+        public void View_CurrentChanged(object sender, System.EventArgs e)
+        {
+            if ((this.Editor == null) || (this.DataSource == null))
+                return;
+            DataRow row = CurrentRow();
+            byte[] data = row == null ? null : row.Field<byte[]>(Editor.EditorField.FieldName);
+            SetImage(data);
+        }
+
+        private void SetImage(byte[] data)
+        {
+            if (data == null || data.Length == 0)
+            {
+                _ContentImage.Source = null;
+                return;
+            }
+            try
+            {
+                BitmapImage image = new BitmapImage();
+                image.BeginInit();
+                image.CacheOption = BitmapCacheOption.OnLoad;
+                image.StreamSource = new MemoryStream(data);
+                image.EndInit();
+                _ContentImage.Source = image;
+            }
+            catch
+            {
+                _ContentImage.Source = null;
+            }
+        }
+
+        private void _ContentCanvas_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            if (OnlyRead || (this.Editor == null) || (this.DataSource == null) || CurrentRow() == null)
+                return;
+            gsWindowCardSelectorImage card = new gsWindowCardSelectorImage(ParentWindow);
+            card.BeginInit();
+            card.EndInit();
+            if (card.ShowDialog() == true)
+            {
+                byte[] data = card.GetImageSourceBuffer();
+                DataRow row = CurrentRow();
+                row.BeginEdit();
+                row.SetField<byte[]>(Editor.EditorField.FieldName, data);
+                SetImage(data);
+                ControlValueChanged(this, data);
+            }
+        }
+
+        protected override void DestroyComponent()
+        {
+            base.DestroyComponent();
+            try
+            {
+                ((System.Windows.Data.CollectionViewSource)this.DataSource).View.CurrentChanged -= new System.EventHandler(View_CurrentChanged);
+            }
+            catch
+            {
+            }
+        }
+    }
+}
