@@ -72,7 +72,6 @@ namespace pellaVo
             Switch, 
             Grid, 
             Memo, 
-            Text, 
             Button, 
             Label,
             ButtonsGrid,
@@ -83,7 +82,8 @@ namespace pellaVo
             ComboDate,
             DateRange,
             TabComponent,
-            TabPage
+            TabPage,
+            Text = Edit
 
         }
 

@@ -10,7 +10,7 @@ namespace pellaVo.Abstract
     /// </summary>
     public class gsAbstractCardDirectory
     {
-        private gsWindowCardDirectory TheCard;
+        private gsWindowCardSelectorDocument TheCard;
         private gsEnum.CardKind kind = gsEnum.CardKind.Directory;
 
         private string caption;
@@ -23,19 +23,19 @@ namespace pellaVo.Abstract
 
         public gsAbstractCardDirectory()
         {
-            TheCard = new gsWindowCardDirectory();
+            TheCard = new gsWindowCardSelectorDocument();
         }
         public gsAbstractCardDirectory(object _TheCallerForm)
         {
-            TheCard = new gsWindowCardDirectory(_TheCallerForm);
+            TheCard = new gsWindowCardSelectorDocument(_TheCallerForm);
         }
         public gsAbstractCardDirectory(int msgWidth, int msgHeight)
         {
-            TheCard = new gsWindowCardDirectory(msgWidth, msgHeight);
+            TheCard = new gsWindowCardSelectorDocument(msgWidth, msgHeight);
         }
         public gsAbstractCardDirectory(object _TheCallerForm, int msgWidth, int msgHeight)
         {
-            TheCard = new gsWindowCardDirectory(_TheCallerForm, msgWidth, msgHeight);
+            TheCard = new gsWindowCardSelectorDocument(_TheCallerForm, msgWidth, msgHeight);
         }
         /// <summary>
         /// fMK goes to the window, but the Kind field keeps Directory until set, and Run overwrites
@@ -43,7 +43,7 @@ namespace pellaVo.Abstract
         /// </summary>
         public gsAbstractCardDirectory(object _TheCallerForm, int msgWidth, int msgHeight, gsEnum.CardKind fMK)
         {
-            TheCard = new gsWindowCardDirectory(_TheCallerForm, msgWidth,msgHeight,fMK );  
+            TheCard = new gsWindowCardSelectorDocument(_TheCallerForm, msgWidth,msgHeight,fMK );  
         }
 
         public gsEnum.CardKind Kind
@@ -131,7 +131,7 @@ namespace pellaVo.Abstract
 
         public string GetCurrentFile()
         {
-            return TheCard.GetCurrentFile();
+            return TheCard.GetDocument();
         }
     }
 }

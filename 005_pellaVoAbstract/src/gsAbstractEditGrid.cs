@@ -18,7 +18,7 @@ namespace pellaVo.Abstract
         private bool allowGroup;
         private bool allowEdit = true;
         private List<gsField> fieldCollection;
-        private gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.HideBoth;
+        private gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
         #endregion
         #region Constructores
         public gsAbstractEditGrid() { }

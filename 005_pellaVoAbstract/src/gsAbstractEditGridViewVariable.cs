@@ -15,7 +15,7 @@ namespace pellaVo.Abstract
 		/// Applied to the inner grid only by CreateComponent; changing it later does not reach a
 		/// grid that already exists.
 		/// </summary>
-		protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.Global;
+		protected gsEnum.gsGridViewScrollerBarModeEnum gridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
 
 		/// <summary>
 		/// Reads false and ignores writes until CreateComponent has built the inner grid.

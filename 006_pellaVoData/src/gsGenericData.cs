@@ -362,8 +362,8 @@ namespace pellaVo.Data
 
 					return true;
 					
-				case gsEnum.CardKind.Add:
-					TheCard = new gsAbstractCard(this.CardParent, this.CardWidth, this.CardHeight, gsEnum.CardKind.Add);
+				case gsEnum.CardKind.Insert:
+					TheCard = new gsAbstractCard(this.CardParent, this.CardWidth, this.CardHeight, gsEnum.CardKind.Insert);
 
 					// From here until the card closes, WindowParent is the card's window, so
 					// editors, toolbars and messages built meanwhile belong to the dialog. The old
@@ -379,7 +379,7 @@ namespace pellaVo.Data
 
 					TheCard.OnButtonClick += new gsAbstractCard.ButtonHandler(TheCard_OnButtonClick);
 					TheCard.Caption = CardCaption;
-					TheCard.Kind = gsEnum.CardKind.Add;
+					TheCard.Kind = gsEnum.CardKind.Insert;
 					TheCard.Run(this.CardParent);
 					// Parent now points at the card's surface, so GetGenericParent places the
 					// editors in the dialog. Unlike WindowParent, it is not restored when the
@@ -457,10 +457,10 @@ namespace pellaVo.Data
 
 				// Once TheCard is set, later calls take the else branch and swap the view inside
 				// the open card without opening another.
-				case gsEnum.CardKind.ModalForm:
+				case gsEnum.CardKind.Custom:
 					if (this.TheCard == null)
 					{
-						TheCard = new gsAbstractCard(this.CardParent, this.CardWidth, this.CardHeight, gsEnum.CardKind.ModalForm);
+						TheCard = new gsAbstractCard(this.CardParent, this.CardWidth, this.CardHeight, gsEnum.CardKind.Custom);
 
 						object oWindowParent3 = WindowParent;
 						WindowParent = TheCard.PhisicalWindow;
@@ -471,7 +471,7 @@ namespace pellaVo.Data
 
 						TheCard.OnButtonClick += new gsAbstractCard.ButtonHandler(TheCard_OnButtonClick);
 						TheCard.Caption = CardCaption;
-						TheCard.Kind = gsEnum.CardKind.ModalForm;
+						TheCard.Kind = gsEnum.CardKind.Custom;
 						TheCard.Run(this.CardParent);
 						Parent = TheCard.PhisicalObject;
 						ActualView = GetDataViewFindById(id);
@@ -620,7 +620,7 @@ namespace pellaVo.Data
 
 					switch (CardKind)
 					{
-						case gsEnum.CardKind.Add:
+						case gsEnum.CardKind.Insert:
 							try
 							{
 								// Every source is saved even after one has failed, and sources
@@ -686,7 +686,7 @@ namespace pellaVo.Data
 							}
 							break;
 
-						case gsEnum.CardKind.ModalForm:
+						case gsEnum.CardKind.Custom:
 
 							return true;
 
@@ -729,7 +729,7 @@ namespace pellaVo.Data
 								returnValue = false;
 							}
 							break;
-						case gsEnum.CardKind.Add:
+						case gsEnum.CardKind.Insert:
 							try
 							{
 								foreach (gsGenericDataSource gGDS in DataSources)
@@ -761,7 +761,7 @@ namespace pellaVo.Data
 							}
 							break;
 
-						case gsEnum.CardKind.ModalForm:
+						case gsEnum.CardKind.Custom:
 
 							return true;
 
@@ -819,7 +819,7 @@ namespace pellaVo.Data
 		/// </summary>
 		public virtual bool CanClose()
 		{
-			if (gsGenericDataKind == gsEnum.gsGenericDataKindEnum.MD)
+			if (gsGenericDataKind == gsEnum.gsGenericDataKindEnum.OneRecord)
 			{
 				bool DoNotClose = false;
 				foreach (gsGenericDataSource theDataSource in DataSources)
@@ -860,7 +860,7 @@ namespace pellaVo.Data
 				{
 					if (theField.FieldDomainObject != null)
 					{
-						if (((gsDataDomain)theField.FieldDomainObject).Domain_Kind == DataDomainKind.Lookup)
+						if (((gsDataDomain)theField.FieldDomainObject).Domain_Kind == DataDomainKind.LookupData)
 						{
 							((gsGenericDataSource)((gsDataDomain)theField.FieldDomainObject).Domain_Lookup.LookBBDD).Destroy();
 						}
@@ -891,7 +891,7 @@ namespace pellaVo.Data
 						theDataDomain = gsCommonDomains.GetDataDomainFindById(theField.FieldDomain);
 						if (theDataDomain != null)
 						{
-							if (theDataDomain.Domain_InfoKind == DataDomainInfoKind.Lookup)
+							if (theDataDomain.Domain_InfoKind == DataDomainInfoKind.Domain)
 							{
 								// A field's lookup domain object is created once and reused on
 								// later activations. Close and DisposeResources destroy it.
@@ -906,7 +906,7 @@ namespace pellaVo.Data
 							// A domain missing from the common domains only shows a message. The
 							// field is skipped and activation continues.
 							gsAbstractMessage gsAM = new gsAbstractMessage(this.WindowParent);
-							gsAM.Kind = gsMessage.MensajeKind.OK;
+							gsAM.Kind = gsMessage.MensajeKind.Information;
 							gsAM.Message = gsLanguaje.GetLanguajeString("El dominio") + " " + theField.FieldDomain + gsLanguaje.GetLanguajeString(" no existe. \n\nContacte con su distribuidor.");
 							gsAM.StackTrace = "Clase: " + this.GetType().FullName + "\n\n"
 											+ "Field: " + theField.FieldName;
@@ -918,7 +918,7 @@ namespace pellaVo.Data
 				// reopen its connection. MD screens pass true.
 				if (!theGenericDataSource.IsConnectionActivated)
 				{
-					if (gsGenericDataKind == gsEnum.gsGenericDataKindEnum.MD)
+					if (gsGenericDataKind == gsEnum.gsGenericDataKindEnum.OneRecord)
 					{
 						theGenericDataSource.ActivateDataConnection(true);
 					}
@@ -1474,10 +1474,10 @@ namespace pellaVo.Data
 			}
 			// EditorDomain must name a domain in the common domains, because its switch keys and
 			// texts are read here whether or not a field is bound.
-			theEditSwitch.ValueYes = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusKey(gsDataDomainLookUpValueStatEnum.SWITCH_YES);
-			theEditSwitch.ValueNo = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusKey(gsDataDomainLookUpValueStatEnum.SWITCH_NO);
-			theEditSwitch.TextYes = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusValue(gsDataDomainLookUpValueStatEnum.SWITCH_YES);
-			theEditSwitch.TextNo = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusValue(gsDataDomainLookUpValueStatEnum.SWITCH_NO);
+			theEditSwitch.ValueYes = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusKey(gsDataDomainLookUpValueStatEnum.True);
+			theEditSwitch.ValueNo = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusKey(gsDataDomainLookUpValueStatEnum.False);
+			theEditSwitch.TextYes = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusValue(gsDataDomainLookUpValueStatEnum.True);
+			theEditSwitch.TextNo = gsCommonDomains.GetDataDomainFindById(gsE.EditorDomain).Domain_Lookup.GetStatusValue(gsDataDomainLookUpValueStatEnum.False);
 			theEditSwitch.ParentWindow = WindowParent;
 			theEditSwitch.CreateComponent();
 			gsE.ComponentReference = theEditSwitch;
@@ -1511,7 +1511,7 @@ namespace pellaVo.Data
 
 			// Lookup-kind domains reload their list each time the combo is built, so it shows the
 			// current rows.
-			if (theDataDomain.Domain_Kind == DataDomainKind.Lookup)
+			if (theDataDomain.Domain_Kind == DataDomainKind.LookupData)
 			{
 				((gsAbstractBinding)theDataDomain.Domain_Lookup.LookABSTRACTBINDING).ReloadData();
 			}
@@ -1865,7 +1865,7 @@ namespace pellaVo.Data
 					else
 					{
 						gsAbstractMessage gAM = new gsAbstractMessage(WindowParent);
-						gAM.Kind = gsMessage.MensajeKind.OK;
+						gAM.Kind = gsMessage.MensajeKind.Information;
 						gAM.Message = gsLanguaje.GetLanguajeString("Fallo en localización del botón pulstado de la TOOLBAR.");
 						gAM.StackTrace = "";
 						gAM.Run(WindowParent);

@@ -9,7 +9,7 @@ namespace pellaVo.Data
 #pragma warning disable 618
             // Only lookup domains get a generic data source; other kinds fall through to
             // AttachBinding with no LookBBDD set.
-            if (domain.Domain_Kind == pellaVo.Persistence.DataDomainKind.LOOKUP)
+            if (domain.Domain_Kind == pellaVo.Persistence.DataDomainKind.LookupData)
             {
                 pellaVo.Data.gsGenericDataSource theGenericDataSource = new gsGenericDataSource(null);
                 theGenericDataSource.Id = domain.Domain_Lookup.LookupName;

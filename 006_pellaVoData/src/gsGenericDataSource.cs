@@ -380,7 +380,7 @@ namespace pellaVo.Data
                         if (DatabaseTable.OpenDatabaseTable() == -1)
                         {
                             gsAbstractMessage theMessage = new gsAbstractMessage(Parent);
-                            theMessage.Kind = gsMessage.MensajeKind.Message;
+                            theMessage.Kind = gsMessage.MensajeKind.Information;
                             theMessage.Message = gsLanguaje.GetLanguajeString("Error en la QUERY ") + Query;
                             theMessage.Run(Parent);
                         }
@@ -442,7 +442,7 @@ namespace pellaVo.Data
                         if (DatabaseTable.OpenDatabaseTable() == -1)
                         {
                             gsAbstractMessage theMessage = new gsAbstractMessage(Parent);
-                            theMessage.Kind = gsMessage.MensajeKind.Message;
+                            theMessage.Kind = gsMessage.MensajeKind.Information;
                             theMessage.Message = gsLanguaje.GetLanguajeString("Error en la QUERY ") + Query;
                             theMessage.Run(Parent);
                         }
@@ -485,7 +485,7 @@ namespace pellaVo.Data
                     if (DatabaseTable.OpenDatabaseTable() == -1)
                     {
                         gsAbstractMessage theMessage = new gsAbstractMessage(Parent);
-                        theMessage.Kind = gsMessage.MensajeKind.Message;
+                        theMessage.Kind = gsMessage.MensajeKind.Information;
                         theMessage.Message = gsLanguaje.GetLanguajeString("Error en la QUERY ") + Query;
                         theMessage.Run(Parent);
                     }
@@ -525,7 +525,7 @@ namespace pellaVo.Data
                    if (DatabaseTable.OpenDatabaseTable() == -1)
                    {
                        gsAbstractMessage theMessage = new gsAbstractMessage(Parent);
-                       theMessage.Kind = gsMessage.MensajeKind.Message;
+                       theMessage.Kind = gsMessage.MensajeKind.Information;
                        theMessage.Message = gsLanguaje.GetLanguajeString("Error en la QUERY ") + Query;
                        theMessage.Run(Parent);
                    }
@@ -720,7 +720,7 @@ namespace pellaVo.Data
             catch (Exception e)
             {
                 gsAbstractMessage theMessage = new gsAbstractMessage(Parent);
-                theMessage.Kind = gsMessage.MensajeKind.Message;
+                theMessage.Kind = gsMessage.MensajeKind.Information;
                 theMessage.Message = gsLanguaje.GetLanguajeString("Error guardando cambios. ") + e.Message;
                 theMessage.StackTrace = e.StackTrace;
                 theMessage.Run(Parent);
@@ -851,7 +851,7 @@ namespace pellaVo.Data
         /// </summary>
         public Boolean Action_Delete()
         {
-            Boolean? leReturn = new gsAbstractMessage(Parent) { Kind = gsMessage.MensajeKind.Question, Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la información?"), StackTrace = "" }.Run(Parent);
+            Boolean? leReturn = new gsAbstractMessage(Parent) { Kind = gsMessage.MensajeKind.Alert, Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la información?"), StackTrace = "" }.Run(Parent);
             if (leReturn == true)
             {
                 if (BeforeDelete(this, DatabaseTable.BindingSource.Current))
@@ -1254,19 +1254,19 @@ namespace pellaVo.Data
                                 gsDataDomain ThisDomain = gsCommonDomains.GetDataDomainFindById(theField.FieldDomain);
                                 switch (ThisDomain.Domain_InfoKind)
                                 {
-                                    case DataDomainInfoKind.Float:
-                                    case DataDomainInfoKind.Currency:
-                                    case DataDomainInfoKind.IdPerson:
-                                    case DataDomainInfoKind.SourceType:
-                                    case DataDomainInfoKind.Entero:
-                                    case DataDomainInfoKind.CustomPerson:
-                                    case DataDomainInfoKind.CustomRoom:
-                                    case DataDomainInfoKind.CustomPeopleGroup:
-                                    case DataDomainInfoKind.Datea:
+                                    case DataDomainInfoKind.Numeric_Custom:
+                                    case DataDomainInfoKind.Money_2_Dec:
+                                    case DataDomainInfoKind.Numeric_1_Dec:
+                                    case DataDomainInfoKind.Numeric_2_Dec:
+                                    case DataDomainInfoKind.Numeric_0_Dec:
+                                    case DataDomainInfoKind.Numeric_3_Dec:
+                                    case DataDomainInfoKind.Percent_0_Dec:
+                                    case DataDomainInfoKind.Percent_1_Dec:
+                                    case DataDomainInfoKind.Percent_2_Dec:
                                     case DataDomainInfoKind.DateTime:
-                                    case DataDomainInfoKind.CustomHourBlock:
-                                    case DataDomainInfoKind.CustomProgramScript:
-                                    case DataDomainInfoKind.CustomComData:
+                                    case DataDomainInfoKind.Percent_3_Dec:
+                                    case DataDomainInfoKind.Money_0_Dec:
+                                    case DataDomainInfoKind.Money_1_Dec:
                                         rowchanged.SetField(theField.FieldName, (decimal)theField.UnboundInfo.ResultValue);
                                         break;
                                     default:

@@ -1,0 +1,62 @@
+using System.Windows;
+
+using System.Windows.Controls;
+
+using pellaVo.Devices;
+
+namespace pellaVo.WPF
+{
+    /// <summary>
+    /// Device window fixed to the scanner kind. Every constructor sets DeviceKind to SCN
+    /// and supplies a device.
+    /// </summary>
+    public class gsWindowCardDeviceSCN : gsWindowCardDeviceGeneric
+    {
+        public gsWindowCardDeviceSCN()
+            : base()
+        {
+            DeviceKind = gsEnum.DeviceKindEnum.SCN;
+            TheDevice = new gsDeviceSCN();
+        }
+
+        public gsWindowCardDeviceSCN(object _TheCallerForm)
+            : base(_TheCallerForm)
+        {
+            DeviceKind = gsEnum.DeviceKindEnum.SCN;
+            TheDevice = new gsDeviceSCN();
+        }
+
+        public gsWindowCardDeviceSCN(object _TheCallerForm, object _theDevice)
+            : base(_TheCallerForm)
+        {
+            DeviceKind = gsEnum.DeviceKindEnum.SCN;
+            // A device passed in is cast to gsBaseDevice, so any other type throws
+            // InvalidCastException. A null value falls back to a new gsDeviceSCN.
+            if (_theDevice != null) 
+                TheDevice = (gsBaseDevice)_theDevice;
+            else 
+                TheDevice = new gsDeviceSCN();
+        }
+
+        /// <summary>
+        /// These overrides only forward to the base class under the same initialization guard.
+        /// </summary>
+        protected override void InitializeLayout()
+        {
+            if (ComponentInitialized)
+            {
+                base.InitializeLayout();
+                
+            }
+        }
+
+        protected override void InitializeStyle()
+        {
+            if (ComponentInitialized)
+            {
+                base.InitializeStyle();
+            }
+        }
+        
+    }
+}
