@@ -1,3 +1,4 @@
+using System;
 using pellaVo.Persistence;
 
 
@@ -8,6 +9,9 @@ namespace pellaVo.Devices
     /// </summary>
     public class gsDeviceTEF : gsBaseDevice
     {
+        protected gsDeviceCommand COMMAND_TRANSACTION;
+        protected gsDeviceCommand COMMAND_ACCEPTED;
+
         public gsDeviceTEF() : base () { }
         public gsDeviceTEF(gsBaseDevice device) : base(device) { }
 
@@ -24,8 +28,30 @@ namespace pellaVo.Devices
             {
                 switch (command.Command)
                 {
+                    case "TRANSACTION":
+                        COMMAND_TRANSACTION = command;
+                        break;
+                    case "ACCEPTED":
+                        COMMAND_ACCEPTED = command;
+                        break;
                 }
             }
+        }
+
+        /// <summary>
+        /// Envía al terminal el importe en céntimos tras el comando TRANSACTION (negativo si es una devolución)
+        /// y compara su respuesta con ACCEPTED
+        /// </summary>
+        /// <returns>0: aceptada -1: fallo de comunicación -2: no aceptada</returns>
+        public int CommitTransaction(decimal importe, bool devolucion)
+        {
+            if (COMMAND_TRANSACTION == null)
+                return DEVICEERROR;
+            string respuesta;
+            long centimos = (long)Math.Round(importe * 100) * (devolucion ? -1 : 1);
+            if (ReceiveText(COMMAND_TRANSACTION.ValueConverted + centimos + "\r", out respuesta) != DEVICEOK)
+                return DEVICEERROR;
+            return COMMAND_ACCEPTED != null && respuesta.Trim() == COMMAND_ACCEPTED.Value ? DEVICEOK : -2;
         }
     }
 }

@@ -168,6 +168,15 @@ namespace pellaVo.WPF
         {
         }
 
+        /// <summary>
+        /// Muestra el importe del ticket anterior tras un cobro rápido, hasta el próximo cambio del ticket
+        /// </summary>
+        public void SetImporteAnterior(decimal importe)
+        {
+            if (_ContentBruto != null)
+                _ContentBruto.Caption = gsLanguaje.GetLanguajeString("Anterior:") + " " + importe.ToString("C", System.Globalization.CultureInfo.CurrentCulture);
+        }
+
         private void ticket_TicketRecordChanged(gsTicket sender)
         {
             if (_ContentTotal == null)

@@ -1,4 +1,3 @@
-using static pellaVo.gsEnum;
 using pellaVo.Abstract;
 using System;
 using System.Windows;

@@ -3,14 +3,13 @@ using System.Data;
 using System.Data.Common;
 
 using static pellaVo.gsEnum;
-using static pellaVo.gsLanguaje;
+using pellaVo;
 
 using pellaVo.Data;
 
 using pellaVo.Persistence;
 
 using pellaVo.Abstract;
-using static pellaVo.Abstract.gsAbstractCommon;
 
 
 

@@ -492,7 +492,7 @@ namespace EVTEREL
         protected gsAbstractEditLabel __ContentLabelHora;
         protected gsAbstractEditCalendar __ContentCalendar;
         protected gsAbstractEditTime __ContentDateTime;
-        protected pellaVo.WPF.gsRectanglePanel __ContentRectangle;
+        protected pellaVo.WPF.gsEditPanel __ContentRectangle;
 
         protected string ValorAnterior = "";
 
@@ -527,7 +527,7 @@ namespace EVTEREL
         public override bool? CreateLayout(string id)
         {
             __ContentLabelAviso = new gsAbstractEditLabel(base.Parent);
-            __ContentRectangle = new pellaVo.WPF.gsRectanglePanel();
+            __ContentRectangle = new pellaVo.WPF.gsEditPanel();
             __ContentLabelFecha = new gsAbstractEditLabel(base.Parent);
             __ContentLabelHora = new gsAbstractEditLabel(base.Parent);
             __ContentCalendar = new gsAbstractEditCalendar(base.Parent);

@@ -55,7 +55,7 @@ namespace EVTEREL
                         GetDataSourceFindById("main"), true, "");
 
             gsEditor e = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Familias");
-            e.GridOrderMode = gsGridOrderModeEnum.gsGridOrderByOrder;
+            e.GridOrderMode = gsGridOrderModeEnum.Order;
             e.GridItemsType = "Familia";
             e.GridCellsCanDecreaseSize = false;
             e.GridCellsCanIncreaseSize = false;
@@ -105,7 +105,7 @@ namespace EVTEREL
                         GetDataSourceFindById("articulos"), true, "");
 
             e = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Articulos");
-            e.GridOrderMode = gsGridOrderModeEnum.gsGridOrderByOrder;
+            e.GridOrderMode = gsGridOrderModeEnum.Order;
             e.GridItemsType = "Articulo";
             e.GridCellsCanDecreaseSize = true;
             e.GridCellsCanIncreaseSize = true;
@@ -138,7 +138,7 @@ namespace EVTEREL
                         GetDataSourceFindById("main"), true, "");
 
             e = GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Familias");
-            e.GridOrderMode = gsGridOrderModeEnum.gsGridOrderByOrder;
+            e.GridOrderMode = gsGridOrderModeEnum.Order;
             e.GridItemsType = "Familia";
             e.GridCellsCanDecreaseSize = false;
             e.GridCellsCanIncreaseSize = false;
@@ -393,7 +393,7 @@ namespace EVTEREL
             // The variant screen works only on the code of the selected article.
             cBrowse.Master = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("Codigo");
             cBrowse.CardCaption = gsLanguaje.GetLanguajeString("Gestionar Diferenciaciones");
-            cBrowse.CardKind = CardKind.Unbound;
+            cBrowse.CardKind = CardKind.Custom;
             cBrowse.CardParent = WindowParent;
             cBrowse.CreateLayout("main");
             cBrowse.Close();
@@ -414,7 +414,7 @@ namespace EVTEREL
 
             cArticulos_NuevoCodigo cBrowse = new cArticulos_NuevoCodigo(WindowParent);
             cBrowse.CardCaption = gsLanguaje.GetLanguajeString("Nuevo Código");
-            cBrowse.CardKind = CardKind.Unbound;
+            cBrowse.CardKind = CardKind.Custom;
             cBrowse.CardParent = WindowParent;
             cBrowse.NuevoCodigoButtonClick += new cArticulos_NuevoCodigo.NuevoCodigoButtonClickHandler(cIF_C_NuevoCodigoButtonClick);
             cBrowse.CreateLayout("main");

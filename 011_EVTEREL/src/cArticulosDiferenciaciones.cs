@@ -224,7 +224,7 @@ namespace EVTEREL
 
             cArticulos_Card card = new cArticulos_Card(WindowParent);
             card.CardCaption = gsLanguaje.GetLanguajeString("Modificar Artículo existente") ;
-            card.CardKind = CardKind.Unbound;
+            card.CardKind = CardKind.Custom;
             card.CardParent = WindowParent;
             // The card works on this screen's own DataSources, so any edit it makes lands in the
             // grid's current row.
@@ -247,7 +247,7 @@ namespace EVTEREL
             // The wizard generates children for the same parent this screen lists.
             card.Master = Master;
             card.CardCaption = gsLanguaje.GetLanguajeString("Generar Diferenciaciones");
-            card.CardKind = CardKind.Unbound;
+            card.CardKind = CardKind.Custom;
             card.CardParent = WindowParent;
             card.CreateLayout("main");
             // The card is closed after CreateLayout returns.

@@ -46,7 +46,7 @@ namespace EVTEREL
                 EditorAdd("main", EditorKindEnum.ButtonsGrid, Propiedades.Rows[i].Field<string>("Codigo"), null, 20 + (j * width), 80, width - 20, 470, Propiedades.Rows[i].Field<string>("Nombre"), GetDataSourceFindById(Propiedades.Rows[i].Field<string>("Codigo")), true, "");
 
                 gsEditor Editor = GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[i].Field<string>("Codigo"));
-                Editor.GridOrderMode = gsGridOrderModeEnum.gsGridOrderMode_None;
+                Editor.GridOrderMode = gsGridOrderModeEnum.Order;
 
                 Editor.GridItemsType = "Permission";
                 Editor.GridCellsCanDecreaseSize = false;

@@ -16,6 +16,8 @@ using System.Windows.Media.Imaging;
 
 using System.Windows.Threading;
 using gsCore = pellaVo.gsCore;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
+using System.Data;
 
 namespace EVTEREL
 {
@@ -61,7 +63,7 @@ namespace EVTEREL
             // Everything on the card is built before the scanner is opened; the detail grids bind
             // to the tables prepared just above.
             EditorAdd("articulos", gsEnum.EditorKindEnum.TabComponent, "Ed_TabComponent", null, 20, 80, 760, 565, "", null, null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab1", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Datos Básicos", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab1", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Datos Básicos", null, "");
 
             EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_Codigo", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab1"), 20, 10, 100, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
 
@@ -96,15 +98,15 @@ namespace EVTEREL
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Imagen").FieldColor = GetDataSourceFindById("articulos").FieldCollectionFindByName("Color");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab2", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Stocks", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab2", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Stocks", null, "");
 
             EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_StMin", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 20, 150, pellaVo.gsLanguaje.GetLanguajeString("Stock Mínimo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("StMin"), "DM_NUMERIC_3DEC");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_StMax", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 190, 20, 150, pellaVo.gsLanguaje.GetLanguajeString("Stock Máximo"), GetDataSourceFindById("articulos").FieldCollectionFindByName("StMax"), "DM_NUMERIC_3DEC");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_Controla", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 90, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Controla Stocks"), GetDataSourceFindById("articulos").FieldCollectionFindByName("ControlaStock"), "DM_CONTROLASTOCK");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_Devolucion", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab2"), 20, 150, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Permite Devolución"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Devolucion"), "DM_DEVOLUCION");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab3", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Clasificaciones", null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Propiedades", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab3"), 510, 10, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab3", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Clasificaciones", null, "");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Propiedades", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab3"), 510, 10, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Propiedades", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab3"), 20, 10, 480, 545, gsLanguaje.GetLanguajeString("Lista de Artículos / Clasificaciones"), GetDataSourceFindById("propiedades"), false, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
             EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre_Propiedad", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Propiedades"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("propiedades").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
@@ -112,9 +114,9 @@ namespace EVTEREL
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Button_Modificar_Propiedades").ActionOnClick = GetDataActionFindById("articulos").ActionCollectionFindByName("Ed_Button_Modificar_Propiedades");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab4", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Suplementos", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab4", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Suplementos", null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_FuerzaSuplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 20, 27, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Fuerza Suplementos"), GetDataSourceFindById("articulos").FieldCollectionFindByName("FuerzaSuplementos"), "DM_FUERZASUPLEMENTOS");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Suplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Suplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Suplementos", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab4"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Suplementos"), GetDataSourceFindById("suplementos"), false, "");
             // These columns point at the classification source although they sit in the
             // supplements grid.
@@ -123,11 +125,11 @@ namespace EVTEREL
 
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Button_Modificar_Suplementos").ActionOnClick = GetDataActionFindById("articulos").ActionCollectionFindByName("Ed_Button_Modificar_Suplementos");
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab5", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Modificadores y Grupos de Producción", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab5", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Modificadores y Grupos de Producción", null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Switch, "Ed_FuerzaModificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 20, 27, 225, 40, pellaVo.gsLanguaje.GetLanguajeString("Fuerza Modificadores"), GetDataSourceFindById("articulos").FieldCollectionFindByName("FuerzaModificadores"), "DM_FUERZAMODIFICADORES");
             EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_GrupProd", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 260, 20, 180, 50, pellaVo.gsLanguaje.GetLanguajeString("Grupo de Producción"), GetDataSourceFindById("articulos").FieldCollectionFindByName("GrupoProd"), "DM_GRUPOS_PRODUCCION");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Label, "Ed_LabelImpresoras", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 460, 20, 140, 50, "", null, "DM_NOMBRE_60");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Modificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Modificar_Modificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Modificar"), null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Modificadores", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab5"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Modificadores"), GetDataSourceFindById("modificadores"), false, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo_Modificador", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Modificadores"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("modificadores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
             EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre_Modificador", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Modificadores"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("modificadores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
@@ -135,16 +137,16 @@ namespace EVTEREL
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Button_Modificar_Modificadores").ActionOnClick = GetDataActionFindById("articulos").ActionCollectionFindByName("Ed_Button_Modificar_Modificadores");
             GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_GrupProd").OnCurrentValueChanged += new gsEditor.CurrentValueChangedHandler(cArticulos_Card_GrupoProduccion_OnCurrentValueChanged);
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab6", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Packs", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab6", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Packs", null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.ComboBox, "Ed_TipoPack", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 20, 10, 180, 50, pellaVo.gsLanguaje.GetLanguajeString("Tipo de Pack"), GetDataSourceFindById("articulos").FieldCollectionFindByName("TipoPack"), "DM_PACKS");
-            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Insertar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Insertar"), null);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Eliminar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 140, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Eliminar"), null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Insertar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 80, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Insertar"), null, "");
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Button, "Ed_Button_Eliminar_Producto", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 510, 140, 80, 50, pellaVo.gsLanguaje.GetLanguajeString("Eliminar"), null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Grid, "Gr_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab6"), 20, 80, 480, 475, gsLanguaje.GetLanguajeString("Lista de Artículos / Packs"), GetDataSourceFindById("packs"), false, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Codigo_Pack", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 170, 70, 0, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("packs").FieldCollectionFindByName("Codigo"), "DM_CODIGO_50", true);
             EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Nombre_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 210, 195, 0, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("packs").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);
-            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Grupo_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Grupo"), GetDataSourceFindById("packs").FieldCollectionFindByName("NombreGrupo"), "DM_CODIGO_60", true);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.Text, "Ed_Grupo_Packs", GetDataViewFindById("articulos").EditorCollectionFindByName("Gr_Packs"), 50, 210, 100, 0, pellaVo.gsLanguaje.GetLanguajeString("Grupo"), GetDataSourceFindById("packs").FieldCollectionFindByName("NombreGrupo"), "DM_NOMBRE_60", true);
 
-            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab7", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Pad", null);
+            EditorAdd("articulos", gsEnum.EditorKindEnum.TabPage, "Ed_Tab7", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent"), 20, 80, 300, 300, "Pad", null, "");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Image, "Ed_Imagen_Pad", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab7"), 20, 10, 150, 150, pellaVo.gsLanguaje.GetLanguajeString("Imagen"), GetDataSourceFindById("pad").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
             EditorAdd("articulos", gsEnum.EditorKindEnum.Edit, "Ed_Info_Pad", GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Tab7"), 20, 170, 575, 370, pellaVo.gsLanguaje.GetLanguajeString("Información"), GetDataSourceFindById("pad").FieldCollectionFindByName("Info"), "DM_MEMO", true);
 
@@ -221,7 +223,7 @@ namespace EVTEREL
                     GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.SetField<string>("Tipo", cArticulos_Last.Tipo);
             }
 
-            GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.ShowPage("Ed_Tab1");
+            ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).ShowPage("Ed_Tab1");
             
             InitTabs();
 
@@ -236,8 +238,8 @@ namespace EVTEREL
             // The pack type is locked while the pack has lines, since those lines were looked up
             // under that type.
             if (GetDataSourceFindById("packs").DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference.Enabled = false;
-            else GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference.Enabled = true;
+                ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference).Enabled = false;
+            else ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference).Enabled = true;
         }
         //******************************************************************
         void cArticulos_Card_OnCurrentValueChanged(object sender, object value)
@@ -251,11 +253,11 @@ namespace EVTEREL
             // whatever the item type.
             if (cCore._Version == 0)
             {// Estándar
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab2");
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab3");
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab4");
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab5");
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab6");
+                ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab2");
+                ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab3");
+                ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab4");
+                ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab5");
+                ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab6");
             }
             else
             {
@@ -265,38 +267,38 @@ namespace EVTEREL
                 switch (GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("Tipo"))
                 {
                     case "1":// PACK
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab2");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab3");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab2");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab3");
 
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab4");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab5");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab6");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab4");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab5");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab6");
                         break;
 
                     case "2":// Clasificación de Pack
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab2");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab3");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab2");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab3");
 
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab4");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab5");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab6");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab4");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab5");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab6");
                         break;
 
                     case "3":// SUPLEMENTOS
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab2");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab3");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab2");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab3");
 
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab4");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab5");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab6");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab4");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab5");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab6");
                         break;
 
                     default:
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab2");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.EnablePageByCodigo("Ed_Tab3");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab4");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab5");
-                        GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference.DisablePageByCodigo("Ed_Tab6");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab2");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).EnablePageByCodigo("Ed_Tab3");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab4");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab5");
+                        ((gsAbstractTabComponent)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TabComponent").ComponentReference).DisablePageByCodigo("Ed_Tab6");
                         break;
                 }
             }
@@ -340,7 +342,7 @@ namespace EVTEREL
                         // insert.
                         try
                         {
-                            GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Imagen").ComponentReference.ForceRepaint();
+                            ((gsAbstractEditImage)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_Imagen").ComponentReference).ForceRepaint();
                         }
                         catch { }
                     }
@@ -350,22 +352,22 @@ namespace EVTEREL
         void TheDataTable_TableCleared(object sender, System.Data.DataTableClearEventArgs e)
         {
             if (CanChangeTipo())
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference.Enabled = true;
-            else GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference.Enabled = false;
+                ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference).Enabled = true;
+            else ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference).Enabled = false;
         }
         //******************************************************************
         void TheDataTable_RowDeleted(object sender, System.Data.DataRowChangeEventArgs e)
         {
             if (CanChangeTipo())
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference.Enabled = true;
-            else GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference.Enabled = false;
+                ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference).Enabled = true;
+            else ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference).Enabled = false;
         }
         //******************************************************************
         void TheDataTable_RowChanged(object sender, System.Data.DataRowChangeEventArgs e)
         {
             if (CanChangeTipo())
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference.Enabled = true;
-            else GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference.Enabled = false;
+                ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference).Enabled = true;
+            else ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoArticulo").ComponentReference).Enabled = false;
         }
         //******************************************************************
         protected bool CanChangeTipo()
@@ -1192,8 +1194,8 @@ namespace EVTEREL
             if (GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference == null)
                 return;
             if (TTablePacks.Rows.Count > 0)
-                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference.Enabled = false;
-            else GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference.Enabled = true;
+                ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference).Enabled = false;
+            else ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference).Enabled = true;
         }
 		//******************************************************************
         protected void TarifasToTable()

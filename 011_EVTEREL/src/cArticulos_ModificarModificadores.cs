@@ -7,6 +7,7 @@ using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -43,11 +44,11 @@ namespace EVTEREL
             FieldAdd("modificadores", "Color", "", false, false);
 
 
-            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), GetDataSourceFindById("modificadores"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), GetDataSourceFindById("modificadores"), true, "");
 
             gsEditor geGrid = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Articulos");
 
-            geGrid.GridOrderMode = gsGridOrderModeEnum.gsGridOrderModeExtended;
+            geGrid.GridOrderMode = gsGridOrderModeEnum.Order;
             geGrid.GridItemsType = "Articulo";
             geGrid.GridCellsCanDecreaseSize = true;
             geGrid.GridCellsCanIncreaseSize = true;
@@ -113,7 +114,7 @@ namespace EVTEREL
 
             switch (ButtonId)
             {
-                case (int)CardButtonsID.btAccept:
+                case 0:
 
                     theList = new List<string>();
 
@@ -125,18 +126,18 @@ namespace EVTEREL
                         }
                     }
 
-                    OnSetValueButtonClick((int)CardButtonsID.btAccept, theList);
+                    OnSetValueButtonClick(0, theList);
 
                     return true;
 
 
 
-                case (int)CardButtonsID.btCancel:
+                case 1:
 
-                    OnSetValueButtonClick((int)CardButtonsID.btCancel, null);
+                    OnSetValueButtonClick(1, null);
                     return true;
 
-                case (int)CardButtonsID.btKeyboard:
+                case 2:
 
                     if (gsAbstractCommon.gsaVK.Visible)
                     {

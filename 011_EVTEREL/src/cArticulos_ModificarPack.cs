@@ -8,6 +8,7 @@ using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
 using gsCore = pellaVo.gsCore;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -62,9 +63,9 @@ namespace EVTEREL
 
             EditorAdd("main", EditorKindEnum.ComboBox, "Ed_Referencia", null, 20, 60, 240, 50, gsLanguaje.GetLanguajeString("Grupo"), null, "DM_STRING");
             EditorAdd("main", EditorKindEnum.Edit, "Ed_Filtro", null, 20, 120, 200, gsLanguaje.GetLanguajeString("Filtro"), null, "DM_NOMBRE_20");
-            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonArticulosFiltro", null, 230, 137, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonArticulosFiltro", null, 230, 137, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
 
-            EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 20, 180, 584, 380, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 20, 180, 584, 380, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true, "");
             EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
             EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
             EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBREFAMILIAS");
@@ -196,7 +197,7 @@ namespace EVTEREL
     {
         switch (ButtonId)
         {
-            case (int)CardButtonsID.btAccept:
+            case 0:
 
                 gsEditor gsEGrupo;
 
@@ -214,7 +215,7 @@ namespace EVTEREL
                             currentValueArticulo = GetDataSourceFindById("main").DatabaseTable.BindingSource.Current.Field<string>("Codigo");
                             currentValueGrupo = (string)gsEGrupo.GetCurrentValue();
 
-                            OnSetValueButtonClick((int)CardButtonsID.btAccept, currentValueGrupo, currentValueArticulo);
+                            OnSetValueButtonClick(0, currentValueGrupo, currentValueArticulo);
 
                             return true;
                         }
@@ -241,13 +242,13 @@ namespace EVTEREL
 
 
 
-            case (int)CardButtonsID.btCancel:
+            case 1:
 
-                OnSetValueButtonClick((int)CardButtonsID.btCancel, "", "");
+                OnSetValueButtonClick(1, "", "");
                 
                 return true;
 
-            case (int)CardButtonsID.btKeyboard:
+            case 2:
 
                 if (gsAbstractCommon.gsaVK.Visible)
                 {

@@ -7,6 +7,7 @@ using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -52,11 +53,11 @@ namespace EVTEREL
             FieldAdd("suplementos", "Color", "", false, false);
 
 
-            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Suplementos"), GetDataSourceFindById("suplementos"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 60, 614, 470, gsLanguaje.GetLanguajeString("Lista de Suplementos"), GetDataSourceFindById("suplementos"), true, "");
 
             gsEditor geGrid = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Articulos");
 
-            geGrid.GridOrderMode = gsGridOrderModeEnum.gsGridOrderModeExtended;
+            geGrid.GridOrderMode = gsGridOrderModeEnum.Order;
             geGrid.GridItemsType = "Articulo";
             geGrid.GridCellsCanDecreaseSize = true;
             geGrid.GridCellsCanIncreaseSize = true;
@@ -122,7 +123,7 @@ namespace EVTEREL
 
         switch (ButtonId)
         {
-            case (int)CardButtonsID.btAccept:
+            case 0:
 
                 theList = new List<string>();
 
@@ -134,19 +135,19 @@ namespace EVTEREL
                     }
                 }
 
-                OnSetValueButtonClick((int)CardButtonsID.btAccept, theList);
+                OnSetValueButtonClick(0, theList);
 
                 return true;
 
                 
 
 
-            case (int)CardButtonsID.btCancel:
+            case 1:
 
-                OnSetValueButtonClick((int)CardButtonsID.btCancel, null);
+                OnSetValueButtonClick(1, null);
                 return true;
 
-            case (int)CardButtonsID.btKeyboard:
+            case 2:
 
                 if (gsAbstractCommon.gsaVK.Visible)
                 {

@@ -43,7 +43,7 @@ namespace EVTEREL
 		/// <summary>
 		/// Caja para encerrar los editores de password
 		/// </summary>		
-		protected gsRectanglePanel __ContentRectangle;
+		protected gsEditPanel __ContentRectangle;
 		#endregion
 
 
@@ -67,7 +67,7 @@ namespace EVTEREL
 		public override Nullable<bool> CreateLayout(string id)
 		{
 			__ContentLabelAviso =  new gsAbstractEditLabel(this.Parent);
-			__ContentRectangle =  new gsRectanglePanel();
+			__ContentRectangle =  new gsEditPanel();
 			__ContentEditNuevoPassword1 =  new gsAbstractEditText(this.Parent);
 			__ContentEditNuevoPassword2 = new gsAbstractEditText(this.Parent);
 			__ContentEditPasswordActual = new gsAbstractEditText(this.Parent);

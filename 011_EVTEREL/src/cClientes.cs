@@ -99,9 +99,9 @@ namespace EVTEREL
            if(!OkDelete)
            {                
                gsAbstractMessage TheMessage;
-                pellaVo.gsMessage Mensaje;
+                gsAbstractMessage Mensaje;
 
-                Mensaje = new pellaVo.gsMessage();
+                Mensaje = new gsAbstractMessage();
                 Mensaje.Kind = gsMessage.MensajeKind.Information;
                 Mensaje.Message = strMessageCantDelete;
                 Mensaje.StackTrace = "";

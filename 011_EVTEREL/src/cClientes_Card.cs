@@ -129,9 +129,9 @@ namespace EVTEREL
             else
             {
                 gsAbstractMessage TheMessage;
-                pellaVo.gsMessage Mensaje;
+                gsAbstractMessage Mensaje;
 
-                Mensaje = new pellaVo.gsMessage();
+                Mensaje = new gsAbstractMessage();
                 Mensaje.Kind = gsMessage.MensajeKind.Information;
                 Mensaje.Message = gsLanguaje.GetLanguajeString("La tarjeta no continene una codificación válida para usarse en el cliente.");
                 Mensaje.StackTrace = "";
@@ -210,9 +210,9 @@ namespace EVTEREL
                     return true;
 
                  gsAbstractMessage TheMessage;
-                pellaVo.gsMessage Mensaje;
+                gsAbstractMessage Mensaje;
 
-                Mensaje = new pellaVo.gsMessage();
+                Mensaje = new gsAbstractMessage();
                 Mensaje.Kind = gsMessage.MensajeKind.Information;
                 Mensaje.Message = gsLanguaje.GetLanguajeString("La tarjeta ya se ha asignado a otro cliente.");
                 Mensaje.StackTrace = "";

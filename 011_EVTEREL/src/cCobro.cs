@@ -185,7 +185,7 @@ namespace EVTEREL
         /// Teclado para la entrada del importe.
         /// </summary>
         public gsPanelImporteCobro _ContentKeyboardTicket;
-        private gsRectanglePanel _Rectangle;
+        private gsEditPanel _Rectangle;
         private gsEditLabel _ContentLabelTotalAPagar;
         private gsEditLabel _ContentTextTotalAPagar;
         private gsEditLabel _ContentLabelTotalCobrado;
@@ -213,7 +213,7 @@ namespace EVTEREL
                 sbBrush = new SolidColorBrush(Colors.White);
             }
 
-            this._Rectangle = new gsRectanglePanel();
+            this._Rectangle = new gsEditPanel();
             this._Rectangle.BeginInit();
             this._Rectangle.ElementBorderThickness = new Thickness(0);
             this._Rectangle.ElementBackground = new SolidColorBrush(Colors.Black);
@@ -230,14 +230,14 @@ namespace EVTEREL
             this.gvTicket.AllowDeleting = false;
             this.gvTicket.ElementClass = "LightBlueWhite";
             this.gvTicket.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            this.gvTicket.GridOrderMode = gsGridOrderModeEnum.gsGridOrder;
+            this.gvTicket.GridOrderMode = gsGridOrderModeEnum.Order;
             this.gvTicket.Top = 30;
             this.gvTicket.Left = 690;
             this.gvTicket.Width = 310;
             this.gvTicket.Height = 558;
             this.gvTicket.Parent = base.Parent;
             this.gvTicket.ParentWindow = base.WindowParent;
-            this.gvTicket.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.gsGridViewSBVCO;
+            this.gvTicket.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             this.gvTicket.CreateComponent();
 
             this._ContentLabelTotalAPagar = new gsEditLabel();
@@ -354,7 +354,7 @@ namespace EVTEREL
             // el control del grid de formas de pago
             this.gvFPago = new gsAbstractEditGridView(base.Parent);
             this.gvFPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            this.gvFPago.GridOrderMode = gsGridOrderModeEnum.gsGridOrder;
+            this.gvFPago.GridOrderMode = gsGridOrderModeEnum.Order;
             this.gvFPago.Top = 220;
             this.gvFPago.Left = 40;
             this.gvFPago.Width = 610;
@@ -372,7 +372,7 @@ namespace EVTEREL
             this.gvFPago.Parent = base.Parent;
             this.gvFPago.ParentWindow = base.WindowParent;
             this.gvFPago.OnButtonsGridItemClick += new gsAbstractEditGridView.ButtonsGridItemClick(this.gvFPago_OnButtonsGridItemClick);
-            this.gvFPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.gsGridViewSBVCOAL;
+            this.gvFPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
 
             // se crea
             this.gvFPago.CreateComponent();
@@ -396,14 +396,14 @@ namespace EVTEREL
             this.gvLineasPago.AllowDeleting = false;
             this.gvLineasPago.ElementClass = "Green";
             this.gvLineasPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            this.gvLineasPago.GridOrderMode = gsGridOrderModeEnum.gsGridOrder;
+            this.gvLineasPago.GridOrderMode = gsGridOrderModeEnum.Order;
             this.gvLineasPago.Top = 340;
             this.gvLineasPago.Left = 250;
             this.gvLineasPago.Width = 400;
             this.gvLineasPago.Height = 250;
             this.gvLineasPago.Parent = base.Parent;
             this.gvLineasPago.ParentWindow = base.WindowParent;
-            this.gvLineasPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.gsGridViewSBVCO;
+            this.gvLineasPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             this.gvLineasPago.OnButtonsGridItemClick += new gsAbstractEditGridViewVariable.ButtonsGridItemClick(this.gvLineasPago_OnButtonsGridItemClick);
             this.gvLineasPago.CreateComponent();
             this.gvLineasPago.Deleting = true;
@@ -814,7 +814,7 @@ namespace EVTEREL
             cPopup_Clientes pP = new cPopup_Clientes(this.WindowParent);
 
             pP.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Cliente");
-            pP.CardKind = CardKind.Unbound;
+            pP.CardKind = CardKind.Custom;
             pP.CardParent = this.WindowParent;
 
             pP.DataSubscriptors = this.DataSubscriptors;
@@ -871,7 +871,7 @@ namespace EVTEREL
                         // is re-enabled.
                         if (findpago)
                         {
-                            this.WindowParent.IsEnabled = false;
+                            ((Window)this.WindowParent).IsEnabled = false;
 
                             gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                             message.Kind = MensajeKind.Custom;
@@ -879,13 +879,13 @@ namespace EVTEREL
                             message.StackTrace = "";
                             message.Run(this.WindowParent);
 
-                            this.WindowParent.IsEnabled = true;
+                            ((Window)this.WindowParent).IsEnabled = true;
                             this._ContentKeyboardTicket.GainFocus();
 
                             return true;
                         }
 
-                        ((cPopup_Clientes)sender).WindowParent.IsEnabled = false;
+                        ((Window)((cPopup_Clientes)sender).WindowParent).IsEnabled = false;
 
                         gsAbstractMessage message2 = new gsAbstractMessage(((cPopup_Clientes)sender).WindowParent);
                         message2.Kind = MensajeKind.Custom;
@@ -902,7 +902,7 @@ namespace EVTEREL
                             this.PreviewTicket();
                         }
 
-                        ((cPopup_Clientes)sender).WindowParent.IsEnabled = true;
+                        ((Window)((cPopup_Clientes)sender).WindowParent).IsEnabled = true;
                     }
                     break;
             }
@@ -920,7 +920,7 @@ namespace EVTEREL
             cPopup_Descuentos pP = new cPopup_Descuentos(this.WindowParent);
 
             pP.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Descuento");
-            pP.CardKind = CardKind.Unbound;
+            pP.CardKind = CardKind.Custom;
             pP.CardParent = this.WindowParent;
 
             pP.DataSubscriptors = this.DataSubscriptors;
@@ -958,7 +958,7 @@ namespace EVTEREL
                     // clear
                     if (this.TicketActual != null && this.TicketActual.GetDtosTicket().Count > 0)
                     {
-                        ((cPopup_Descuentos)sender).WindowParent.IsEnabled = false;
+                        ((Window)((cPopup_Descuentos)sender).WindowParent).IsEnabled = false;
 
                         gsAbstractMessage message2 = new gsAbstractMessage(((cPopup_Descuentos)sender).WindowParent);
                         message2.Kind = MensajeKind.Custom;
@@ -971,7 +971,7 @@ namespace EVTEREL
                             this.PreviewTicket();
                         }
 
-                        ((cPopup_Descuentos)sender).WindowParent.IsEnabled = true;
+                        ((Window)((cPopup_Descuentos)sender).WindowParent).IsEnabled = true;
                     }
                     break;
             }
@@ -1053,7 +1053,7 @@ namespace EVTEREL
                 // accepted when the ticket already has a customer.
                 if (this.TicketActual.GetCabecera().Cliente == null || this.TicketActual.GetCabecera().Cliente == "")
                 {
-                    this.WindowParent.IsEnabled = false;
+                    ((Window)this.WindowParent).IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                     message.Kind = MensajeKind.Custom;
@@ -1061,7 +1061,7 @@ namespace EVTEREL
                     message.StackTrace = "";
                     message.Run(this.WindowParent);
 
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
                     return;
                 }
@@ -1100,7 +1100,7 @@ namespace EVTEREL
                 // there is nothing left over to turn into a voucher, so the request is refused.
                 if (this.TicketActual.GetCabecera().Importe - dtotalcobrado == 0)
                 {
-                    this.WindowParent.IsEnabled = false;
+                    ((Window)this.WindowParent).IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                     message.Kind = MensajeKind.Custom;
@@ -1108,7 +1108,7 @@ namespace EVTEREL
                     message.StackTrace = "";
                     message.Run(this.WindowParent);
 
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
                     return;
                 }
@@ -1117,7 +1117,7 @@ namespace EVTEREL
                 if (this.TicketActual.GetCabecera().Importe - dtotalcobrado < 0)
                 {
                     // se confirma la obtención del cambio
-                    this.WindowParent.IsEnabled = false;
+                    ((Window)this.WindowParent).IsEnabled = false;
 
                     // The cast assumes the message returns true or false.
                     if ((bool)(new gsAbstractMessage(this.WindowParent)
@@ -1129,7 +1129,7 @@ namespace EVTEREL
                     {
                         // The window is re-enabled before finalising, so any messages shown by
                         // Finalizar can be used.
-                        this.WindowParent.IsEnabled = true;
+                        ((Window)this.WindowParent).IsEnabled = true;
                         this._ContentKeyboardTicket.GainFocus();
 
                         // se a ñ ade el tipo de pago
@@ -1211,7 +1211,7 @@ namespace EVTEREL
                     }
                     else
                     {
-                        this.WindowParent.IsEnabled = true;
+                        ((Window)this.WindowParent).IsEnabled = true;
                         this._ContentKeyboardTicket.GainFocus();
                     }
                     return;
@@ -1222,7 +1222,7 @@ namespace EVTEREL
                 if (dimporte == 0)
                 {
                     // se informa de que el código del vale deberá ser introducido por anticipado
-                    this.WindowParent.IsEnabled = false;
+                    ((Window)this.WindowParent).IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                     message.Kind = MensajeKind.Custom;
@@ -1230,7 +1230,7 @@ namespace EVTEREL
                     message.StackTrace = "";
                     message.Run(this.WindowParent);
 
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
                     return;
                 }
@@ -1274,7 +1274,7 @@ namespace EVTEREL
                             // using the same voucher again.
                             if (tp.Vale == valepattern && tp.Estado != "D")
                             {
-                                this.WindowParent.IsEnabled = false;
+                                ((Window)this.WindowParent).IsEnabled = false;
 
                                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                                 message.Kind = MensajeKind.Custom;
@@ -1282,7 +1282,7 @@ namespace EVTEREL
                                 message.StackTrace = "";
                                 message.Run(this.WindowParent);
 
-                                this.WindowParent.IsEnabled = true;
+                                ((Window)this.WindowParent).IsEnabled = true;
                                 this._ContentKeyboardTicket.GainFocus();
                                 return;
                             }
@@ -1351,7 +1351,7 @@ namespace EVTEREL
                     }
                 }
 
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
 
                 gsAbstractMessage message2 = new gsAbstractMessage(this.WindowParent);
                 message2.Kind = MensajeKind.Custom;
@@ -1359,7 +1359,7 @@ namespace EVTEREL
                 message2.StackTrace = "";
                 message2.Run(this.WindowParent);
 
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
                 return;
             }
@@ -1747,7 +1747,7 @@ namespace EVTEREL
             // lookup.
             if (pellaVo.gsEnum.GetCardCodeKind(cadena) != 0)
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                 message.Kind = MensajeKind.Custom;
@@ -1755,7 +1755,7 @@ namespace EVTEREL
                 message.StackTrace = "";
                 message.Run(this.WindowParent);
 
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
                 return;
             }
@@ -1770,7 +1770,7 @@ namespace EVTEREL
             }
             else
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                 message.Kind = MensajeKind.Custom;
@@ -1778,7 +1778,7 @@ namespace EVTEREL
                 message.StackTrace = "";
                 message.Run(this.WindowParent);
 
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
             }
         }
@@ -1826,7 +1826,7 @@ namespace EVTEREL
             }
             else
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                 message.Kind = MensajeKind.Information;
@@ -1834,7 +1834,7 @@ namespace EVTEREL
                 message.StackTrace = "";
                 message.Run(this.WindowParent);
 
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
             }
         }
@@ -1848,7 +1848,7 @@ namespace EVTEREL
             // With no payments there is nothing to undo, so the sale continues without asking.
             if (this.TicketActual.GetPagosTicket().Count > 0)
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                 message.Kind = MensajeKind.Information;
@@ -1864,7 +1864,7 @@ namespace EVTEREL
                 message.StackTrace = "";
                 if (message.Run(this.WindowParent) == true)
                 {
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
 
                     bool ok = true;
@@ -1891,7 +1891,7 @@ namespace EVTEREL
                 }
                 else
                 {
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
 
                     return false;
@@ -2000,7 +2000,7 @@ namespace EVTEREL
                 // goes on normally.
                 if (importe > 0)
                 {
-                    this.WindowParent.IsEnabled = false;
+                    ((Window)this.WindowParent).IsEnabled = false;
 
                     gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                     message.Kind = MensajeKind.Information;
@@ -2008,7 +2008,7 @@ namespace EVTEREL
                     message.StackTrace = "";
                     if (message.Run(this.WindowParent) == true)
                     {
-                        this.WindowParent.IsEnabled = true;
+                        ((Window)this.WindowParent).IsEnabled = true;
                         this._ContentKeyboardTicket.GainFocus();
 
                         // Result codes: 0 means accepted, -1 means a communication failure and -2
@@ -2046,7 +2046,7 @@ namespace EVTEREL
                     }
                     else
                     {
-                        this.WindowParent.IsEnabled = true;
+                        ((Window)this.WindowParent).IsEnabled = true;
                         this._ContentKeyboardTicket.GainFocus();
                         // Declining the terminal question still returns true, so the ticket closes
                         // with the card amount recorded but not sent to the terminal.
@@ -2077,7 +2077,7 @@ namespace EVTEREL
             // 25 paid stops here and nothing is saved.
             if (this.TicketActual.GetCabecera().Importe - dtotalcobrado > 0)
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                 message.Kind = MensajeKind.Information;
@@ -2086,7 +2086,7 @@ namespace EVTEREL
 
                 message.Run(this.WindowParent);
 
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
                 return false;
             }
@@ -2301,7 +2301,7 @@ namespace EVTEREL
         /// <returns>true si se ha deshecho la separación.</returns>
         public bool QueryDeshacerDivision(gsTicket TicketActual, gsTicket TicketNuevo)
         {
-            this.WindowParent.IsEnabled = false;
+            ((Window)this.WindowParent).IsEnabled = false;
 
             gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
 
@@ -2310,7 +2310,7 @@ namespace EVTEREL
             message.StackTrace = "";
             if (message.Run(this.WindowParent) == true)
             {
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
 
                 cTicket.zTicket.DeshacerDivision(TicketActual, TicketNuevo);
 
@@ -2320,7 +2320,7 @@ namespace EVTEREL
                 return true;
             }
 
-            this.WindowParent.IsEnabled = true;
+            ((Window)this.WindowParent).IsEnabled = true;
             return false;
         }
 

@@ -19,11 +19,11 @@ namespace EVTEREL
 
         public pAsistentePage pAP;
 
-        private gsRectanglePanel _RectangleL;
+        private gsEditPanel _RectangleL;
         private gsEditGridViewVariable gvTicketL;
         private gsCabeceraTicket gvCabeceraL;
 
-        private gsRectanglePanel _RectangleR;
+        private gsEditPanel _RectangleR;
         private gsEditGridViewVariable gvTicketR;
         private gsCabeceraTicket gvCabeceraR;
 
@@ -92,7 +92,7 @@ namespace EVTEREL
 
         public void CreateComponents()
         {
-            _RectangleL = new gsRectanglePanel();
+            _RectangleL = new gsEditPanel();
             _RectangleL.BeginInit();
             _RectangleL.ElementBorderThickness = new System.Windows.Thickness(0);
             _RectangleL.ElementBackground = new SolidColorBrush(Colors.Black);
@@ -119,18 +119,18 @@ namespace EVTEREL
             gvTicketL.AllowSorting = false;
             gvTicketL.ElementClass = "LightBlue";
             gvTicketL.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvTicketL.GridOrderMode = gsGridOrderModeEnum.Ordered;
+            gvTicketL.GridOrderMode = gsGridOrderModeEnum.Order;
             gvTicketL.Top = 240;
             gvTicketL.Left = 177;
             gvTicketL.Width = 310;
             gvTicketL.Height = 328;
             gvTicketL.Parent = Parent;
             gvTicketL.ParentWindow = WindowParent;
-            gvTicketL.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Touch;
+            gvTicketL.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             gvTicketL.OnButtonsGridItemClick += new gsEditGridViewVariable.ButtonsGridItemClick(gvTicketL_OnButtonsGridItemClick);
             gvTicketL.EndInit();
 
-            _RectangleR = new gsRectanglePanel();
+            _RectangleR = new gsEditPanel();
             _RectangleR.BeginInit();
             _RectangleR.ElementBorderThickness = new System.Windows.Thickness(0);
             _RectangleR.ElementBackground = new SolidColorBrush(Colors.Black);
@@ -157,14 +157,14 @@ namespace EVTEREL
             gvTicketR.AllowSorting = false;
             gvTicketR.ElementClass = "LightBlue";
             gvTicketR.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvTicketR.GridOrderMode = gsGridOrderModeEnum.Ordered;
+            gvTicketR.GridOrderMode = gsGridOrderModeEnum.Order;
             gvTicketR.Top = 240;
             gvTicketR.Left = 537;
             gvTicketR.Width = 310;
             gvTicketR.Height = 328;
             gvTicketR.Parent = Parent;
             gvTicketR.ParentWindow = WindowParent;
-            gvTicketR.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Touch;
+            gvTicketR.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             gvTicketR.OnButtonsGridItemClick += new gsEditGridViewVariable.ButtonsGridItemClick(gvTicketR_OnButtonsGridItemClick);
             gvTicketR.EndInit();
 

@@ -259,7 +259,7 @@ namespace EVTEREL
             // CreateLayout returns, and the popup is closed at the end on every path.
             cPopup_RegistroNano registro = new cPopup_RegistroNano(WindowParent);
             registro.CardCaption = gsLanguaje.GetLanguajeString("Activar licencia NANO.");
-            registro.CardKind = pellaVo.gsEnum.CardKind.Unbound;
+            registro.CardKind = pellaVo.gsEnum.CardKind.Custom;
             registro.CardParent = WindowParent;            
             registro.CreateLayout("main");
 

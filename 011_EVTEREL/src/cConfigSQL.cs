@@ -24,7 +24,7 @@ namespace EVTEREL
 		protected gsAbstractEditText __ContentEditPassword;
 		protected gsAbstractEditText __ContentEditCaja;
 		protected gsAbstractEditButton __ContentButtonConectar;
-		protected gsRectanglePanel __ContentRectangle;
+		protected gsEditPanel __ContentRectangle;
 
         /// <summary>
         /// The parent is cast to Canvas without a check, so it must be a Canvas or the Children
@@ -56,7 +56,7 @@ namespace EVTEREL
 		public override bool? CreateLayout(String id)
 		{
 			__ContentLabelAviso = new gsAbstractEditLabel(Parent);
-			__ContentRectangle = new gsRectanglePanel();
+			__ContentRectangle = new gsEditPanel();
 			__ContentEditUsuario = new gsAbstractEditText(Parent);
 			__ContentEditPassword = new gsAbstractEditText(Parent);
 			__ContentEditServidor = new gsAbstractEditText(Parent);

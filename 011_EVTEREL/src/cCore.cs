@@ -551,10 +551,10 @@ namespace EVTEREL
 
             SetKeyboardLayout();
 
-            GsaVK.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.TEXTBOX_WITH_KEYBOARD;
+            GsaVK.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Qwerty;
             GsaVK.CreateComponent();
 
-            GsaVK.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.PVK;
+            GsaVK.VirtualKeyboardKind = gsEnum.VirtualKeyboardKindEnum.Qwerty;
 
             if (gsConfigData.GetConfig("CAJA", "KEYBOARD") == "1")
             {
@@ -636,13 +636,13 @@ namespace EVTEREL
                 case "1":
                 case "2":
                 case "3":
-                    GsaVK.KeyboardLayout = gsEnum.VirtualLanguageLayout.ES;
+                    GsaVK.KeyboardLayout = gsEnum.VirtualLanguageLayout.Spanish;
                     break;
                 case "4":
-                    GsaVK.KeyboardLayout = gsEnum.VirtualLanguageLayout.FR;
+                    GsaVK.KeyboardLayout = gsEnum.VirtualLanguageLayout.French;
                     break;
                 default:
-                    GsaVK.KeyboardLayout = gsEnum.VirtualLanguageLayout.ES;
+                    GsaVK.KeyboardLayout = gsEnum.VirtualLanguageLayout.Spanish;
                     break;
             }
         }
@@ -656,11 +656,11 @@ namespace EVTEREL
                 case "1":
                 case "2":
                 case "3":
-                    return gsEnum.VirtualLanguageLayout.ES;
+                    return gsEnum.VirtualLanguageLayout.Spanish;
                 case "4":
-                    return gsEnum.VirtualLanguageLayout.FR;
+                    return gsEnum.VirtualLanguageLayout.French;
                 default:
-                    return gsEnum.VirtualLanguageLayout.ES;
+                    return gsEnum.VirtualLanguageLayout.Spanish;
             }
         }
         
@@ -1132,7 +1132,7 @@ namespace EVTEREL
                 gsConfigData.DelConfig("CAJA", "CLAVE");
                 gsConfigData.DelConfig("CAJA", "CONTRACLAVE");
 
-                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 0");
+                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 0", "");
 
                 return false;
             }
@@ -1146,7 +1146,7 @@ namespace EVTEREL
                 gsConfigData.DelConfig("CAJA", "CLAVE");
                 gsConfigData.DelConfig("CAJA", "CONTRACLAVE");
 
-                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 1");
+                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 1", "");
 
                 return false;
             }
@@ -1163,7 +1163,7 @@ namespace EVTEREL
                 gsConfigData.DelConfig("CAJA", "CLAVE");
                 gsConfigData.DelConfig("CAJA", "CONTRACLAVE");
 
-                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 2");
+                gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 2", "");
 
                 return false;
             }
@@ -1206,7 +1206,7 @@ namespace EVTEREL
                     _Server = (int)gsEnum.ServerEnum.SERVER;
                     return true;
                 case gsUniqueID.Product.Piracy:
-                    gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 3");
+                    gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 3", "");
                     IsDemo = true;
                     _Version = (int)gsEnum.VersionEnum.BASIC;
                     _Server = (int)gsEnum.ServerEnum.CLIENT;
@@ -1215,7 +1215,7 @@ namespace EVTEREL
                     break;
             }
 
-            gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 4");
+            gsLog.AppendLog(gsMessage.MensajeKind.Alert, "LICENCIA ERROR 4", "");
 
             return false;
         }
@@ -1315,7 +1315,7 @@ namespace EVTEREL
             switch (gsCore.ApplicationTheme)
             {
                 case gsCore.ApplicationThemeEnum.Blue:
-                    if (gsScreen.TheResolution == gsEnum.Resolution._1024)
+                    if (gsScreen.TheResolution == gsEnum.Resolution.r1024)
                     {
                         gsResourceManager.initResourceFile("gsResources.dll", "gsResources.Resources._1024.");
                     }
@@ -1325,7 +1325,7 @@ namespace EVTEREL
                     }
                     break;
                 case gsCore.ApplicationThemeEnum.Gray:
-                    if (gsScreen.TheResolution == gsEnum.Resolution._1024)
+                    if (gsScreen.TheResolution == gsEnum.Resolution.r1024)
                     {
                         gsResourceManager.initResourceFile("gsResourcesGray.dll", "gsResourcesGray.Resources._1024.");
                     }
@@ -1336,9 +1336,9 @@ namespace EVTEREL
                     break;
             }
 
-            BackgroundMain = pellaVo.WPF.gsResourceManager.getResourceBitmapImageByName("FondoMain.png");
-            BackgroundAssist = pellaVo.WPF.gsResourceManager.getResourceBitmapImageByName("FondoAsistente.png");
-            BackgroundTraining = pellaVo.WPF.gsResourceManager.getResourceBitmapImageByName("FondoTraining.png");
+            BackgroundMain = (BitmapImage)pellaVo.WPF.gsResourceManager.getResourceBitmapImageByName("FondoMain.png");
+            BackgroundAssist = (BitmapImage)pellaVo.WPF.gsResourceManager.getResourceBitmapImageByName("FondoAsistente.png");
+            BackgroundTraining = (BitmapImage)pellaVo.WPF.gsResourceManager.getResourceBitmapImageByName("FondoTraining.png");
 
             pellaVo.gsCore.InitializeResources();
             gsCore.InitializeResources();
@@ -1563,7 +1563,7 @@ namespace EVTEREL
                 {
                     pellaVo.Nano.Device.DeviceNANO = DVCSNano;
 
-                    if (pellaVo.Nano.Device.OpenSerial() == (int)gsEnum.ReturnKind.IS_ERROR)
+                    if (pellaVo.Nano.Device.OpenSerial() == 0)
                     {
                         Nullable<bool> result = new gsAbstractMessage()
                         {

@@ -69,7 +69,7 @@ namespace EVTEREL
       // OnlySingleCheck keeps at most one option selected, so the first selected item found is the
       // answer.
       this.eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONE;
-      this.eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.NoSlider;
+      this.eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.None;
       this.eGV.Top = 220;
       this.eGV.Left = 212;
       this.eGV.Width = 600;

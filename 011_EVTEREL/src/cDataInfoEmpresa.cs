@@ -10,6 +10,7 @@ using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using gsCore = pellaVo.WPF.gsCore;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -76,20 +77,20 @@ namespace EVTEREL
             base.FieldAdd("main", "PIE2", "DM_NOMBRE_40", false, false);
             base.FieldAdd("main", "PIE3", "DM_NOMBRE_40", false, false);
 
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NombreComercial", null, (long)50, (long)195, (long)350, gsLanguaje.GetLanguajeString("Nombre comercial de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreComercial"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NombreFiscal", null, (long)50, (long)255, (long)350, gsLanguaje.GetLanguajeString("Nombre fiscal de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreFiscal"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Direccion", null, (long)50, (long)315, (long)350, gsLanguaje.GetLanguajeString("Dirección"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Poblacion", null, (long)50, (long)375, (long)350, gsLanguaje.GetLanguajeString("Población"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_60");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Provincia", null, (long)50, (long)435, (long)300, gsLanguaje.GetLanguajeString("Provincia"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Postal", null, (long)50, (long)495, (long)200, gsLanguaje.GetLanguajeString("Cod.Postal"), base.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_NOMBRE_10");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NIF", null, (long)50, (long)555, (long)200, gsLanguaje.GetLanguajeString("NIF"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NombreComercial", null, 50, 195, 350, gsLanguaje.GetLanguajeString("Nombre comercial de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreComercial"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NombreFiscal", null, 50, 255, 350, gsLanguaje.GetLanguajeString("Nombre fiscal de la empresa"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NombreFiscal"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Direccion", null, 50, 315, 350, gsLanguaje.GetLanguajeString("Dirección"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Direccion"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Poblacion", null, 50, 375, 350, gsLanguaje.GetLanguajeString("Población"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Poblacion"), "DM_NOMBRE_60");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Provincia", null, 50, 435, 300, gsLanguaje.GetLanguajeString("Provincia"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Provincia"), "DM_NOMBRE_30");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Postal", null, 50, 495, 200, gsLanguaje.GetLanguajeString("Cod.Postal"), base.GetDataSourceFindById("main").FieldCollectionFindByName("CPostal"), "DM_NOMBRE_10");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_NIF", null, 50, 555, 200, gsLanguaje.GetLanguajeString("NIF"), base.GetDataSourceFindById("main").FieldCollectionFindByName("NIF"), "DM_NOMBRE_20");
 
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Image, "Ed_Imagen", null, (long)430, (long)195, (long)155, (long)150, gsLanguaje.GetLanguajeString("Logotipo"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Telefono", null, (long)430, (long)355, (long)200, gsLanguaje.GetLanguajeString("Teléfono"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_30");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Fax", null, (long)430, (long)405, (long)200, gsLanguaje.GetLanguajeString("Fax"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Fax"), "DM_NOMBRE_30");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie1", null, (long)430, (long)480, (long)250, gsLanguaje.GetLanguajeString("Líneas de Pie de Ticket"), base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE1"), "DM_NOMBRE_40");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie2", null, (long)430, (long)515, (long)250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE2"), "DM_NOMBRE_40");
-            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie3", null, (long)430, (long)550, (long)250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE3"), "DM_NOMBRE_40");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Image, "Ed_Imagen", null, 430, 195, 155, 150, gsLanguaje.GetLanguajeString("Logotipo"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Imagen"), "DM_IMAGEN");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Telefono", null, 430, 355, 200, gsLanguaje.GetLanguajeString("Teléfono"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Telefono"), "DM_NOMBRE_30");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Fax", null, 430, 405, 200, gsLanguaje.GetLanguajeString("Fax"), base.GetDataSourceFindById("main").FieldCollectionFindByName("Fax"), "DM_NOMBRE_30");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie1", null, 430, 480, 250, gsLanguaje.GetLanguajeString("Líneas de Pie de Ticket"), base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE1"), "DM_NOMBRE_40");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie2", null, 430, 515, 250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE2"), "DM_NOMBRE_40");
+            base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Edit, "Ed_Pie3", null, 430, 550, 250, null, base.GetDataSourceFindById("main").FieldCollectionFindByName("PIE3"), "DM_NOMBRE_40");
 
             // The logo is set to black and white.
             base.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Imagen").BW = true;
@@ -106,14 +107,14 @@ namespace EVTEREL
             this.gvTicket.AllowDeleting = false;
             this.gvTicket.ElementClass = "LightBlueWhite";
             this.gvTicket.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            this.gvTicket.GridOrderMode = gsGridOrderModeEnum.ASC;
+            this.gvTicket.GridOrderMode = gsGridOrderModeEnum.Order;
             this.gvTicket.Top = 80;
             this.gvTicket.Left = 690;
             this.gvTicket.Width = 310;
             this.gvTicket.Height = 508;
             this.gvTicket.Parent = this.Parent;
             this.gvTicket.ParentWindow = this.WindowParent;
-            this.gvTicket.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.AllTime;
+            this.gvTicket.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             // CreateComponent is called only after the size, position and parents are set, so the
             // grid is built with the final layout.
             this.gvTicket.CreateComponent();
@@ -121,7 +122,7 @@ namespace EVTEREL
             gvFormatos = new gsAbstractEditGridView(this.Parent);
 
             gvFormatos.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
-            gvFormatos.GridOrderMode = gsGridOrderModeEnum.ASC;
+            gvFormatos.GridOrderMode = gsGridOrderModeEnum.Order;
             gvFormatos.Top = 80;
             gvFormatos.Left = 40;
             gvFormatos.Width = 500;
@@ -139,7 +140,7 @@ namespace EVTEREL
             gvFormatos.Parent = this.Parent;
             gvFormatos.ParentWindow = this.WindowParent;
             gvFormatos.OnButtonsGridItemClick += gvFormatos_OnButtonsGridItemClick;
-            gvFormatos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Beginning;
+            gvFormatos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             gvFormatos.CreateComponent();
 
             _ContentButtonFinalizar = new gsGridViewItemCommandV2();

@@ -86,10 +86,10 @@ namespace EVTEREL
         /// </summary>
         void eGV_OnButtonsGridItemHoldClick(object sender, string ButtonCodigo)
         {
-            WindowParent.IsEnabled = false;
+            ((Window)WindowParent).IsEnabled = false;
             PopupDeviceHold.PopupCodigo = ButtonCodigo;
             PopupDeviceHold.PopupObject = sender;
-            gsCore.RepositionPopup(PopupDeviceHold, (UIElement)sender, gsCore.PopupAlignEnum.Tiles);
+            gsCore.RepositionPopup(PopupDeviceHold, (UIElement)sender, gsCore.PopupAlignEnum.Right);
             PopupDeviceHold.IsOpen = true;
         }
         /// <summary>
@@ -104,7 +104,7 @@ namespace EVTEREL
             switch (ButtonCodigo)
             {
                 case "VFD":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     // LoadDevice is called even when nothing is stored for this code, so the card
                     // receives whatever dDevices returns in that case.
                     gsAbstractCardDeviceVFD card = new gsAbstractCardDeviceVFD(null, LoadDevice("VFD"));
@@ -113,111 +113,111 @@ namespace EVTEREL
                     // made in the dialog only reach it from RunDialog on.
                     card.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_VFD_OnButtonClick);
                     card.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "SCN":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDeviceSCN cardScn = new gsAbstractCardDeviceSCN(null, LoadDevice("SCN"));
                     cardScn.Run(null);
                     cardScn.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_SCN_OnButtonClick);
                     cardScn.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "SCA":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDeviceSCA cardSca = new gsAbstractCardDeviceSCA(null, LoadDevice("SCA"));
                     cardSca.Run(null);
                     cardSca.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_SCA_OnButtonClick);
                     cardSca.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "PRT":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDevicePRT cardPrt = new gsAbstractCardDevicePRT(null, LoadDevice("PRT"));
                     cardPrt.Run(null);
                     cardPrt.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_PRT_OnButtonClick);
                     cardPrt.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "TEF":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDeviceTEF cardTef = new gsAbstractCardDeviceTEF(null, LoadDevice("TEF"));
                     cardTef.Run(null);
                     cardTef.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_TEF_OnButtonClick);
                     cardTef.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "DRA":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDeviceDRA cardDra = new gsAbstractCardDeviceDRA(null, LoadDevice("DRA"));
                     cardDra.Run(null);
                     cardDra.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_DRA_OnButtonClick);
                     cardDra.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "WAN":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDeviceWAN cardWan = new gsAbstractCardDeviceWAN(null, LoadDevice("WAN"));
                     cardWan.Run(null);
                     cardWan.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_WAN_OnButtonClick);
                     cardWan.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "CO1":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDevicePRT cardCo1 = new gsAbstractCardDevicePRT(null, LoadDevice("CO1"));
                     cardCo1.Run(null);
                     cardCo1.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_CO1_OnButtonClick);
                     cardCo1.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "CO2":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDevicePRT cardCo2 = new gsAbstractCardDevicePRT(null, LoadDevice("CO2"));
                     cardCo2.Run(null);
                     cardCo2.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_CO2_OnButtonClick);
                     cardCo2.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "CO3":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDevicePRT cardCo3 = new gsAbstractCardDevicePRT(null, LoadDevice("CO3"));
                     cardCo3.Run(null);
                     cardCo3.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_CO3_OnButtonClick);
                     cardCo3.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "CO4":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDevicePRT cardCo4 = new gsAbstractCardDevicePRT(null, LoadDevice("CO4"));
                     cardCo4.Run(null);
                     cardCo4.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_CO4_OnButtonClick);
                     cardCo4.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "CO5":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDevicePRT cardCo5 = new gsAbstractCardDevicePRT(null, LoadDevice("CO5"));
                     cardCo5.Run(null);
                     cardCo5.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_CO5_OnButtonClick);
                     cardCo5.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "CO6":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDevicePRT cardCo6 = new gsAbstractCardDevicePRT(null, LoadDevice("CO6"));
                     cardCo6.Run(null);
                     cardCo6.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_CO6_OnButtonClick);
                     cardCo6.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
                 case "NNO":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractCardDeviceNNO cardNno = new gsAbstractCardDeviceNNO(null, LoadDevice("NNO"));
                     cardNno.Run(null);
                     cardNno.OnButtonClick += new gsAbstractCardDeviceGeneric.ButtonHandler(gsAD_NNO_OnButtonClick);
                     cardNno.RunDialog();
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     break;
             }
         }
@@ -746,10 +746,10 @@ namespace EVTEREL
                 de.ConfigLine1 = item.DeviceModel.DeviceName;
                 switch (item.DeviceModel.DeviceModelConnectionKind)
                 {
-                    case DeviceConnectionKindEnum.COM:
+                    case DeviceConnectionKindEnum.Serial:
                         de.ConfigLine2 = item.Port + "," + gsEnum.BaudFromEnum(item.PortSpeed);
                         break;
-                    case DeviceConnectionKindEnum.Ninguna:
+                    case DeviceConnectionKindEnum.Keyboard:
                         de.ConfigLine2 = gsLanguaje.GetLanguajeString("Sin parámetros configurables");
                         break;
                     case DeviceConnectionKindEnum.USB:
@@ -969,7 +969,7 @@ namespace EVTEREL
         /// </summary>
         void PopupDeviceHold_Closed(object sender, EventArgs e)
         {
-            WindowParent.IsEnabled = true;
+            ((Window)WindowParent).IsEnabled = true;
             gsCore.FocusMain();
         }
 

@@ -42,9 +42,9 @@ namespace EVTEREL
             // insert.
             this.FieldAdd("main", "PosCodigo", "DM_NUMERIC_0DEC", true, false).FieldDomainNext = "NEXT_DIFERENCIACION_POSCODIGO";
             this.FieldAdd("main", "PosCodBarra", "DM_NUMERIC_0DEC", true, false).FieldDomainNext = "NEXT_DIFERENCIACION_POSCODIGOBARRA"; ;
-            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true);
+            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true, "");
             gsEditor e = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Propiedades");
-            e.GridOrderMode = gsGridOrderModeEnum.DoubleLine;
+            e.GridOrderMode = gsGridOrderModeEnum.Order;
             e.GridItemsType = "Imageless";
             e.GridCellsCanDecreaseSize = false;
             e.GridCellsCanIncreaseSize = false;
@@ -68,9 +68,9 @@ namespace EVTEREL
             this.FieldAdd("valores", "Extender_Articulo", "DM_NOMBRE_2", true, false);
             this.FieldAdd("valores", "Extender_CodBarras", "DM_NOMBRE_2", true, false);
             // A grid view of 7 columns by 5 rows shows up to 35 values per page.
-            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true);
+            this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true, "");
             gsEditor e1 = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Valores");
-            e1.GridOrderMode = gsGridOrderModeEnum.DoubleLine;
+            e1.GridOrderMode = gsGridOrderModeEnum.Order;
             e1.GridItemsType = "Articulo";
             e1.GridCellsCanDecreaseSize = true;
             e1.GridCellsCanIncreaseSize = true;
@@ -88,15 +88,15 @@ namespace EVTEREL
 
             // This button runs the ButtonGrid action, which switches to the "grid" layout;
             // Bt_ButtonGridView switches back to "main".
-            this.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("main"), true);
+            this.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("main"), true, "");
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
 
             #region Grid
                 // The grid layout reuses the same data sources as the button layout, so the
                 // selection and edits are shared between the two views.
-                this.EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true);
+                this.EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, pellaVo.gsLanguaje.GetLanguajeString("Diferenciaciones"), GetDataSourceFindById("main"), true, "");
                 gsEditor e2 = GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Propiedades");
-                e2.GridOrderMode = gsGridOrderModeEnum.DoubleLine;
+                e2.GridOrderMode = gsGridOrderModeEnum.Order;
                 e2.GridItemsType = "Imageless";
                 e2.GridCellsCanDecreaseSize = false;
                 e2.GridCellsCanIncreaseSize = false;
@@ -113,7 +113,7 @@ namespace EVTEREL
                 e2.FieldSelected = null;
                 e2.FieldTexto = GetDataSourceFindById("main").FieldCollectionFindByName("Nombre");
                 e2.GridCanChangeValues = false;
-                this.EditorAdd("grid", EditorKindEnum.Grid, "Gr_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true);
+                this.EditorAdd("grid", EditorKindEnum.Grid, "Gr_Valores", null, 300, 130, 584, 470, pellaVo.gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true, "");
 
                 this.EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("valores").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
                 this.EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 315, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("valores").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
@@ -121,7 +121,7 @@ namespace EVTEREL
                 this.EditorAdd("grid", EditorKindEnum.Text, "Ed_Externder_CodBarras", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Valores"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Suf. Cod. Barras"), GetDataSourceFindById("valores").FieldCollectionFindByName("Extender_CodBarras"), "DM_NOMBRE_2");
 
 
-                this.EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true);
+                this.EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, pellaVo.gsLanguaje.GetLanguajeString("Vista Botones"), GetDataSourceFindById("main"), true, "");
                 GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
 
 

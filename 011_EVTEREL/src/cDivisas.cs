@@ -74,7 +74,7 @@ namespace EVTEREL
        
        // Twenty-four buttons fit per page (6 columns by 4 rows of 100x100 cells), and cells may
        // shrink or grow.
-       edit.GridOrderMode=gsEnum.gsGridOrderModeEnum.top2bottom;
+       edit.GridOrderMode=gsEnum.gsGridOrderModeEnum.Order;
        edit.GridItemsType="Button";
        
        edit.GridCellsCanDecreaseSize=true;

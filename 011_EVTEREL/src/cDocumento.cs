@@ -1010,7 +1010,7 @@ namespace EVTEREL
             if (DocumentDevicePRT != null)
             {
                 CustomPrinterEngine env;
-                if (DocumentDevicePRT.ConnectionKind == pellaVo.gsEnum.DeviceConnectionKindEnum.ConnectionKind_Serie)
+                if (DocumentDevicePRT.ConnectionKind == pellaVo.gsEnum.DeviceConnectionKindEnum.Serial)
                 {
                     env = new CustomPrinterEngine(DocumentDevicePRT.Port, pellaVo.gsEnum.BaudFromEnum(DocumentDevicePRT.PortSpeed), pellaVo.gsEnum.ParityFromEnum(DocumentDevicePRT.PortParity), pellaVo.gsEnum.BitsFromEnum(DocumentDevicePRT.PortBits), pellaVo.gsEnum.StopBitsFromEnum(DocumentDevicePRT.PortStopBits));
                 }

@@ -23,6 +23,7 @@ using gsGridViewScrollerBarModeEnum = pellaVo.gsEnum.gsGridViewScrollerBarModeEn
 using CardKind = pellaVo.gsEnum.CardKind;
 using EditorKindEnum = pellaVo.gsEnum.EditorKindEnum;
 using MensajeKind = pellaVo.gsMessage.MensajeKind;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -333,7 +334,7 @@ namespace EVTEREL
 			FillTarifasCollection();
 			gvFamilias = new gsAbstractEditGridView(base.Parent);
 			gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-			gvFamilias.GridOrderMode = gsGridOrderModeEnum.ByOrder;
+			gvFamilias.GridOrderMode = gsGridOrderModeEnum.Order;
 			gvFamilias.Top = 10.0;
 			gvFamilias.Left = 4.0;
 			gvFamilias.Width = 520.0;
@@ -350,11 +351,11 @@ namespace EVTEREL
 			gvFamilias.ParentWindow = base.WindowParent;
 			gvFamilias.OnButtonsGridItemClick += gvFamilias_OnButtonsGridItemClick;
 			gvFamilias.OnButtonsGridItemHoldClick += gvFamilias_OnButtonsGridItemHoldClick;
-			gvFamilias.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.VerticalScroller;
+			gvFamilias.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.LitleV;
 			gvFamilias.CreateComponent();
 			gvArticulos = new gsAbstractEditGridView(base.Parent);
 			gvArticulos.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-			gvArticulos.GridOrderMode = gsGridOrderModeEnum.ByOrder;
+			gvArticulos.GridOrderMode = gsGridOrderModeEnum.Order;
 			gvArticulos.Top = 120.0;
 			gvArticulos.Left = 4.0;
 			gvArticulos.Width = 520.0;
@@ -371,7 +372,7 @@ namespace EVTEREL
 			gvArticulos.ParentWindow = base.WindowParent;
 			gvArticulos.OnButtonsGridItemClick += gvArticulos_OnButtonsGridItemClick;
 			gvArticulos.OnButtonsGridItemHoldClick += gvArticulos_OnButtonsGridItemHoldClick;
-			gvArticulos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.PageScroller;
+			gvArticulos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
 			gvArticulos.GridOrderByCode = false;
 			gvArticulos.GridOrderByCount = true;
 			gvArticulos.GridOrderByOrder = true;
@@ -416,7 +417,7 @@ namespace EVTEREL
 			gvDocumentos.AllowSorting = true;
 			gvDocumentos.ElementClass = "LightBlue";
 			gvDocumentos.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-			gvDocumentos.GridOrderMode = gsGridOrderModeEnum.ByOrder;
+			gvDocumentos.GridOrderMode = gsGridOrderModeEnum.Order;
 			gvDocumentos.Top = 120.0;
 			gvDocumentos.Left = 530.0;
 			gvDocumentos.Width = 490.0;
@@ -425,7 +426,7 @@ namespace EVTEREL
 			gvDocumentos.ParentWindow = base.WindowParent;
 			gvDocumentos.OnButtonsGridItemClick += gvDocumento_OnButtonsGridItemClick;
 			gvDocumentos.OnButtonsGridItemHoldClick += gvDocumento_OnButtonsGridItemHoldClick;
-			gvDocumentos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.PageScroller;
+			gvDocumentos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
 			gvDocumentos.CreateComponent();
 			_ContentKeyboardDocumento = new gsPanelKeyboardDocumento();
 			_ContentKeyboardDocumento.KeyboardLayout = cCore.GetRegionLayout();
@@ -524,7 +525,7 @@ namespace EVTEREL
 		private void PopupArticuloHold_MenuItemClick(object sender, string codigo)
 		{
 			PopupArticuloHold.IsOpen = false;
-			base.WindowParent.IsEnabled = true;
+			((Window)base.WindowParent).IsEnabled = true;
 			gsCore.FocusMain();
 			_ContentKeyboardDocumento.GainFocus();
 			switch (codigo)
@@ -540,10 +541,10 @@ namespace EVTEREL
 				// dialog; the bool chooses whether the tariff price is also changed.
 				if (!ArticuloHasChildren(((gsGridViewItemArticuloDocumento)PopupArticuloHold.PopupObject).Row))
 				{
-					base.WindowParent.IsEnabled = false;
+					((Window)base.WindowParent).IsEnabled = false;
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en documento");
-					cambioPrecio.CardKind = CardKind.Unbound;
+					cambioPrecio.CardKind = CardKind.Custom;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ti_CambioPrecioButtonClick;
 					cambioPrecio.CreateLayout("main");
@@ -560,10 +561,10 @@ namespace EVTEREL
 			case "MOD PRECIO SIEMPRE":
 				if (!ArticuloHasChildren(((gsGridViewItemArticuloDocumento)PopupArticuloHold.PopupObject).Row))
 				{
-					base.WindowParent.IsEnabled = false;
+					((Window)base.WindowParent).IsEnabled = false;
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en documento");
-					cambioPrecio.CardKind = CardKind.Unbound;
+					cambioPrecio.CardKind = CardKind.Custom;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ta_CambioPrecioButtonClick;
 					cambioPrecio.CreateLayout("main");
@@ -1021,7 +1022,7 @@ namespace EVTEREL
 		/// </summary>
 		private void gvArticulos_OnButtonsGridItemHoldClick(object sender, string ButtonCodigo)
 		{
-			base.WindowParent.IsEnabled = false;
+			((Window)base.WindowParent).IsEnabled = false;
 			PopupArticuloHold.PopupCodigo = ButtonCodigo;
 			PopupArticuloHold.PopupObject = sender;
 			if (((gsGridViewItemArticuloDocumento)sender).ItemFavorito)
@@ -1068,7 +1069,7 @@ namespace EVTEREL
 					break;
 				}
 			}
-			gsCore.RepositionPopup(PopupArticuloHold, (UIElement)sender);
+			gsCore.RepositionPopup(PopupArticuloHold, (UIElement)sender, gsCore.PopupAlignEnum.Left);
 			PopupArticuloHold.IsOpen = true;
 		}
 
@@ -1282,7 +1283,7 @@ namespace EVTEREL
 			}
 			PopupLineas.PopupCodigo = ButtonCodigo;
 			PopupLineas.PopupObject = sender;
-			gsCore.RepositionPopup(PopupLineas, (UIElement)sender);
+			gsCore.RepositionPopup(PopupLineas, (UIElement)sender, gsCore.PopupAlignEnum.Left);
 			PopupLineas.IsOpen = true;
 		}
 
@@ -1795,7 +1796,7 @@ namespace EVTEREL
 		/// </summary>
 		private bool cIF_Ta_CambioPrecioButtonClick(object sender, int ButtonId, decimal newvalue)
 		{
-			base.WindowParent.IsEnabled = true;
+			((Window)base.WindowParent).IsEnabled = true;
 			gsCore.FocusMain();
 			_ContentKeyboardDocumento.GainFocus();
 			if (ButtonId == 0)
@@ -1811,7 +1812,7 @@ namespace EVTEREL
 		/// </summary>
 		private bool cIF_Ti_CambioPrecioButtonClick(object sender, int ButtonId, decimal newvalue)
 		{
-			base.WindowParent.IsEnabled = true;
+			((Window)base.WindowParent).IsEnabled = true;
 			gsCore.FocusMain();
 			_ContentKeyboardDocumento.GainFocus();
 			if (ButtonId == 0)
@@ -1987,8 +1988,8 @@ namespace EVTEREL
 
 		public void TarifaButtonClick(object sender)
 		{
-			base.WindowParent.IsEnabled = false;
-			gsCore.RepositionPopup(PopupTarifas, (UIElement)sender);
+			((Window)base.WindowParent).IsEnabled = false;
+			gsCore.RepositionPopup(PopupTarifas, (UIElement)sender, gsCore.PopupAlignEnum.Bottom);
 			PopupTarifas.IsOpen = true;
 		}
 
@@ -2001,7 +2002,7 @@ namespace EVTEREL
 			{
 				cPopup_Proveedores popupProveedores = new cPopup_Proveedores(base.WindowParent);
 				popupProveedores.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Proveedor");
-				popupProveedores.CardKind = CardKind.Unbound;
+				popupProveedores.CardKind = CardKind.Custom;
 				popupProveedores.CardParent = base.WindowParent;
 				popupProveedores.ProveedorButtonClick += cIF_Sp_ProveedorButtonClick;
 				popupProveedores.CreateLayout("main");
@@ -2013,7 +2014,7 @@ namespace EVTEREL
 			{
 				cPopup_Clientes popupClientes = new cPopup_Clientes(base.WindowParent);
 				popupClientes.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Cliente");
-				popupClientes.CardKind = CardKind.Unbound;
+				popupClientes.CardKind = CardKind.Custom;
 				popupClientes.CardParent = base.WindowParent;
 				popupClientes.ClienteButtonClick += cIF_Sc_ClienteButtonClick;
 				popupClientes.CreateLayout("main");
@@ -2028,7 +2029,7 @@ namespace EVTEREL
 		{
 			cPopup_Busquedas popupBusquedas = new cPopup_Busquedas(cCore._WindowMain);
 			popupBusquedas.CardCaption = gsLanguaje.GetLanguajeString("Búsquedas ...");
-			popupBusquedas.CardKind = CardKind.Unbound;
+			popupBusquedas.CardKind = CardKind.Custom;
 			popupBusquedas.CardParent = cCore._WindowMain;
 			popupBusquedas.OnArticuloButtonClick += cIF_Sc_OnArticuloButtonClick;
 			popupBusquedas.OnlyArticulos = true;
@@ -2215,10 +2216,10 @@ namespace EVTEREL
 					_ContentKeyboardDocumento.GainFocus();
 					return;
 				}
-				base.WindowParent.IsEnabled = false;
+				((Window)base.WindowParent).IsEnabled = false;
 				cPopup_Pedidos popupPedidos = new cPopup_Pedidos(base.WindowParent);
 				popupPedidos.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Pedido");
-				popupPedidos.CardKind = CardKind.Unbound;
+				popupPedidos.CardKind = CardKind.Custom;
 				popupPedidos.CardParent = base.WindowParent;
 				popupPedidos.Clase = "PC";
 				popupPedidos.Analitica = documentoActual.GetCabecera().Analitica;
@@ -2714,7 +2715,7 @@ namespace EVTEREL
 		{
 			cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 			cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Documento");
-			cambioPrecio.CardKind = CardKind.Unbound;
+			cambioPrecio.CardKind = CardKind.Custom;
 			cambioPrecio.CardParent = base.WindowParent;
 			cambioPrecio.CambioPrecioButtonClick += cIF_Ti_CambioPrecioButtonClick1;
 			// .Value throws if CreateLayout returns null.
@@ -2732,7 +2733,7 @@ namespace EVTEREL
 		{
 			cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 			cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Documento y Tarifa");
-			cambioPrecio.CardKind = CardKind.Unbound;
+			cambioPrecio.CardKind = CardKind.Custom;
 			cambioPrecio.CardParent = base.WindowParent;
 			cambioPrecio.CambioPrecioButtonClick += cIF_Ta_CambioPrecioButtonClick1;
 			bool value = cambioPrecio.CreateLayout("main").Value;
@@ -2828,7 +2829,7 @@ namespace EVTEREL
 			cVentaArticulosGenera generador = new cVentaArticulosGenera(base.WindowParent);
 			generador.Master = row.Field<string>("Codigo");
 			generador.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Diferenciación");
-			generador.CardKind = CardKind.Unbound;
+			generador.CardKind = CardKind.Custom;
 			generador.CardParent = base.WindowParent;
 			generador.CreateLayout("main");
 			DataRow nuevaFila = generador.NEWROW;
@@ -2984,7 +2985,7 @@ namespace EVTEREL
 				{
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Documento");
-					cambioPrecio.CardKind = CardKind.Unbound;
+					cambioPrecio.CardKind = CardKind.Custom;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ti_CambioPrecioButtonPadreClick;
 					cambioPrecio.CreateLayout("main");
@@ -2996,7 +2997,7 @@ namespace EVTEREL
 				{
 					cVenta_CambioPrecio cambioPrecio = new cVenta_CambioPrecio(base.WindowParent);
 					cambioPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en Documento");
-					cambioPrecio.CardKind = CardKind.Unbound;
+					cambioPrecio.CardKind = CardKind.Custom;
 					cambioPrecio.CardParent = base.WindowParent;
 					cambioPrecio.CambioPrecioButtonClick += cIF_Ta_CambioPrecioButtonPadreClick;
 					cambioPrecio.CreateLayout("main");
@@ -3559,10 +3560,10 @@ namespace EVTEREL
 
 		public void DescuentoButtonClick(object sender)
 		{
-			base.WindowParent.IsEnabled = false;
+			((Window)base.WindowParent).IsEnabled = false;
 			cPopup_Descuentos popupDescuentos = new cPopup_Descuentos(base.WindowParent);
 			popupDescuentos.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Descuento");
-			popupDescuentos.CardKind = CardKind.Unbound;
+			popupDescuentos.CardKind = CardKind.Custom;
 			popupDescuentos.CardParent = base.WindowParent;
 			popupDescuentos.DataSubscriptors = DataSubscriptors;
 			popupDescuentos.DescuentoButtonClick += cIF_Sc_DescuentoButtonClick;
@@ -3588,7 +3589,7 @@ namespace EVTEREL
 			case 1:
 				if (DocumentoActual != null && DocumentoActual.GetCabecera().Analitica != "" && DocumentoActual.GetCabecera().Analitica != null)
 				{
-					((cPopup_Descuentos)sender).WindowParent.IsEnabled = false;
+					((Window)((cPopup_Descuentos)sender).WindowParent).IsEnabled = false;
 					bool? flag = new gsAbstractMessage(((cPopup_Descuentos)sender).WindowParent)
 					{
 						Kind = MensajeKind.Information,
@@ -3599,7 +3600,7 @@ namespace EVTEREL
 					{
 						cDocumento.Eliminar_Descuento_Pie(DocumentoActual);
 					}
-					((cPopup_Descuentos)sender).WindowParent.IsEnabled = true;
+					((Window)((cPopup_Descuentos)sender).WindowParent).IsEnabled = true;
 				}
 				break;
 			}
@@ -3661,7 +3662,7 @@ namespace EVTEREL
 			{
 				cDocumentos_CambioFecha cambioFecha = new cDocumentos_CambioFecha(base.WindowParent);
 				cambioFecha.CardCaption = gsLanguaje.GetLanguajeString("Modificar fecha del documento");
-				cambioFecha.CardKind = CardKind.Unbound;
+				cambioFecha.CardKind = CardKind.Custom;
 				cambioFecha.CardParent = base.WindowParent;
 				cambioFecha.InitialValue = DocumentoActual.GetCabecera().FechaCreacion.Value;
 				cambioFecha.CambioFechaButtonClick += cIF_Ti_CambioFechaButtonClick1;

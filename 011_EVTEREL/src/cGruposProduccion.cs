@@ -62,7 +62,7 @@ namespace EVTEREL
             // to fit.
             EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Pagos", null, 50, 130, 700, 470, gsLanguaje.GetLanguajeString("Lista de Grupos de Producción"), GetDataSourceFindById("main"), true, "");
             gsEditor grid = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Pagos");
-            grid.GridOrderMode = gsGridOrderModeEnum.Disable_Order;
+            grid.GridOrderMode = gsGridOrderModeEnum.Order;
             grid.GridItemsType = "Button";
             grid.GridCellsCanDecreaseSize = true;
             grid.GridCellsCanIncreaseSize = true;

@@ -79,7 +79,7 @@ namespace EVTEREL
             //Editor de Grid
             eGV = new gsAbstractEditGridView(Parent);
             eGV.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
-            eGV.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.NONE;
+            eGV.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.None;
             eGV.Top = 220;
             eGV.Left = 212;
             eGV.Width = 600;

@@ -171,7 +171,7 @@ namespace EVTEREL
                         { 
                             cImpuestos_CardCambiar NewCardCambiar = new cImpuestos_CardCambiar(WindowParent);
                             NewCardCambiar.CardCaption = gsLanguaje.GetLanguajeString("Cambiar Impuesto");
-                            NewCardCambiar.CardKind = gsEnum.CardKind.Unbound;
+                            NewCardCambiar.CardKind = gsEnum.CardKind.Custom;
                             NewCardCambiar.CardParent = WindowParent;
 	                        NewCardCambiar.DataSources = DataSources;
                             // DataSubscriptors are passed as well, presumably so other views can

@@ -4,6 +4,7 @@ using pellaVo.Data;
 using pellaVo.Abstract;
 using pellaVo;
 using gsCore = pellaVo.WPF.gsCore;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {
@@ -75,7 +76,7 @@ namespace EVTEREL
             //
             eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
             // No scroll bar: the single row of two 200-wide buttons fits inside the 600x250 grid.
-            eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.Nunca;
+            eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
 
             eGV.Top = 220;
             eGV.Left = 212;

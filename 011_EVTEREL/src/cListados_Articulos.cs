@@ -3,8 +3,6 @@ using pellaVo.Data;
 using static pellaVo.gsEnum;
 using pellaVo.Abstract;
 using InterchangeDataLib;
-using System.Web;
-using System.Web.UI;
 using pellaVo.WebServer.Client;
 using System.Windows;
 
@@ -64,7 +62,7 @@ namespace EVTEREL
 
             // Every column editor below is parented to this grid by name, so the grid must be
             // added first and keep the name Gr_Articulos.
-            this.EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 10, 80, 1000, 520, pellaVo.gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true);
+            this.EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 10, 80, 1000, 520, pellaVo.gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("main"), true, "");
             this.EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, pellaVo.gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
             this.EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 225, pellaVo.gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
             this.EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, pellaVo.gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60");

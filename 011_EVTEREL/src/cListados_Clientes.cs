@@ -4,6 +4,7 @@ using pellaVo.Data;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using pellaVo.Abstract;
+using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {

@@ -157,7 +157,7 @@ namespace EVTEREL
                             {
                                 cListados_Deudas_Clientes_Detalle theCard = new cListados_Deudas_Clientes_Detalle(this.WindowParent);
                                 theCard.CardCaption = gsLanguaje.GetLanguajeString("Detalle Deuda de Cliente");
-                                theCard.CardKind = gsEnum.CardKind.Unbound;
+                                theCard.CardKind = gsEnum.CardKind.Custom;
                                 theCard.CardParent = this.WindowParent;
                                 theCard.CodigoCliente = this.GetDataSourceFindById("comp_any").DatabaseTable.BindingSource.Current.Field<string>("Cliente");
                                 theCard.NombreCliente = this.GetDataSourceFindById("comp_any").DatabaseTable.BindingSource.Current.Field<string>("Unbound_Nombre_Cliente");

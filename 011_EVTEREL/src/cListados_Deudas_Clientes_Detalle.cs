@@ -72,7 +72,7 @@ namespace EVTEREL
             EditorAdd("main", EditorKindEnum.Label, "Edd_Deuda", null, 620, 70, 350, 55, gsLanguaje.GetLanguajeString("Deuda:") + " " + DeudaCliente.ToString("C", CultureInfo.CurrentCulture), null, "DM_NOMBRE_60");
             GetDataViewFindById("main").EditorCollectionFindByName("Edd_Deuda").LabelClass = "RightBigTransparent";
 
-            EditorAdd("main", EditorKindEnum.Grid, "Gr_Ventas", null, 10, 135, 970, 450, gsLanguaje.GetLanguajeString("Detalle Deudas de Clientes"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Ventas", null, 10, 135, 970, 450, gsLanguaje.GetLanguajeString("Detalle Deudas de Clientes"), GetDataSourceFindById("comp_any"), true, "");
 
             EditorAdd("main", EditorKindEnum.Text, "Ed_Fecha", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 120, 0, gsLanguaje.GetLanguajeString("Fecha"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Fecha"), "DM_DATETIME", true);
             EditorAdd("main", EditorKindEnum.Text, "Ed_Caja", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Caja"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Caja"), "DM_CODIGO_20", true);
@@ -133,8 +133,8 @@ namespace EVTEREL
 								if (ActualView.Id == "main")
 								{
                                     _ContentChart.ClearSeries();
-									_ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.SeriesChart_Bar, gsLanguaje.GetLanguajeString("Año") + " " + filterDate1.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
-									_ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.SeriesChart_Bar, gsLanguaje.GetLanguajeString("Año") + " " + filterDate2.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+									_ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + filterDate1.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+									_ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + filterDate2.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
 								}
                                 break;
                         }

@@ -118,7 +118,7 @@ namespace EVTEREL
             ED1.ToDate = DRA.ToDate;
             // Only the year page is left enabled, so the user can pick only whole years, which is
             // all the monthly split uses.
-            ED1.DateRangeMode = DateRangeModeEnum.User;
+            ED1.DateRangeMode = DateRangeModeEnum.Year;
             ED1.Page_All_Enabled = false;
             ED1.Page_Day_Enabled = false;
             ED1.Page_Period_Enabled = false;
@@ -133,7 +133,7 @@ namespace EVTEREL
                 GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas2").ComponentReference;
             ED2.FromDate = DRA2.FromDate;
             ED2.ToDate = DRA2.ToDate;
-            ED2.DateRangeMode = DateRangeModeEnum.User;
+            ED2.DateRangeMode = DateRangeModeEnum.Year;
             ED2.Page_All_Enabled = false;
             ED2.Page_Day_Enabled = false;
             ED2.Page_Period_Enabled = false;
@@ -185,10 +185,10 @@ namespace EVTEREL
                 pellaVo.Abstract.gsAbstractEditDateRange ED2 = (pellaVo.Abstract.gsAbstractEditDateRange)
                     GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas2").ComponentReference;
                 _ContentChart.ClearSeries();
-                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Line, gsLanguaje.GetLanguajeString("Año") + " " + ED1.FromDate.Year.ToString(),
+                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.LineSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + ED1.FromDate.Year.ToString(),
                     GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"),
                     GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
-                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Line, gsLanguaje.GetLanguajeString("Año") + " " + ED2.FromDate.Year.ToString(),
+                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.LineSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + ED2.FromDate.Year.ToString(),
                     GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"),
                     GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
             }
@@ -254,10 +254,10 @@ namespace EVTEREL
                             if (ActualView.Id == "main")
                             {
                                 _ContentChart.ClearSeries();
-                                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Line, gsLanguaje.GetLanguajeString("Año") + " " + dra.FromDate.Year.ToString(),
+                                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.LineSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + dra.FromDate.Year.ToString(),
                                     GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"),
                                     GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
-                                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Line, gsLanguaje.GetLanguajeString("Año") + " " + dra2.FromDate.Year.ToString(),
+                                _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.LineSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + dra2.FromDate.Year.ToString(),
                                     GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"),
                                     GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
                             }

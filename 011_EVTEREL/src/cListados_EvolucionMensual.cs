@@ -64,10 +64,10 @@ namespace EVTEREL
             EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
             EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
 
-            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true);
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true, "");
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
 
-            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), GetDataSourceFindById("comp_any"), true, "");
             GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
             #endregion
 
@@ -76,17 +76,17 @@ namespace EVTEREL
             EditorAdd("grid", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
             EditorAdd("grid", EditorKindEnum.DateRange, "Ed_RangoFechas2", null, 330, 71, 300, "", null, "DM_NOMBRE_20");
 
-            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true);
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 640, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), null, true, "");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonTicketsFiltro").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("Bt_ButtonTicketsFiltro");
 
-            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Ventas", null, 10, 135, 1000, 450, gsLanguaje.GetLanguajeString("Comparativa Anual"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Ventas", null, 10, 135, 1000, 450, gsLanguaje.GetLanguajeString("Comparativa Anual"), GetDataSourceFindById("comp_any"), true, "");
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Día"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), "DM_CODIGO_20", true);
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 1"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), "DM_MONEY", true);
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Importe2", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Importe 2"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), "DM_MONEY", true);
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Diferencia", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Diferencia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Diferencia"), "DM_MONEY", true);
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Porcentaje", GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Ventas"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Porcentaje"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Porcentaje"), "DM_PERCENT_2DEC", true);
 
-            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Gráfica"), GetDataSourceFindById("comp_any"), true);
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGrid", null, 900, 92, 100, 30, gsLanguaje.GetLanguajeString("Vista Gráfica"), GetDataSourceFindById("comp_any"), true, "");
             GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGrid");
             #endregion
             #endregion
@@ -111,7 +111,7 @@ namespace EVTEREL
             ew.ToDate = t_FechasMain.ToDate;
             // Page mode with only the month page enabled lets the user step a whole month at a
             // time, which matches the monthly comparison that Comp_Any_ToTable builds.
-            ew.DateRangeMode = DateRangeModeEnum.Page;
+            ew.DateRangeMode = DateRangeModeEnum.Month;
             ew.Page_All_Enabled = false;
             ew.Page_Day_Enabled =  false;
             ew.Page_Period_Enabled = false;
@@ -124,7 +124,7 @@ namespace EVTEREL
             gsAbstractEditDateRange ew2 = (gsAbstractEditDateRange)GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas2").ComponentReference;
             ew2.FromDate = t_FechasMain2.FromDate;
             ew2.ToDate = t_FechasMain2.ToDate;
-            ew2.DateRangeMode = DateRangeModeEnum.Page;
+            ew2.DateRangeMode = DateRangeModeEnum.Month;
             ew2.Page_All_Enabled = false;
             ew2.Page_Day_Enabled =  false;
             ew2.Page_Period_Enabled = false;
@@ -176,8 +176,8 @@ namespace EVTEREL
                 // Series are cleared before adding so each refresh shows exactly two bar series,
                 // one per month, labelled with the month name and year, e.g. "Marzo/2023".
                 _ContentChart.ClearSeries();
-                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Bar, GetMes(FechasMain.FromDate.Month) + "/" + FechasMain.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource);
-                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Bar, GetMes(FechasMain2.FromDate.Month) + "/" + FechasMain2.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource);
+                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.BarSeries2D, GetMes(FechasMain.FromDate.Month) + "/" + FechasMain.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.BarSeries2D, GetMes(FechasMain2.FromDate.Month) + "/" + FechasMain2.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
             }
         }
 
@@ -248,8 +248,8 @@ namespace EVTEREL
                             if (ActualView.Id=="main")
                             {
                                 _ContentChart.ClearSeries();
-                                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Bar, GetMes(TFechasMain.FromDate.Month) + "/" + TFechasMain.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource);
-                                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Bar, GetMes(TFechasMain2.FromDate.Month) + "/" + TFechasMain2.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource);
+                                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.BarSeries2D, GetMes(TFechasMain.FromDate.Month) + "/" + TFechasMain.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+                                _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.BarSeries2D, GetMes(TFechasMain2.FromDate.Month) + "/" + TFechasMain2.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
                             }
 
                             break;

@@ -163,7 +163,7 @@ namespace EVTEREL
             gsAbstractEditDateRange tD = (gsAbstractEditDateRange)this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_RangoFechas").ComponentReference;
             tD.FromDate = tDateRange.FromDate;
             tD.ToDate = tDateRange.ToDate;
-            tD.DateRangeMode = gsEnum.DateRangeModeEnum.DAY;
+            tD.DateRangeMode = gsEnum.DateRangeModeEnum.Day;
         }
 
         protected override void ViewInitialized()
@@ -246,7 +246,7 @@ namespace EVTEREL
         {
             base.CreateActions();
 
-            this.ActionAdd("main", gsEnum.DataActionScopeEnum.Main, "Bt_ButtonTicketsFiltro",
+            this.ActionAdd("main", 0, "Bt_ButtonTicketsFiltro",
                     "Bt_ButtonTicketsFiltro", gsEnum.ToolBarAction.Custom, "main");
         }
 

@@ -78,7 +78,7 @@ namespace EVTEREL
             // at 1 with its number of buttons, then buttons from position 2 up. Item
             // codes only need to be unique within a page, which is why "SEP_1" and "MEN_1" repeat
             // across pages.
-            pellaVo.WPF.gsTabMenuPage mpage = gvMenu.AddMenuPage(0, "MP_LISTADOS", "Listado de Mantenimientos");
+            pellaVo.WPF.gsTabMenuPage mpage = gvMenu.AddMenuPage(0, "MP_LISTADOS", "Listado de Mantenimientos", true);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Listado de Mantenimientos", null, true, 0);
             mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 4);
                 // A button's code is its pListados.Fichas number and is what the click event passes on. Its
@@ -91,7 +91,7 @@ namespace EVTEREL
             mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 7, "MEN_2", "", null, true, 1);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, ((int)pListados.Fichas.Tarifas).ToString(), "Tarifas", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
             //
-            mpage = gvMenu.AddMenuPage(1, "MP_ESTADISTICASB", "Estadísticas Básicas");
+            mpage = gvMenu.AddMenuPage(1, "MP_ESTADISTICASB", "Estadísticas Básicas", true);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Estadísticas Básicas", null, true, 0);
             mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 9);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pListados.Fichas.Tickets).ToString(), "Lista de Tickets", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
@@ -104,7 +104,7 @@ namespace EVTEREL
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pListados.Fichas.VentasFiscales).ToString(), "Ventas Fiscales", pellaVo.WPF.gsCore.Menu_Chart, true, 0);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)pListados.Fichas.ImpuestosDia).ToString(), "Impuestos/Dia", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
             //
-            mpage = gvMenu.AddMenuPage(2, "MP_FISCALES", "Documentos Fiscales");
+            mpage = gvMenu.AddMenuPage(2, "MP_FISCALES", "Documentos Fiscales", true);
                 // This page reuses the "SEP_2" and "MEN_2" codes, even though they come first on
                 // the page.
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_2", "Documentos Fiscales", null, true, 0);
@@ -112,7 +112,7 @@ namespace EVTEREL
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pListados.Fichas.Listado_Z).ToString(), "Informe Z", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pListados.Fichas.RolloFiscal).ToString(), "Rollo Fiscal", pellaVo.WPF.gsCore.Menu_Tarifas, true, 0);
             //
-            mpage = gvMenu.AddMenuPage(3, "MP_ESTADISTICASA", "Estadísticas Avanzadas");
+            mpage = gvMenu.AddMenuPage(3, "MP_ESTADISTICASA", "Estadísticas Avanzadas", true);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Estadísticas Avanzadas", null, true, 0);
             mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 12);
                 mpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pListados.Fichas.EvolucionAnual).ToString(), "Comparativa Anual Ventas", pellaVo.WPF.gsCore.Menu_Chart, true, 0);

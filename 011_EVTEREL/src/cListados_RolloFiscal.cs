@@ -156,7 +156,7 @@ namespace EVTEREL
             gsAEDR.ToDate = d.ToDate;
             // All four picker pages are enabled, including "all dates", which the filter handler
             // treats as no date condition.
-            gsAEDR.DateRangeMode = gsEnum.DateRangeModeEnum.Year_Period_Month_All;
+            gsAEDR.DateRangeMode = gsEnum.DateRangeModeEnum.All;
             gsAEDR.Page_All_Enabled = true;
             gsAEDR.Page_Month_Enabled = true;
             gsAEDR.Page_Period_Enabled = true;

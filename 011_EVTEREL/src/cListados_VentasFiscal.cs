@@ -84,7 +84,7 @@ namespace EVTEREL
             odeTickets.ToDate = o_data.ToDate;
             // Date-only mode hides the time part, but the stored times above still make the range
             // cover whole days.
-            odeTickets.DateRangeMode = gsEnum.DateRangeModeEnum.DateOnly;
+            odeTickets.DateRangeMode = gsEnum.DateRangeModeEnum.Day;
 
             _ContentChart = new gsEditChart();
             _ContentChart.BeginInit();
@@ -101,7 +101,7 @@ namespace EVTEREL
             _ContentChart.ClearSeries();
             // Plots tax amount per tax name and is bound to the data source table, so it is
             // rebuilt after every requery.
-            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarFromBottom, gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"), GetDataSourceFindById("main").DatabaseTable.DataSource, false);
+            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"), GetDataSourceFindById("main").DatabaseTable.DataSource, false);
         }
 
         protected override void ManuallyDestroyComponents()
@@ -219,7 +219,7 @@ namespace EVTEREL
                             // The series is rebuilt after requerying so the chart binds to the
                             // freshly loaded table.
                             _ContentChart.ClearSeries();
-                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarFromBottom, gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"), GetDataSourceFindById("main").DatabaseTable.DataSource, false);
+                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Impuestos"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"), GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"), GetDataSourceFindById("main").DatabaseTable.DataSource, false);
 
                             // Returns so a handled filter never falls through to the base handler;
                             // other ExecuteNonQuery codes just break and are also not passed to

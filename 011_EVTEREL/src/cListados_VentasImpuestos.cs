@@ -81,11 +81,11 @@ namespace EVTEREL
             // Date range filter. It only takes effect when the Filtrar button is pressed.
             base.EditorAdd("main", EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
 
-            base.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true);
+            base.EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), base.GetDataSourceFindById("main"), true, "");
 
             base.EditorAdd("main", EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455,
                            gsLanguaje.GetLanguajeString("Lista de Impuestos"),
-                           base.GetDataSourceFindById("main"), true);
+                           base.GetDataSourceFindById("main"), true, "");
 
 
             // The grid columns are the tax name, base, tax amount and total.
@@ -136,7 +136,7 @@ namespace EVTEREL
             edr.ToDate = theDateRange.ToDate;
             // The editor shows dates only, but the times set above stay in FromDate and ToDate and
             // are used in the query.
-            edr.DateRangeMode = DateRangeModeEnum.DateOnly;
+            edr.DateRangeMode = DateRangeModeEnum.Day;
 
             _ContentChart = new gsEditChart();
             _ContentChart.BeginInit();
@@ -152,10 +152,10 @@ namespace EVTEREL
             _ContentChart.ClearSeries();
             // One bar per tax name, with the bar height taken from CUOTA. The chart reads the same
             // data source as the grid.
-            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.csck_BarChart, gsLanguaje.GetLanguajeString("Impuestos"),
+            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Impuestos"),
                                                                                 base.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"),
                                                                                 base.GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"), 
-                                                                                base.GetDataSourceFindById("main").DatabaseTable.DataSource);            
+                                                                                base.GetDataSourceFindById("main").DatabaseTable.DataSource, false);            
         }
 
         protected override void ManuallyDestroyComponents()
@@ -266,10 +266,10 @@ namespace EVTEREL
                             // The chart series is rebuilt after the query runs again, so the bars
                             // match the reloaded rows.
                             _ContentChart.ClearSeries();
-                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.csck_BarChart, gsLanguaje.GetLanguajeString("Impuestos"),
+                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Impuestos"),
                                                                                                 base.GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Impuesto"),
                                                                                                 base.GetDataSourceFindById("main").FieldCollectionFindByName("CUOTA"),
-                                                                                                base.GetDataSourceFindById("main").DatabaseTable.DataSource);            
+                                                                                                base.GetDataSourceFindById("main").DatabaseTable.DataSource, false);            
 
                             break;
                     }

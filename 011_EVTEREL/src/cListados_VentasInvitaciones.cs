@@ -63,10 +63,10 @@ namespace EVTEREL
             //  Editores
             //      Busqueda y filtro
             EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
+            EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
 
             //      Grid
-            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Invitaciones"), GetDataSourceFindById("main"));
+            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 1000, 455, gsLanguaje.GetLanguajeString("Lista de Invitaciones"), GetDataSourceFindById("main"), true, "");
 
             // Three grid columns share the name Ed_CodArticulo, so a lookup by that name reaches
             // only one of them.
@@ -104,12 +104,12 @@ namespace EVTEREL
             // lines flagged Invitacion = 'S' on open tickets and not deleted count.
             if (cCore._TrainingUsuario == false)
                 QueryAdd("main", "select LINT.Articulo \"ARTICULO\", convert(numeric(18,3), sum (LINT.Unidades)) \"UNI\", convert(numeric(18,2), sum(LINT.Unidades * LINT.ImporteUnitario)) \"IMP\" from " +
-                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and LINT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = 'A' and LINT.Estado <> 'D' " +
                     "and LINT.Invitacion = 'S' and FechaCobro >= '" + DR_Filter.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + DR_Filter.ToDate.ToString("yyyy-MM-dd HH:mm:ss") +
                     "' group by LINT.Articulo order by LINT.Articulo asc", "main");
             else
                 QueryAdd("main", "select LINT.Articulo \"ARTICULO\", convert(numeric(18,3), sum (LINT.Unidades)) \"UNI\", convert(numeric(18,2), sum(LINT.Unidades * LINT.ImporteUnitario)) \"IMP\" from " +
-                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and LINT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = 'A' and LINT.Estado <> 'D' " +
                     "and LINT.Invitacion = 'S' and FechaCobro >= '" + DR_Filter.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + DR_Filter.ToDate.ToString("yyyy-MM-dd HH:mm:ss") +
                     "' group by LINT.Articulo order by LINT.Articulo asc", "training");
         }
@@ -150,10 +150,10 @@ namespace EVTEREL
                                 gsGDS_Temp1.CloseDataConnection();
 
                                 gsGDS_Temp1.Query = "select LINT.Articulo \"ARTICULO\", convert(numeric(18,3), sum (LINT.Unidades)) \"UNI\", convert(numeric(18,2), sum(LINT.Unidades * LINT.ImporteUnitario)) \"IMP\" from " +
-                                                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and LINT.Invitacion = 'S' and LINT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                                                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = 'A' and LINT.Invitacion = 'S' and LINT.Estado <> 'D' " +
                                                     "group by LINT.Articulo order by LINT.Articulo asc";
 
-                                gsGDS_Temp1.ActivateDataConnection();
+                                gsGDS_Temp1.ActivateDataConnection(false);
                             }
                             else
                             {
@@ -163,11 +163,11 @@ namespace EVTEREL
                                 // Both date bounds are inclusive and inlined as text in yyyy-MM-dd
                                 // HH:mm:ss form.
                                 gsGDS_Temp1.Query = "select LINT.Articulo \"ARTICULO\", convert(numeric(18,3), sum (LINT.Unidades)) \"UNI\", convert(numeric(18,2), sum(LINT.Unidades * LINT.ImporteUnitario)) \"IMP\" from " +
-                                                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and LINT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                                                    "td_LineasTicket LINT, td_CabecerasTicket CABT where CABT.Codigo = LINT.CodigoTicket and CABT.Caja = LINT.CodigoCaja and CABT.Estado = 'A' and LINT.Estado <> 'D' " +
                                                     "and LINT.Invitacion = 'S' and FechaCobro >= '" + DR_Filter.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + DR_Filter.ToDate.ToString("yyyy-MM-dd HH:mm:ss") +
                                                     "' group by LINT.Articulo order by LINT.Articulo asc";
 
-                                gsGDS_Temp1.ActivateDataConnection();
+                                gsGDS_Temp1.ActivateDataConnection(false);
                             }
 
                             break;

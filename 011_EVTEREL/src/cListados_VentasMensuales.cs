@@ -49,10 +49,10 @@ namespace EVTEREL
             // *********************
             base.CreateFields();
 
-            FieldAdd("main", "MES", "DM_MESES", false);
-            FieldAdd("main", "BI", "DM_MONEY", false);
-            FieldAdd("main", "IMP", "DM_MONEY", false);
-            FieldAdd("main", "BRUTO", "DM_MONEY", false);
+            FieldAdd("main", "MES", "DM_MESES", false, false);
+            FieldAdd("main", "BI", "DM_MONEY", false, false);
+            FieldAdd("main", "IMP", "DM_MONEY", false, false);
+            FieldAdd("main", "BRUTO", "DM_MONEY", false, false);
             // This is an unbound field that derives its display from MES through the DM_MESES
             // domain. It is used as the chart axis label.
             FieldAdd("main", "Unbound_Nombre_Mes", "DM_MESES", false, true, true, "MES");
@@ -63,9 +63,9 @@ namespace EVTEREL
             EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas",null,
                 20, 71, 300, "", null, "DM_NOMBRE_20");
             EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 
-                330 , 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
+                330 , 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
             EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 
-                10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Meses"), GetDataSourceFindById("main"));
+                10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Meses"), GetDataSourceFindById("main"), true, "");
             EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Mes", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 
                 50, 170, 70, gsLanguaje.GetLanguajeString("Mes"), GetDataSourceFindById("main").FieldCollectionFindByName("MES"), "DM_MESES");
             EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Base", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 
@@ -120,10 +120,10 @@ namespace EVTEREL
             // The series is bound here because there is no custom table to wait for. The data
             // source already exists once the components are created.
             _ContentChart.ClearSeries();
-            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Bar, gsLanguaje.GetLanguajeString("Meses"),
+            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Meses"),
                 (gsField) GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Mes"),
                 (gsField) GetDataSourceFindById("main").FieldCollectionFindByName("BRUTO"),
-                GetDataSourceFindById("main").DatabaseTable.DataSource);
+                GetDataSourceFindById("main").DatabaseTable.DataSource, false);
         }
 
         // Evento Sobrecargado
@@ -211,7 +211,7 @@ namespace EVTEREL
                                                      + "FROM td_CabecerasTicket where Estado = 'A' "
                                                      + "group by datepart (month, FechaCobro) "
                                                      + "order by datepart (month, FechaCobro) asc";
-                                gdsimp.ActivateDataConnection();
+                                gdsimp.ActivateDataConnection(false);
                             }
                             else
                             {
@@ -227,17 +227,17 @@ namespace EVTEREL
                                                      "' and FechaCobro <= '" + myRange.ToDate.ToString("yyyy-MM-dd HH:mm:ss")
                                                      + "' group by datepart (month, FechaCobro) "
                                                      + "order by datepart (month, FechaCobro) asc";
-                                gdsimp.ActivateDataConnection();
+                                gdsimp.ActivateDataConnection(false);
                             }
                             GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Mes");
 
                             // The chart is rebound after the refresh so it shows the reloaded
                             // rows, and cleared first so series do not accumulate.
                             _ContentChart.ClearSeries();
-                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Bar, gsLanguaje.GetLanguajeString("Meses"),
+                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Meses"),
                                 (gsField) GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Mes"),
                                 (gsField)GetDataSourceFindById("main").FieldCollectionFindByName("BRUTO"),
-                                GetDataSourceFindById("main").DatabaseTable.DataSource);
+                                GetDataSourceFindById("main").DatabaseTable.DataSource, false);
                             break;
                     }
                     break;

@@ -53,10 +53,10 @@ namespace EVTEREL
             // *********************
             base.CreateFields();
 
-            FieldAdd("comp_any", "Hora", "DM_NOMBRE_20", false);
-            FieldAdd("comp_any", "Tickets", "DM_NUMERIC_0DEC", false);
-            FieldAdd("comp_any", "Importe", "DM_MONEY", false);
-            FieldAdd("comp_any", "HoraReducida", "DM_NOMBRE_20", false);
+            FieldAdd("comp_any", "Hora", "DM_NOMBRE_20", false, false);
+            FieldAdd("comp_any", "Tickets", "DM_NUMERIC_0DEC", false, false);
+            FieldAdd("comp_any", "Importe", "DM_MONEY", false, false);
+            FieldAdd("comp_any", "HoraReducida", "DM_NOMBRE_20", false, false);
 
 
             // *****************************
@@ -65,9 +65,9 @@ namespace EVTEREL
             EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas",null,
                 20, 71, 300, "", null, "DM_NOMBRE_20");
             EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 
-                330 , 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
+                330 , 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
             EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 
-                10, 135, 500, 455, gsLanguaje.GetLanguajeString("Tramos Horarios"), GetDataSourceFindById("comp_any"));
+                10, 135, 500, 455, gsLanguaje.GetLanguajeString("Tramos Horarios"), GetDataSourceFindById("comp_any"), true, "");
             EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Mes", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 
                 50, 170, 110, gsLanguaje.GetLanguajeString("Tramo"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Hora"), "DM_NOMBRE_20");
             EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Tickets", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 
@@ -143,10 +143,10 @@ namespace EVTEREL
             // The series is rebuilt each time so the chart is bound to the current comp_any data
             // source. Adding without clearing would stack duplicate series.
             _ContentChart.ClearSeries();
-            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Bar, gsLanguaje.GetLanguajeString("Tramos"),
+            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Tramos"),
                 (gsField) GetDataSourceFindById("comp_any").FieldCollectionFindByName("HoraReducida"),
                 (gsField) GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"),
-                GetDataSourceFindById("comp_any").DatabaseTable.DataSource);
+                GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
         }
 
 
@@ -185,7 +185,7 @@ namespace EVTEREL
             // comp_any has no SQL. It is an internal table filled in code, so its query text is
             // empty.
             QueryAdd("comp_any", "", "internal");
-            GetDataSourceFindById("comp_any").ActivateDataConnection();
+            GetDataSourceFindById("comp_any").ActivateDataConnection(false);
         }
 
         protected override void CreateActions()
@@ -233,7 +233,7 @@ namespace EVTEREL
                                                       + "FROM td_CabecerasTicket where Estado = 'A' "
                                                       + "group by datepart (hour, FechaCobro) "
                                                       + "order by datepart (hour, FechaCobro) asc";
-                                gdsimp.ActivateDataConnection();
+                                gdsimp.ActivateDataConnection(false);
                             }
                             else
                             {
@@ -248,7 +248,7 @@ namespace EVTEREL
                                                       "' and FechaCobro <= '" + myRange.ToDate.ToString("yyyy-MM-dd HH:mm:ss")
                                                       + "' group by datepart (hour, FechaCobro) "
                                                       + "order by datepart (hour, FechaCobro) asc";
-                                gdsimp.ActivateDataConnection();
+                                gdsimp.ActivateDataConnection(false);
                             }
                             
                             // The per-hour table is rebuilt from the refreshed "main" result. The
@@ -258,10 +258,10 @@ namespace EVTEREL
                             GetDataSourceFindById("comp_any").FieldCollectionFindByName("Hora");
 
                             _ContentChart.ClearSeries();
-                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.Bar, gsLanguaje.GetLanguajeString("Tramos"),
+                            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Tramos"),
                                 (gsField) GetDataSourceFindById("comp_any").FieldCollectionFindByName("HoraReducida"),
                                 (gsField)GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"),
-                                GetDataSourceFindById("comp_any").DatabaseTable.DataSource);
+                                GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
                             break;
                     }
                     break;

@@ -65,10 +65,10 @@ namespace EVTEREL
             //  Editores
             //      Busqueda y filtro
             EditorAdd("main", gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
+            EditorAdd("main", gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
 
             //      Grid
-            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"));
+            EditorAdd("main", gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"), true, "");
 
             EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Usuario", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Usuario"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Usuario"), "DM_NOMBREUSUARIOS");
             EditorAdd("main", gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), "DM_MONEY");
@@ -102,7 +102,7 @@ namespace EVTEREL
             //  Intervalo de fechas
             gsED2.FromDate = DR_Filter.FromDate;
             gsED2.ToDate = DR_Filter.ToDate;
-            gsED2.DateRangeMode = gsEnum.DateRangeModeEnum.gsFilterDate;
+            gsED2.DateRangeMode = gsEnum.DateRangeModeEnum.Period;
             //------------
 
             _ContentChart = new gsEditChart();
@@ -126,7 +126,7 @@ namespace EVTEREL
             //  Limpiar coleccion series
             _ContentChart.ClearSeries();
             //  Añadir serie
-            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.ChartBarBasic, gsLanguaje.GetLanguajeString("Usuarios"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Usuario"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), GetDataSourceFindById("main").DatabaseTable.DataSource, false);
+            _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.BarSeries2D, gsLanguaje.GetLanguajeString("Usuarios"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Usuario"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), GetDataSourceFindById("main").DatabaseTable.DataSource, false);
         }
 
         /// <summary>
@@ -160,12 +160,12 @@ namespace EVTEREL
             // dates are inlined as text in yyyy-MM-dd HH:mm:ss form.
             if (cCore._TrainingUsuario == false)
                 QueryAdd("main", "select COBT.UsuarioCreacion \"USUARIO\", convert(numeric(18,2), sum(COBT.Importe)) \"IMP\" from " +
-                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and COBT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = 'A' and COBT.Estado <> 'D' " +
                     "and FechaCobro >= '" + DR_Filter.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + DR_Filter.ToDate.ToString("yyyy-MM-dd HH:mm:ss") +
                     "' group by COBT.UsuarioCreacion order by COBT.UsuarioCreacion asc", "main");
             else
                 QueryAdd("main", "select COBT.UsuarioCreacion \"USUARIO\", convert(numeric(18,2), sum(COBT.Importe)) \"IMP\" from " +
-                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and COBT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = 'A' and COBT.Estado <> 'D' " +
                     "and FechaCobro >= '" + DR_Filter.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + DR_Filter.ToDate.ToString("yyyy-MM-dd HH:mm:ss") +
                     "' group by COBT.UsuarioCreacion order by COBT.UsuarioCreacion asc", "training");
         }
@@ -208,10 +208,10 @@ namespace EVTEREL
                                 // This query is always set on the main source, whatever connection
                                 // was used at start in training mode.
                                 gsGDS_Temp1.Query = "select COBT.UsuarioCreacion \"USUARIO\", convert(numeric(18,2), sum(COBT.Importe)) \"IMP\" from " +
-                                                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and COBT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                                                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = 'A' and COBT.Estado <> 'D' " +
                                                     "group by COBT.UsuarioCreacion order by COBT.UsuarioCreacion asc";
 
-                                gsGDS_Temp1.ActivateDataConnection();
+                                gsGDS_Temp1.ActivateDataConnection(false);
                             }
                             else
                             {
@@ -221,11 +221,11 @@ namespace EVTEREL
                                 // Both ends are inclusive; a ToDate at 23:59:59 covers the whole
                                 // last day.
                                 gsGDS_Temp1.Query = "select COBT.UsuarioCreacion \"USUARIO\", convert(numeric(18,2), sum(COBT.Importe)) \"IMP\" from " +
-                                                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = '" + cEnumSQLEstadoTicket.Abierto + "' and COBT.Estado <> '" + cEnumSQLEstadoTicket.Borrado + "' " +
+                                                    "td_CobrosTicket COBT, td_CabecerasTicket CABT where CABT.Codigo = COBT.CodigoTicket and CABT.Caja = COBT.CodigoCaja and CABT.Estado = 'A' and COBT.Estado <> 'D' " +
                                                     "and FechaCobro >= '" + DR_Filter.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + DR_Filter.ToDate.ToString("yyyy-MM-dd HH:mm:ss") +
                                                     "' group by COBT.UsuarioCreacion order by COBT.UsuarioCreacion asc";
 
-                                gsGDS_Temp1.ActivateDataConnection();
+                                gsGDS_Temp1.ActivateDataConnection(false);
                             }
                             //  Refrescar gráfico para nuevo filtro.
                             gsField gsSF_Temp1 = GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Mes");
@@ -238,7 +238,7 @@ namespace EVTEREL
 
                             //  Añadir serie
                             _ContentChart.AddSerie(
-                                gsEditChart.SeriesChartKindEnum.ChartBarBasic,
+                                gsEditChart.SeriesChartKindEnum.BarSeries2D,
                                 gsLanguaje.GetLanguajeString("Usuarios"),
                                 GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Usuario"),
                                 GetDataSourceFindById("main").FieldCollectionFindByName("IMP"),

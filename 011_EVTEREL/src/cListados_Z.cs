@@ -561,7 +561,7 @@ namespace EVTEREL
 
                 // A serial printer needs the port settings converted from the device's enums. Any
                 // other connection kind is opened with just the port.
-                if (theDevice.ConnectionKind == DeviceConnectionKindEnum.dckSerialPort)
+                if (theDevice.ConnectionKind == DeviceConnectionKindEnum.Serial)
                     xyz = new CustomPrinterEngine(theDevice.Port, gsEnum.BaudFromEnum(theDevice.PortSpeed), gsEnum.ParityFromEnum(theDevice.PortParity), gsEnum.BitsFromEnum(theDevice.PortBits), gsEnum.StopBitsFromEnum(theDevice.PortStopBits));
                 else
                     xyz = new CustomPrinterEngine(theDevice.Port);

@@ -122,12 +122,12 @@ namespace EVTEREL
             // and the grid is also set to Ascending order.
             base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 20, 100, 700, 500, 
                            gsLanguaje.GetLanguajeString("Lista de Usuarios"), 
-                           base.GetDataSourceFindById("main"), true);
+                           base.GetDataSourceFindById("main"), true, "");
 
 
 
             gsEditor theEditorButtonsGrid = base.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Usuarios");
-            theEditorButtonsGrid.GridOrderMode = gsGridOrderModeEnum.Ascending;
+            theEditorButtonsGrid.GridOrderMode = gsGridOrderModeEnum.Order;
             theEditorButtonsGrid.GridItemsType = "Button";
             theEditorButtonsGrid.GridCellsCanDecreaseSize = true;
             theEditorButtonsGrid.GridCellsCanIncreaseSize = true;

@@ -123,7 +123,7 @@ namespace EVTEREL
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, "5", "Dispositivos", gsCore.Menu_Dispositivos, true, 0);
             // Some codes are taken from enum values instead of literals. They must not clash with
             // the numeric literal codes, because lookups by code would then return the wrong item.
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)gsDataTypeDevicesEnum.gsDATATYPEVENTRONICNNO).ToString(), "Configuración NANO", gsCore.Image_NNO, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pMantenimientos.Fichas.ConfigNano).ToString(), "Configuración NANO", gsCore.Image_NNO, true, 0);
             
 
             gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(1, "MP_EMPRESA", "Configuración básica de la Empresa", true);
@@ -140,7 +140,7 @@ namespace EVTEREL
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 8, "MEN_2", "", null, true, 2);
 
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, "9", "Usuarios", gsCore.Menu_Usuarios, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONPASSWORD).ToString(), "Cambiar Contraseña Admin", gsCore.Menu_Usuarios, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)pMantenimientos.Fichas.CambiarPasswordAdmin).ToString(), "Cambiar Contraseña Admin", gsCore.Menu_Usuarios, true, 0);
 
             gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(2, "MP_MANTENIMIENTOSAVANZADOS", "Mantenimientos avanzados", true);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Generales", null, true, 0);
@@ -148,10 +148,10 @@ namespace EVTEREL
 
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "11", "¿DIFERENCIACIONES?", gsCore.Menu_TienePropiedades, true, 0);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "12", "Diferenciaciones", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONDICTIONARYLABELCLASSIFICATIONS).ToString(), "Clasificaciones", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONMODIFIERS).ToString(), "Modificadores", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONPRODUCTIONGROUPS).ToString(), "Grupos de Producción", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONPACKTYPES).ToString(), "Tipos de Packs", gsCore.Menu_Propiedades, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Propiedades).ToString(), "Clasificaciones", gsCore.Menu_Propiedades, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Modificadores).ToString(), "Modificadores", gsCore.Menu_Propiedades, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.GruposProduccion).ToString(), "Grupos de Producción", gsCore.Menu_Propiedades, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pMantenimientos.Fichas.Packs).ToString(), "Tipos de Packs", gsCore.Menu_Propiedades, true, 0);
   
             gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(3, "MP_ARTICULOS", "Artículos y Tarifas", true);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Artículos y Tarifas", null, true, 0);
@@ -173,22 +173,22 @@ namespace EVTEREL
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 4);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "16", "Descuentos", gsCore.Menu_Descuentos, true, 0);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "17", "Clientes", gsCore.Menu_Clientes, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONSUPPLIERS).ToString(), "Proveedores", gsCore.Menu_Proveedores, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONOTHERPARAMETERS).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Proveedores).ToString(), "Proveedores", gsCore.Menu_Proveedores, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Parametros).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
             // Both entries share the caption "Otros Parámetros" and are told apart only by their
             // codes.
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONOTHERPARAMETERS2).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.Parametros1).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
             
 
             gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(6, "MP_UTILIDADES", "Utilidades", true);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Utilidades", null, true, 0);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 7);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONBACKUP).ToString(), "Copia de Seguridad", gsCore.UtBackup, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONRESTORE).ToString(), "Restaurar Copia de Seguridad", gsCore.UtRestore, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONCLEAR).ToString(), "Borrar Ventas", gsCore.UtClear, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONDELETE).ToString(), "Eliminar todos los datos", gsCore.UtDelete, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONEXPORT).ToString(), "Exportar Información", gsCore.UtImpExp, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONIMPORT).ToString(), "Importar Información", gsCore.UtImpExp, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.UtBackup).ToString(), "Copia de Seguridad", gsCore.UtBackup, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.UtRestore).ToString(), "Restaurar Copia de Seguridad", gsCore.UtRestore, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.UtBorrarVentas).ToString(), "Borrar Ventas", gsCore.UtClear, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.UtInicializar).ToString(), "Eliminar todos los datos", gsCore.UtDelete, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.UtExportar).ToString(), "Exportar Información", gsCore.UtImpExp, true, 0);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pMantenimientos.Fichas.UtImportar).ToString(), "Importar Información", gsCore.UtImpExp, true, 0);
             
             // Flags are applied before the first page is shown, so the user never sees entries
             // enabled before the rules run.
@@ -243,8 +243,8 @@ namespace EVTEREL
 
             // Only the user code "ADMIN" gets the change-password entry, compared exactly and
             // case-sensitively.
-            if (cCore._CodigoUsuario == "ADMIN") gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONPASSWORD).ToString()).Enabled = true;
-            else gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONPASSWORD).ToString()).Enabled = false;           
+            if (cCore._CodigoUsuario == "ADMIN") gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.CambiarPasswordAdmin).ToString()).Enabled = true;
+            else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.CambiarPasswordAdmin).ToString()).Enabled = false;           
 
             // Edition 0 disables these entries after the configuration and permission rules above,
             // so it overrides them. For example, code "12" stays disabled in edition 0 even when
@@ -252,16 +252,16 @@ namespace EVTEREL
             // re-enable what it turns off.
             if (cCore._Version == 0)
             {
-                gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONIMPORT).ToString()).Enabled = false;
-                gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONEXPORT).ToString()).Enabled = false;
+                gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.UtImportar).ToString()).Enabled = false;
+                gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.UtExportar).ToString()).Enabled = false;
                 gvMenu.MenuItemFindByCodigo("14").Enabled = false;
                 gvMenu.MenuItemFindByCodigo("12").Enabled = false;
                 gvMenu.MenuItemFindByCodigo("11").Enabled = false;
 
-                gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONDICTIONARYLABELCLASSIFICATIONS).ToString()).Enabled = false;
-                gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONPRODUCTIONGROUPS).ToString()).Enabled = false;
-                gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONPACKTYPES).ToString()).Enabled = false;
-                gvMenu.MenuItemFindByCodigo(((int)gsEnum.gsEvterelPressButtonActionEnum.gsSIOGESACTIONMODIFIERS).ToString()).Enabled = false;
+                gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Propiedades).ToString()).Enabled = false;
+                gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.GruposProduccion).ToString()).Enabled = false;
+                gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Packs).ToString()).Enabled = false;
+                gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Modificadores).ToString()).Enabled = false;
             }
 
             // The NANO entry is enabled only when a NANO device loads and the edition is not 0. In
@@ -270,10 +270,10 @@ namespace EVTEREL
             gdNNO = (gsDeviceNNO) dDevices.LoadDeviceNNO(); 
             if(gdNNO != null)
             {   
-                if (cCore._Version == 0) gvMenu.MenuItemFindByCodigo(((int)gsDataTypeDevicesEnum.gsDATATYPEVENTRONICNNO).ToString()).Enabled = false;                
-                else gvMenu.MenuItemFindByCodigo(((int)gsDataTypeDevicesEnum.gsDATATYPEVENTRONICNNO).ToString()).Enabled = true;
+                if (cCore._Version == 0) gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.ConfigNano).ToString()).Enabled = false;                
+                else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.ConfigNano).ToString()).Enabled = true;
             }
-            else gvMenu.MenuItemFindByCodigo(((int)gsDataTypeDevicesEnum.gsDATATYPEVENTRONICNNO).ToString()).Enabled = false;
+            else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.ConfigNano).ToString()).Enabled = false;
         }
 
         #endregion

@@ -58,7 +58,7 @@ namespace EVTEREL
             base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), base.GetDataSourceFindById("main"), true, "");
             gsEditor temp = base.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Propiedades");
 
-            temp.GridOrderMode = gsGridOrderModeEnum.VerticalLeftRight;
+            temp.GridOrderMode = gsGridOrderModeEnum.Order;
             temp.GridItemsType = "Imageless";
             temp.GridCellsCanDecreaseSize = false;
             temp.GridCellsCanIncreaseSize = false;
@@ -85,7 +85,7 @@ namespace EVTEREL
             base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), base.GetDataSourceFindById("valores"), true, "");
             gsEditor temp1 = base.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Valores");
 
-            temp1.GridOrderMode = gsGridOrderModeEnum.VerticalLeftRight;
+            temp1.GridOrderMode = gsGridOrderModeEnum.Order;
             temp1.GridItemsType = "Articulo";
             temp1.GridCellsCanDecreaseSize = true;
             temp1.GridCellsCanIncreaseSize = true;
@@ -113,7 +113,7 @@ namespace EVTEREL
             base.EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Modificadores"), base.GetDataSourceFindById("main"), true, "");
             gsEditor temp2 = base.GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Propiedades");
 
-            temp2.GridOrderMode = gsGridOrderModeEnum.VerticalLeftRight;
+            temp2.GridOrderMode = gsGridOrderModeEnum.Order;
             temp2.GridItemsType = "Imageless";
             temp2.GridCellsCanDecreaseSize = false;
             temp2.GridCellsCanIncreaseSize = false;

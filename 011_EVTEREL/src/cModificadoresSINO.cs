@@ -74,7 +74,7 @@ namespace EVTEREL
 			// Keep-selection mode lets a click mark an option, which is why the click handlers
 			// below can stay empty.
 			this.eGV.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
-			this.eGV.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.SCROLL_HORIZONTAL;
+			this.eGV.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.LitleH;
 			this.eGV.Top = 220.0;
 			this.eGV.Left = 212.0;
 			this.eGV.Width = 600.0;

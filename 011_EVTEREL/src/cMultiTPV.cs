@@ -95,7 +95,7 @@ namespace EVTEREL
 
             eGV = new gsAbstractEditGridView(this.Parent);
             eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
-            eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.MinimumNeeded;
+            eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
             eGV.Top = 220;
             eGV.Left = 212;
             eGV.Width = 600;

@@ -94,7 +94,7 @@ namespace EVTEREL {
 
 			EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Tipos de Pack"), GetDataSourceFindById("main"), true, "");
 			gsEditor editorPacks = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Propiedades");
-			editorPacks.GridOrderMode = gsGridOrderModeEnum.None;
+			editorPacks.GridOrderMode = gsGridOrderModeEnum.Order;
 			editorPacks.GridItemsType = "Imageless";
 			editorPacks.GridCellsCanDecreaseSize = false;
 			editorPacks.GridCellsCanIncreaseSize = false;
@@ -120,7 +120,7 @@ namespace EVTEREL {
 			EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("valores"), true, "");
 			gsEditor editorValores = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Valores");
 			// Values are laid out by their Orden field, not by the query's Nombre order.
-			editorValores.GridOrderMode = gsGridOrderModeEnum.ByOrderField;
+			editorValores.GridOrderMode = gsGridOrderModeEnum.Order;
 			editorValores.GridItemsType = "Articulo";
 			editorValores.GridCellsCanDecreaseSize = true;
 			editorValores.GridCellsCanIncreaseSize = true;
@@ -143,7 +143,7 @@ namespace EVTEREL {
 			// mode. Lookups stay apart because each goes through its own view.
 			EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), GetDataSourceFindById("main"), true, "");
 			gsEditor editorPacksGrid = GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Propiedades");
-			editorPacksGrid.GridOrderMode = gsGridOrderModeEnum.None;
+			editorPacksGrid.GridOrderMode = gsGridOrderModeEnum.Order;
 			editorPacksGrid.GridItemsType = "Imageless";
 			editorPacksGrid.GridCellsCanDecreaseSize = false;
 			editorPacksGrid.GridCellsCanIncreaseSize = false;

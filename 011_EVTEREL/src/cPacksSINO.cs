@@ -71,7 +71,7 @@ namespace EVTEREL
 
             eGV = new gsAbstractEditGridView(this.Parent);
             eGV.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
-            eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.NoScroller;
+            eGV.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
             eGV.Top = 220;
             eGV.Left = 212;
             eGV.Width = 600;

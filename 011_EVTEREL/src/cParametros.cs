@@ -323,7 +323,7 @@ namespace EVTEREL {
 			_ButtonIdiomaTicket.SetValue("S");
 			cParametros_IdiomaTicket nc = new cParametros_IdiomaTicket(cCore._WindowMain);
 			nc.CardCaption = gsLanguaje.GetLanguajeString("Seleccione Idioma del Ticket");
-			nc.CardKind = gsEnum.CardKind.Unbound;
+			nc.CardKind = gsEnum.CardKind.Custom;
 			nc.CardParent = cCore._WindowMain;
 			nc.InitialValue = NewIdiomaTicket;
 			nc.CambioIdiomaButtonClick += new cParametros_IdiomaTicket.CambioIdiomaButtonClickHandler(cIF_Sc_CambioIdiomaButtonClick);
@@ -353,7 +353,7 @@ namespace EVTEREL {
 				cPopup_Busquedas nc = new cPopup_Busquedas(cCore._WindowMain);
 
 				nc.CardCaption = gsLanguaje.GetLanguajeString("Búsquedas ...");
-				nc.CardKind = gsEnum.CardKind.Unbound;
+				nc.CardKind = gsEnum.CardKind.Custom;
 				nc.CardParent = cCore._WindowMain;
 				nc.OnlyArticulos = true;
 				nc.OnArticuloButtonClick += new cPopup_Busquedas.ArticuloButtonClickHandler(cIF_Sc_OnArticuloButtonClick);

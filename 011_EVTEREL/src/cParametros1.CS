@@ -56,7 +56,7 @@ namespace EVTEREL
             ((Canvas)theParent).Children.Add(pAP);
 
 
-            gsGenericDataKind = gsGenericDataKindEnum.GenericControl;
+            gsGenericDataKind = gsGenericDataKindEnum.Grid;
 
             HelpCaption = "Ayuda - Parámetros adicionales";
             HelpMessage = "HELPPARAMETROS";

@@ -740,7 +740,7 @@ namespace EVTEREL
 				CustomPrinterEngine customPrinterEngine;
 				// A serial printer is opened with the port settings stored for the device. Any
 				// other connection passes only the port.
-				if (gsDevicePRT.ConnectionKind == gsEnum.DeviceConnectionKindEnum.RS232)
+				if (gsDevicePRT.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
 				{
 					customPrinterEngine = new CustomPrinterEngine(gsDevicePRT.Port, gsEnum.BaudFromEnum(gsDevicePRT.PortSpeed), gsEnum.ParityFromEnum(gsDevicePRT.PortParity), gsEnum.BitsFromEnum(gsDevicePRT.PortBits), gsEnum.StopBitsFromEnum(gsDevicePRT.PortStopBits));
 				}
@@ -1293,7 +1293,7 @@ namespace EVTEREL
 			if (gsDevicePRT != null)
 			{
 				CustomPrinterEngine customPrinterEngine;
-				if (gsDevicePRT.ConnectionKind == gsEnum.DeviceConnectionKindEnum.RS232)
+				if (gsDevicePRT.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
 				{
 					customPrinterEngine = new CustomPrinterEngine(gsDevicePRT.Port, gsEnum.BaudFromEnum(gsDevicePRT.PortSpeed), gsEnum.ParityFromEnum(gsDevicePRT.PortParity), gsEnum.BitsFromEnum(gsDevicePRT.PortBits), gsEnum.StopBitsFromEnum(gsDevicePRT.PortStopBits));
 				}

@@ -105,7 +105,7 @@ namespace EVTEREL
             // left 20, 130 and 240, which gives a step of 110 for a 90-wide tile and leaves a 20
             // gap. The third column ends at 330, inside the card width of 360.
             PosicionaLeftTop(_ContentButtonOpen, 20, 75);
-            Parent.Children.Add(_ContentButtonOpen);
+            ((System.Windows.Controls.Canvas)Parent).Children.Add(_ContentButtonOpen);
 
             #endregion Boton cajon
 
@@ -132,7 +132,7 @@ namespace EVTEREL
             _ContentButtonReimprimir.EndInit();
 
             PosicionaLeftTop(_ContentButtonReimprimir, 130, 75);
-            Parent.Children.Add(_ContentButtonReimprimir);
+            ((System.Windows.Controls.Canvas)Parent).Children.Add(_ContentButtonReimprimir);
 
             #endregion Boton reimprimir
 
@@ -157,7 +157,7 @@ namespace EVTEREL
             _ContentButtonAddMovimiento.EndInit();
 
             PosicionaLeftTop(_ContentButtonAddMovimiento, 240, 75);
-            Parent.Children.Add(_ContentButtonAddMovimiento);
+            ((System.Windows.Controls.Canvas)Parent).Children.Add(_ContentButtonAddMovimiento);
 
             #endregion Boton add movimiento
 
@@ -182,7 +182,7 @@ namespace EVTEREL
             _ContentButtonProforma.EndInit();
 
             PosicionaLeftTop(_ContentButtonProforma, 20, 155);
-            Parent.Children.Add(_ContentButtonProforma);
+            ((System.Windows.Controls.Canvas)Parent).Children.Add(_ContentButtonProforma);
 
             #endregion Boton proforma
 
@@ -215,7 +215,7 @@ namespace EVTEREL
             // cannot be raised.
             if (cCore.IsRegionFrancia())
             {
-                Parent.Children.Add(_ContentButtonFicheRepas);
+                ((System.Windows.Controls.Canvas)Parent).Children.Add(_ContentButtonFicheRepas);
             }
 
             #endregion Boton fiche repas
@@ -241,7 +241,7 @@ namespace EVTEREL
             _ContentButtonRegalo.EndInit();
 
             PosicionaLeftTop(_ContentButtonRegalo, 240, 155);
-            Parent.Children.Add(_ContentButtonRegalo);
+            ((System.Windows.Controls.Canvas)Parent).Children.Add(_ContentButtonRegalo);
 
             #endregion Boton ticket regalo
 

@@ -211,7 +211,7 @@ namespace EVTEREL
 							System.Data.DataRow dataRow2 = base.GetDataSourceFindById("main").DatabaseTable.BindingSource.Current;
 							cPopup_Busquedas_Tarifas cPopup_Busquedas_Tarifas = new cPopup_Busquedas_Tarifas(base.WindowParent);
 							cPopup_Busquedas_Tarifas.CardCaption = gsLanguaje.GetLanguajeString("Tarifas del Artículo");
-							cPopup_Busquedas_Tarifas.CardKind = gsEnum.CardKind.Unbound;
+							cPopup_Busquedas_Tarifas.CardKind = gsEnum.CardKind.Custom;
 							cPopup_Busquedas_Tarifas.CardParent = base.WindowParent;
 							cPopup_Busquedas_Tarifas.ARTICULO = dataRow2;
 							cPopup_Busquedas_Tarifas.CreateLayout("main");

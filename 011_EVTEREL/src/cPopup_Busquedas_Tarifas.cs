@@ -45,7 +45,7 @@ namespace EVTEREL
             FieldAdd("tarifas", "TipoTarifa", "DM_TIPO_TARIFA", true, true);
             FieldAdd("tarifas", "Importe", "DM_MONEY", false, false);
 
-            EditorAdd("main", EditorKindEnum.Grid, "Gr_Tarifas", null, 30, 70, 550, 300, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("tarifas"), lToolBar: true);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Tarifas", null, 30, 70, 550, 300, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("tarifas"), true, "");
 
             EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
             EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 195, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("tarifas").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
@@ -244,7 +244,7 @@ namespace EVTEREL
                                 {
                                     sForm = new cImpuestos_CardCambiar(WindowParent);
                                     sForm.CardCaption = gsLanguaje.GetLanguajeString("Cambiar Impuesto");
-                                    sForm.CardKind = CardKind.Unbound;
+                                    sForm.CardKind = CardKind.Custom;
                                     sForm.CardParent = WindowParent;
                                     sForm.DataSources = DataSources;
                                     sForm.DataSubscriptors = DataSubscriptors;

@@ -87,14 +87,14 @@ namespace EVTEREL
             this.gvParte.AllowDeleting = false;
             this.gvParte.ElementClass = "LightBlueWhite";
             this.gvParte.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
-            this.gvParte.GridOrderMode = gsEnum.gsGridOrderModeEnum.GOM_NONE;
+            this.gvParte.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             this.gvParte.Top = 135;
             this.gvParte.Left = 670;
             this.gvParte.Width = 310;
             this.gvParte.Height = 490;
             this.gvParte.Parent = this.Parent;
             this.gvParte.ParentWindow = this.WindowParent;
-            this.gvParte.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.GVSBM_MANUAL;
+            this.gvParte.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
             this.gvParte.CreateComponent();
 
 
@@ -120,7 +120,7 @@ namespace EVTEREL
                 as gsAbstractEditDateRange;
             er.FromDate = dr.FromDate;
             er.ToDate = dr.ToDate;
-            er.DateRangeMode = gsEnum.DateRangeModeEnum.DR_SELECTION;
+            er.DateRangeMode = gsEnum.DateRangeModeEnum.Period;
         }
         protected override void ManuallyDestroyComponents()
         {
@@ -340,7 +340,7 @@ namespace EVTEREL
             if (!ret)
             {
                 gsAbstractMessage am = new gsAbstractMessage(base.WindowParent);
-                am.Kind = gsEnum.gsMessage.MensajeKind.Information;
+                am.Kind = gsMessage.MensajeKind.Information;
                 am.Message = Error;
                 am.StackTrace = "";
 
@@ -396,7 +396,7 @@ namespace EVTEREL
                                 {
                                     cPopup_Caja_Cierre popup = new cPopup_Caja_Cierre(this.WindowParent);
                                     popup.CardCaption = gsLanguaje.GetLanguajeString("Cerrar Parte de Caja");
-                                    popup.CardKind = gsEnum.CardKind.Unbound;
+                                    popup.CardKind = gsEnum.CardKind.Custom;
                                     popup.CardParent = this.WindowParent;
 
                                     // The user identity is passed to the dialogs so they act on
@@ -412,7 +412,7 @@ namespace EVTEREL
                                         this.GetDataSourceFindById("main").DatabaseTable.ReloadDatabaseTable();
                                         if (new gsAbstractMessage(base.WindowParent)
                                         {
-                                            Kind = gsEnum.gsMessage.MensajeKind.Custom,
+                                            Kind = gsMessage.MensajeKind.Custom,
                                             Message = gsLanguaje.GetLanguajeString("¿Desea imprimir el parte de caja cerrado?"),
                                             StackTrace = ""
                                         }.Run(base.WindowParent) == true)
@@ -427,7 +427,7 @@ namespace EVTEREL
                                 {
                                     new gsAbstractMessage(base.WindowParent)
                                     {
-                                        Kind = gsEnum.gsMessage.MensajeKind.Information,
+                                        Kind = gsMessage.MensajeKind.Information,
                                         Message = gsLanguaje.GetLanguajeString("Error al recuperar el Parte de Caja seleccionado."),
                                         StackTrace = ""
                                     }.Run(base.WindowParent);
@@ -438,7 +438,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(base.WindowParent)
                                 {
-                                    Kind = gsEnum.gsMessage.MensajeKind.Information,
+                                    Kind = gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("No tiene seleccionado ningún Parte de Caja."),
                                     StackTrace = ""
                                 }.Run(base.WindowParent);
@@ -456,7 +456,7 @@ namespace EVTEREL
                                 {
                                     cPopup_Caja_Movimientos popup = new cPopup_Caja_Movimientos(this.WindowParent);
                                     popup.CardCaption = gsLanguaje.GetLanguajeString("Movimientos Parte de Caja");
-                                    popup.CardKind = gsEnum.CardKind.Unbound;
+                                    popup.CardKind = gsEnum.CardKind.Custom;
                                     popup.CardParent = this.WindowParent;
 
                                     popup.Codigo_Usuario = Codigo_Usuario;
@@ -478,7 +478,7 @@ namespace EVTEREL
                                 {
                                     new gsAbstractMessage(base.WindowParent)
                                     {
-                                        Kind = gsEnum.gsMessage.MensajeKind.Information,
+                                        Kind = gsMessage.MensajeKind.Information,
                                         Message = gsLanguaje.GetLanguajeString("Error al recuperar el Parte de Caja seleccionado."),
                                         StackTrace = ""
                                     }.Run(base.WindowParent);
@@ -488,7 +488,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(base.WindowParent)
                                 {
-                                    Kind = gsEnum.gsMessage.MensajeKind.Information,
+                                    Kind = gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("No tiene seleccionado ningún Parte de Caja."),
                                     StackTrace = ""
                                 }.Run(base.WindowParent);
@@ -511,7 +511,7 @@ namespace EVTEREL
                                     {
                                         new gsAbstractMessage(base.WindowParent)
                                         {
-                                            Kind = gsEnum.gsMessage.MensajeKind.Information,
+                                            Kind = gsMessage.MensajeKind.Information,
                                             Message = gsLanguaje.GetLanguajeString("Error al recuperar el Parte de Caja seleccionado."),
                                             StackTrace = ""
                                         }.Run(base.WindowParent);
@@ -521,7 +521,7 @@ namespace EVTEREL
                                 {
                                     new gsAbstractMessage(base.WindowParent)
                                     {
-                                        Kind = gsEnum.gsMessage.MensajeKind.Information,
+                                        Kind = gsMessage.MensajeKind.Information,
                                         Message = gsLanguaje.GetLanguajeString("No tiene seleccionado ningún Parte de Caja."),
                                         StackTrace = ""
                                     }.Run(base.WindowParent);
@@ -531,7 +531,7 @@ namespace EVTEREL
                             {
                                 new gsAbstractMessage(base.WindowParent)
                                 {
-                                    Kind = gsEnum.gsMessage.MensajeKind.Information,
+                                    Kind = gsMessage.MensajeKind.Information,
                                     Message = gsLanguaje.GetLanguajeString("No tiene permisos para imprimir un parte de caja abierto."),
                                     StackTrace = ""
                                 }.Run(base.WindowParent);

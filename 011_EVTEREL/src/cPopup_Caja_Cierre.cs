@@ -91,7 +91,7 @@ namespace EVTEREL
 
 
         public gsPanelImporteCobro _ContentKeyboardTicket;
-        gsRectanglePanel _Rectangle;
+        gsEditPanel _Rectangle;
 
         protected override void ManuallyCreateComponents()
         {
@@ -99,7 +99,7 @@ namespace EVTEREL
             // again does not stack duplicate controls on the canvas.
             ManuallyDestroyComponents();
 
-            _Rectangle = new gsRectanglePanel();
+            _Rectangle = new gsEditPanel();
             _Rectangle.BeginInit();
             _Rectangle.ElementBorderThickness = new System.Windows.Thickness(0);
             _Rectangle.ElementBackground = new SolidColorBrush(Colors.Black);
@@ -116,14 +116,14 @@ namespace EVTEREL
             gvParte.AllowDeleting = false;
             gvParte.ElementClass = "LightBlueWhite";
             gvParte.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvParte.GridOrderMode = gsGridOrderModeEnum.gogmPutAndShrink;
+            gvParte.GridOrderMode = gsGridOrderModeEnum.Order;
             gvParte.Top = 80;
             gvParte.Left = 670;
             gvParte.Width = 310;
             gvParte.Height = 558;
             gvParte.Parent = this.Parent;
             gvParte.ParentWindow = this.WindowParent;
-            gvParte.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.ssbmNoScrollers;
+            gvParte.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.None;
             gvParte.CreateComponent();
 
 
@@ -234,7 +234,7 @@ namespace EVTEREL
 
             gvFPago = new gsAbstractEditGridView(this.Parent);
             gvFPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvFPago.GridOrderMode = gsGridOrderModeEnum.gogmPutAndShrink;
+            gvFPago.GridOrderMode = gsGridOrderModeEnum.Order;
             gvFPago.Top = 270;
             gvFPago.Left = 20;
             gvFPago.Width = 610;
@@ -250,7 +250,7 @@ namespace EVTEREL
             gvFPago.Parent = this.Parent;
             gvFPago.ParentWindow = this.WindowParent;
             gvFPago.OnButtonsGridItemClick += gvFPago_OnButtonsGridItemClick;
-            gvFPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.ssbmScrollers;
+            gvFPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             gvFPago.CreateComponent();
             // Runs after CreateComponent so gvFPago's item size is already set; each button takes
             // GridItemsWidth and GridItemsHeight.
@@ -269,14 +269,14 @@ namespace EVTEREL
             gvLineasPago.AllowDeleting = false;
             gvLineasPago.ElementClass = "Green";
             gvLineasPago.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvLineasPago.GridOrderMode = gsGridOrderModeEnum.gogmPutAndShrink;
+            gvLineasPago.GridOrderMode = gsGridOrderModeEnum.Order;
             gvLineasPago.Top = 390;
             gvLineasPago.Left = 230;
             gvLineasPago.Width = 400;
             gvLineasPago.Height = 250;
             gvLineasPago.Parent = this.Parent;
             gvLineasPago.ParentWindow = this.WindowParent;
-            gvLineasPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.ssbmNoScrollers;
+            gvLineasPago.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.None;
             gvLineasPago.OnButtonsGridItemClick += gvLineasPago_OnButtonsGridItemClick;
             gvLineasPago.CreateComponent();
             // Lets the payment-line items be deleted from the grid.

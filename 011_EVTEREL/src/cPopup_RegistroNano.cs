@@ -28,7 +28,7 @@ namespace EVTEREL
 		protected gsAbstractEditText __ContentEditClave;
 		protected gsAbstractEditText __ContentEditContraClave;
 		protected gsAbstractEditButton __ContentButtonLicenciar;
-		protected gsRectanglePanel __ContentRectangle;
+		protected gsEditPanel __ContentRectangle;
 
 		protected gsLicenseActivator ws_LicenseActivator;
 
@@ -52,7 +52,7 @@ namespace EVTEREL
 		public override bool? CreateLayout(string id)
 		{
 			this.__ContentLabelAviso = new gsAbstractEditLabel(this.Parent);
-			this.__ContentRectangle = new gsRectanglePanel();
+			this.__ContentRectangle = new gsEditPanel();
 			this.__ContentEditClave = new gsAbstractEditText(this.Parent);
 			this.__ContentEditContraClave = new gsAbstractEditText(this.Parent);
 			this.__ContentEditLicencia = new gsAbstractEditText(this.Parent);

@@ -79,7 +79,7 @@ namespace EVTEREL
             //Creo el EditGirdView y cargo los datos
             this.eGV = new gsAbstractEditGridView(this.Parent);
             this.eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONE;
-            this.eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.gsGridViewVerticalScrollerBar;
+            this.eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.LitleV;
             this.eGV.Top = 220;
             this.eGV.Left = 212;
             this.eGV.Width = 600;

@@ -101,7 +101,7 @@ namespace EVTEREL
             // on the right.
             base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Clasificaciones"), this.GetDataSourceFindById("main"), true, "");
             gsEditor grv = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Propiedades");
-            grv.GridOrderMode = gsGridOrderModeEnum.ByText;
+            grv.GridOrderMode = gsGridOrderModeEnum.Text;
             grv.GridItemsType = "Imageless";
             grv.GridCellsCanDecreaseSize = false;
             grv.GridCellsCanIncreaseSize = false;
@@ -123,7 +123,7 @@ namespace EVTEREL
 
             base.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Valores", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Valores"), this.GetDataSourceFindById("valores"), true, "");
             gsEditor grv2 = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Valores");
-            grv2.GridOrderMode = gsGridOrderModeEnum.ByText;
+            grv2.GridOrderMode = gsGridOrderModeEnum.Text;
             grv2.GridItemsType = "Articulo";
             grv2.GridCellsCanDecreaseSize = true;
             grv2.GridCellsCanIncreaseSize = true;
@@ -147,7 +147,7 @@ namespace EVTEREL
             // inline code and name editors.
             base.EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Propiedades", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Clasificaciones"), this.GetDataSourceFindById("main"), true, "");
             gsEditor grvgrid = this.GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Propiedades");
-            grvgrid.GridOrderMode = gsGridOrderModeEnum.ByText;
+            grvgrid.GridOrderMode = gsGridOrderModeEnum.Text;
             grvgrid.GridItemsType = "Imageless";
             grvgrid.GridCellsCanDecreaseSize = false;
             grvgrid.GridCellsCanIncreaseSize = false;

@@ -66,7 +66,7 @@ namespace EVTEREL
             // name as the label and the code as the key.
             EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Zonas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Zonas"), GetDataSourceFindById("main"), true, "");
             gsEditor eg = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Zonas");
-            eg.GridOrderMode = gsGridOrderModeEnum.Vertical;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
+            eg.GridOrderMode = gsGridOrderModeEnum.Order;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
             eg.GridItemsType = "Imageless";
             eg.GridCellsCanDecreaseSize = false;		/* Si se puede disminuir el tamaño de las celdas = true | false */
             eg.GridCellsCanIncreaseSize = false;		/* Si se puede aumentar el tamaño de las celdas = true | false */
@@ -98,7 +98,7 @@ namespace EVTEREL
             // the zone list.
             EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Puestos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Puestos"), GetDataSourceFindById("puestos"), true, "");
             eg = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Puestos");
-            eg.GridOrderMode = gsGridOrderModeEnum.Vertical;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
+            eg.GridOrderMode = gsGridOrderModeEnum.Order;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
             eg.GridItemsType = "Articulo";		/* Articulo, Imageless, Comanda, ImageLeft, ImageRight, ImageTop, ImageBottom */
             eg.GridCellsCanDecreaseSize = true;		/* Si se puede disminuir el tamaño de las celdas = true | false */
             eg.GridCellsCanIncreaseSize = true;		/* Si se puede aumentar el tamaño de las celdas = true | false */
@@ -127,7 +127,7 @@ namespace EVTEREL
              **************************************************************/
             EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_Zonas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Zonas"), GetDataSourceFindById("main"), true, "");
             eg = GetDataViewFindById("grid").EditorCollectionFindByName("Grv_Zonas");
-            eg.GridOrderMode = gsGridOrderModeEnum.Vertical;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
+            eg.GridOrderMode = gsGridOrderModeEnum.Order;	/* gsGridOrderModeEnum.Horizontal = 1, gsGridOrderModeEnum.Vertical = 2 */
             eg.GridItemsType = "Imageless";
             eg.GridCellsCanDecreaseSize = false;		/* Si se puede disminuir el tamaño de las celdas = true | false */
             eg.GridCellsCanIncreaseSize = false;		/* Si se puede aumentar el tamaño de las celdas = true | false */
@@ -360,7 +360,7 @@ namespace EVTEREL
         {
             cPuestos_CardGenera c1 = new cPuestos_CardGenera(WindowParent);
             c1.CardCaption = gsLanguaje.GetLanguajeString("Generar Puestos");
-            c1.CardKind = CardKind.Unbound;
+            c1.CardKind = CardKind.Custom;
             c1.CardParent = WindowParent;
             c1.DataSources = DataSources;
             c1.CreateLayout("main");

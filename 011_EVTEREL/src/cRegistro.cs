@@ -21,7 +21,7 @@ namespace EVTEREL
         protected pellaVo.Abstract.gsAbstractEditText __ContentEditClave;
         protected pellaVo.Abstract.gsAbstractEditText __ContentEditContraClave;
         protected pellaVo.Abstract.gsAbstractEditButton __ContentButtonLicenciar;
-        protected pellaVo.WPF.gsRectanglePanel __ContentRectangle;
+        protected pellaVo.WPF.gsEditPanel __ContentRectangle;
         protected pellaVo.WebServer.Client.gsLicenseActivator ws_LicenseActivator;
 
         #endregion
@@ -76,7 +76,7 @@ namespace EVTEREL
             __ContentLabelAviso = new gsAbstractEditLabel(this.Parent);
             // The controls are only built here. CreateComponents sets them up once ServerAccesible
             // is known.
-            __ContentRectangle = new gsRectanglePanel();
+            __ContentRectangle = new gsEditPanel();
             __ContentEditClave = new gsAbstractEditText(this.Parent);
             __ContentEditContraClave = new gsAbstractEditText(this.Parent);
             __ContentEditLicencia = new gsAbstractEditText(this.Parent);

@@ -25,7 +25,7 @@ namespace EVTEREL
         protected gsAbstractEditText __ContentEditClave;
         protected gsAbstractEditText __ContentEditContraClave;
         protected gsAbstractEditButton __ContentButtonLicenciar;
-        protected gsRectanglePanel __ContentRectangle;
+        protected gsEditPanel __ContentRectangle;
 
         /// <summary>
         /// Client for the licence server; every remote step in this class goes through its
@@ -74,7 +74,7 @@ namespace EVTEREL
             //Created components
             __ContentLabelAviso = new gsAbstractEditLabel(Parent);
 
-            __ContentRectangle = new gsRectanglePanel();
+            __ContentRectangle = new gsEditPanel();
 
             __ContentEditClave = new gsAbstractEditText(Parent);
             __ContentEditContraClave = new gsAbstractEditText(Parent);

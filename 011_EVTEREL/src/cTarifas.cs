@@ -8,6 +8,7 @@ using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using pellaVo.Persistence;
 using gsCore = pellaVo.WPF.gsCore;
+using System.Data;
 
 namespace EVTEREL
 {
@@ -46,9 +47,9 @@ namespace EVTEREL
             FieldAdd("main", "Tipo", "DM_TIPO_TARIFA", true, false, "1");
             FieldAdd("main", "Impuesto", "DM_IVA_TARIFAS", true, false, "1");
 
-            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Tarifas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Tarifas"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Tarifas", null, 50, 130, 150, 470, gsLanguaje.GetLanguajeString("Lista de Tarifas"), GetDataSourceFindById("main"), true, "");
             gsEditor gsE = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Tarifas");
-            gsE.GridOrderMode = gsGridOrderModeEnum.ByText;
+            gsE.GridOrderMode = gsGridOrderModeEnum.Text;
             gsE.GridItemsType = "Imageless";
             gsE.GridCellsCanDecreaseSize = false;
             gsE.GridCellsCanIncreaseSize = false;
@@ -70,7 +71,7 @@ namespace EVTEREL
             FieldAdd("articulos", "Unbound_Nombre_Familia", "DM_ARTICULOSFAMILIAS", false, false, true, "Codigo_Articulo");
             FieldAdd("articulos", "Importe", "DM_MONEY", true, false);
 
-            EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("articulos"), false);
+            EditorAdd("main", EditorKindEnum.Grid, "Gr_Articulos", null, 300, 130, 584, 470, gsLanguaje.GetLanguajeString("Lista de Artículos"), GetDataSourceFindById("articulos"), false, "");
             EditorAdd("main", EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Codigo_Articulo"), "DM_CODIGO_20", true);
             EditorAdd("main", EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Unbound_Nombre_Articulo"), "DM_NOMBRE_60", true);
             EditorAdd("main", EditorKindEnum.Text, "Ed_Familia", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Articulos"), 50, 210, 100, 0, gsLanguaje.GetLanguajeString("Familia"), GetDataSourceFindById("articulos").FieldCollectionFindByName("Unbound_Nombre_Familia"), "DM_NOMBRE_60", true);
@@ -319,7 +320,7 @@ namespace EVTEREL
                             {
                                 var cTC_D = new cTarifas_CardDuplicate(WindowParent);
                                 cTC_D.CardCaption = gsLanguaje.GetLanguajeString("Duplicar Tarifa existente");
-                                cTC_D.CardKind = CardKind.Unbound;
+                                cTC_D.CardKind = CardKind.Custom;
                                 cTC_D.CardParent = WindowParent;
                                 cTC_D.DataSources = DataSources;
                                 cTC_D.DataSubscriptors = DataSubscriptors;
@@ -341,7 +342,7 @@ namespace EVTEREL
                             {
                                 var cTC_C = new cTarifas_CardCambiar(WindowParent);
                                 cTC_C.CardCaption = gsLanguaje.GetLanguajeString("Cambiar Tarifa");
-                                cTC_C.CardKind = CardKind.Unbound;
+                                cTC_C.CardKind = CardKind.Custom;
                                 cTC_C.CardParent = WindowParent;
                                 cTC_C.DataSources = DataSources;
                                 cTC_C.DataSubscriptors = DataSubscriptors;
@@ -361,7 +362,7 @@ namespace EVTEREL
                             {
                                 var cTC_C = new cTarifas_CardIncrementa(WindowParent);
                                 cTC_C.CardCaption = gsLanguaje.GetLanguajeString("Incrementar Tarifa");
-                                cTC_C.CardKind = CardKind.Unbound;
+                                cTC_C.CardKind = CardKind.Custom;
                                 cTC_C.CardParent = WindowParent;
                                 cTC_C.DataSources = DataSources;
                                 cTC_C.DataSubscriptors = DataSubscriptors;

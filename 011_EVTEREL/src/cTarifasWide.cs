@@ -136,7 +136,7 @@ namespace EVTEREL
       // The main query is empty; its table only holds the columns and rows built in code.
       this.QueryAdd("main", "", "internal");
 
-      this.GetDataSourceFindById("main").ActivateDataConnection();
+      this.GetDataSourceFindById("main").ActivateDataConnection(false);
     }
 
     /// <summary>
@@ -173,7 +173,7 @@ namespace EVTEREL
         gsGenericDataSource gds = new gsGenericDataSource(this.WindowParent);
         gds.ConnectionId = "main";
         gds.Query = Query;
-        gds.ActivateDataConnection();
+        gds.ActivateDataConnection(false);
         // Columns are added straight to the main data source's table, which the grid is bound to.
         this.TTable = this.GetDataSourceFindById("main").DatabaseTable.BindingSource.TheDataTable;
         DataColumn clmn2;
@@ -279,13 +279,13 @@ namespace EVTEREL
         gsGenericDataSource gds = new gsGenericDataSource(this.WindowParent);
         gds.ConnectionId = "main";
         gds.Query = Query;
-        gds.ActivateDataConnection();
+        gds.ActivateDataConnection(false);
         // Tabla de cruce
         Query = "select * from tm_TarifasArticulos";
         gsGenericDataSource gdsTarifasArticulos = new gsGenericDataSource(this.WindowParent);
         gdsTarifasArticulos.ConnectionId = "main";
         gdsTarifasArticulos.Query = Query;
-        gdsTarifasArticulos.ActivateDataConnection();
+        gdsTarifasArticulos.ActivateDataConnection(false);
         foreach (DataRow dw in gds.DatabaseTable.BindingSource.TheDataTable.Rows)
         {
           DataRow dwl = TTable.NewRow();
@@ -343,7 +343,7 @@ namespace EVTEREL
         gsGenericDataSource gdsTarifasArticulos = new gsGenericDataSource(this.WindowParent);
         gdsTarifasArticulos.ConnectionId = "main";
         gdsTarifasArticulos.Query = Query;
-        gdsTarifasArticulos.ActivateDataConnection();
+        gdsTarifasArticulos.ActivateDataConnection(false);
         DataRow dwTarifaAnterior;
         foreach (DataRow dw in TTable.Rows)
         {

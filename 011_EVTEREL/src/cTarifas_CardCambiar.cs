@@ -6,6 +6,7 @@ using pellaVo.Persistence;
 using pellaVo.Abstract;
 using pellaVo;
 using gsCore = pellaVo.gsCore;
+using System.Data;
 
 namespace EVTEREL
 {

@@ -5,6 +5,7 @@ using pellaVo.WPF;
 using pellaVo.Persistence;
 using pellaVo.Abstract;
 using pellaVo;
+using System.Data;
 
 namespace EVTEREL
 {
@@ -49,7 +50,7 @@ namespace EVTEREL
 
             ed_Familias = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Familias");
 
-            ed_Familias.GridOrderMode = gsGridOrderModeEnum.gsOM_VerticUp;
+            ed_Familias.GridOrderMode = gsGridOrderModeEnum.Order;
             ed_Familias.GridItemsType = "Permission";
             ed_Familias.GridCellsCanDecreaseSize = false;
             ed_Familias.GridCellsCanIncreaseSize = false;

@@ -49,52 +49,52 @@ namespace EVTEREL
             gds_Tarifas = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Tarifas.ConnectionId = "main";
             gds_Tarifas.Query = "SELECT * FROM tm_Tarifas where Estado = 'A' and Tipo = '1' order by Nombre";
-            gds_Tarifas.ActivateDataConnection();
+            gds_Tarifas.ActivateDataConnection(false);
 
             gds_Descuentos = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Descuentos.ConnectionId = "main";
             gds_Descuentos.Query = "SELECT * FROM tm_Descuentos order by Codigo";
-            gds_Descuentos.ActivateDataConnection();
+            gds_Descuentos.ActivateDataConnection(false);
 
             gds_Impuestos = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Impuestos.ConnectionId = "main";
             gds_Impuestos.Query = "SELECT * FROM tm_Impuestos order by Codigo";
-            gds_Impuestos.ActivateDataConnection();
+            gds_Impuestos.ActivateDataConnection(false);
 
             gds_Zonas = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Zonas.ConnectionId = "main";
             gds_Zonas.Query = "SELECT * FROM tm_Zonas order by Nombre";
-            gds_Zonas.ActivateDataConnection();
+            gds_Zonas.ActivateDataConnection(false);
 
             gds_Puestos = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Puestos.ConnectionId = "main";
             gds_Puestos.Query = "SELECT * FROM tm_PuestosConsumo order by Nombre";
-            gds_Puestos.ActivateDataConnection();
+            gds_Puestos.ActivateDataConnection(false);
 
             gds_FormasDePago = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_FormasDePago.ConnectionId = "main";
             gds_FormasDePago.Query = "SELECT * FROM tm_MediosPago where Estado = 'A' order by Nombre";
-            gds_FormasDePago.ActivateDataConnection();
+            gds_FormasDePago.ActivateDataConnection(false);
 
             gds_Usuarios = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Usuarios.ConnectionId = "main";
             gds_Usuarios.Query = "SELECT * FROM ts_Usuarios order by Nombre";
-            gds_Usuarios.ActivateDataConnection();
+            gds_Usuarios.ActivateDataConnection(false);
 
             gds_Empresa = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Empresa.ConnectionId = "main";
             gds_Empresa.Query = "SELECT * from t0_Empresa";
-            gds_Empresa.ActivateDataConnection();
+            gds_Empresa.ActivateDataConnection(false);
 
             gds_TipoPackValues = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_TipoPackValues.ConnectionId = "main";
             gds_TipoPackValues.Query = "SELECT * FROM t0_PacksValores";
-            gds_TipoPackValues.ActivateDataConnection();
+            gds_TipoPackValues.ActivateDataConnection(false);
 
             gds_Modificadores = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             gds_Modificadores.ConnectionId = "main";
             gds_Modificadores.Query = "SELECT * FROM t0_ModificadoresValores";
-            gds_Modificadores.ActivateDataConnection();
+            gds_Modificadores.ActivateDataConnection(false);
 
             // Sessions are ensured on both the real and the training connection, so either mode
             // finds an open one.
@@ -123,7 +123,7 @@ namespace EVTEREL
             }
 
             TheDataSource.Query = "SELECT * FROM td_CabecerasParte where Caja = '" + pellaVo.gsCore.Normalize(Caja) + "' and FechaCierre is null";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
             {
@@ -163,7 +163,7 @@ namespace EVTEREL
             }
 
             TheDataSource.Query = "SELECT * FROM td_CabecerasParte where Caja = '" + pellaVo.gsCore.Normalize(Caja) + "' and FechaCierre is null";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
             {
@@ -178,7 +178,7 @@ namespace EVTEREL
             Create_Parte_Caja(Training);
             // The same data source is reactivated after creation so that its query sees the newly
             // inserted row.
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
             {
@@ -222,7 +222,7 @@ namespace EVTEREL
             }
 
             TheDataSource.Query = "SELECT max(Codigo) FROM td_CabecerasParte where Caja = '" + pellaVo.gsCore.Normalize(caja) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             decimal NextNumero = 0;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -304,7 +304,7 @@ namespace EVTEREL
             TheDataSource.IsReadOnly = true;
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_Clientes where Codigo = '" + pellaVo.gsCore.Normalize(codigo) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = null;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -322,7 +322,7 @@ namespace EVTEREL
             TheDataSource.IsReadOnly = true;
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_Articulos where Codigo = '" + pellaVo.gsCore.Normalize(codigo) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = null;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -344,7 +344,7 @@ namespace EVTEREL
             TheDataSource.IsReadOnly = true;
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_Articulos where CodBarras = '" + pellaVo.gsCore.Normalize(codigo) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = null;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -361,7 +361,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_Articulos where Codigo = '" + pellaVo.gsCore.Normalize(codigo) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = null;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -382,7 +382,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_Articulos where Codigo = '" + pellaVo.gsCore.Normalize(codigo) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = null;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -407,7 +407,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_Articulos where Codigo = '" + pellaVo.gsCore.Normalize(codigo) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = null;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -441,7 +441,7 @@ namespace EVTEREL
             TheDataSource.IsReadOnly = true;
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_Clientes where CodigoTarjeta = '" + pellaVo.gsCore.Normalize(tarjeta) + "'";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = null;
             if (TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -653,7 +653,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(null);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM tm_TarifasArticulos WHERE Codigo_Tarifa = '" + SqlLiteral(codigotarifa) + "' and Codigo_Articulo = '" + SqlLiteral(codigoarticulo) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow2 = null;
             if (TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -725,7 +725,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(null);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM tm_TarifasArticulos WHERE Codigo_Tarifa = '" + SqlLiteral(codigotarifa) + "' and Codigo_Articulo = '" + SqlLiteral(codigoarticulo2) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow2 = null;
             if (TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -770,7 +770,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource3 = new gsGenericDataSource(null);
             TheDataSource3.ConnectionId = "main";
             TheDataSource3.Query = "SELECT * FROM tm_Tarifas WHERE Codigo = '" + SqlLiteral(tarifa) + "'";
-            TheDataSource3.ActivateDataConnection();
+            TheDataSource3.ActivateDataConnection(false);
 
             string impuesto = "1";
             if (TheDataSource3.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -823,7 +823,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(null);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM tm_ArticulosPacks where Codigo_Articulo = '" + SqlLiteral(codigoarticulo) + "' and Codigo_Pack = '" + SqlLiteral(codigoarticulo2) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
             string retvalue = "";
             if (TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -864,7 +864,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(null);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM tm_TarifasArticulos WHERE Codigo_Tarifa = '" + SqlLiteral(codigotarifa) + "' and Codigo_Articulo = '" + SqlLiteral(codigoarticulo) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow2 = null;
             if (TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -999,7 +999,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(null);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM t0_PacksValores where Codigo_Pack = '" + SqlLiteral(Linea.TipoPack) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
             bool retvalue = true;
             foreach (System.Data.DataRow aRow in TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows)
@@ -1041,7 +1041,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(null);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM t0_PacksValores where Codigo_Pack = '" + SqlLiteral(Linea.TipoPack) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
             decimal retvalue = 0;
             foreach (System.Data.DataRow aRow in TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows)
@@ -1116,7 +1116,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             TheDataSource.ConnectionId = "main";
             TheDataSource.Query = "SELECT * FROM tm_GruposProduccion";
-            TheDataSource.ActivateDataConnection();
+            TheDataSource.ActivateDataConnection(false);
 
             System.Data.DataRow foundRow = TheDataSource.DatabaseTable.BindingSource.TheDataTable.Rows.Find(grupoproduccion);
             if (foundRow != null)
@@ -1192,7 +1192,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM t0_ModificadoresValores where Codigo = '" + SqlLiteral(modificador) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
             if (TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
             {
@@ -1213,7 +1213,7 @@ namespace EVTEREL
             gsGenericDataSource TheDataSource2 = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);
             TheDataSource2.ConnectionId = "main";
             TheDataSource2.Query = "SELECT * FROM t0_ModificadoresValores where Codigo_Modificador = '" + SqlLiteral(modificador) + "' and Codigo = '" + SqlLiteral(valor) + "'";
-            TheDataSource2.ActivateDataConnection();
+            TheDataSource2.ActivateDataConnection(false);
 
 
             if (TheDataSource2.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
@@ -1238,7 +1238,7 @@ namespace EVTEREL
             {
                 cVenta_NombrePark TheCard = new cVenta_NombrePark(System.Windows.Application.Current.MainWindow);
                 TheCard.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar nombre");
-                TheCard.CardKind = gsEnum.CardKind.Unbound;
+                TheCard.CardKind = gsEnum.CardKind.Custom;
                 TheCard.CardParent = System.Windows.Application.Current.MainWindow;
                 TheCard.VALOR = ticket.GetCabecera().NombreParking;
                 System.Nullable<bool> CreateLayoutResult = TheCard.CreateLayout("main");

@@ -69,9 +69,9 @@ namespace EVTEREL
             gsEditor gsEd;
 
             // Editores
-            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"));
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"), true, "");
             gsEd = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Usuarios");
-            gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.gsGridOrderModeWidthDescending;
+            gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.Order;
             gsEd.GridItemsType = "Button";
             gsEd.GridCellsCanDecreaseSize = true;
             gsEd.GridCellsCanIncreaseSize = true;
@@ -95,9 +95,9 @@ namespace EVTEREL
             // the DM_PERMISOS domain, not stored in ts_PermisosUsuario.
             FieldAdd("permisosusuario", "Unbound_Nombre_Permiso", "DM_PERMISOS", false, false, true, "Codigo_Permiso");
 
-            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"));
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"), true, "");
             gsEd = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_PermisosUsuario");
-            gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.gsGridOrderModeWidthDescending;
+            gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.Order;
             gsEd.GridItemsType = "Permission";
             gsEd.GridCellsCanDecreaseSize = false;
             gsEd.GridCellsCanIncreaseSize = false;
@@ -117,20 +117,20 @@ namespace EVTEREL
             gsEd.MustBeTranslated = true;
 
             // Botones para acceder a vistas rejilla
-            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), this.GetDataSourceFindById("main"));
+            EditorAdd("main", EditorKindEnum.Button, "Bt_ButtonGrid", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Rejilla"), this.GetDataSourceFindById("main"), true, "");
             this.GetDataViewFindById("main").EditorCollectionFindByName("Bt_ButtonGrid").ActionOnClick = this.GetDataActionFindById("main").ActionCollectionFindByName("ButtonGrid");
 
             // Segunda vista en rejilla
-            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"));
+            EditorAdd("grid", EditorKindEnum.Grid, "Gr_Usuarios", null, 50, 130, 550, 470, gsLanguaje.GetLanguajeString("Lista de Usuarios"), this.GetDataSourceFindById("main"), true, "");
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Codigo", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 170, 70, gsLanguaje.GetLanguajeString("Código"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20");
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Nombre", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 210, 325, gsLanguaje.GetLanguajeString("Nombre"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60");
             EditorAdd("grid", EditorKindEnum.Text, "Ed_Estado", this.GetDataViewFindById("grid").EditorCollectionFindByName("Gr_Usuarios"), 50, 210, 100, gsLanguaje.GetLanguajeString("Estado"), this.GetDataSourceFindById("main").FieldCollectionFindByName("Estado"), "DM_ESTADO");
 
             // The permission grid is declared again for the "grid" view; settings are duplicated
             // by hand, so a change to one must be repeated in the other.
-            EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"));
+            EditorAdd("grid", EditorKindEnum.ButtonsGrid, "Grv_PermisosUsuario", null, 700, 130, 274, 470, gsLanguaje.GetLanguajeString("Permisos del Usuario"), this.GetDataSourceFindById("permisosusuario"), true, "");
             gsEd = this.GetDataViewFindById("grid").EditorCollectionFindByName("Grv_PermisosUsuario");
-            gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.gsGridOrderModeWidthDescending;
+            gsEd.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.Order;
             gsEd.GridItemsType = "Permission";
             gsEd.GridCellsCanDecreaseSize = false;
             gsEd.GridCellsCanIncreaseSize = false;
@@ -147,7 +147,7 @@ namespace EVTEREL
             gsEd.GridCanChangeValues = true;
             gsEd.MustBeTranslated = true;
 
-            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), this.GetDataSourceFindById("main"));
+            EditorAdd("grid", EditorKindEnum.Button, "Bt_ButtonGridView", null, 50, 90, 100, 30, gsLanguaje.GetLanguajeString("Vista Botones"), this.GetDataSourceFindById("main"), true, "");
             this.GetDataViewFindById("grid").EditorCollectionFindByName("Bt_ButtonGridView").ActionOnClick = this.GetDataActionFindById("grid").ActionCollectionFindByName("ButtonGridView");
 
         }

@@ -92,7 +92,7 @@ namespace EVTEREL
         /// </summary>
         private void DeviceSCN_AsyncDataReceived(string cadena)
         {
-            if (pellaVo.gsEnum.GetCardCodeKind(cadena).Equals(pellaVo.gsEnum.CardCodeKindEnum.gsCardCodeKindCustomer))
+            if (pellaVo.gsEnum.GetCardCodeKind(cadena).Equals(pellaVo.gsEnum.CardCodeKindEnum.Cliente))
             {
                 // With no current row (nothing selected or added yet) the read code is discarded
                 // silently.

@@ -124,7 +124,7 @@ namespace EVTEREL
         }
         public static int DoBackupInternal(String filename)
         {
-            // The backup method follows the running license. Restaurant products keep their data
+            // The backup method follows the running license. The ProServer products keep their data
             // in SQL Server.
             switch (cCore.GetLicenseKind())
             {

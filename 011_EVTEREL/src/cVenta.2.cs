@@ -15,6 +15,7 @@ using EVTEREL;
 using pellaVo;
 using static pellaVo.gsEnum;
 using static pellaVo.gsMessage;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL {
     public partial class cVenta : gsGenericData {
@@ -151,7 +152,7 @@ namespace EVTEREL {
         /// the ticket keyboard.
         /// </summary>
         private void PopupTarifas_Closed(object sender, EventArgs e) {
-            WindowParent.IsEnabled = true;
+            ((Window)WindowParent).IsEnabled = true;
             pellaVo.WPF.gsCore.FocusMain();
             _ContentKeyboardTicket.GainFocus();
         }
@@ -270,13 +271,13 @@ namespace EVTEREL {
                 case "DEL NOMBRE":
                     // The parent window is disabled while the question is open and re-enabled
                     // right after, before the answer is acted on.
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     var AbstractMessage1 = new gsAbstractMessage(WindowParent);
                     AbstractMessage1.Kind = MensajeKind.Custom;
                     AbstractMessage1.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar el nombre personalizado del artículo?.");
                     AbstractMessage1.StackTrace = "";
                     var result1 = AbstractMessage1.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     _ContentKeyboardTicket.ClearText();
                     _ContentKeyboardTicket.GainFocus();
                     if ((result1 == true) && (result1 == true)) {
@@ -286,7 +287,7 @@ namespace EVTEREL {
                 case "SET NOMBRE":
                     var cIF_Ti = new cVenta_CambioNombre(WindowParent);
                     cIF_Ti.CardCaption = gsLanguaje.GetLanguajeString("Modificar nombre del artículo en el ticket");
-                    cIF_Ti.CardKind = CardKind.Unbound;
+                    cIF_Ti.CardKind = CardKind.Custom;
                     cIF_Ti.CardParent = this.WindowParent;
                     cIF_Ti.CambioNombreButtonClick += new cVenta_CambioNombre.CambiNombreButtonClickHandler(cIF_Ti_CambioNombreButtonClick);
                     cIF_Ti.CreateLayout("main");
@@ -301,7 +302,7 @@ namespace EVTEREL {
                     AbstractMessage2.Message = gsLanguaje.GetLanguajeString("¿Desea aplicar una invitación del 100% del importe a la línea?.");
                     AbstractMessage2.StackTrace = "";
                     var result2 = AbstractMessage2.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     _ContentKeyboardTicket.ClearText();
                     _ContentKeyboardTicket.GainFocus();
                     // A comp sets the flag "S" and a 100% discount together. "DEL INVITACION"
@@ -312,13 +313,13 @@ namespace EVTEREL {
                     }
                     break;
                 case "DEL INVITACION":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     var AbstractMessage3 = new gsAbstractMessage(WindowParent);
                     AbstractMessage3.Kind = MensajeKind.Custom;
                     AbstractMessage3.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar la invitación aplicada a la línea?.");
                     AbstractMessage3.StackTrace = "";
                     var result3 = AbstractMessage3.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     _ContentKeyboardTicket.ClearText();
                     _ContentKeyboardTicket.GainFocus();
                     if ((result3 == true) && (result3 == true)) {
@@ -329,7 +330,7 @@ namespace EVTEREL {
                 case "SET MODIFICADORES":
                     var cMMM_Sel = new cVentaModificadores(WindowParent);
                     cMMM_Sel.CardCaption = gsLanguaje.GetLanguajeString("Editar los modificadores del artículo");
-                    cMMM_Sel.CardKind = CardKind.Unbound;
+                    cMMM_Sel.CardKind = CardKind.Custom;
                     cMMM_Sel.CardParent = this.WindowParent;
                     cMMM_Sel.Master = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.CodigoArticulo;
                     cMMM_Sel.TicketActual = TicketActual;
@@ -343,7 +344,7 @@ namespace EVTEREL {
                 case "SET SUPLEMENTOS":
                     var cMMS_Sel = new cVentaSuplementos(WindowParent);
                     cMMS_Sel.CardCaption = gsLanguaje.GetLanguajeString("Editar los suplementos del artículo");
-                    cMMS_Sel.CardKind = CardKind.Unbound;
+                    cMMS_Sel.CardKind = CardKind.Custom;
                     cMMS_Sel.CardParent = this.WindowParent;
                     cMMS_Sel.Master = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.CodigoArticulo;
                     cMMS_Sel.TicketActual = TicketActual;
@@ -363,7 +364,7 @@ namespace EVTEREL {
                 case "SET TEXTO COCINA":
                     var cIF_Ti1 = new cVenta_TextoCocina(WindowParent);
                     cIF_Ti1.CardCaption = gsLanguaje.GetLanguajeString("Modificar texto a cocina");
-                    cIF_Ti1.CardKind = CardKind.Unbound;
+                    cIF_Ti1.CardKind = CardKind.Custom;
                     cIF_Ti1.CardParent = this.WindowParent;
                     cIF_Ti1.VALOR = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina;
                     cIF_Ti1.NombreButtonClick += new cVenta_TextoCocina.NombreButtonClickHandler(cIF_Ti1_NombreButtonClick);
@@ -389,13 +390,13 @@ namespace EVTEREL {
             }
             else {
                 if (String.IsNullOrEmpty(((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina) == false) {
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     var AbstractMessage1 = new gsAbstractMessage(WindowParent);
                     AbstractMessage1.Kind = MensajeKind.Custom;
                     AbstractMessage1.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar el texto a cocina?.");
                     AbstractMessage1.StackTrace = "";
                     var result1 = AbstractMessage1.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     _ContentKeyboardTicket.ClearText();
                     _ContentKeyboardTicket.GainFocus();
                     if ((result1 == true) && (result1 == true)) {

@@ -193,7 +193,7 @@ namespace EVTEREL
                     tl.FechaCreacion = DateTime.Now;
                     // The tax row is looked up by the code that the article has for this price
                     // list; Field on the result assumes a row is found.
-                    DataRow dr = this.cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(this.cTicket.GetImpuestoArticulo(codigoarticulo, TarifasCollection[TarifaActual].Codigo));
+                    DataRow dr = cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(cTicket.GetImpuestoArticulo(codigoarticulo, TarifasCollection[TarifaActual].Codigo));
                     tl.CodigoImpuesto = (string)dr.Field<string>("Codigo");
                     tl.PorcentajeIva = (decimal)dr.Field<decimal>("PorImpuesto");
                     tl.PorcentajeRecargo = (decimal)dr.Field<decimal>("PorRecargo");
@@ -304,7 +304,7 @@ namespace EVTEREL
                     tl.UsuarioCreacion = Codigo_Usuario;
                     tl.ImagenArticulo = (byte[])Row.Field<byte[]>("Imagen");
                     tl.FechaCreacion = DateTime.Now;
-                    DataRow dr = this.cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(this.cTicket.GetImpuestoArticulo(codigoarticulo, TarifasCollection[TarifaActual].Codigo));
+                    DataRow dr = cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(cTicket.GetImpuestoArticulo(codigoarticulo, TarifasCollection[TarifaActual].Codigo));
                     tl.CodigoImpuesto = (string)dr.Field<string>("Codigo");
                     tl.PorcentajeIva = (decimal)dr.Field<decimal>("PorImpuesto");
                     tl.PorcentajeRecargo = (decimal)dr.Field<decimal>("PorRecargo");
@@ -502,7 +502,7 @@ namespace EVTEREL
         public void TarifaButtonClick(object sender)
         {
             ((Window)WindowParent).IsEnabled = false;
-            gsCore.RepositionPopup(PopupTarifas, (UIElement)sender, gsCore.PopupAlignEnum.BOTTOM);
+            gsCore.RepositionPopup(PopupTarifas, (UIElement)sender, gsCore.PopupAlignEnum.Bottom);
             PopupTarifas.IsOpen = true;
         }
 
@@ -512,7 +512,7 @@ namespace EVTEREL
             // before Close is reached.
             cPopup_Clientes cPopup = new cPopup_Clientes(WindowParent);
             cPopup.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Cliente");
-            cPopup.CardKind = CardKind.Unbound;
+            cPopup.CardKind = CardKind.Custom;
             cPopup.CardParent = this.WindowParent;
             cPopup.ClienteButtonClick += new cPopup_Clientes.ClienteButtonClickHandler(cIF_Sc_ClienteButtonClick);
             cPopup.CreateLayout("main");
@@ -737,7 +737,7 @@ namespace EVTEREL
         {
             cVenta_CambioPrecio cArtPrecio = new cVenta_CambioPrecio(this.WindowParent);
             cArtPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en ticket");
-            cArtPrecio.CardKind = CardKind.Unbound;
+            cArtPrecio.CardKind = CardKind.Custom;
             cArtPrecio.CardParent = this.WindowParent;
             cArtPrecio.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ti_CambioPrecioButtonClick1);
 
@@ -751,7 +751,7 @@ namespace EVTEREL
         {
             cVenta_CambioPrecio cArtPrecio = new cVenta_CambioPrecio(this.WindowParent);
             cArtPrecio.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en Tarifa y Ticket");
-            cArtPrecio.CardKind = CardKind.Unbound;
+            cArtPrecio.CardKind = CardKind.Custom;
             cArtPrecio.CardParent = this.WindowParent;
             cArtPrecio.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ta_CambioPrecioButtonClick1);
 
@@ -850,7 +850,7 @@ namespace EVTEREL
             cVentaArticulosGenera objArticulos = new cVentaArticulosGenera(this.WindowParent);
             objArticulos.Master = (string)row.Field<string>("Codigo");
             objArticulos.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Diferenciación");
-            objArticulos.CardKind = CardKind.Unbound;
+            objArticulos.CardKind = CardKind.Custom;
             objArticulos.CardParent = this.WindowParent;
             objArticulos.CreateLayout("main");
             DataRow dr = objArticulos.NEWROW;

@@ -77,7 +77,7 @@ namespace EVTEREL
                     case 1:
                         cVenta_CambioPrecio wp = new cVenta_CambioPrecio(WindowParent);
                         wp.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en ticket");
-                        wp.CardKind = gsEnum.CardKind.Unbound;
+                        wp.CardKind = gsEnum.CardKind.Custom;
                         wp.CardParent = WindowParent;
                         wp.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ti_CambioPrecioButtonPadreClick);
                         wp.CreateLayout("main");
@@ -89,7 +89,7 @@ namespace EVTEREL
                     case 2:
                         cVenta_CambioPrecio wp2 = new cVenta_CambioPrecio(this.WindowParent);
                         wp2.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en ticket");
-                        wp2.CardKind = gsEnum.CardKind.Unbound;
+                        wp2.CardKind = gsEnum.CardKind.Custom;
                         wp2.CardParent = WindowParent;
                         wp2.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ta_CambioPrecioButtonPadreClick);
                         wp2.CreateLayout("main");
@@ -136,14 +136,14 @@ namespace EVTEREL
             {
                 // The parent window is disabled only while the message runs and is enabled again
                 // right after, so the keypad is usable once it is dismissed.
-                WindowParent.IsEnabled = false;
+                ((Window)WindowParent).IsEnabled = false;
                 new gsAbstractMessage(WindowParent)
                 {
                     Kind = gsMessage.MensajeKind.Information,
                     Message = gsLanguaje.GetLanguajeString("Ya ha realizado 20 tickets hoy.\nLa versión de demostración sólo permite 20 tickets por día."),
                     StackTrace = ""
                 }.Run(WindowParent);
-                WindowParent.IsEnabled = true;
+                ((Window)WindowParent).IsEnabled = true;
                 _ContentKeyboardTicket.GainFocus();
                 return null;
             }

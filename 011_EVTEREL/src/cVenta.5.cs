@@ -35,13 +35,13 @@ namespace EVTEREL
                 // window is disabled while the message shows so no other input is taken.
                 if (gsConfigData.GetConfig("CLNT", "BLOQUEO") == "S" && TicketAparcado.GetCabecera().UsuarioCreacion != codigo_Usuario)
                 {
-                    this.WindowParent.IsEnabled = false;
+                    ((Window)this.WindowParent).IsEnabled = false;
                     gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
                     mensaje.Kind = gsMessage.MensajeKind.Information;
                     mensaje.Message = gsLanguaje.GetLanguajeString("Ticket asociado a otro usuario.");
                     mensaje.StackTrace = "";
                     mensaje.Run(this.WindowParent);
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
                     return;
                 }
@@ -170,13 +170,13 @@ namespace EVTEREL
 
                         if (gsConfigData.GetConfig("CLNT", "BLOQUEO") == "S" && Encontrado.GetCabecera().UsuarioCreacion != codigo_Usuario)
                         {
-                            this.WindowParent.IsEnabled = false;
+                            ((Window)this.WindowParent).IsEnabled = false;
                             gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
                             mensaje.Kind = gsMessage.MensajeKind.Information;
                             mensaje.Message = gsLanguaje.GetLanguajeString("Ticket asociado a otro usuario.");
                             mensaje.StackTrace = "";
                             mensaje.Run(this.WindowParent);
-                            this.WindowParent.IsEnabled = true;
+                            ((Window)this.WindowParent).IsEnabled = true;
                             this._ContentKeyboardTicket.GainFocus();
                             return;
                         }
@@ -557,13 +557,13 @@ namespace EVTEREL
             }
             else
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
                 gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
                 mensaje.Kind = gsMessage.MensajeKind.Information;
                 mensaje.Message = gsLanguaje.GetLanguajeString("Ticket asociado a otro usuario.");
                 mensaje.StackTrace = "";
                 mensaje.Run(this.WindowParent);
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
             }
             return null;
@@ -576,13 +576,13 @@ namespace EVTEREL
             // from the sequence.
             if (cCore.IsDemo && cTicket.zTicket.NumeroTicketsDiario() >= 20)
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
                 gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
                 mensaje.Kind = gsMessage.MensajeKind.Information;
                 mensaje.Message = gsLanguaje.GetLanguajeString("Ya ha realizado 20 tickets hoy.\nLa versión de demostración sólo permite 20 tickets por día.");
                 mensaje.StackTrace = "";
                 mensaje.Run(this.WindowParent);
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
                 return null;
             }
@@ -740,7 +740,7 @@ namespace EVTEREL
             // the sales screen open.
             if (this.TicketActual != null)
             {
-                this.WindowParent.IsEnabled = false;
+                ((Window)this.WindowParent).IsEnabled = false;
 
                 bool? MessageAnswer = new gsAbstractMessage(this.WindowParent)
                 {
@@ -751,7 +751,7 @@ namespace EVTEREL
 
                 if (MessageAnswer == true)
                 {
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
 
                     // Untake before closing, so the ticket is not left taken by this terminal.
@@ -762,14 +762,14 @@ namespace EVTEREL
                 }
                 else
                 {
-                    this.WindowParent.IsEnabled = true;
+                    ((Window)this.WindowParent).IsEnabled = true;
                     this._ContentKeyboardTicket.GainFocus();
                     return false;
                 }
             }
             else
             {
-                this.WindowParent.IsEnabled = true;
+                ((Window)this.WindowParent).IsEnabled = true;
                 this._ContentKeyboardTicket.GainFocus();
 
                 this.CloseVenta();

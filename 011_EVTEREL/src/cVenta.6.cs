@@ -30,7 +30,7 @@ namespace EVTEREL
                             {
                                 // The parent window is disabled while a modal message runs, and it
                                 // must be re-enabled and refocused on every path.
-                                WindowParent.IsEnabled = false;
+                                ((Window)WindowParent).IsEnabled = false;
                                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                                 message.Kind = gsMessage.MensajeKind.Custom;
                                 message.Message = gsLanguaje.GetLanguajeString("¿Desea descartar el ticket actual?");
@@ -38,7 +38,7 @@ namespace EVTEREL
                                 bool? result = message.Run(WindowParent);
                                 if (result ?? false)
                                 {
-                                    WindowParent.IsEnabled = true;
+                                    ((Window)WindowParent).IsEnabled = true;
                                     _ContentKeyboardTicket.GainFocus();
                                     // Discarding marks the header state "D" and saves it, so the
                                     // ticket is kept in storage rather than deleted. The grid is
@@ -58,7 +58,7 @@ namespace EVTEREL
                                 }
                                 else
                                 {
-                                    WindowParent.IsEnabled = true;
+                                    ((Window)WindowParent).IsEnabled = true;
                                     _ContentKeyboardTicket.GainFocus();
                                 }
                             }
@@ -96,13 +96,13 @@ namespace EVTEREL
                             DRA_OpenDrawer();
                         else
                         {
-                            WindowParent.IsEnabled = false;
+                            ((Window)WindowParent).IsEnabled = false;
                             gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                             message.Kind = gsMessage.MensajeKind.Error;
                             message.Message = gsLanguaje.GetLanguajeString("No tiene permiso para abrir el cajón.");
                             message.StackTrace = "";
                             message.Run(WindowParent);
-                            WindowParent.IsEnabled = true;
+                            ((Window)WindowParent).IsEnabled = true;
                             _ContentKeyboardTicket.GainFocus();
                         }
                         break;
@@ -155,52 +155,52 @@ namespace EVTEREL
                                     }
                                     else
                                     {
-                                        WindowParent.IsEnabled = false;
+                                        ((Window)WindowParent).IsEnabled = false;
                                         gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                                         message.Kind = gsMessage.MensajeKind.Error;
                                         message.Message = gsLanguaje.GetLanguajeString("No puede realizar un cobro rápido de un ticket de importe negativos.");
                                         message.StackTrace = "";
                                         message.Run(WindowParent);
-                                        WindowParent.IsEnabled = true;
+                                        ((Window)WindowParent).IsEnabled = true;
                                         _ContentKeyboardTicket.GainFocus();
                                         break;
                                     }
                                 }
                                 else
                                 {
-                                    WindowParent.IsEnabled = false;
+                                    ((Window)WindowParent).IsEnabled = false;
                                     gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                                     message.Kind = gsMessage.MensajeKind.Error;
                                     message.Message = gsLanguaje.GetLanguajeString("No puede cobrar un ticket sin líneas.");
                                     message.StackTrace = "";
                                     message.Run(WindowParent);
-                                    WindowParent.IsEnabled = true;
+                                    ((Window)WindowParent).IsEnabled = true;
                                     _ContentKeyboardTicket.GainFocus();
                                     break;
                                 }
                             }
                             else
                             {
-                                WindowParent.IsEnabled = false;
+                                ((Window)WindowParent).IsEnabled = false;
                                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                                 message.Kind = gsMessage.MensajeKind.Error;
                                 message.Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket activado para cobrar.");
                                 message.StackTrace = "";
                                 message.Run(WindowParent);
-                                WindowParent.IsEnabled = true;
+                                ((Window)WindowParent).IsEnabled = true;
                                 _ContentKeyboardTicket.GainFocus();
                                 break;
                             }
                         }
                         else
                         {
-                            WindowParent.IsEnabled = false;
+                            ((Window)WindowParent).IsEnabled = false;
                             gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                             message.Kind = gsMessage.MensajeKind.Error;
                             message.Message = gsLanguaje.GetLanguajeString("No tiene permiso para efectuar un Cobro Rápido.");
                             message.StackTrace = "";
                             message.Run(WindowParent);
-                            WindowParent.IsEnabled = true;
+                            ((Window)WindowParent).IsEnabled = true;
                             _ContentKeyboardTicket.GainFocus();
                             break;
                         }
@@ -221,25 +221,25 @@ namespace EVTEREL
                             }
                             else
                             {
-                                WindowParent.IsEnabled = false;
+                                ((Window)WindowParent).IsEnabled = false;
                                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                                 message.Kind = gsMessage.MensajeKind.Error;
                                 message.Message = gsLanguaje.GetLanguajeString("No puede cobrar un ticket sin líneas.");
                                 message.StackTrace = "";
                                 message.Run(WindowParent);
-                                WindowParent.IsEnabled = true;
+                                ((Window)WindowParent).IsEnabled = true;
                                 _ContentKeyboardTicket.GainFocus();
                             }
                         }
                         else
                         {
-                            WindowParent.IsEnabled = false;
+                            ((Window)WindowParent).IsEnabled = false;
                             gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                             message.Kind = gsMessage.MensajeKind.Error;
                             message.Message = gsLanguaje.GetLanguajeString("No tiene ningún ticket activado para cobrar.");
                             message.StackTrace = "";
                             message.Run(WindowParent);
-                            WindowParent.IsEnabled = true;
+                            ((Window)WindowParent).IsEnabled = true;
                             _ContentKeyboardTicket.GainFocus();
                         }
                         break;
@@ -575,7 +575,7 @@ namespace EVTEREL
             // without any message.
             switch (gsEnum.GetCardCodeKind(cadena))
             {
-                case gsEnum.CardCodeKindEnum.CLIENTE:
+                case gsEnum.CardCodeKindEnum.Cliente:
                     string nombre = cTicket.zTicket.GetClienteByTarjeta(cadena);
                     if (nombre != "")
                     {
@@ -583,18 +583,18 @@ namespace EVTEREL
                     }
                     else
                     {
-                        WindowParent.IsEnabled = false;
+                        ((Window)WindowParent).IsEnabled = false;
                         amsg = new gsAbstractMessage(WindowParent);
                         amsg.Kind = gsMessage.MensajeKind.Error;
                         amsg.Message = gsLanguaje.GetLanguajeString("No existe un cliente asociado a esta tarjeta.");
                         amsg.StackTrace = "";
                         amsg.Run(WindowParent);
-                        WindowParent.IsEnabled = true;
+                        ((Window)WindowParent).IsEnabled = true;
                         _ContentKeyboardTicket.GainFocus();
                     }
                     break;
 
-                case gsEnum.CardCodeKindEnum.EMPLEADO:
+                case gsEnum.CardCodeKindEnum.Empleado:
                     string trabajador = cTicket.zTicket.GetEmpleadoByTarjeta(cadena);
                     if (trabajador != "")
                     {
@@ -608,13 +608,13 @@ namespace EVTEREL
                         // leaving the sales screen.
                         if (empleado_training != Training_Usuario)
                         {
-                            WindowParent.IsEnabled = false;
+                            ((Window)WindowParent).IsEnabled = false;
                             amsg = new gsAbstractMessage(WindowParent);
                             amsg.Kind = gsMessage.MensajeKind.Error;
                             amsg.Message = gsLanguaje.GetLanguajeString("Para poder seleccionar este usuario, deberá salir de la pantalla de venta.");
                             amsg.StackTrace = "";
                             amsg.Run(WindowParent);
-                            WindowParent.IsEnabled = true;
+                            ((Window)WindowParent).IsEnabled = true;
                             _ContentKeyboardTicket.GainFocus();
                         }
                         else
@@ -624,25 +624,25 @@ namespace EVTEREL
                     }
                     else
                     {
-                        WindowParent.IsEnabled = false;
+                        ((Window)WindowParent).IsEnabled = false;
                         amsg = new gsAbstractMessage(WindowParent);
                         amsg.Kind = gsMessage.MensajeKind.Error;
                         amsg.Message = gsLanguaje.GetLanguajeString("No existe un empleado asociado a esta tarjeta.");
                         amsg.StackTrace = "";
                         amsg.Run(WindowParent);
-                        WindowParent.IsEnabled = true;
+                        ((Window)WindowParent).IsEnabled = true;
                         _ContentKeyboardTicket.GainFocus();
                     }
                     break;
 
-                case gsEnum.CardCodeKindEnum.BAD:
-                    WindowParent.IsEnabled = false;
+                case gsEnum.CardCodeKindEnum.Unknown:
+                    ((Window)WindowParent).IsEnabled = false;
                     amsg = new gsAbstractMessage(WindowParent);
                     amsg.Kind = gsMessage.MensajeKind.Error;
                     amsg.Message = gsLanguaje.GetLanguajeString("La codificación de la tarjeta es inválida.");
                     amsg.StackTrace = "";
                     amsg.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     _ContentKeyboardTicket.GainFocus();
                     break;
             }
@@ -668,13 +668,13 @@ namespace EVTEREL
                 DRA_OpenDrawer();
             else
             {
-                WindowParent.IsEnabled = false;
+                ((Window)WindowParent).IsEnabled = false;
                 gsAbstractMessage message = new gsAbstractMessage(WindowParent);
                 message.Kind = gsMessage.MensajeKind.Error;
                 message.Message = gsLanguaje.GetLanguajeString("No tiene permiso para abrir el cajón.");
                 message.StackTrace = "";
                 message.Run(WindowParent);
-                WindowParent.IsEnabled = true;
+                ((Window)WindowParent).IsEnabled = true;
                 _ContentKeyboardTicket.GainFocus();
             }
         }
@@ -742,7 +742,7 @@ namespace EVTEREL
             bool? result;
             cVenta_NumeroComensales comensales = new cVenta_NumeroComensales(WindowParent);
             comensales.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar número de comensales");
-            comensales.CardKind = gsEnum.CardKind.Unbound;
+            comensales.CardKind = gsEnum.CardKind.Custom;
             comensales.CardParent = base.WindowParent;
             comensales.NumeroComensalesButtonClick += cIF_Ti_NumeroComensalesButtonClick;
             result = comensales.CreateLayout("main");
@@ -842,7 +842,7 @@ namespace EVTEREL
         {
             cVentaModificadores modlinea = new cVentaModificadores(WindowParent);
             modlinea.CardCaption = gsLanguaje.GetLanguajeString("Editar los modificadores del artículo");
-            modlinea.CardKind = gsEnum.CardKind.Unbound;
+            modlinea.CardKind = gsEnum.CardKind.Custom;
             modlinea.CardParent = base.WindowParent;
             modlinea.Master = ticketlinea.CodigoArticulo;
             modlinea.TicketActual = ticket;
@@ -858,7 +858,7 @@ namespace EVTEREL
         {
             cVentaSuplementos supllinea = new cVentaSuplementos(WindowParent);
             supllinea.CardCaption = gsLanguaje.GetLanguajeString("Editar los suplementos del artículo");
-            supllinea.CardKind = gsEnum.CardKind.Unbound;
+            supllinea.CardKind = gsEnum.CardKind.Custom;
             supllinea.CardParent = base.WindowParent;
             supllinea.Master = ticketlinea.CodigoArticulo;
             supllinea.TicketActual = ticket;

@@ -196,7 +196,7 @@ namespace EVTEREL
         private void gvArticulos_OnButtonsGridItemHoldClick(object sender, string ButtonCodigo)
         {
             // HOLD ARTICULO
-            WindowParent.IsEnabled = false;
+            ((Window)WindowParent).IsEnabled = false;
             PopupArticuloHold.PopupCodigo = ButtonCodigo;
             PopupArticuloHold.PopupObject = sender;
             if ((sender as gsGridViewItemArticulo).ItemFavorito)
@@ -248,7 +248,7 @@ namespace EVTEREL
             }
 
             
-            gsCore.RepositionPopup(PopupArticuloHold, sender as UIElement, gsCore.PopupAlignEnum.LeftTop);
+            gsCore.RepositionPopup(PopupArticuloHold, sender as UIElement, gsCore.PopupAlignEnum.Left);
             PopupArticuloHold.IsOpen = true;
         }
         private void gvArticulos_OnButtonsGridItemClick(object sender, string ButtonCodigo)
@@ -324,7 +324,7 @@ namespace EVTEREL
                 PopupLineas.GetPopupMenuItemByCodigo("SET PACK").IsEnabled = false;
                 PopupLineas.GetPopupMenuItemByCodigo("CAMBIAR PRECIO").IsEnabled = false;
                 PopupLineas.GetPopupMenuItemByCodigo("DEL DESCUENTO").IsEnabled = false;
-                if (this.cTicket.zTicket.ArticuloHasModificadores((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo))
+                if (cTicket.zTicket.ArticuloHasModificadores((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo))
                     PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES").IsEnabled = true;
                 else
                     PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES").IsEnabled = false;
@@ -352,7 +352,7 @@ namespace EVTEREL
                 PopupLineas.PopupCodigo = ButtonCodigo;
                 // The popup keeps the line that was clicked so menu actions can work on it.
                 PopupLineas.PopupObject = sender;
-                gsCore.RepositionPopup(PopupLineas, sender as UIElement, gsCore.PopupAlignEnum.LeftTop);
+                gsCore.RepositionPopup(PopupLineas, sender as UIElement, gsCore.PopupAlignEnum.Left);
                 PopupLineas.IsOpen = true;
             }
             else
@@ -367,13 +367,13 @@ namespace EVTEREL
                         // the typed text is cleared and nothing reaches the line.
                         if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_DESCUENTOS) == false)
                         {
-                            WindowParent.IsEnabled = false;
+                            ((Window)WindowParent).IsEnabled = false;
                             gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
                             zDiag.Kind = gsMessage.MensajeKind.Alert;
                             zDiag.Message = gsLanguaje.GetLanguajeString("No tiene permisos para aplicar descuentos a las líneas del ticket.");
                             zDiag.StackTrace = "";
                             zDiag.Run(WindowParent);
-                            WindowParent.IsEnabled = true;
+                            ((Window)WindowParent).IsEnabled = true;
                             _ContentKeyboardTicket.ClearText();
                             _ContentKeyboardTicket.GainFocus();
                             return;
@@ -400,13 +400,13 @@ namespace EVTEREL
                             if ((sender as gsGridViewItemLineaTicket).ItemTicketLinea.Tipo == "2")
                             {
                                 // No permitimos cambiar unidades a un pack
-                                WindowParent.IsEnabled = false;
+                                ((Window)WindowParent).IsEnabled = false;
                                 gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
                                 zDiag.Kind = gsMessage.MensajeKind.Alert;
                                 zDiag.Message = gsLanguaje.GetLanguajeString("No puede variar las unidades de un pack desde esta pantalla.");
                                 zDiag.StackTrace = "";
                                 zDiag.Run(WindowParent);
-                                WindowParent.IsEnabled = true;
+                                ((Window)WindowParent).IsEnabled = true;
                                 _ContentKeyboardTicket.ClearText();
                                 _ContentKeyboardTicket.GainFocus();
                             }
@@ -510,11 +510,11 @@ namespace EVTEREL
                         PopupLineas.GetPopupMenuItemByCodigo("DEL NOMBRE").IsEnabled = false;
                     }
                     // Mas
-                    if (this.cTicket.zTicket.ArticuloHasModificadores((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo))
+                    if (cTicket.zTicket.ArticuloHasModificadores((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo))
                         PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES").IsEnabled = true;
                     else
                         PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES").IsEnabled = false;
-                    if (this.cTicket.zTicket.ArticuloHasSuplementos((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo))
+                    if (cTicket.zTicket.ArticuloHasSuplementos((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo))
                         PopupLineas.GetPopupMenuItemByCodigo("SET SUPLEMENTOS").IsEnabled = true;
                     else
                         PopupLineas.GetPopupMenuItemByCodigo("SET SUPLEMENTOS").IsEnabled = false;
@@ -525,7 +525,7 @@ namespace EVTEREL
                 }
 
 
-                DataRow rw = this.cTicket.GetArticuloByCodigo((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo);
+                DataRow rw = cTicket.GetArticuloByCodigo((sender as gsGridViewItemLineaTicket).ItemTicketLinea.CodigoArticulo);
                 // 0 means no price change, 1 needs the change-price permission, and 2 is always
                 // allowed because the price is compulsory.
                 switch ( this.ArticuloCambiarPrecio(rw))
@@ -560,7 +560,7 @@ namespace EVTEREL
                 
                 PopupLineas.PopupCodigo = ButtonCodigo;
                 PopupLineas.PopupObject = sender;
-                gsCore.RepositionPopup(PopupLineas, sender as UIElement, gsCore.PopupAlignEnum.LeftTop);
+                gsCore.RepositionPopup(PopupLineas, sender as UIElement, gsCore.PopupAlignEnum.Left);
                 PopupLineas.IsOpen = true;
             }
         }
@@ -612,13 +612,13 @@ namespace EVTEREL
                 // Without the delete permission, a pack line is left unchanged with no message.
                 if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_BORRARLINEAS) == true)
                 {
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
                     zDiag.Kind = gsMessage.MensajeKind.Alert;
                     zDiag.Message = gsLanguaje.GetLanguajeString("Si elimina el pack, borrará todo su contenido.\n¿Desea realmente eliminarlo?.");
                     zDiag.StackTrace = "";
                     bool? result = zDiag.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                     _ContentKeyboardTicket.ClearText();
                     _ContentKeyboardTicket.GainFocus();
                     if (result == true)
@@ -671,13 +671,13 @@ namespace EVTEREL
         {
             if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_DESCUENTOS) == false)
             {
-                WindowParent.IsEnabled = false;
+                ((Window)WindowParent).IsEnabled = false;
                 gsAbstractMessage zDiag = new gsAbstractMessage(WindowParent);
                 zDiag.Kind = gsMessage.MensajeKind.Alert;
                 zDiag.Message = gsLanguaje.GetLanguajeString("No tiene permisos para eliminar descuentos a las líneas del ticket.");
                 zDiag.StackTrace = "";
                 zDiag.Run(WindowParent);
-                WindowParent.IsEnabled = true;
+                ((Window)WindowParent).IsEnabled = true;
                 _ContentKeyboardTicket.ClearText();
                 _ContentKeyboardTicket.GainFocus();
                 return;
@@ -695,7 +695,7 @@ namespace EVTEREL
             // Editar el pack
             cVentaPacks zVentaPacks = new cVentaPacks(WindowParent);
             zVentaPacks.CardCaption = gsLanguaje.GetLanguajeString("Editar el pack");
-            zVentaPacks.CardKind = gsEnum.CardKind.Unbound;
+            zVentaPacks.CardKind = gsEnum.CardKind.Custom;
             zVentaPacks.CardParent = WindowParent;
             zVentaPacks.Master = CodigoArticulo;
             zVentaPacks.TicketActual = TicketActual;

@@ -126,7 +126,7 @@ namespace EVTEREL
             gvFamilias = new gsAbstractEditGridView(this.Parent);
             gvFamilias.Clase = "Orange";
             gvFamilias.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
-            gvFamilias.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeCustom;
+            gvFamilias.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             gvFamilias.Top = 10;
             gvFamilias.Left = 4;
             gvFamilias.Width = 700;
@@ -144,7 +144,7 @@ namespace EVTEREL
             gvFamilias.OnButtonsGridItemClick += new gsAbstractEditGridView.ButtonsGridItemClick(gvFamilias_OnButtonsGridItemClick);
             gvFamilias.OnButtonsGridItemHoldClick += new gsAbstractEditGridView.ButtonsGridItemHoldClick(gvFamilias_OnButtonsGridItemHoldClick);
             gvFamilias.OnButtonsGridsSizeChanged += new gsAbstractEditGridView.ButtonsGridSizeChanged(gvFamilias_OnButtonsGridsSizeChanged);
-            gvFamilias.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.ScrollerBarHorizontal;
+            gvFamilias.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.LitleH;
             gvFamilias.CreateComponent();
             string szSizeFam = gsConfigData.GetConfig("CAJA", "SIZEFAM");
             // The saved grid size is restored using "1" for Medium, "2" for Mini and "3" for
@@ -152,16 +152,16 @@ namespace EVTEREL
             // ones written in gvFamilias_OnButtonsGridsSizeChanged.
             if (szSizeFam != "")
             {
-                if (szSizeFam == "1") gvFamilias.SetGridSize(gsGridView.ButtonsGridSizeEnum.GridSizeMedium);
-                if (szSizeFam == "2") gvFamilias.SetGridSize(gsGridView.ButtonsGridSizeEnum.GridSizeMini);
-                if (szSizeFam == "3") gvFamilias.SetGridSize(gsGridView.ButtonsGridSizeEnum.GridSizeMicro);
+                if (szSizeFam == "1") gvFamilias.SetGridSize(gsGridView.ButtonsGridSizeEnum.High);
+                if (szSizeFam == "2") gvFamilias.SetGridSize(gsGridView.ButtonsGridSizeEnum.Normal);
+                if (szSizeFam == "3") gvFamilias.SetGridSize(gsGridView.ButtonsGridSizeEnum.Low);
             }
             #endregion
 
             #region "Artículos"
             gvArticulos = new gsAbstractEditGridView(this.Parent);
             gvArticulos.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
-            gvArticulos.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeCustom;
+            gvArticulos.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             gvArticulos.Top = 120;
             gvArticulos.Left = 4;
             gvArticulos.Width = 700;
@@ -179,7 +179,7 @@ namespace EVTEREL
             gvArticulos.OnButtonsGridItemClick += new gsAbstractEditGridView.ButtonsGridItemClick(gvArticulos_OnButtonsGridItemClick);
             gvArticulos.OnButtonsGridItemHoldClick += new gsAbstractEditGridView.ButtonsGridItemHoldClick(gvArticulos_OnButtonsGridItemHoldClick);
             gvArticulos.OnButtonsGridsSizeChanged += new gsAbstractEditGridView.ButtonsGridSizeChanged(gvArticulos_OnButtonsGridsSizeChanged);
-            gvArticulos.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.ScrollerBarHorizontalVertical;
+            gvArticulos.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
             gvArticulos.GridOrderByCode = false;
             gvArticulos.GridOrderByCount = true;
             gvArticulos.GridOrderByOrder = true;
@@ -190,9 +190,9 @@ namespace EVTEREL
             // gvArticulos_OnButtonsGridsSizeChanged.
             if (szSizeArt != "")
             {
-                if (szSizeArt == "1") gvArticulos.SetGridSize(gsGridView.ButtonsGridSizeEnum.GridSizeMedium);
-                if (szSizeArt == "2") gvArticulos.SetGridSize(gsGridView.ButtonsGridSizeEnum.GridSizeMini);
-                if (szSizeArt == "3") gvArticulos.SetGridSize(gsGridView.ButtonsGridSizeEnum.GridSizeMicro);
+                if (szSizeArt == "1") gvArticulos.SetGridSize(gsGridView.ButtonsGridSizeEnum.High);
+                if (szSizeArt == "2") gvArticulos.SetGridSize(gsGridView.ButtonsGridSizeEnum.Normal);
+                if (szSizeArt == "3") gvArticulos.SetGridSize(gsGridView.ButtonsGridSizeEnum.Low);
             }
             #endregion
 
@@ -219,7 +219,7 @@ namespace EVTEREL
             gvTicket.AllowSorting = true;
             gvTicket.ElementClass = "LightBlue";
             gvTicket.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
-            gvTicket.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeCustom;
+            gvTicket.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             gvTicket.Top = 120;
             gvTicket.Left = 710;
             gvTicket.Width = 310;
@@ -227,7 +227,7 @@ namespace EVTEREL
             gvTicket.Parent = this.Parent; gvTicket.ParentWindow = this.WindowParent;
             gvTicket.OnButtonsGridItemClick += new gsAbstractEditGridViewVariable.ButtonsGridItemClick(gvTicket_OnButtonsGridItemClick);
             gvTicket.OnButtonsGridItemHoldClick += new gsAbstractEditGridViewVariable.ButtonsGridItemHoldClick(gvTicket_OnButtonsGridItemHoldClick);
-            gvTicket.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.ScrollerBarHorizontalVertical;
+            gvTicket.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
             // Creamos asignando posiciones, etc. etc.
             gvTicket.CreateComponent();
             #endregion
@@ -245,7 +245,7 @@ namespace EVTEREL
             #region "Ticket Aparcados"
             gvAparcados = new gsAbstractEditGridView(this.Parent);
             gvAparcados.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
-            gvAparcados.GridOrderMode = gsEnum.gsGridOrderModeEnum.gsGridOrderModeDescending;
+            gvAparcados.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             gvAparcados.Top = 600;
             gvAparcados.Left = 323;
             gvAparcados.Width = 380;
@@ -259,7 +259,7 @@ namespace EVTEREL
             gvAparcados.Parent = this.Parent; gvAparcados.ParentWindow = this.WindowParent;
             gvAparcados.OnButtonsGridItemClick += new gsAbstractEditGridView.ButtonsGridItemClick(gvAparcados_OnButtonsGridItemClick);
             gvAparcados.OnButtonsGridItemHoldClick += new gsAbstractEditGridView.ButtonsGridItemHoldClick(gvAparcados_OnButtonsGridItemHoldClick);
-            gvAparcados.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.ScrollerBarHorizontal;
+            gvAparcados.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.LitleH;
             gvAparcados.OnButtonsGridActionClick +=new gsAbstractEditGridView.ButtonsGridActionClick(gvAparcados_OnButtonsGridActionClick);
             gvAparcados.CreateComponent();
             #endregion
@@ -300,13 +300,13 @@ namespace EVTEREL
             gsGridView.ButtonsGridSizeEnum SIZEART = sss;
             switch (SIZEART)
             {
-                case gsGridView.ButtonsGridSizeEnum.GridSizeMedium:
+                case gsGridView.ButtonsGridSizeEnum.High:
                     gsConfigData.SetConfig("CAJA", "SIZEART", "1");
                     break;
-                case gsGridView.ButtonsGridSizeEnum.GridSizeMini:
+                case gsGridView.ButtonsGridSizeEnum.Normal:
                     gsConfigData.SetConfig("CAJA", "SIZEART", "2");
                     break;
-                case gsGridView.ButtonsGridSizeEnum.GridSizeMicro:
+                case gsGridView.ButtonsGridSizeEnum.Low:
                     gsConfigData.SetConfig("CAJA", "SIZEART", "3");
                     break;
             }
@@ -321,13 +321,13 @@ namespace EVTEREL
             gsGridView.ButtonsGridSizeEnum SIZEFAM = sss;
             switch (SIZEFAM)
             {
-                case gsGridView.ButtonsGridSizeEnum.GridSizeMedium:
+                case gsGridView.ButtonsGridSizeEnum.High:
                     gsConfigData.SetConfig("CAJA", "SIZEFAM", "1");
                     break;
-                case gsGridView.ButtonsGridSizeEnum.GridSizeMini:
+                case gsGridView.ButtonsGridSizeEnum.Normal:
                     gsConfigData.SetConfig("CAJA", "SIZEFAM", "2");
                     break;
-                case gsGridView.ButtonsGridSizeEnum.GridSizeMicro:
+                case gsGridView.ButtonsGridSizeEnum.Low:
                     gsConfigData.SetConfig("CAJA", "SIZEFAM", "3");
                     break;
             }
@@ -342,7 +342,7 @@ namespace EVTEREL
             // Selección de un ticket para recuperarlo
             cPopup_Tickets newPop = new cPopup_Tickets(this.WindowParent);
             newPop.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Ticket");
-            newPop.CardKind = gsEnum.CardKind.Unbound;
+            newPop.CardKind = gsEnum.CardKind.Custom;
             newPop.CardParent = this.WindowParent;
             if (newPop.CreateLayout("main") == true)
             {
@@ -617,7 +617,7 @@ namespace EVTEREL
                         // Llamada a Popup Cambio Precio
                         cVenta_CambioPrecio newPop = new cVenta_CambioPrecio(this.WindowParent);
                         newPop.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en ticket");
-                        newPop.CardKind = gsEnum.CardKind.Unbound;
+                        newPop.CardKind = gsEnum.CardKind.Custom;
                         newPop.CardParent = this.WindowParent;
                         newPop.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ti_CambioPrecioButtonClick);
                         // The popup runs modally, and the price is applied through the event
@@ -638,7 +638,7 @@ namespace EVTEREL
                         // Llamada a Popup Cambio Precio
                         cVenta_CambioPrecio newPop = new cVenta_CambioPrecio(this.WindowParent);
                         newPop.CardCaption = gsLanguaje.GetLanguajeString("Modificar precio en tarifa y en ticket");
-                        newPop.CardKind = gsEnum.CardKind.Unbound;
+                        newPop.CardKind = gsEnum.CardKind.Custom;
                         newPop.CardParent = this.WindowParent;
                         newPop.CambioPrecioButtonClick += new cVenta_CambioPrecio.CambioPrecioButtonClickHandler(cIF_Ta_CambioPrecioButtonClick);
                         newPop.CreateLayout("main");

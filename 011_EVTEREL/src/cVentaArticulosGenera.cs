@@ -91,7 +91,7 @@ namespace EVTEREL
                 // The editor name and its data source id are both the property Codigo, which is
                 // how later code finds this grid again.
                 EditorAdd("main", gsEnum.EditorKindEnum.ButtonsGrid, Propiedades.Rows[j].Field<string>("Codigo"), null, 20 + i * ANCHO, 180, ANCHO-20, 370, Propiedades.Rows[j].Field<string>("Nombre"), GetDataSourceFindById(Propiedades.Rows[j].Field<string>("Codigo")), true, "");
-                GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridOrderMode = gsEnum.gsGridOrderModeEnum.List;
+                GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridItemsType = "PermissionSimple";
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridCellsCanDecreaseSize = false;
                 GetDataViewFindById("main").EditorCollectionFindByName(Propiedades.Rows[j].Field<string>("Codigo")).GridCellsCanIncreaseSize = false;

@@ -3,7 +3,6 @@ using System.Data;
 
 using pellaVo;
 using pellaVo.Abstract;
-using static pellaVo.Abstract.gsAbstractCommon;
 using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
@@ -86,7 +85,7 @@ namespace EVTEREL
 
                 gsEditor editorTemp_1 = this.GetDataViewFindById("main").EditorCollectionFindByName((string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"));
 
-                editorTemp_1.GridOrderMode = gsEnum.gsGridOrderModeEnum.TEXT;
+                editorTemp_1.GridOrderMode = gsEnum.gsGridOrderModeEnum.Text;
                 editorTemp_1.GridItemsType = "PermissionSimple";
                 editorTemp_1.GridCellsCanDecreaseSize = false;
                 editorTemp_1.GridCellsCanIncreaseSize = false;

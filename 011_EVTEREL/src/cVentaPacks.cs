@@ -72,7 +72,7 @@ namespace EVTEREL
             gvFamilias = new gsAbstractEditGridView(Parent);
             gvFamilias.Clase = "Orange";
             gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvFamilias.GridOrderMode = gsGridOrderModeEnum.ogmBySpecifiedOrder;
+            gvFamilias.GridOrderMode = gsGridOrderModeEnum.Order;
             gvFamilias.Top = 70;
             gvFamilias.Left = 4;
             gvFamilias.Width = 690;
@@ -88,12 +88,12 @@ namespace EVTEREL
             gvFamilias.Parent = Parent;
             gvFamilias.ParentWindow = WindowParent;
             gvFamilias.OnButtonsGridItemClick += gvFamilias_OnButtonsGridItemClick;
-            gvFamilias.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Middle;
+            gvFamilias.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             gvFamilias.CreateComponent();
 
             gvArticulos = new gsAbstractEditGridView(Parent);
             gvArticulos.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvArticulos.GridOrderMode = gsGridOrderModeEnum.ogmBySpecifiedOrder;
+            gvArticulos.GridOrderMode = gsGridOrderModeEnum.Order;
             gvArticulos.Top = 180;
             gvArticulos.Left = 4;
             gvArticulos.Width = 690;
@@ -109,7 +109,7 @@ namespace EVTEREL
             gvArticulos.Parent = Parent;
             gvArticulos.ParentWindow = WindowParent;
             gvArticulos.OnButtonsGridItemClick += gvArticulos_OnButtonsGridItemClick;
-            gvArticulos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.OnRight;
+            gvArticulos.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             gvArticulos.GridOrderByCode = false;
             gvArticulos.GridOrderByCount = true;
             gvArticulos.GridOrderByOrder = true;
@@ -121,7 +121,7 @@ namespace EVTEREL
             gvTicket.AllowSorting = false;
             gvTicket.ElementClass = "LightBlue";
             gvTicket.ButtonsGridMode = ButtonsGridModeEnum.Normal;
-            gvTicket.GridOrderMode = gsGridOrderModeEnum.ogmBySpecifiedOrder;
+            gvTicket.GridOrderMode = gsGridOrderModeEnum.Order;
             gvTicket.Top = 180;
             gvTicket.Left = 700;
             gvTicket.Width = 310;
@@ -130,7 +130,7 @@ namespace EVTEREL
             gvTicket.ParentWindow = WindowParent;
             gvTicket.OnButtonsGridItemClick += gvTicket_OnButtonsGridItemClick;
             gvTicket.OnButtonsGridItemHoldClick += gvTicket_OnButtonsGridItemHoldClick;
-            gvTicket.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.OnRight;
+            gvTicket.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             gvTicket.CreateComponent();
         }
 
@@ -177,13 +177,13 @@ namespace EVTEREL
                 case 1:
                     // The parent window is disabled while the modal question is shown and enabled
                     // again afterwards.
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
                     gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                     gsAMessage.Message = gsLanguaje.GetLanguajeString("¿Desea descatar los cambios realizados en el pack?");
                     gsAMessage.StackTrace = "";
                     bool? gsAMessageResponse = gsAMessage.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
 
                     if (gsAMessageResponse != null && gsAMessageResponse == true)
                         return true;
@@ -626,7 +626,7 @@ namespace EVTEREL
 
             PopupLineas.PopupCodigo = ButtonCodigo;
             PopupLineas.PopupObject = sender;
-            pellaVo.WPF.gsCore.RepositionPopup(PopupLineas, (UIElement)sender, pellaVo.WPF.gsCore.PopupAlignEnum.LocatedAtLeft);
+            pellaVo.WPF.gsCore.RepositionPopup(PopupLineas, (UIElement)sender, pellaVo.WPF.gsCore.PopupAlignEnum.Left);
             PopupLineas.IsOpen = true;
         }
 
@@ -651,7 +651,7 @@ namespace EVTEREL
             cVentaArticulosGenera Form = new cVentaArticulosGenera(WindowParent);
             Form.Master = row.Field<string>("Codigo");
             Form.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Diferenciación");
-            Form.CardKind = CardKind.Unbound;
+            Form.CardKind = CardKind.Custom;
             Form.CardParent = WindowParent;
 
             Form.CreateLayout("main");
@@ -697,13 +697,13 @@ namespace EVTEREL
                 // the completeness checks below still run.
                 if (cTicket.IsPackGroupComplete(TicketDummy, TicketDummy.GetLineasTicket()[0], codigoGrupo))
                 {
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
                     gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
                     gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                     gsAMessage.Message = gsLanguaje.GetLanguajeString("Ya ha completado este grupo del pack.");
                     gsAMessage.StackTrace = "";
                     gsAMessage.Run(WindowParent);
-                    WindowParent.IsEnabled = true;
+                    ((Window)WindowParent).IsEnabled = true;
                 }
                 else
                 {
@@ -922,11 +922,11 @@ namespace EVTEREL
                     EliminarLinea(PopupLineas.PopupCodigo, (gsGridViewItemLineaTicket)PopupLineas.PopupObject);
                     break;
                 case "SET MODIFICADORES":
-                    WindowParent.IsEnabled = false;
+                    ((Window)WindowParent).IsEnabled = false;
 
                     cVentaModificadores Form = new cVentaModificadores(WindowParent);
                     Form.CardCaption = gsLanguaje.GetLanguajeString("Editar los modificadores del artículo");
-                    Form.CardKind = CardKind.Unbound;
+                    Form.CardKind = CardKind.Custom;
                     Form.CardParent = WindowParent;
                     Form.Master = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.CodigoArticulo;
                     Form.TicketActual = TicketDummy;
@@ -941,7 +941,7 @@ namespace EVTEREL
                     // after this case returns.
                     cVenta_TextoCocina ven = new cVenta_TextoCocina(WindowParent);
                     ven.CardCaption = gsLanguaje.GetLanguajeString("Modificar texto a cocina");
-                    ven.CardKind = CardKind.Unbound;
+                    ven.CardKind = CardKind.Custom;
                     ven.CardParent = WindowParent;
                     ven.VALOR = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina;
                     ven.NombreButtonClick += cIF_Ti1_NombreButtonClick;
@@ -967,13 +967,13 @@ namespace EVTEREL
             }
             else if (!string.IsNullOrEmpty(((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina))
             {
-                WindowParent.IsEnabled = false;
+                ((Window)WindowParent).IsEnabled = false;
                 gsAbstractMessage gsAMessage = new gsAbstractMessage(WindowParent);
                 gsAMessage.Kind = pellaVo.gsMessage.MensajeKind.Custom;
                 gsAMessage.Message = gsLanguaje.GetLanguajeString("¿Desea eliminar el texto a cocina?.");
                 gsAMessage.StackTrace = "";
                 bool? gsAMessageResponse = gsAMessage.Run(WindowParent);
-                WindowParent.IsEnabled = true;
+                ((Window)WindowParent).IsEnabled = true;
 
                 if (gsAMessageResponse != null && gsAMessageResponse == true)
                     ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina = "";

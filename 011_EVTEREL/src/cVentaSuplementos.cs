@@ -59,7 +59,7 @@ namespace EVTEREL
 
             this.EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Articulos", null, 20, 80, 614, 470, gsLanguaje.GetLanguajeString("Lista de Suplementos"), this.GetDataSourceFindById("suplementos"), true, "");
             gsEditor GP1 = this.GetDataViewFindById("main").EditorCollectionFindByName("Grv_Articulos");
-            GP1.GridOrderMode = gsGridOrderModeEnum.gsGOMGridCode;
+            GP1.GridOrderMode = gsGridOrderModeEnum.Code;
             GP1.GridItemsType = "Articulo";
             GP1.GridCellsCanDecreaseSize = true;
             GP1.GridCellsCanIncreaseSize = true;

@@ -1,12 +1,10 @@
 using pellaVo;
 using pellaVo.Abstract;
-using static pellaVo.Abstract.gsAbstractCommon;
 using pellaVo.Data;
 using pellaVo.Devices;
 using pellaVo.Persistence;
 
 using pellaVo.WebServer.Client;
-using static pellaVo.gsEnum;
 
 namespace EVTEREL
 {

@@ -68,7 +68,7 @@ namespace EVTEREL
             // Anadimos la GridView
             eGV = new gsAbstractEditGridView(Parent);
             eGV.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.SelectionONE;
-            eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.NoAuto;
+            eGV.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
             eGV.Top = 220;
             eGV.Left = 212;
             eGV.Width = 600;

@@ -28,7 +28,7 @@ namespace EVTEREL
 
         protected System.Windows.Controls.Label _ContentLabelProgress;
 
-        protected gsRectanglePanel _ContentRectangle;
+        protected gsEditPanel _ContentRectangle;
 
         public fSplash()
         {
@@ -122,7 +122,7 @@ namespace EVTEREL
             // Anchored by Right rather than Left so the version text grows leftwards and stays
             // aligned whatever its length.
             this._ContentLabel.SetValue(Canvas.RightProperty, (double)267);
-            this._ContentRectangle = new gsRectanglePanel();
+            this._ContentRectangle = new gsEditPanel();
             this._ContentRectangle.BeginInit();
             this._ContentRectangle.ElementBorderThickness = new Thickness(0);
             this._ContentRectangle.ElementBackground = new SolidColorBrush(Colors.Black);

@@ -27,8 +27,8 @@ namespace EVTEREL
                     // The window icon is set only when this OS version check passes. Any failure
                     // while building it leaves the default icon and does not stop the window from
                     // opening.
-                    if (pellaVo.gsOSVersion.Version.Major >= 6 && 
-                        pellaVo.gsOSVersion.Version.Minor >= 1)  
+                    if (Environment.OSVersion.Version.Major >= 6 && 
+                        Environment.OSVersion.Version.Minor >= 1)  
                     {
                         MemoryStream r = new MemoryStream();
 

@@ -57,9 +57,9 @@ namespace EVTEREL
 
             // Editores:
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.DateRange, "Ed_RangoFechas", null, 20, 71, 300, "", null, "DM_NOMBRE_20");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 330, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
             // Grids:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Medios"), GetDataSourceFindById("main"));
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Documentos", null, 10, 135, 500, 455, gsLanguaje.GetLanguajeString("Lista de Medios"), GetDataSourceFindById("main"), true, "");
             // Editores en Grid:
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Medio", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 170, 200, gsLanguaje.GetLanguajeString("Medio de Pago"), GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Medio"), "DM_MEDIOSPAGO");
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Importe", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Documentos"), 50, 210, 110, gsLanguaje.GetLanguajeString("Total"), GetDataSourceFindById("main").FieldCollectionFindByName("IMP"), "DM_MONEY");
@@ -88,7 +88,7 @@ namespace EVTEREL
             pellaVo.Abstract.gsAbstractEditDateRange theEditDR = (pellaVo.Abstract.gsAbstractEditDateRange)GetDataViewFindById("main").EditorCollectionFindByName("Ed_RangoFechas").ComponentReference;
             theEditDR.FromDate = theDR.FromDate;
             theEditDR.ToDate = theDR.ToDate;
-            theEditDR.DateRangeMode = pellaVo.gsEnum.DateRangeModeEnum.InvoicingDates;
+            theEditDR.DateRangeMode = pellaVo.gsEnum.DateRangeModeEnum.Period;
 
             // The chart sits to the right of the grid, at the same top of 135 and height of 455,
             // on the page canvas set in the constructor.
@@ -112,7 +112,7 @@ namespace EVTEREL
             // shown.
             _ContentChart.ClearSeries();
 
-            _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Pie, gsLanguaje.GetLanguajeString("Medios Pago"),
+            _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Pie2D, gsLanguaje.GetLanguajeString("Medios Pago"),
                 GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Medio"),
                 GetDataSourceFindById("main").FieldCollectionFindByName("IMP"),
                 GetDataSourceFindById("main").DatabaseTable.DataSource, false);
@@ -213,7 +213,7 @@ namespace EVTEREL
                             // name as the label and IMP as the value of the reloaded table.
                             _ContentChart.ClearSeries();
 
-                            _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Pie, gsLanguaje.GetLanguajeString("Medios Pago"),
+                            _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.Pie2D, gsLanguaje.GetLanguajeString("Medios Pago"),
                                 GetDataSourceFindById("main").FieldCollectionFindByName("Unbound_Nombre_Medio"),
                                 GetDataSourceFindById("main").FieldCollectionFindByName("IMP"),
                                 GetDataSourceFindById("main").DatabaseTable.DataSource, false);
@@ -309,10 +309,10 @@ namespace EVTEREL
             // Editores:
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Tarifa1", null, 20, 70, 180, 50, gsLanguaje.GetLanguajeString("Tarifa 1"), null, "DM_TARIFAS");
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ComboBox, "Ed_Tarifa2", null, 220, 70, 180, 50, gsLanguaje.GetLanguajeString("Tarifa 2"), null, "DM_TARIFAS");
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 420, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"));
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "Bt_ButtonTicketsFiltro", null, 420, 92, 70, 30, gsLanguaje.GetLanguajeString("Filtrar"), GetDataSourceFindById("main"), true, "");
 
             // Grids:
-            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Tarifas", null, 10, 130, 1000, 470, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("main"));
+            EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Grid, "Gr_Tarifas", null, 10, 130, 1000, 470, gsLanguaje.GetLanguajeString("Lista de Artículos / Tarifas"), GetDataSourceFindById("main"), true, "");
             // Editores en Grid:
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Codigo", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 170, 70, 0, gsLanguaje.GetLanguajeString("Código"), GetDataSourceFindById("main").FieldCollectionFindByName("Codigo"), "DM_CODIGO_20", true);
             EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Text, "Ed_Nombre", GetDataViewFindById("main").EditorCollectionFindByName("Gr_Tarifas"), 50, 210, 225, 0, gsLanguaje.GetLanguajeString("Nombre"), GetDataSourceFindById("main").FieldCollectionFindByName("Nombre"), "DM_NOMBRE_60", true);

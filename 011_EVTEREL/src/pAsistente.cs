@@ -171,8 +171,8 @@ namespace EVTEREL
             this._ContentImageLogotipo = new System.Windows.Controls.Image();
             System.Windows.Media.RenderOptions.SetBitmapScalingMode(this._ContentImageLogotipo, System.Windows.Media.BitmapScalingMode.HighQuality);
 
-            // The logo depends on server and edition. A cloud server with any edition other than
-            // Plus or Profesional, or an unknown server, leaves the image without a source.
+            // The logo depends on server and edition. A client till with any edition other than
+            // BASIC or FULL, or an unknown server, leaves the image without a source.
             switch (EVTEREL.cCore._Server)
             {
                 case (int)pellaVo.gsEnum.ServerEnum.CLIENT:
@@ -1138,7 +1138,7 @@ namespace EVTEREL
                     break;
 
                 case Fichas.ConfigSQL: //2:
-                    // For the Comunidad and Autonomo licences both navigation buttons are off
+                    // For the ProServer licences both navigation buttons are off
                     // here. For the other licences only Previous is on, and in Run's close phase
                     // leaving ConfigSQL needs no CanClose check.
                     switch (cCore.GetLicenseKind())

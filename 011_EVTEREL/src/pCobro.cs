@@ -15,6 +15,7 @@ using pellaVo.Devices;
 using pellaVo.Nano;
 using System.Diagnostics;
 using gsCore = pellaVo.WPF.gsCore;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {

@@ -9,7 +9,6 @@ using System.Windows.Media.Animation;
 using pellaVo;
 using pellaVo.WPF;
 using pellaVo.Data;
-using static pellaVo.gsEnum;
 using pellaVo.Abstract;
 
 using System.Windows.Threading;

@@ -19,6 +19,7 @@ using pellaVo.Persistence;
 
 using EVTEREL.Properties;
 using gsCore = pellaVo.WPF.gsCore;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -178,11 +179,11 @@ namespace EVTEREL
                 case 0:
                     switch (cCore._Version)
                     {
-                        case 0: _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal); break;
-                        case 1: _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal_P); break;
+                        case 0: _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal); break;
+                        case 1: _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal_P); break;
                     }		
                 break;
-                case 1: _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal_S); break;
+                case 1: _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal_S); break;
             }
             // x 814 puts the logo at the top right of the 1024-wide canvas, left of the version
             // text at 875.

@@ -9,6 +9,7 @@ using System.Data;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -62,7 +63,7 @@ namespace EVTEREL
             TheGridView.ElementBorderThickness = new Thickness(0);
             TheGridView.Parent = _ContentCanvas;
             TheGridView.ParentWindow = null;
-            TheGridView.GridOrderMode = gsGridOrderModeEnum.InsertionOrder;
+            TheGridView.GridOrderMode = gsGridOrderModeEnum.Order;
             TheGridView.GridItemsType = "Familia";
             TheGridView.GridCellsCanDecreaseSize = false;
             TheGridView.GridCellsCanIncreaseSize = false;
@@ -71,7 +72,7 @@ namespace EVTEREL
             TheGridView.GridItemsWidth = 440;
             TheGridView.GridItemsHeight = 80;
             TheGridView.GridCanChangeValues = false;
-            TheGridView.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.NoAuto;
+            TheGridView.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             TheGridView.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             TheGridView.Left = 10;
             TheGridView.Top = 60;

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using pellaVo;
 using pellaVo.WPF;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -100,8 +101,8 @@ namespace EVTEREL
                 // is still forwarded.
                 _ContentCarousel.OnLanguageClick += new gsCarousel.LanguageClick(_ContentCarousel_OnLanguageClick);             
                 _ContentCarousel.BeginInit();
-                _ContentCarousel.ImageMoveLeft = gsResourceManager.getResourceBitmapImageByName("ArrowLeftNormal.png");
-                _ContentCarousel.ImageMoveRight = gsResourceManager.getResourceBitmapImageByName("ArrowRightNormal.png");
+                _ContentCarousel.ImageMoveLeft = (System.Windows.Media.Imaging.BitmapImage)gsResourceManager.getResourceBitmapImageByName("ArrowLeftNormal.png");
+                _ContentCarousel.ImageMoveRight = (System.Windows.Media.Imaging.BitmapImage)gsResourceManager.getResourceBitmapImageByName("ArrowRightNormal.png");
                 _ContentCarousel.CarouselItems = GetLanguajeStruct();
                 // The full layout starts on item 2 and the maintenance layout on item 0. Item 2
                 // assumes at least three active languages.
@@ -126,8 +127,8 @@ namespace EVTEREL
                 _ContentCarousel = new gsCarousel();
                 _ContentCarousel.OnLanguageClick += new gsCarousel.LanguageClick(_ContentCarousel_OnLanguageClick);
                 _ContentCarousel.BeginInit();
-                _ContentCarousel.ImageMoveLeft = gsResourceManager.getResourceBitmapImageByName("ArrowLeftNormal.png");
-                _ContentCarousel.ImageMoveRight = gsResourceManager.getResourceBitmapImageByName("ArrowRightNormal.png");
+                _ContentCarousel.ImageMoveLeft = (System.Windows.Media.Imaging.BitmapImage)gsResourceManager.getResourceBitmapImageByName("ArrowLeftNormal.png");
+                _ContentCarousel.ImageMoveRight = (System.Windows.Media.Imaging.BitmapImage)gsResourceManager.getResourceBitmapImageByName("ArrowRightNormal.png");
                 _ContentCarousel.CarouselItems = GetLanguajeStruct();
                 _ContentCarousel.ItemSelected = 0;
                 _ContentCarousel.EndInit();

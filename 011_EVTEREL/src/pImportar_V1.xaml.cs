@@ -12,6 +12,7 @@ namespace EVTEREL
     using pellaVo.Abstract;
     using pellaVo.Persistence;
     using pellaVo.Devices;
+    using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
     /// <summary>
     /// Dialog that lets the user pick a spreadsheet and import families, products or price lists
@@ -68,7 +69,7 @@ namespace EVTEREL
             _Eliminarx.ElementBorderThickness = new Thickness(0);
             _Eliminarx.Parent = this._ContentCanvas;
             _Eliminarx.ParentWindow = null;
-            _Eliminarx.GridOrderMode = gsEnum.gsGridOrderModeEnum.InventaryList;
+            _Eliminarx.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             _Eliminarx.GridItemsType = "Familia";
             _Eliminarx.GridCellsCanDecreaseSize = false;
             _Eliminarx.GridCellsCanIncreaseSize = false;
@@ -80,7 +81,7 @@ namespace EVTEREL
             _Eliminarx.GridItemsWidth = 440;
             _Eliminarx.GridItemsHeight = 80;
             _Eliminarx.GridCanChangeValues = false;
-            _Eliminarx.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.NoScroller;
+            _Eliminarx.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
             _Eliminarx.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
 
             _Eliminarx.Left = 10;

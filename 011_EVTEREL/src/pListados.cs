@@ -7,6 +7,7 @@ using pellaVo.Abstract;
 using static pellaVo.gsEnum;
 using pellaVo.WPF;
 using gsCore = pellaVo.WPF.gsCore;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {

@@ -16,6 +16,7 @@ using static pellaVo.gsEnum;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using gsCore = pellaVo.WPF.gsCore;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -339,7 +340,7 @@ namespace EVTEREL
 			WindowOwner.IsEnabled						= false;
 			cRegistroAct RegistroAct					= new cRegistroAct(WindowOwner);
 			RegistroAct.CardCaption						= gsLanguaje.GetLanguajeString("Actualizar EVTEREL/one a EVTEREL/pro.");
-			RegistroAct.CardKind						= CardKind.Unbound;
+			RegistroAct.CardKind						= CardKind.Custom;
 			RegistroAct.CardParent						= WindowOwner;
 			RegistroAct.CreateLayout( "main" );					
 			RegistroAct.Close();
@@ -489,7 +490,7 @@ namespace EVTEREL
 		{
 			switch( ButtonKind )
 			{
-				case gsWindowPassword.ButtonKindEnum.OK:
+				case gsWindowPassword.ButtonKindEnum.Aceptar:
 					string sPassword						= cLOG.GetUserPassword();
 
 					if( sPassword == null ) sPassword		= "";
@@ -509,7 +510,7 @@ namespace EVTEREL
 						message.Run( WindowOwner );
 						return false;
 					}
-				case gsWindowPassword.ButtonKindEnum.Cancel:
+				case gsWindowPassword.ButtonKindEnum.Cancelar:
 					return true;
 				default:
 					return false;
@@ -590,7 +591,7 @@ namespace EVTEREL
 
 		private void DeviceSCN_AsyncDataReceived(string cadena)
 		{
-			if( gsTypes.GetCardCodeKind( cadena ) != CardCodeKindEnum.kCodeEmployee )
+			if( gsEnum.GetCardCodeKind( cadena ) != CardCodeKindEnum.Empleado )
 			{
 				gsAbstractMessage message							= new gsAbstractMessage( ( object ) WindowOwner ) { Kind = gsMessage.MensajeKind.Alert , Message = gsLanguaje.GetLanguajeString( "La tarjeta no continene una codificación válida para empleados." ) , StackTrace = "" };
 				message.Run( WindowOwner );

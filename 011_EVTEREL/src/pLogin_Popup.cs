@@ -50,9 +50,9 @@ namespace EVTEREL
             FieldAdd("main", "Estado", "DM_ESTADO", true, false, "A");
             FieldAdd("main", "TipoAcceso", "DM_TIPO_ACCESO", true, false, "N");
             FieldAdd("main", "Imagen", "DM_IMAGEN", false, false, "icono-usuarios.png");
-            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 20, 100, 700, 500, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"), true);
+            EditorAdd("main", EditorKindEnum.ButtonsGrid, "Grv_Usuarios", null, 20, 100, 700, 500, gsLanguaje.GetLanguajeString("Lista de Usuarios"), GetDataSourceFindById("main"), true, "");
             gsEditor theEditor = GetDataViewFindById("main").EditorCollectionFindByName("Grv_Usuarios");
-            theEditor.GridOrderMode = gsGridOrderModeEnum.ByColumnRow;
+            theEditor.GridOrderMode = gsGridOrderModeEnum.Order;
             theEditor.GridItemsType = "Button";
             theEditor.GridCellsCanDecreaseSize = true;
             theEditor.GridCellsCanIncreaseSize = true;
@@ -108,7 +108,7 @@ namespace EVTEREL
         private delegate void AsyncDataReceivedDefinition(string cadena);
         private void DeviceSCN_AsyncDataReceived(string cadena)
         {
-            if (gsEnum.GetCardCodeKind(cadena) == CardCodeKindEnum.Codigo)
+            if (gsEnum.GetCardCodeKind(cadena) == CardCodeKindEnum.Empleado)
             {
                 if (GetUserByCard(cadena) == true)
                 {

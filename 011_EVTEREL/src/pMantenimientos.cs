@@ -12,6 +12,7 @@ using pellaVo;
 using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using gsCore = pellaVo.WPF.gsCore;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 
 namespace EVTEREL
@@ -100,15 +101,15 @@ namespace EVTEREL
                     switch (cCore._Version)
                     {
                         case 0:
-                            _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal);
+                            _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal);
                             break;
                         case 1:
-                            _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal_P);
+                            _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal_P);
                             break;
                     }
                     break;
                 case 1:
-                    _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Resources.LogotipoPrincipal_S);
+                    _ContentImageLogotipo.Source = gsResourceManager.getResourceBitmapSourceByBitmap(Properties.Resources.LogotipoPrincipal_S);
                     break;
             }
             _ContentImageLogotipo.MouseLeftButtonDown += new MouseButtonEventHandler(_ContentImageLogotipo_MouseLeftButtonDown);

@@ -4,6 +4,7 @@ using pellaVo.WPF;
 using pellaVo.Abstract;
 using pellaVo.Persistence;
 using System.Windows.Controls;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -70,7 +71,7 @@ namespace EVTEREL
             nMenu.ElementBorderThickness = new System.Windows.Thickness(0);
             nMenu.Parent = _ContentCanvas;
             nMenu.ParentWindow = null;
-            nMenu.GridOrderMode = gsEnum.gsGridOrderModeEnum.ByOrder;
+            nMenu.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             nMenu.GridItemsType = "Familia";
             nMenu.GridCellsCanDecreaseSize = false;
             nMenu.GridCellsCanIncreaseSize = false;
@@ -81,7 +82,7 @@ namespace EVTEREL
             nMenu.GridItemsWidth = 440;
             nMenu.GridItemsHeight = 80;
             nMenu.GridCanChangeValues = false;
-            nMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.ScrollBarHidden;
+            nMenu.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
             nMenu.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             // -
             nMenu.Left = 10;

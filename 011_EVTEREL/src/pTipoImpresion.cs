@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using pellaVo.WPF;
 using static pellaVo.gsEnum;
 using pellaVo;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -63,7 +64,7 @@ namespace EVTEREL
             grid.Parent = _ContentCanvas;
             grid.ParentWindow = null;
 
-            grid.GridOrderMode = gsGridOrderModeEnum.Row;
+            grid.GridOrderMode = gsGridOrderModeEnum.Order;
             grid.GridItemsType = "Familia";
             grid.GridCellsCanDecreaseSize = false;
             grid.GridCellsCanIncreaseSize = false;
@@ -73,7 +74,7 @@ namespace EVTEREL
             grid.GridItemsWidth = 440;
             grid.GridItemsHeight = 80;
             grid.GridCanChangeValues = false;
-            grid.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Automatic;
+            grid.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             grid.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 
             grid.Left = 10;

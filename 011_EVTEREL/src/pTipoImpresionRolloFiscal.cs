@@ -5,6 +5,8 @@ using pellaVo;
 using System.Windows.Media;
 using System.Windows;
 using pellaVo.Data;
+using static pellaVo.gsEnum;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -59,7 +61,7 @@ namespace EVTEREL
             iSubmenu.Parent = _ContentCanvas;
             iSubmenu.ParentWindow = null;
 
-            iSubmenu.GridOrderMode = gsGridOrderModeEnum.ASC;
+            iSubmenu.GridOrderMode = gsGridOrderModeEnum.Order;
             iSubmenu.GridItemsType = "Familia";
             iSubmenu.GridCellsCanDecreaseSize = false;
             iSubmenu.GridCellsCanIncreaseSize = false;
@@ -68,7 +70,7 @@ namespace EVTEREL
             iSubmenu.GridItemsWidth = 440;
             iSubmenu.GridItemsHeight = 80;
             iSubmenu.GridCanChangeValues = false;
-            iSubmenu.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Hidden;
+            iSubmenu.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.None;
             iSubmenu.ButtonsGridMode = ButtonsGridModeEnum.Normal;
             iSubmenu.Left = 10;
             iSubmenu.Top = 60;

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Collections.Generic;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 namespace EVTEREL
 {
     public class pTipoImpresionZ : gsWindowCard
@@ -61,7 +62,7 @@ namespace EVTEREL
             IGridEditFamilia.Parent = _ContentCanvas;
             IGridEditFamilia.ParentWindow = null;
 
-            IGridEditFamilia.GridOrderMode = gsEnum.gsGridOrderModeEnum.Vertical;
+            IGridEditFamilia.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             IGridEditFamilia.GridItemsType = "Familia";
             IGridEditFamilia.GridCellsCanDecreaseSize = false;
             IGridEditFamilia.GridCellsCanIncreaseSize = false;
@@ -70,7 +71,7 @@ namespace EVTEREL
             IGridEditFamilia.GridItemsWidth = 440;
             IGridEditFamilia.GridItemsHeight = 80;
             IGridEditFamilia.GridCanChangeValues = false;
-            IGridEditFamilia.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.NoPagination;
+            IGridEditFamilia.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
             IGridEditFamilia.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
             IGridEditFamilia.Left = 10;
             IGridEditFamilia.Top = 60;

@@ -11,6 +11,7 @@ using pellaVo;
 using pellaVo.Data;
 using System.Windows.Threading;
 using pellaVo.Abstract;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -97,7 +98,7 @@ namespace EVTEREL
             grid.Parent = _ContentCanvas;
             grid.ParentWindow = null;
 
-            grid.GridOrderMode = gsGridOrderModeEnum.Row;
+            grid.GridOrderMode = gsGridOrderModeEnum.Order;
             grid.GridItemsType = "Familia";
             grid.GridCellsCanDecreaseSize = false;
             grid.GridCellsCanIncreaseSize = false;
@@ -107,7 +108,7 @@ namespace EVTEREL
             grid.GridItemsWidth = 150;
             grid.GridItemsHeight = 180;
             grid.GridCanChangeValues = false;
-            grid.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.Automatic;
+            grid.GridScrollerBarMode = gsGridViewScrollerBarModeEnum.FullNormal;
             grid.ButtonsGridMode = ButtonsGridModeEnum.Normal;
 
             grid.Left = 10;

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using pellaVo;
 using pellaVo.WPF;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -65,7 +66,7 @@ namespace EVTEREL
 
             // GridRows is 5 to match the five items, so with one column all of them fit without
             // scrolling.
-            iSubmenuFamilias.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.Values;
+            iSubmenuFamilias.GridOrderMode = pellaVo.gsEnum.gsGridOrderModeEnum.Order;
             iSubmenuFamilias.GridItemsType = "Familia";
             iSubmenuFamilias.GridCellsCanDecreaseSize = false;
             iSubmenuFamilias.GridCellsCanIncreaseSize = false;
@@ -74,7 +75,7 @@ namespace EVTEREL
             // 80-pixel cells times 5 rows gives 400 pixels, within the 450-pixel grid height.
             iSubmenuFamilias.GridItemsWidth = 440; iSubmenuFamilias.GridItemsHeight = 80;
             iSubmenuFamilias.GridCanChangeValues = false;
-            iSubmenuFamilias.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.ScrollBarV;
+            iSubmenuFamilias.GridScrollerBarMode = pellaVo.gsEnum.gsGridViewScrollerBarModeEnum.LitleV;
             iSubmenuFamilias.ButtonsGridMode = pellaVo.gsEnum.ButtonsGridModeEnum.Normal;
 
             iSubmenuFamilias.Left = 10; iSubmenuFamilias.Top = 60;

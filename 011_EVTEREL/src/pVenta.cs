@@ -14,6 +14,7 @@ using pellaVo.Devices;
 using pellaVo.Persistence;
 using pellaVo;
 using gsCore = pellaVo.WPF.gsCore;
+using gsResourceManager = pellaVo.WPF.gsResourceManager;
 
 namespace EVTEREL
 {
@@ -504,7 +505,7 @@ namespace EVTEREL
         {
             cPopup_Acciones cAccion = new cPopup_Acciones(cCore._WindowMain);
             cAccion.CardCaption = gsLanguaje.GetLanguajeString("Acciones ...");
-            cAccion.CardKind = gsEnum.CardKind.Unbound;
+            cAccion.CardKind = gsEnum.CardKind.Custom;
             cAccion.CardParent = cCore._WindowMain;
             cAccion.ButtonClick += new cPopup_Acciones.ButtonClickHandler(cIF_Sc_ButtonClick);
             // The popup is closed and dropped right after CreateLayout returns, so the action
@@ -651,7 +652,7 @@ namespace EVTEREL
         {
             cPopup_Busquedas cBuscar = new cPopup_Busquedas(cCore._WindowMain);
             cBuscar.CardCaption = gsLanguaje.GetLanguajeString("Búsquedas ...");
-            cBuscar.CardKind = gsEnum.CardKind.Unbound;
+            cBuscar.CardKind = gsEnum.CardKind.Custom;
             cBuscar.CardParent = cCore._WindowMain;
             cBuscar.OnArticuloButtonClick += new cPopup_Busquedas.ArticuloButtonClickHandler(cIF_Sc_OnArticuloButtonClick);
             cBuscar.OnTicketButtonClick += new cPopup_Busquedas.TicketButtonClickHandler(cIF_Sc_OnTicketButtonClick);
@@ -708,7 +709,7 @@ namespace EVTEREL
 
                 cPopup_Caja cCaja = new cPopup_Caja(cCore._WindowMain);
                 cCaja.CardCaption = gsLanguaje.GetLanguajeString("Partes de Caja");
-                cCaja.CardKind = gsEnum.CardKind.Unbound;
+                cCaja.CardKind = gsEnum.CardKind.Custom;
                 cCaja.CardParent = cCore._WindowMain;
                 cCaja.Codigo_Usuario = Codigo_Usuario;
                 cCaja.Nombre_Usuario = Nombre_Usuario;
@@ -1324,7 +1325,7 @@ namespace EVTEREL
 
             cVenta_FicheRepas cFiche = new cVenta_FicheRepas(cCore._WindowMain);
             cFiche.CardCaption = gsLanguaje.GetLanguajeString("Fiche Repas");
-            cFiche.CardKind = gsEnum.CardKind.Unbound;
+            cFiche.CardKind = gsEnum.CardKind.Custom;
             cFiche.CardParent = cCore._WindowMain;
             cFiche.FicheRepasButtonClick += new cVenta_FicheRepas.FicheRepasButtonClickHandler(cI_E_FicheRepasButtonClick);
             bool? result = cFiche.CreateLayout("main");
@@ -1383,7 +1384,7 @@ namespace EVTEREL
 
             pLogin_Popup cLogin = new pLogin_Popup(cCore._WindowMain);
             cLogin.CardCaption = gsLanguaje.GetLanguajeString("Seleccione un nuevo usuario");
-            cLogin.CardKind = gsEnum.CardKind.Unbound;
+            cLogin.CardKind = gsEnum.CardKind.Custom;
             cLogin.CardParent = cCore._WindowMain;
             cLogin.Training_Usuario = this.Training_Usuario;
             bool? result = cLogin.CreateLayout("main");
@@ -1437,7 +1438,7 @@ namespace EVTEREL
 
             pLogin_Popup cLogin = new pLogin_Popup(cCore._WindowMain);
             cLogin.CardCaption = gsLanguaje.GetLanguajeString("Seleccione un nuevo usuario");
-            cLogin.CardKind = gsEnum.CardKind.Unbound;
+            cLogin.CardKind = gsEnum.CardKind.Custom;
             cLogin.CardParent = cCore._WindowMain;
             cLogin.Training_Usuario = this.Training_Usuario;
             bool? result = cLogin.CreateLayout("main");
@@ -1674,7 +1675,7 @@ namespace EVTEREL
         {
             cPopup_Caja_Movimientos cAccion = new cPopup_Caja_Movimientos(cCore._WindowMain);
             cAccion.CardCaption = gsLanguaje.GetLanguajeString("Movimientos Parte de Caja");
-            cAccion.CardKind = gsEnum.CardKind.Unbound;
+            cAccion.CardKind = gsEnum.CardKind.Custom;
             cAccion.CardParent = cCore._WindowMain;
             cAccion.Codigo_Usuario = Codigo_Usuario;
             cAccion.Nombre_Usuario = Nombre_Usuario;
@@ -1698,7 +1699,7 @@ namespace EVTEREL
             {
                 // Only the accept button prints. Any other ButtonId falls through and still
                 // returns true.
-                case (int)gsEnum.AceptarCancelarEnum.Aceptar:
+                case 0:
                     gsTicket ticket = cTicket.zTicket.GetTicketByCodigo(LastCobroCaja, LastCobroCodigo);
                     gsDevicePRT pPRT = dDevices.LoadDevicePRT();
                     if (pPRT != null)

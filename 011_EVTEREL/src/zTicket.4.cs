@@ -511,7 +511,7 @@ namespace EVTEREL
             {
                 // A serial printer gets its port settings from the device configuration. Any other
                 // connection kind is opened by port name only.
-                if (device.ConnectionKind == gsEnum.DeviceConnectionKindEnum.ComPort)
+                if (device.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
                 {
                     pe = new CustomPrinterEngine(device.Port, gsEnum.BaudFromEnum(device.PortSpeed), gsEnum.ParityFromEnum(device.PortParity), gsEnum.BitsFromEnum(device.PortBits), gsEnum.StopBitsFromEnum(device.PortStopBits));
                 }
@@ -956,7 +956,7 @@ namespace EVTEREL
             CustomPrinterEngine pe;
             if (device != null)
             {
-                if (device.ConnectionKind == gsEnum.DeviceConnectionKindEnum.ComPort)
+                if (device.ConnectionKind == gsEnum.DeviceConnectionKindEnum.Serial)
                 {
                     pe = new CustomPrinterEngine(device.Port, gsEnum.BaudFromEnum(device.PortSpeed), gsEnum.ParityFromEnum(device.PortParity), gsEnum.BitsFromEnum(device.PortBits), gsEnum.StopBitsFromEnum(device.PortStopBits));
                 }

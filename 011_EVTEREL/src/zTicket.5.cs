@@ -324,9 +324,9 @@ namespace EVTEREL
                 CustomPrinterLib.CustomPrinterEngine cpe;
                 // Serial devices need the speed, parity, data bits and stop bits from the device
                 // settings; any other connection kind opens the port by name only.
-                if (DevicePRT.ConnectionKind == pellaVo.gsEnum.DeviceConnectionKindEnum.Serie)
-                    cpe = new CustomPrinterLib.CustomPrinterEngine(DevicePRT.Port, DevicePRT.PortSpeed.BaudFromEnum(), DevicePRT.PortParity.ParityFromEnum(),
-                        DevicePRT.PortBits.BitsFromEnum(), DevicePRT.PortStopBits.StopBitsFromEnum());
+                if (DevicePRT.ConnectionKind == pellaVo.gsEnum.DeviceConnectionKindEnum.Serial)
+                    cpe = new CustomPrinterLib.CustomPrinterEngine(DevicePRT.Port, gsEnum.BaudFromEnum(DevicePRT.PortSpeed), gsEnum.ParityFromEnum(DevicePRT.PortParity),
+                        gsEnum.BitsFromEnum(DevicePRT.PortBits), gsEnum.StopBitsFromEnum(DevicePRT.PortStopBits));
                 else
                     cpe = new CustomPrinterLib.CustomPrinterEngine(DevicePRT.Port);
             
@@ -535,9 +535,9 @@ namespace EVTEREL
             {
                 //crear impresion, puerto serie o lpt
                 CustomPrinterLib.CustomPrinterEngine cpe;
-                if (DevicePRT.ConnectionKind == pellaVo.gsEnum.DeviceConnectionKindEnum.Serie)
-                    cpe = new CustomPrinterLib.CustomPrinterEngine(DevicePRT.Port, DevicePRT.PortSpeed.BaudFromEnum(), DevicePRT.PortParity.ParityFromEnum(),
-                        DevicePRT.PortBits.BitsFromEnum(), DevicePRT.PortStopBits.StopBitsFromEnum());
+                if (DevicePRT.ConnectionKind == pellaVo.gsEnum.DeviceConnectionKindEnum.Serial)
+                    cpe = new CustomPrinterLib.CustomPrinterEngine(DevicePRT.Port, gsEnum.BaudFromEnum(DevicePRT.PortSpeed), gsEnum.ParityFromEnum(DevicePRT.PortParity),
+                        gsEnum.BitsFromEnum(DevicePRT.PortBits), gsEnum.StopBitsFromEnum(DevicePRT.PortStopBits));
                 else
                     cpe = new CustomPrinterLib.CustomPrinterEngine(DevicePRT.Port);
 

@@ -1,7 +1,6 @@
 // Stands in for System.Data.SqlServerCe.SqlCeCommand and its parameters (SQL Server Compact): Text commands run on
 // SQLite; TableDirect opens the table in the order of the index named by IndexName, for SqlCeDataReader.Seek.
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -21,12 +20,6 @@ namespace System.Data.SqlServerCe
             Parameters = new SqlCeParameterCollection();
         }
 
-        // SQL CE's catalogue view INFORMATION_SCHEMA.TABLES read from SQLite's own.
-        internal static string ToSqlite(string sql)
-        {
-            return Regex.Replace(sql, @"INFORMATION_SCHEMA\.TABLES", "(SELECT name AS TABLE_NAME, 'TABLE' AS TABLE_TYPE FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite_%')", RegexOptions.IgnoreCase);
-        }
-
         internal SqliteCommand ToSqliteCommand(string sql, IEnumerable<KeyValuePair<string, object>> parameters)
         {
             SqliteCommand cmd = Connection.Inner.CreateCommand();
@@ -40,7 +33,7 @@ namespace System.Data.SqlServerCe
 
         public int ExecuteNonQuery()
         {
-            using (SqliteCommand cmd = ToSqliteCommand(ToSqlite(CommandText), Parameters.Items))
+            using (SqliteCommand cmd = ToSqliteCommand(SqlCeDialect.ToSqlite(CommandText, Connection.Inner), Parameters.Items))
             {
                 return cmd.ExecuteNonQuery();
             }
@@ -57,7 +50,7 @@ namespace System.Data.SqlServerCe
             {
                 return new SqlCeDataReader(this, IndexColumns());
             }
-            return new SqlCeDataReader(ToSqliteCommand(ToSqlite(CommandText), Parameters.Items).ExecuteReader(behavior));
+            return new SqlCeDataReader(ToSqliteCommand(SqlCeDialect.ToSqlite(CommandText, Connection.Inner), Parameters.Items).ExecuteReader(behavior));
         }
 
         // The columns of IndexName, in index order (none without IndexName).

@@ -10,7 +10,7 @@ namespace System.Data.SqlServerCe
 
         public SqlCeDataAdapter(string selectCommandText, SqlCeConnection selectConnection)
         {
-            Inner = new SqliteDataAdapter(SqlCeCommand.ToSqlite(selectCommandText), selectConnection.Inner);
+            Inner = new SqliteDataAdapter(SqlCeDialect.ToSqlite(selectCommandText, selectConnection.Inner), selectConnection.Inner);
         }
 
         public LoadOption FillLoadOption
@@ -19,7 +19,11 @@ namespace System.Data.SqlServerCe
             set { Inner.FillLoadOption = value; }
         }
 
-        public DataTable FillSchema(DataTable dataTable, SchemaType schemaType) { return Inner.FillSchema(dataTable, schemaType); }
+        // As SQL CE's, asked for the schema of a statement that is no query it runs nothing (SQLite would run it).
+        public DataTable FillSchema(DataTable dataTable, SchemaType schemaType)
+        {
+            return SqlCeDialect.IsQuery(Inner.SelectCommand.CommandText) ? Inner.FillSchema(dataTable, schemaType) : dataTable;
+        }
         public int Fill(DataTable dataTable) { return Inner.Fill(dataTable); }
         public int Update(DataTable dataTable) { return Inner.Update(dataTable); }
         public void Dispose() { Inner.Dispose(); }
