@@ -8,7 +8,7 @@ CREATE TABLE _DBVERSION (Version nvarchar(20));
 GO
 INSERT INTO _DBVERSION (Version) VALUES ('2.5.302');
 GO
-CREATE TABLE t0_Configuracion (Clase nvarchar(20) NOT NULL, Codigo nvarchar(50) NOT NULL, Valor nvarchar(255), CONSTRAINT PK_t0_Configuracion PRIMARY KEY (Clase, Codigo));
+CREATE TABLE t0_Configuracion (Clase nvarchar(20) NOT NULL, Codigo nvarchar(50) NOT NULL, Valor nvarchar(4000), CONSTRAINT PK_t0_Configuracion PRIMARY KEY (Clase, Codigo));
 GO
 CREATE TABLE t0_Empresa (NombreComercial nvarchar(60), NombreFiscal nvarchar(60), NIF nvarchar(20) NOT NULL, Direccion nvarchar(60), Poblacion nvarchar(60), CPostal nvarchar(10), Provincia nvarchar(30), Telefono nvarchar(30), Fax nvarchar(30), Imagen image, PIE1 nvarchar(40), PIE2 nvarchar(40), PIE3 nvarchar(40), CONSTRAINT PK_t0_Empresa PRIMARY KEY (NIF));
 GO

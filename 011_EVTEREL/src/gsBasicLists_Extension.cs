@@ -148,7 +148,7 @@ namespace EVTEREL
                     " and FechaCobro >= '" + theDR.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + theDR.ToDate.ToString("yyyy-MM-dd HH:mm:ss") + "' " +
                     " and MEDP.Tipo <> 'V' group by COBT.MedioPago order by COBT.MedioPago asc", "main"); //automatico
             else
-                QueryAdd("main", "select COBT.MedioPago \"MEDIO\", convert(numeric(18,2), sum(COBT.Importe)) \"IMP\" from td_CobrosTicket COBT, td_CabecerasTicket CABT, tm_MedisoPago MEDP" +
+                QueryAdd("main", "select COBT.MedioPago \"MEDIO\", convert(numeric(18,2), sum(COBT.Importe)) \"IMP\" from td_CobrosTicket COBT, td_CabecerasTicket CABT, tm_MediosPago MEDP" +
                     " where CABT.Codigo = COBT.CodigoTicket and MEDP.Codigo = COBT.MedioPago and CABT.Caja = COBT.CodigoCaja and CABT.Estado = 'A' and COBT.Estado <> 'D'" +
                     " and FechaCobro >= '" + theDR.FromDate.ToString("yyyy-MM-dd HH:mm:ss") + "' and FechaCobro <= '" + theDR.ToDate.ToString("yyyy-MM-dd HH:mm:ss") + "' " +
                     " and MEDP.Tipo <> 'V' group by COBT.MedioPago order by COBT.MedioPago asc", "training"); //automatico

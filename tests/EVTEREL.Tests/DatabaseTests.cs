@@ -1,0 +1,246 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using pellaVo;
+using pellaVo.Data;
+using Xunit;
+
+namespace EVTEREL.Tests
+{
+    /// <summary>
+    /// The program's databases, made with sqlite3 from the schemas it ships (011_EVTEREL/Databases/*.sql and
+    /// Languages/sg_languages.sql) in a working folder laid out as the program's. Mono can't load cCore (its fields are
+    /// WPF types) nor anything that reads it, so the start's database step (cCore.InitializeDatabase, single till) and
+    /// an upgrade step (cTargetDatabaseVersion.ExecuteScript, for a single till) are driven here through the calls they
+    /// make, in their order; so is saving a ticket (zTicket.SaveTicket, whose data sources belong to the WPF main
+    /// window), through the same gsGenericDataSource calls with no owner.
+    /// </summary>
+    public class DatabaseTests : IDisposable
+    {
+        static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL"));
+        static readonly string[][] Connections =
+        {
+            new[] { "languages", @"Data Source='.\Languages\sg_languages.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "local", @"Data Source='.\Databases\sg_v2.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "main", @"Data Source='.\Databases\sg_v2.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "ref", @"Data Source='.\Databases\sg_ref.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "dev", @"Data Source='.\Databases\sg_devices.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "glo", @"Data Source='.\Databases\sg_global.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "catalog", @"Data Source='.\Databases\sg_catalog.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "training", @"Data Source='.\Databases\sg_tra.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
+            new[] { "internal", "" }
+        };
+        static readonly string Desired = cTargetDatabaseVersion.DesiredDatabaseVersion;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "db" + Guid.NewGuid().ToString("N"));
+        readonly string cwd = Environment.CurrentDirectory;
+        string shown;
+
+        public DatabaseTests()
+        {
+            Make("Languages", Path.Combine(Program, "Languages", "sg_languages.sql"));
+            foreach (string schema in Directory.GetFiles(Path.Combine(Program, "Databases"), "*.sql"))
+                Make("Databases", schema);
+            Environment.CurrentDirectory = dir;
+            gsMessage.PlatformKind = gsMessage.PlatformKindEnum.Web;
+            gsMessage.OnMessageDisplay += Shown;
+        }
+
+        void Shown(object sender, string message, string stacktrace) { shown = message; }
+
+        void Make(string folder, string schema)
+        {
+            Directory.CreateDirectory(Path.Combine(dir, folder));
+            Sqlite(Path.Combine(folder, Path.GetFileNameWithoutExtension(schema) + ".sdf"), ".read '" + schema + "'\n");
+        }
+
+        void Sqlite(string file, string sql)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, file) + "\"");
+            psi.UseShellExecute = false;
+            psi.RedirectStandardInput = true;
+            using (Process p = Process.Start(psi))
+            {
+                p.StandardInput.Write(sql);
+                p.StandardInput.Close();
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (string[] connection in Connections) gsCommon.gsGDC.DeleteConnection(connection[0]);
+            gsMessage.OnMessageDisplay -= Shown;
+            Environment.CurrentDirectory = cwd;
+            Directory.Delete(dir, true);
+        }
+
+        // cCore.InitializeDatabase(actualizar) on a single till: each connection made and opened in its order, the
+        // till's language read, then the schema conversion.
+        static bool InitializeDatabase(bool actualizar)
+        {
+            foreach (string[] connection in Connections)
+            {
+                gsCommon.gsGDC.CreateConnection(connection[0], connection[1]);
+                if (connection[0] == "internal")
+                    gsCommon.gsGDC.GetDataConnectionFindById("internal").DataConnectionKind = gsEnum.GenericDataConnectionKind.Internal;
+                Assert.Equal(0, gsCommon.gsGDC.OpenConnection(connection[0]));
+            }
+            Assert.Equal("", gsConfigData.GetConfig("CAJA", "IDIOMA"));
+            return !actualizar || cTargetDatabaseVersion.ConvertDatabase(false);
+        }
+
+        // One command of an upgrade script, as cTargetDatabaseVersion.ExecuteScriptCommand runs it on a local database.
+        static void ExecuteScriptCommand(string connection, string command)
+        {
+            gsGenericDataTable table = new gsGenericDataTable(connection);
+            table.Query = command;
+            Assert.Equal(0, table.OpenDatabaseTable());
+            table.CloseDatabaseTable();
+            table.Destroy();
+        }
+
+        static gsGenericDataSource Source(string query, bool readOnly)
+        {
+            gsGenericDataSource source = new gsGenericDataSource(null);
+            source.IsReadOnly = readOnly;
+            source.ConnectionId = "main";
+            source.Query = query;
+            source.ActivateDataConnection(false);
+            return source;
+        }
+
+        static DataTable Rows(gsGenericDataSource source)
+        {
+            return source.DatabaseTable.BindingSource.TheDataTable;
+        }
+
+        // A new row as zTicket.SaveTicket adds one (NewRow, its fields, Rows.Add) and stores it (MustRefreshData).
+        static void Add(gsGenericDataSource source, params object[] fields)
+        {
+            DataRow row = Rows(source).NewRow();
+            for (int i = 0; i < fields.Length; i += 2) row[(string)fields[i]] = fields[i + 1];
+            Rows(source).Rows.Add(row);
+            source.DatabaseTable.BindingSource.MustRefreshData();
+        }
+
+        // The version rows of a database, read as cTargetDatabaseVersion reads them.
+        static string[] Versions(string id)
+        {
+            gsGenericDataTable table = new gsGenericDataTable(id);
+            table.Query = "SELECT * FROM _DBVERSION";
+            Assert.Equal(0, table.OpenDatabaseTable());
+            string[] versions = table.BindingSource.TheDataTable.Rows.Cast<DataRow>().Select(r => (string)r["Version"]).ToArray();
+            table.CloseDatabaseTable();
+            table.Destroy();
+            return versions;
+        }
+
+        [Fact]
+        public void StartOpensEveryDatabaseAtTheDesiredVersion()
+        {
+            Assert.True(InitializeDatabase(true));
+            Assert.Null(shown);
+            Assert.Equal(new[] { Desired }, Versions("main"));
+        }
+
+        [Fact]
+        public void DatabaseOneStepOlderGetsTheStepAfterIt()
+        {
+            int step = cTargetDatabaseVersion.ActVersion.Length - 1;
+            Sqlite(Path.Combine("Databases", "sg_v2.sdf"), "UPDATE _DBVERSION SET Version = '" + cTargetDatabaseVersion.ActVersion[step - 1] + "';\n");
+            Assert.True(InitializeDatabase(false));
+            Assert.Equal(Desired, cTargetDatabaseVersion.ActVersion[step]);
+
+            // ExecuteScript for that step: its script's batches (one per GO line) on "main", then the version rows.
+            string script = (string)new ResourceManager("EVTEREL.Properties.Resources", typeof(cTargetDatabaseVersion).Assembly).GetObject(cTargetDatabaseVersion.ActStepsScripts[step]);
+            string batch = "";
+            foreach (string line in script.Split(new[] { "\r\n" }, StringSplitOptions.None))
+            {
+                if (line.Trim().ToUpper() != "GO") batch += line + " ";
+                else if (batch != "") { ExecuteScriptCommand("main", batch); batch = ""; }
+            }
+            foreach (string connection in new[] { "main", "training" })
+            {
+                ExecuteScriptCommand(connection, "DELETE FROM _DBVERSION");
+                ExecuteScriptCommand(connection, "INSERT INTO _DBVERSION (Version) values ('" + Desired + "')");
+            }
+
+            Assert.Equal(new[] { Desired }, Versions("main"));
+            Assert.Equal(new[] { Desired }, Versions("training"));
+            Assert.True(cTargetDatabaseVersion.ConvertDatabase(false));
+        }
+
+        [Fact]
+        public void TicketSavedAsTheSaleSavesItIsReadBackFromTheTicketHistory()
+        {
+            Assert.True(InitializeDatabase(true));
+            DateTime cobro = new DateTime(2024, 5, 1, 10, 5, 30);
+
+            gsGenericDataSource cabeceras = Source("SELECT * FROM td_CabecerasTicket where Caja = '01' and Codigo = 7", false);
+            gsGenericDataSource lineas = Source("SELECT * FROM td_LineasTicket where CodigoCaja = '01' and CodigoTicket = 7", true);
+            gsGenericDataSource impuestos = Source("SELECT * FROM td_ImpuestosTicket where CodigoCaja = '01' and CodigoTicket = 7", true);
+            gsGenericDataSource cobros = Source("SELECT * FROM td_CobrosTicket where CodigoCaja = '01' and CodigoTicket = 7", true);
+
+            Assert.Null(Rows(cabeceras).Rows.Find(new object[] { "01", 7m }));
+            Add(cabeceras, "Caja", "01", "Codigo", 7m, "CodigoFiscal", 7m, "FechaCreacion", cobro.AddMinutes(-5), "FechaCobro", cobro,
+                "UsuarioCobro", "ADMIN", "Importe", 12.10m, "BaseImponible", 10m, "Impuestos", 2.10m, "Estado", "A", "Tipo", "N",
+                "Impresiones", 0m, "Comensales", 2, "Owner", "");
+            Add(lineas, "CodigoCaja", "01", "CodigoTicket", 7m, "Linea", Convert.ToDecimal(Rows(lineas).Rows.Count), "Articulo", "CAFE",
+                "Nombre", "Cafe", "Unidades", 2m, "ImporteUnitario", 6.05m, "ImporteTotal", 12.10m, "Impuesto", "IVA21",
+                "PorcentajeIVA", 21m, "Estado", "A", "PerteneceA", DBNull.Value);
+            Add(impuestos, "CodigoCaja", "01", "CodigoTicket", 7m, "LineaImpuesto", 0m, "Impuesto", "IVA21", "BaseCalculo", 10m,
+                "ImporteCuota", 2.10m, "ImporteRecargo", 0m);
+            Add(cobros, "CodigoCaja", "01", "CodigoTicket", 7m, "LineaCobro", 0m, "FechaCreacion", cobro, "MedioPago", "EF",
+                "Importe", 12.10m, "TotalRecibido", 20m, "Estado", "A", "CajaCobro", "01", "CajaParte", DBNull.Value, "CodigoParte", DBNull.Value);
+            foreach (gsGenericDataSource source in new[] { cabeceras, lineas, impuestos, cobros })
+            {
+                source.CloseDataConnection();
+                source.Destroy();
+            }
+
+            // The ticket history (cPopup_Busquedas, cListados_Tickets): paid tickets of a day, newest first; then the
+            // ticket itself as zTicket.GetTicketByCodigoInternal reads it on "main".
+            DataTable historia = Rows(Source("SELECT * FROM td_CabecerasTicket where Estado = 'A' and FechaCobro >= '2024-05-01 00:00:00' and FechaCobro <= '2024-05-01 23:59:59' order by FechaCobro desc", true));
+            DataRow leida = Assert.Single(historia.Rows.Cast<DataRow>());
+            Assert.Equal(7m, (decimal)leida["Codigo"]);
+            Assert.Equal(cobro, (DateTime)leida["FechaCobro"]);
+            Assert.Equal(12.10m, (decimal)leida["Importe"]);
+            Assert.Equal(2, (int)leida["Comensales"]);
+
+            DataRow lineaLeida = Assert.Single(Rows(Source("SELECT LD.*, AR.Imagen, AR.Nombre THENAME FROM td_LineasTicket LD LEFT OUTER JOIN tm_Articulos AR on Codigo=Articulo where CodigoCaja = '01' and CodigoTicket = 7 order by Linea", true)).Rows.Cast<DataRow>());
+            Assert.Equal("CAFE", (string)lineaLeida["Articulo"]);
+            Assert.Equal(2m, (decimal)lineaLeida["Unidades"]);
+            Assert.Equal(6.05m, (decimal)lineaLeida["ImporteUnitario"]);
+            Assert.True(lineaLeida.IsNull("PerteneceA"));
+            DataRow impuestoLeido = Assert.Single(Rows(Source("SELECT * FROM td_ImpuestosTicket where CodigoCaja = '01' and CodigoTicket = 7 order by LineaImpuesto", true)).Rows.Cast<DataRow>());
+            Assert.Equal(2.10m, (decimal)impuestoLeido["ImporteCuota"]);
+            DataRow cobroLeido = Assert.Single(Rows(Source("SELECT * FROM td_CobrosTicket where CodigoCaja = '01' and CodigoTicket = 7 order by LineaCobro", true)).Rows.Cast<DataRow>());
+            Assert.Equal("EF", (string)cobroLeido["MedioPago"]);
+            Assert.Equal(20m, (decimal)cobroLeido["TotalRecibido"]);
+            Assert.Null(shown);
+        }
+
+        [Fact]
+        public void ComputedColumnsOfTheProgramsSqlKeepSqlCeTypes()
+        {
+            Sqlite(Path.Combine("Databases", "sg_v2.sdf"),
+                "INSERT INTO tm_Impuestos (Codigo, PorImpuesto) VALUES ('IVA21', 21);\n" +
+                "INSERT INTO td_CabecerasTicket (Caja, Codigo, FechaCobro, Importe, Estado) VALUES ('01', 7, '2024-05-01 10:05:30', 12.1, 'A');\n" +
+                "INSERT INTO td_ImpuestosTicket VALUES ('01', 7, 0, 'IVA21', 10, 2.1, 0);\n");
+            Assert.True(InitializeDatabase(true));
+
+            // Next ticket number (zTicket), takings by hour (cListados_VentasTramos), tax-inclusive split (cListados_VentasFiscal).
+            Assert.Equal(7m, (decimal)Rows(Source("SELECT max(Codigo) FROM td_CabecerasTicket where Caja = '01'", true)).Rows[0][0]);
+            DataRow hora = Rows(Source("SELECT datepart (hour, FechaCobro) \"HORA\", convert (numeric(18,2), sum (Importe)) \"BRUTO\", count(*) \"TICKETS\" FROM td_CabecerasTicket where Estado = 'A' group by datepart (hour, FechaCobro) order by datepart (hour, FechaCobro) asc", true)).Rows[0];
+            Assert.Equal(10, (int)hora["HORA"]);
+            Assert.Equal(12.10m, (decimal)hora["BRUTO"]);
+            Assert.Equal(1, (int)hora["TICKETS"]);
+            DataRow fiscal = Rows(Source("select IMPT.Impuesto \"IMPUESTO\", convert(numeric(18,2), sum((IMPT.BaseCalculo + IMPT.ImporteCuota + IMPT.ImporteRecargo) / (1+(TIMP.PorImpuesto/100)))) as \"BASE\" from td_ImpuestosTicket IMPT, td_CabecerasTicket CABT, tm_Impuestos TIMP  where CABT.Codigo = IMPT.CodigoTicket and CABT.Caja = IMPT.CodigoCaja and CABT.Estado = 'A' and TIMP.Codigo = IMPT.Impuesto group by IMPT.Impuesto order by IMPT.Impuesto asc", true)).Rows[0];
+            Assert.Equal(10.00m, (decimal)fiscal["BASE"]);
+        }
+    }
+}
