@@ -460,7 +460,7 @@ namespace pellaVo.Data
 				case gsEnum.CardKind.Custom:
 					if (this.TheCard == null)
 					{
-						TheCard = new gsAbstractCard(this.CardParent, this.CardWidth, this.CardHeight, gsEnum.CardKind.Custom);
+						TheCard = new gsAbstractCard(this.CardParent, this.CardWidth, this.CardHeight, gsEnum.CardKind.Unbound);
 
 						object oWindowParent3 = WindowParent;
 						WindowParent = TheCard.PhisicalWindow;
@@ -471,7 +471,7 @@ namespace pellaVo.Data
 
 						TheCard.OnButtonClick += new gsAbstractCard.ButtonHandler(TheCard_OnButtonClick);
 						TheCard.Caption = CardCaption;
-						TheCard.Kind = gsEnum.CardKind.Custom;
+						TheCard.Kind = gsEnum.CardKind.Unbound;
 						TheCard.Run(this.CardParent);
 						Parent = TheCard.PhisicalObject;
 						ActualView = GetDataViewFindById(id);

@@ -62,7 +62,7 @@ namespace pellaVo.WPF
         /// </summary>
         public gsWindowCardDeviceGeneric()
         {
-            Kind = gsEnum.CardKind.Custom;
+            Kind = gsEnum.CardKind.Device;
             windowWidth = 640;
             windowHeight = 480;
 
