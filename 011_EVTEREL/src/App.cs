@@ -26,6 +26,12 @@ namespace EVTEREL
             Application.Current.ShutdownMode = System.Windows.ShutdownMode.OnMainWindowClose;
             gsCore.GraphicGoodies = true;
             gsCore.GraphicFullFrameRate = true;
+        }
+
+        // Run from OnStartup after the switches: /REC and /RESET replace the databases before they
+        // are opened, and Secuence reads the flags they set (/EXIT, /CAJA=, the licence values).
+        private void RunSecuence()
+        {
             try
             {
                 // Runs before any window exists, so a failure here is shown with no owner window
@@ -185,7 +191,7 @@ namespace EVTEREL
                     // WorkingBBDD is 1 during a restore, 2 during a reset and 0 otherwise; it goes
                     // back to 0 only if the operation returns without throwing.
                     cCore.WorkingBBDD = 1;
-                    cCore._WindowSplash.SetProgress("Restaurando / Restoring");
+                    cCore._WindowSplash?.SetProgress("Restaurando / Restoring");
                     // The restore runs synchronously inside OnStartup, before base.OnStartup, so
                     // no Startup handler runs until it finishes.
                     cUtilidades.DoRestoreInternal(c, cCore.FORCE_LIC);
@@ -215,7 +221,7 @@ namespace EVTEREL
                         }
                     }
                     cCore.WorkingBBDD = 2;
-                    cCore._WindowSplash.SetProgress("Reset");
+                    cCore._WindowSplash?.SetProgress("Reset");
                     cUtilidades.DoResetInternal();
                     cCore.WorkingBBDD = 0;
                 }
@@ -228,6 +234,7 @@ namespace EVTEREL
                 }
 
             }
+            RunSecuence();
             base.OnStartup(e);
         }
         protected override void OnExit(System.Windows.ExitEventArgs e)
