@@ -48,8 +48,13 @@ namespace pellaVo.Devices
             if (COMMAND_TRANSACTION == null)
                 return DEVICEERROR;
             string respuesta;
+            // El cliente tarda en pasar la tarjeta: se espera la respuesta hasta un minuto
+            ReadTimeout = 60000;
             long centimos = (long)Math.Round(importe * 100) * (devolucion ? -1 : 1);
-            if (ReceiveText(COMMAND_TRANSACTION.ValueConverted + centimos + "\r", out respuesta) != DEVICEOK)
+            int res = ReceiveText(COMMAND_TRANSACTION.ValueConverted + centimos + "\r", out respuesta);
+            // Cada cobro carga su propio terminal (cCobro.CobroTef) y no lo cierra: se libera el puerto aquí
+            ClosePort();
+            if (res != DEVICEOK)
                 return DEVICEERROR;
             return COMMAND_ACCEPTED != null && respuesta.Trim() == COMMAND_ACCEPTED.Value ? DEVICEOK : -2;
         }

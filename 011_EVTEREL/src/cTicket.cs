@@ -1129,9 +1129,7 @@ namespace EVTEREL
                 if (foundRow.Field<string>("Impresora3") == "A") { predevice |= 4; }
                 if (foundRow.Field<string>("Impresora4") == "A") { predevice |= 8; }
                 if (foundRow.Field<string>("Impresora5") == "A") { predevice |= 16; }
-                // Impresora5 is read on both this line and the one above, so bit 16 and bit 32 are
-                // always set together. Impresora6 is never consulted.
-                if (foundRow.Field<string>("Impresora5") == "A") { predevice |= 32; }
+                if (foundRow.Field<string>("Impresora6") == "A") { predevice |= 32; }
                 // No active printer, an empty group and an unknown group all return -1. Callers
                 // can treat any negative result as "do not route".
                 if (predevice == 0) { predevice = -1; }
