@@ -224,7 +224,7 @@ namespace EVTEREL
 
             cArticulos_Card card = new cArticulos_Card(WindowParent);
             card.CardCaption = gsLanguaje.GetLanguajeString("Modificar Artículo existente") ;
-            card.CardKind = CardKind.Custom;
+            card.CardKind = CardKind.Edit;
             card.CardParent = WindowParent;
             // The card works on this screen's own DataSources, so any edit it makes lands in the
             // grid's current row.

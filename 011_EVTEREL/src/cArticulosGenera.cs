@@ -56,7 +56,7 @@ namespace EVTEREL
                 Editor.GridItemsWidth = width - 80;
                 Editor.GridItemsHeight = 46;
 
-                Editor.ButtonsGridMode = ButtonsGridModeEnum.Selection;
+                Editor.ButtonsGridMode = ButtonsGridModeEnum.SelectionONEPLUS;
                 Editor.FieldCodigo = GetDataSourceFindById(Propiedades.Rows[i].Field<string>("Codigo")).FieldCollectionFindByName("Codigo");
                 Editor.FieldImage = null;
                 Editor.FieldOrder = null;

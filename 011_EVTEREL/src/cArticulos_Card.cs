@@ -563,7 +563,7 @@ namespace EVTEREL
                             {
                                 cArticulos_ModificarPropiedad CArt_ModP = new cArticulos_ModificarPropiedad(WindowParent);
                                 CArt_ModP.CardCaption = gsLanguaje.GetLanguajeString("Modificar clasificación");
-                                CArt_ModP.CardKind = gsEnum.CardKind.Edit;
+                                CArt_ModP.CardKind = gsEnum.CardKind.Custom;
                                 CArt_ModP.CardParent = WindowParent;
                                 CArt_ModP.SetValueButtonClick += new cArticulos_ModificarPropiedad.SetValueButtonClickHandler(cAMP_SetValueButtonClick);
                                 CArt_ModP.Propiedad = GetDataSourceFindById("propiedades").DatabaseTable.BindingSource.Current.Field<string>("Codigo");
@@ -579,7 +579,7 @@ namespace EVTEREL
 
                             cArticulos_ModificarSuplementos CArt_ModSup = new cArticulos_ModificarSuplementos(WindowParent);
                             CArt_ModSup.CardCaption = gsLanguaje.GetLanguajeString("Modificar suplementos");
-                            CArt_ModSup.CardKind = gsEnum.CardKind.Edit;
+                            CArt_ModSup.CardKind = gsEnum.CardKind.Custom;
                             CArt_ModSup.CardParent = WindowParent;
                             CArt_ModSup.SetValueButtonClick += new cArticulos_ModificarSuplementos.SetValueButtonClickHandler(cAMS_SetValueButtonClick);
                             CArt_ModSup.Suplementos.Clear();
@@ -595,7 +595,7 @@ namespace EVTEREL
 
                             cArticulos_ModificarModificadores CArt_ModMod = new cArticulos_ModificarModificadores(WindowParent);
                             CArt_ModMod.CardCaption = gsLanguaje.GetLanguajeString("Modificar modificadores");
-                            CArt_ModMod.CardKind = gsEnum.CardKind.Edit;
+                            CArt_ModMod.CardKind = gsEnum.CardKind.Custom;
                             CArt_ModMod.CardParent = WindowParent;
                             CArt_ModMod.SetValueButtonClick += new cArticulos_ModificarModificadores.SetValueButtonClickHandler(cAMM_SetValueButtonClick);
                             CArt_ModMod.Modificadores.Clear();
@@ -626,7 +626,7 @@ namespace EVTEREL
 
                                 cArticulos_ModificarPack CArt_ModPack = new cArticulos_ModificarPack(WindowParent);
                                 CArt_ModPack.CardCaption = gsLanguaje.GetLanguajeString("Insertar producto en el pack");
-                                CArt_ModPack.CardKind = gsEnum.CardKind.Edit;
+                                CArt_ModPack.CardKind = gsEnum.CardKind.Custom;
                                 CArt_ModPack.CardParent = WindowParent;
                                 CArt_ModPack.TipoPack = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current.Field<string>("TipoPack");
                                 CArt_ModPack.SetValueButtonClick += new cArticulos_ModificarPack.SetValueButtonClickHandler(cAPK_SetValueButtonClick);

@@ -867,7 +867,7 @@ namespace EVTEREL
 
             dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBRESPARTES";
-            dataDomain.Domain_Lookup.LookupSourceKey = "Articulo";
+            dataDomain.Domain_Lookup.LookupSourceKey = "Nombre";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
             dataDomain.Domain_Lookup.DataConnection = "main";
             // The query returns only "Nombre", one row per distinct name.
@@ -887,7 +887,7 @@ namespace EVTEREL
 
             dataDomain.Domain_Lookup.LookupKind = gsDataDomainLookUpKindEnum.BBDD;
             dataDomain.Domain_Lookup.LookupName = "DM_NOMBRESPARTES_TRAINING";
-            dataDomain.Domain_Lookup.LookupSourceKey = "Articulo";
+            dataDomain.Domain_Lookup.LookupSourceKey = "Nombre";
             dataDomain.Domain_Lookup.LookupSourceDisplay = "Nombre";
             dataDomain.Domain_Lookup.DataConnection = "training";
             // Same query as DM_NOMBRESPARTES, but it runs against the "training" connection.

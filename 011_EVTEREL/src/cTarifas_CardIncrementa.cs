@@ -58,7 +58,7 @@ namespace EVTEREL
             ed_Familias.GridRows = 8;
             ed_Familias.GridItemsWidth = 220.0;
             ed_Familias.GridItemsHeight = 46.0;    
-            ed_Familias.ButtonsGridMode = ButtonsGridModeEnum.Normal;
+            ed_Familias.ButtonsGridMode = ButtonsGridModeEnum.SelectionONEPLUS;
             ed_Familias.FieldCodigo = GetDataSourceFindById("familias").FieldCollectionFindByName("Codigo");
             ed_Familias.FieldImage = null;
             ed_Familias.FieldOrder = null;

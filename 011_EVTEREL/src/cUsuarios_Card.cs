@@ -87,12 +87,12 @@ namespace EVTEREL
         }
 
         /// <summary>
-        /// Only codes classified as customer cards are accepted. Any other kind leaves the field
+        /// Only codes classified as employee cards are accepted. Any other kind leaves the field
         /// untouched and warns the user instead.
         /// </summary>
         private void DeviceSCN_AsyncDataReceived(string cadena)
         {
-            if (pellaVo.gsEnum.GetCardCodeKind(cadena).Equals(pellaVo.gsEnum.CardCodeKindEnum.Cliente))
+            if (pellaVo.gsEnum.GetCardCodeKind(cadena).Equals(pellaVo.gsEnum.CardCodeKindEnum.Empleado))
             {
                 // With no current row (nothing selected or added yet) the read code is discarded
                 // silently.
