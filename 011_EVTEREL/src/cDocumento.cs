@@ -498,8 +498,8 @@ namespace EVTEREL
                 gsGenericDataSource gds_QueryLineas;
                 // On the main connection, image and parent come from a join with tm_Articulos.
                 // Other connections read lines only, and images are fetched afterwards from the
-                // main article table. PerteneceA is then missing from the rows, so the field read
-                // depends on that column existing.
+                // main article table. PerteneceA then comes from the training td_LineasDocumento
+                // itself.
                 if (ConnectionId == "main")
                 {
                     gds_QueryLineas = new gsGenericDataSource(System.Windows.Application.Current.MainWindow);

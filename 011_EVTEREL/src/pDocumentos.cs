@@ -595,7 +595,7 @@ namespace EVTEREL
                     WindowOwner.IsEnabled = true;
                     if (res3 == true)
                     {
-                        cDSE.Command_Generic(WinTip.OpcionEscogida);
+                        cMIN.Command_Generic(WinTip.OpcionEscogida);
                     }
                     break;
             }
