@@ -57,6 +57,28 @@ namespace pellaVo.WPF
                 base.InitializeStyle();
             }
         }
-        
+
+        /// <summary>
+        /// Both tests open the scanner test card: a serial scanner is read through the port, a
+        /// keyboard scanner types into its text field.
+        /// </summary>
+        public override void _PanelSerie_OnButtonTestClick(object sender)
+        {
+            if (TheDevice != null)
+            {
+                gsWindowCardDeviceSCNTest TheTest = new gsWindowCardDeviceSCNTest();
+                TheTest.BeginInit();
+                TheTest.TheDevice = (gsDeviceSCN)TheDevice;
+                TheTest.EndInit();
+                TheTest.Run();
+                TheTest.OpenPort();
+                TheTest.ShowDialog();
+            }
+        }
+
+        public override void _PanelKeyboard_OnButtonTestClick(object sender)
+        {
+            _PanelSerie_OnButtonTestClick(sender);
+        }
     }
 }

@@ -1,0 +1,92 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using pellaVo;
+using pellaVo.Data;
+using pellaVo.Devices;
+using Xunit;
+
+namespace EVTEREL.Tests
+{
+    /// <summary>
+    /// The devices page (cDevices) as it stores a device: dDevices over t0_Dispositivos of the local database, the
+    /// model looked up in the catalogue that the start loads from sg_devices.sdf (gsDevicesData), both made from
+    /// the shipped schemas.
+    /// </summary>
+    public class DevicesSetUpTests : IDisposable
+    {
+        static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL"));
+        readonly string dir = Path.Combine(Path.GetTempPath(), "dev" + Guid.NewGuid().ToString("N"));
+
+        public DevicesSetUpTests()
+        {
+            Directory.CreateDirectory(dir);
+            Open("languages", "sg_languages.sdf", ".read '" + Path.Combine(Program, "Languages", "sg_languages.sql") + "'\n");
+            gsLanguaje.ConnectionString = "Data Source='" + Path.Combine(dir, "sg_languages.sdf") + "'; Pwd=<password>; flush interval=10";
+            gsLanguaje.IsConnectionOpened = gsLanguaje.IsConnectionTraductionOpened = gsLanguaje.IsConnectionHelpOpened = false;
+            gsLanguaje.LanguajeID = 0;
+            Open("local", "sg_v2.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_v2.sql") + "'\n");
+            Open("dev", "sg_devices.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_devices.sql") + "'\n" +
+                "INSERT INTO devices VALUES ('PRT', 'T80', 'Impresora 80 mm', 0, NULL);\n" +
+                "INSERT INTO commands VALUES ('PRT', 'T80', 'LENGTH', '42');\n");
+            // The start's device step (cCore.InitializeDevices).
+            pellaVo.Persistence.gsCore.InitializeDevices();
+            gsDevicesData.LoadDevices();
+        }
+
+        void Open(string id, string file, string sql)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, file) + "\"");
+            psi.UseShellExecute = false;
+            psi.RedirectStandardInput = true;
+            using (Process p = Process.Start(psi))
+            {
+                p.StandardInput.Write(sql);
+                p.StandardInput.Close();
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+            }
+            gsCommon.gsGDC.DeleteConnection(id);
+            gsCommon.gsGDC.CreateConnection(id, "Data Source='" + Path.Combine(dir, file) + "'; Pwd=<password>; flush interval=10");
+            Assert.Equal(0, gsCommon.gsGDC.OpenConnection(id));
+        }
+
+        public void Dispose()
+        {
+            if (gsLanguaje.TheSqlCEConnection != null) gsLanguaje.CloseConnection();
+            gsCommon.gsGDC.DeleteConnection("languages");
+            gsCommon.gsGDC.DeleteConnection("local");
+            gsCommon.gsGDC.DeleteConnection("dev");
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void KitchenPrinterIsSavedReadBackReplacedAndDeleted()
+        {
+            Assert.False(dDevices.IsDeviceConfiguredCO2());
+
+            // What the printer card hands back on Aceptar: the model's code as DeviceName and the serial panel's values.
+            gsDevicePRT card = new gsDevicePRT { DeviceKind = gsEnum.DeviceKindEnum.PRT, DeviceName = "T80", Port = "COM3",
+                PortSpeed = gsEnum.SerialPortSpeedEnum.bps_19200, PortParity = gsEnum.SerialPortParityEnum.prt_Even,
+                PortBits = gsEnum.SerialPortBitsEnum.b_7, PortStopBits = gsEnum.SerialPortStopBitsEnum.sb_2 };
+            dDevices.SaveDeviceCO2(card);
+
+            Assert.True(dDevices.IsDeviceConfiguredCO2());
+            Assert.False(dDevices.IsDeviceConfiguredPRT());
+            gsDevicePRT loaded = dDevices.LoadDeviceCO2();
+            Assert.Equal(gsEnum.DeviceKindEnum.PRT, loaded.DeviceKind);
+            Assert.Equal("Impresora 80 mm", loaded.DeviceModel.DeviceName);
+            Assert.Equal("42", loaded.Get_Command_Length());
+            Assert.Equal(new object[] { "COM3", gsEnum.SerialPortSpeedEnum.bps_19200, gsEnum.SerialPortParityEnum.prt_Even, gsEnum.SerialPortBitsEnum.b_7, gsEnum.SerialPortStopBitsEnum.sb_2 },
+                new object[] { loaded.Port, loaded.PortSpeed, loaded.PortParity, loaded.PortBits, loaded.PortStopBits });
+
+            // Saving again replaces the slot's row; the page's "Eliminar Configuración" removes it.
+            loaded.Port = "COM4";
+            dDevices.SaveDeviceCO2(loaded);
+            Assert.Equal("COM4", dDevices.LoadDeviceCO2().Port);
+            dDevices.DeleteDevice("CO2");
+            Assert.False(dDevices.IsDeviceConfiguredCO2());
+            Assert.Null(dDevices.LoadDeviceCO2());
+        }
+    }
+}
