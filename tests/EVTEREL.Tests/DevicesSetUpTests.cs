@@ -26,9 +26,7 @@ namespace EVTEREL.Tests
             gsLanguaje.IsConnectionOpened = gsLanguaje.IsConnectionTraductionOpened = gsLanguaje.IsConnectionHelpOpened = false;
             gsLanguaje.LanguajeID = 0;
             Open("local", "sg_v2.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_v2.sql") + "'\n");
-            Open("dev", "sg_devices.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_devices.sql") + "'\n" +
-                "INSERT INTO devices VALUES ('PRT', 'T80', 'Impresora 80 mm', 0, NULL);\n" +
-                "INSERT INTO commands VALUES ('PRT', 'T80', 'LENGTH', '42');\n");
+            Open("dev", "sg_devices.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_devices.sql") + "'\n");
             // The start's device step (cCore.InitializeDevices).
             pellaVo.Persistence.gsCore.InitializeDevices();
             gsDevicesData.LoadDevices();
@@ -66,7 +64,7 @@ namespace EVTEREL.Tests
             Assert.False(dDevices.IsDeviceConfiguredCO2());
 
             // What the printer card hands back on Aceptar: the model's code as DeviceName and the serial panel's values.
-            gsDevicePRT card = new gsDevicePRT { DeviceKind = gsEnum.DeviceKindEnum.PRT, DeviceName = "T80", Port = "COM3",
+            gsDevicePRT card = new gsDevicePRT { DeviceKind = gsEnum.DeviceKindEnum.PRT, DeviceName = "GENERICO", Port = "COM3",
                 PortSpeed = gsEnum.SerialPortSpeedEnum.bps_19200, PortParity = gsEnum.SerialPortParityEnum.prt_Even,
                 PortBits = gsEnum.SerialPortBitsEnum.b_7, PortStopBits = gsEnum.SerialPortStopBitsEnum.sb_2 };
             dDevices.SaveDeviceCO2(card);
@@ -75,8 +73,8 @@ namespace EVTEREL.Tests
             Assert.False(dDevices.IsDeviceConfiguredPRT());
             gsDevicePRT loaded = dDevices.LoadDeviceCO2();
             Assert.Equal(gsEnum.DeviceKindEnum.PRT, loaded.DeviceKind);
-            Assert.Equal("Impresora 80 mm", loaded.DeviceModel.DeviceName);
-            Assert.Equal("42", loaded.Get_Command_Length());
+            Assert.Equal("Genérica ESC/POS", loaded.DeviceModel.DeviceName);
+            Assert.Equal("9600", loaded.GetDefaultSpeed());
             Assert.Equal(new object[] { "COM3", gsEnum.SerialPortSpeedEnum.bps_19200, gsEnum.SerialPortParityEnum.prt_Even, gsEnum.SerialPortBitsEnum.b_7, gsEnum.SerialPortStopBitsEnum.sb_2 },
                 new object[] { loaded.Port, loaded.PortSpeed, loaded.PortParity, loaded.PortBits, loaded.PortStopBits });
 
