@@ -1,4 +1,8 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using pellaVo;
+using pellaVo.Data;
 using Xunit;
 
 namespace EVTEREL.Tests
@@ -41,6 +45,66 @@ namespace EVTEREL.Tests
         {
             Assert.Equal(gsUniqueID.Product.Piracy, gsUniqueID.VerifyHW(gsUniqueID.GetUniqueID(""), "1234-5678"));
             Assert.Equal(gsUniqueID.Product.Piracy, gsUniqueID.VerifyHW("ANOTHER-MACHINE", ""));
+        }
+    }
+
+    /// <summary>
+    /// cCore.VerifyRegistration, as the start calls it, on the local and main connections made from the program's
+    /// shipped schema: settings that make no licence of this machine are refused and the three are cleared.
+    /// </summary>
+    public class RegistrationLicenceTests : IDisposable
+    {
+        static readonly string Schema = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL", "Databases", "sg_v2.sql"));
+        readonly string dir = Path.Combine(Path.GetTempPath(), "lic" + Guid.NewGuid().ToString("N"));
+
+        public RegistrationLicenceTests()
+        {
+            Directory.CreateDirectory(dir);
+            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, "sg_v2.sdf") + "\" \".read '" + Schema + "'\"");
+            psi.UseShellExecute = false;
+            using (Process p = Process.Start(psi)) { p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
+            foreach (string id in new[] { "local", "main" })
+            {
+                gsCommon.gsGDC.CreateConnection(id, "Data Source='" + Path.Combine(dir, "sg_v2.sdf") + "'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10");
+                Assert.Equal(0, gsCommon.gsGDC.OpenConnection(id));
+            }
+        }
+
+        public void Dispose()
+        {
+            gsCommon.gsGDC.DeleteConnection("local");
+            gsCommon.gsGDC.DeleteConnection("main");
+            Directory.Delete(dir, true);
+        }
+
+        // cCore is internal to EVTEREL.exe.
+        static bool VerifyRegistration()
+        {
+            return (bool)typeof(cTargetDatabaseVersion).Assembly.GetType("EVTEREL.cCore").GetMethod("VerifyRegistration").Invoke(null, null);
+        }
+
+        static void AssertCleared()
+        {
+            foreach (string codigo in new[] { "LICENCIA", "CLAVE", "CONTRACLAVE" })
+                Assert.Equal("", gsConfigData.GetConfig("CAJA", codigo));
+        }
+
+        [Fact]
+        public void EmptyLicenceSettingsAreRefused()
+        {
+            Assert.False(VerifyRegistration());
+            AssertCleared();
+        }
+
+        [Fact]
+        public void KeyOfAnotherMachineIsRefusedAndTheLicenceSettingsCleared()
+        {
+            Assert.True(gsConfigData.SetConfig("CAJA", "LICENCIA", "EGES-3411-1234-5678"));
+            Assert.True(gsConfigData.SetConfig("CAJA", "CLAVE", "ANOTHER-MACHINE"));
+            Assert.True(gsConfigData.SetConfig("CAJA", "CONTRACLAVE", "1234-5678"));
+
+            Assert.False(VerifyRegistration());
+            AssertCleared();
         }
     }
 }

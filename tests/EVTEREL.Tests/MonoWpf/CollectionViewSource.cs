@@ -1,7 +1,8 @@
-// Stands in, for the test runs under Mono only (Mono has no WPF), for two types of WPF's PresentationFramework:
+// Stands in, for the test runs under Mono only (Mono has no WPF), for three types of WPF's PresentationFramework:
 // CollectionViewSource, the view over a DataTable that gsAbstractBinding keeps its current row in, with WPF's
-// currency rules; and Window, only so that classes holding a window field (gsAbstractMessage) can be loaded
-// by methods that name them (gsConfigData.SetConfig, gsGenericDataSource): no window is made or shown.
+// currency rules; and Window and ScrollViewer, only so that classes holding a window or page field (gsAbstractMessage,
+// cCore) can be loaded by methods that name them (gsConfigData.SetConfig, gsGenericDataSource, the licence tests):
+// no window or page is made or shown.
 // Copied beside the tests; on Windows the real PresentationFramework is used.
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -14,6 +15,13 @@ using System.Globalization;
 namespace System.Windows
 {
     public class Window
+    {
+    }
+}
+
+namespace System.Windows.Controls
+{
+    public class ScrollViewer
     {
     }
 }
