@@ -3,7 +3,7 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Resources;
+using System.Reflection;
 using pellaVo;
 using pellaVo.Data;
 using Xunit;
@@ -12,27 +12,16 @@ namespace EVTEREL.Tests
 {
     /// <summary>
     /// The program's databases, made with sqlite3 from the schemas it ships (011_EVTEREL/Databases/*.sql and
-    /// Languages/sg_languages.sql) in a working folder laid out as the program's. Mono can't load cCore (its fields are
-    /// WPF types) nor anything that reads it, so the start's database step (cCore.InitializeDatabase, single till) and
-    /// an upgrade step (cTargetDatabaseVersion.ExecuteScript, for a single till) are driven here through the calls they
-    /// make, in their order; so is saving a ticket (zTicket.SaveTicket, whose data sources belong to the WPF main
-    /// window), through the same gsGenericDataSource calls with no owner.
+    /// Languages/sg_languages.sql) in a working folder laid out as the program's. The start's database step is the
+    /// program's own cCore.InitializeDatabase on a single till, and an upgrade step its own
+    /// cTargetDatabaseVersion.ExecuteScript (both private, called by reflection); saving a ticket (zTicket.SaveTicket,
+    /// whose data sources belong to the WPF main window) is driven through the same gsGenericDataSource calls with no
+    /// owner.
     /// </summary>
     public class DatabaseTests : IDisposable
     {
         static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL"));
-        static readonly string[][] Connections =
-        {
-            new[] { "languages", @"Data Source='.\Languages\sg_languages.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "local", @"Data Source='.\Databases\sg_v2.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "main", @"Data Source='.\Databases\sg_v2.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "ref", @"Data Source='.\Databases\sg_ref.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "dev", @"Data Source='.\Databases\sg_devices.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "glo", @"Data Source='.\Databases\sg_global.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "catalog", @"Data Source='.\Databases\sg_catalog.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "training", @"Data Source='.\Databases\sg_tra.sdf'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10" },
-            new[] { "internal", "" }
-        };
+        static readonly string[] Connections = { "languages", "local", "main", "ref", "dev", "glo", "catalog", "training", "internal" };
         static readonly string Desired = cTargetDatabaseVersion.DesiredDatabaseVersion;
         readonly string dir = Path.Combine(Path.GetTempPath(), "db" + Guid.NewGuid().ToString("N"));
         readonly string cwd = Environment.CurrentDirectory;
@@ -72,35 +61,17 @@ namespace EVTEREL.Tests
 
         public void Dispose()
         {
-            foreach (string[] connection in Connections) gsCommon.gsGDC.DeleteConnection(connection[0]);
+            foreach (string connection in Connections) gsCommon.gsGDC.DeleteConnection(connection);
             gsMessage.OnMessageDisplay -= Shown;
             Environment.CurrentDirectory = cwd;
             Directory.Delete(dir, true);
         }
 
-        // cCore.InitializeDatabase(actualizar) on a single till: each connection made and opened in its order, the
-        // till's language read, then the schema conversion.
+        // cCore.InitializeDatabase as cCore.Secuence calls it (actualizar = !IsExit), on a single till: _MultiTPV stays 0,
+        // as GetMultiTPV leaves it with no registry value. A database it can't open reaches gsMessage.ShowInternal.
         static bool InitializeDatabase(bool actualizar)
         {
-            foreach (string[] connection in Connections)
-            {
-                gsCommon.gsGDC.CreateConnection(connection[0], connection[1]);
-                if (connection[0] == "internal")
-                    gsCommon.gsGDC.GetDataConnectionFindById("internal").DataConnectionKind = gsEnum.GenericDataConnectionKind.Internal;
-                Assert.Equal(0, gsCommon.gsGDC.OpenConnection(connection[0]));
-            }
-            Assert.Equal("", gsConfigData.GetConfig("CAJA", "IDIOMA"));
-            return !actualizar || cTargetDatabaseVersion.ConvertDatabase(false);
-        }
-
-        // One command of an upgrade script, as cTargetDatabaseVersion.ExecuteScriptCommand runs it on a local database.
-        static void ExecuteScriptCommand(string connection, string command)
-        {
-            gsGenericDataTable table = new gsGenericDataTable(connection);
-            table.Query = command;
-            Assert.Equal(0, table.OpenDatabaseTable());
-            table.CloseDatabaseTable();
-            table.Destroy();
+            return (bool)typeof(cTargetDatabaseVersion).Assembly.GetType("EVTEREL.cCore").GetMethod("InitializeDatabase", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { actualizar });
         }
 
         static gsGenericDataSource Source(string query, bool readOnly)
@@ -151,27 +122,19 @@ namespace EVTEREL.Tests
         public void DatabaseOneStepOlderGetsTheStepAfterIt()
         {
             int step = cTargetDatabaseVersion.ActVersion.Length - 1;
-            Sqlite(Path.Combine("Databases", "sg_v2.sdf"), "UPDATE _DBVERSION SET Version = '" + cTargetDatabaseVersion.ActVersion[step - 1] + "';\n");
+            foreach (string file in new[] { "sg_v2.sdf", "sg_tra.sdf" })
+                Sqlite(Path.Combine("Databases", file), "UPDATE _DBVERSION SET Version = '" + cTargetDatabaseVersion.ActVersion[step - 1] + "';\n");
             Assert.True(InitializeDatabase(false));
             Assert.Equal(Desired, cTargetDatabaseVersion.ActVersion[step]);
 
-            // ExecuteScript for that step: its script's batches (one per GO line) on "main", then the version rows.
-            string script = (string)new ResourceManager("EVTEREL.Properties.Resources", typeof(cTargetDatabaseVersion).Assembly).GetObject(cTargetDatabaseVersion.ActStepsScripts[step]);
-            string batch = "";
-            foreach (string line in script.Split(new[] { "\r\n" }, StringSplitOptions.None))
-            {
-                if (line.Trim().ToUpper() != "GO") batch += line + " ";
-                else if (batch != "") { ExecuteScriptCommand("main", batch); batch = ""; }
-            }
-            foreach (string connection in new[] { "main", "training" })
-            {
-                ExecuteScriptCommand(connection, "DELETE FROM _DBVERSION");
-                ExecuteScriptCommand(connection, "INSERT INTO _DBVERSION (Version) values ('" + Desired + "')");
-            }
+            // ConvertDatabase would run ActualizaVersion, which starts on the splash window (cCore._WindowSplash) and ends
+            // on a gsAbstractMessage window, both WPF; the step it runs between them is ExecuteScript.
+            Assert.True((bool)typeof(cTargetDatabaseVersion).GetMethod("ExecuteScript", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { false, cTargetDatabaseVersion.ActStepsScripts[step], step }));
 
             Assert.Equal(new[] { Desired }, Versions("main"));
             Assert.Equal(new[] { Desired }, Versions("training"));
             Assert.True(cTargetDatabaseVersion.ConvertDatabase(false));
+            Assert.Null(shown);
         }
 
         [Fact]
