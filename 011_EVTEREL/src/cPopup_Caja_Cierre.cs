@@ -815,10 +815,13 @@ namespace EVTEREL
         }
 
         /// <summary>
-        /// Only the field references are cleared here; the device port is not closed.
+        /// The drawer is released for the sales screen, which loads its devices again, and the
+        /// field references are cleared.
         /// </summary>
         public override void Close()
         {
+            CloseDevices();
+            UnloadDevices();
             _ContentKeyboardTicket = null;
 
             _ContentLabelTotalDeficit = null;

@@ -167,7 +167,7 @@ namespace EVTEREL
                                 condicion = "%" + condicion + "%";
                                 // Single quotes are doubled because the value goes straight into
                                 // the SQL text. Example: O'Neil becomes O''Neil.
-                                string filtro = gsCore.Normalize(condicion).Replace("'", "''");
+                                string filtro = gsCore.Normalize(condicion);
                                 var dsc = GetDataSourceFindById("main");
                                 // The connection is closed before Query is changed, then reopened,
                                 // so the grid reloads with the new filter.

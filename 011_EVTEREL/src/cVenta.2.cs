@@ -224,13 +224,13 @@ namespace EVTEREL {
 
         private void gm_OnPlusMinusClick(gsGridViewItemMenuPlusMinus sender, string codigo) {
             switch (codigo) {
-                // Code "0" removes one unit and "1" adds one. The customer display receives the
-                // signed change with the line's name and price.
-                case "0":
+                // Code "1" (the minus button) removes one unit and "0" (plus) adds one. The customer
+                // display receives the signed change with the line's name and price.
+                case "1":
                     ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.Unidades -= 1;
                     this.VFD_Display(-1, ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.NombreArticulo, ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.ImporteArticulo);
                     break;
-                case "1":
+                case "0":
                     ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.Unidades += 1;
                     this.VFD_Display(1, ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.NombreArticulo, ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.ImporteArticulo);
                     break;

@@ -456,6 +456,7 @@ namespace EVTEREL
                         }
                     }
 
+                    PopupLineas.GetPopupMenuItemByCodigo("DEL DESCUENTO").IsEnabled = true;
                     if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_BORRARLINEAS) == true)
                     {
                         PopupLineas.GetPopupMenuItemByCodigo("DEL LINEA").IsEnabled = true;

@@ -125,7 +125,7 @@ namespace EVTEREL
             #region "Familias"
             gvFamilias = new gsAbstractEditGridView(this.Parent);
             gvFamilias.Clase = "Orange";
-            gvFamilias.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
+            gvFamilias.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
             gvFamilias.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             gvFamilias.Top = 10;
             gvFamilias.Left = 4;
@@ -244,7 +244,7 @@ namespace EVTEREL
             #endregion
             #region "Ticket Aparcados"
             gvAparcados = new gsAbstractEditGridView(this.Parent);
-            gvAparcados.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.Normal;
+            gvAparcados.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
             gvAparcados.GridOrderMode = gsEnum.gsGridOrderModeEnum.Order;
             gvAparcados.Top = 600;
             gvAparcados.Left = 323;

@@ -71,7 +71,7 @@ namespace EVTEREL
         {
             gvFamilias = new gsAbstractEditGridView(Parent);
             gvFamilias.Clase = "Orange";
-            gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.Normal;
+            gvFamilias.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
             gvFamilias.GridOrderMode = gsGridOrderModeEnum.Order;
             gvFamilias.Top = 70;
             gvFamilias.Left = 4;

@@ -19,10 +19,18 @@ namespace System.Data.SqlServerCe
             set { Inner.FillLoadOption = value; }
         }
 
-        // As SQL CE's, asked for the schema of a statement that is no query it runs nothing (SQLite would run it).
+        // As SQL CE's, asked for the schema of a statement that is no query it runs nothing (SQLite would run it); as
+        // ADO.NET's, the result of an OUTER JOIN gets no primary key, and its columns take the join's nulls.
         public DataTable FillSchema(DataTable dataTable, SchemaType schemaType)
         {
-            return SqlCeDialect.IsQuery(Inner.SelectCommand.CommandText) ? Inner.FillSchema(dataTable, schemaType) : dataTable;
+            if (!SqlCeDialect.IsQuery(Inner.SelectCommand.CommandText)) return dataTable;
+            Inner.FillSchema(dataTable, schemaType);
+            if (Text.RegularExpressions.Regex.IsMatch(Inner.SelectCommand.CommandText, @"\bouter\s+join\b", Text.RegularExpressions.RegexOptions.IgnoreCase))
+            {
+                dataTable.PrimaryKey = null;
+                foreach (DataColumn column in dataTable.Columns) column.AllowDBNull = true;
+            }
+            return dataTable;
         }
         public int Fill(DataTable dataTable) { return Inner.Fill(dataTable); }
         public int Update(DataTable dataTable) { return Inner.Update(dataTable); }
