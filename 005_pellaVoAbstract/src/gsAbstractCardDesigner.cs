@@ -16,7 +16,7 @@ namespace pellaVo.Abstract
     public class gsAbstractCardDesigner
     {
         private pellaVo.WPF.gsWindowCardDesigner   TheCard;
-        private gsEnum.CardKind                         kind = gsEnum.CardKind.Custom;
+        private gsEnum.CardKind                         kind = gsEnum.CardKind.None;
         private string                                  caption;
 
         public System.Data.DataRowCollection            Rows;

@@ -1263,7 +1263,7 @@ namespace pellaVo.Data
                                     case DataDomainInfoKind.Percent_0_Dec:
                                     case DataDomainInfoKind.Percent_1_Dec:
                                     case DataDomainInfoKind.Percent_2_Dec:
-                                    case DataDomainInfoKind.DateTime:
+                                    case DataDomainInfoKind.Money_3_Dec:
                                     case DataDomainInfoKind.Percent_3_Dec:
                                     case DataDomainInfoKind.Money_0_Dec:
                                     case DataDomainInfoKind.Money_1_Dec:

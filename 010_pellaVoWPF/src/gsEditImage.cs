@@ -9,8 +9,9 @@ namespace pellaVo.WPF
 {
     /// <summary>
     /// Editor de imagen enlazado a un campo byte[]: muestra la imagen del registro actual y, al
-    /// pulsarla (si no es de sólo lectura), abre gsWindowCardSelectorImage y guarda en el registro
-    /// la imagen elegida.
+    /// pulsarla (si no es de sólo lectura), abre gsWindowCardSelectorImage en la sección
+    /// DefaultSection del editor y guarda en el registro la imagen elegida (a MaxImageWidth, en
+    /// blanco y negro con BW) y su color en FieldColor.
     /// </summary>
     public class gsEditImage : gsEditBaseControl
     {
@@ -103,16 +104,44 @@ namespace pellaVo.WPF
             if (OnlyRead || (this.Editor == null) || (this.DataSource == null) || CurrentRow() == null)
                 return;
             gsWindowCardSelectorImage card = new gsWindowCardSelectorImage(ParentWindow);
+            card.DefaultSection = Editor.DefaultSection;
             card.BeginInit();
             card.EndInit();
             if (card.ShowDialog() == true)
             {
-                byte[] data = card.GetImageSourceBuffer();
+                byte[] data = Editor.MaxImageWidth > 0 ? card.GetImageSourceBufferNR(Editor.MaxImageWidth) : card.GetImageSourceBuffer();
+                if (Editor.BW && data != null)
+                    data = BlackWhite(data);
                 DataRow row = CurrentRow();
                 row.BeginEdit();
                 row.SetField<byte[]>(Editor.EditorField.FieldName, data);
+                // A colour from the colours tab goes to FieldColor as packed ARGB, which the
+                // buttons show instead of the picture; any other choice clears it.
+                if (Editor.FieldColor != null)
+                {
+                    System.Windows.Media.Color? color = card.GetCurrentColor();
+                    row.SetField<int?>(Editor.FieldColor.FieldName, color == null ? (int?)null : (color.Value.A << 24) | (color.Value.R << 16) | (color.Value.G << 8) | color.Value.B);
+                }
                 SetImage(data);
                 ControlValueChanged(this, data);
+            }
+        }
+
+        /// <summary>
+        /// The picture in black and white (one bit per pixel), as PNG.
+        /// </summary>
+        private static byte[] BlackWhite(byte[] data)
+        {
+            BitmapImage image = new BitmapImage();
+            image.BeginInit();
+            image.StreamSource = new MemoryStream(data);
+            image.EndInit();
+            PngBitmapEncoder encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(new FormatConvertedBitmap(image, System.Windows.Media.PixelFormats.BlackWhite, null, 0)));
+            using (MemoryStream ms = new MemoryStream())
+            {
+                encoder.Save(ms);
+                return ms.ToArray();
             }
         }
 
