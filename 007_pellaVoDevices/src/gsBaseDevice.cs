@@ -73,7 +73,7 @@ namespace pellaVo.Devices
         public int ReadTimeout
         {
             get { return readTimeout; }
-            set { readTimeout = value; if (ThePort != null) ThePort.ReadTimeout = value; }
+            set { readTimeout = value; }
         }
 
         public gsBaseDevice() { }

@@ -5,7 +5,7 @@ using pellaVo.Persistence;
 namespace pellaVo.Devices
 {
     /// <summary>
-    /// Card payment terminal. It caches no device-specific commands, and its test always reports 0.
+    /// Card payment terminal, driven by the model's TRANSACTION and ACCEPTED commands. Its test always reports 0.
     /// </summary>
     public class gsDeviceTEF : gsBaseDevice
     {

@@ -15,10 +15,9 @@ namespace CustomPrinterLib
     {
         public int PrintLanguage;
         public pellaVo.Devices.gsDevicePRT DevicePRT;
-        private string characters;
         internal readonly Dictionary<string, string> templates = new Dictionary<string, string>();
 
-        public void Init(string charactersFile) { characters = charactersFile; }
+        public void Init(string charactersFile) { }
         public void LoadTemplate(string templateFile, string language, string templateId) { templates[templateId] = templateFile; }
     }
 

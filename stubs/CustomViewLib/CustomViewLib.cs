@@ -12,11 +12,9 @@ namespace CustomViewLib
     public class TemplateManager
     {
         public int PrintLanguage;
-        private string characters;
-        private readonly Dictionary<string, string> templates = new Dictionary<string, string>();
 
-        public void Init(string charactersFile) { characters = charactersFile; }
-        public void LoadTemplate(string templateFile, string language, string templateId) { templates[templateId] = templateFile; }
+        public void Init(string charactersFile) { }
+        public void LoadTemplate(string templateFile, string language, string templateId) { }
     }
 
     public class TemplateCreatedItem

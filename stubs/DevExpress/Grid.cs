@@ -267,7 +267,6 @@ namespace DevExpress.Wpf.Grid
         public DevExpress.Utils.DefaultBoolean AllowEditing { get; set; }
         public int VisibleIndex { get; set; }
         public TextEditSettings EditSettings { get; set; }
-        public new Style CellStyle { get; set; }
         public bool ReadOnly
         {
             get { return IsReadOnly; }

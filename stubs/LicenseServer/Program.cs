@@ -12,8 +12,6 @@ namespace LicenseServer
 {
     class Program
     {
-        static readonly string[] LicenseCalls = { "GetLicenseKind", "PrefetchLicense", "PrefetchLicenseAct", "FetchLicense", "FetchOldLicense" };
-
         static void Main(string[] args)
         {
             HttpListener listener = new HttpListener();
@@ -34,22 +32,8 @@ namespace LicenseServer
             // SOAPAction: "http://tempuri.org/<Operation>"
             string action = (context.Request.Headers["SOAPAction"] ?? "").Trim('"');
             string operation = action.StartsWith("http://tempuri.org/") ? action.Substring("http://tempuri.org/".Length) : "";
-            string body;
-            if (!context.Request.Url.AbsolutePath.EndsWith("/wsLicenseActivator.asmx"))
-            {
-                context.Response.StatusCode = 404;
-                body = "";
-            }
-            else if (operation == "HelloWorld")
-                body = Result(operation, "Hello World");
-            else if (Array.IndexOf(LicenseCalls, operation) >= 0)
-                body = Result(operation, "LicenseNotFound");
-            else
-            {
-                context.Response.StatusCode = 500;
-                body = "<soap:Fault><faultcode>soap:Client</faultcode><faultstring>Unknown SOAPAction: " + System.Security.SecurityElement.Escape(action) + "</faultstring></soap:Fault>";
-            }
-            byte[] bytes = Encoding.UTF8.GetBytes(body == "" ? "" : "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" + body + "</soap:Body></soap:Envelope>");
+            byte[] bytes = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
+                + Result(operation, operation == "HelloWorld" ? "Hello World" : "LicenseNotFound") + "</soap:Body></soap:Envelope>");
             context.Response.ContentType = "text/xml; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using pellaVo;
@@ -22,7 +21,6 @@ namespace EVTEREL.Tests
     public class DataTests : IDisposable
     {
         static readonly string Schema = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "Data", "data", "schema.sql"));
-        static readonly string Languages = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL", "Languages", "sg_languages.sql"));
         readonly string dir = Path.Combine(Path.GetTempPath(), "data" + Guid.NewGuid().ToString("N"));
         readonly List<string> ids = new List<string>();
         string shown;
@@ -30,9 +28,7 @@ namespace EVTEREL.Tests
         public DataTests()
         {
             Directory.CreateDirectory(dir);
-            Sqlite("sg_languages.sdf", ".read '" + Languages + "'\n");
-            gsLanguaje.ConnectionString = ConnectionString("sg_languages.sdf");
-            gsLanguaje.IsConnectionOpened = gsLanguaje.IsConnectionTraductionOpened = gsLanguaje.IsConnectionHelpOpened = false;
+            Sdf.Languages(dir);
             gsMessage.OnMessageDisplay += Shown;
             Register("local", "sg_local.sdf");
             Register("main", "sg_v2.sdf");
@@ -40,33 +36,12 @@ namespace EVTEREL.Tests
 
         void Shown(object sender, string message, string stacktrace) { shown = message; }
 
-        string ConnectionString(string file)
-        {
-            return "Data Source='" + Path.Combine(dir, file) + "'; Pwd=<password>; flush interval=10";
-        }
-
         void Register(string id, string file)
         {
             if (!File.Exists(Path.Combine(dir, file)))
-                Sqlite(file, ".read '" + Schema + "'\n");
-            gsCommon.gsGDC.DeleteConnection(id);
-            gsCommon.gsGDC.CreateConnection(id, ConnectionString(file));
+                Sdf.Make(Path.Combine(dir, file), Schema);
             ids.Add(id);
-            Assert.Equal(0, gsCommon.gsGDC.OpenConnection(id));
-        }
-
-        void Sqlite(string file, string sql)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, file) + "\"");
-            psi.UseShellExecute = false;
-            psi.RedirectStandardInput = true;
-            using (Process p = Process.Start(psi))
-            {
-                p.StandardInput.Write(sql);
-                p.StandardInput.Close();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
+            Sdf.Connect(id, Path.Combine(dir, file));
         }
 
         // The rows of tm_Familias read through a fresh connection to the main file, one "a|b|c|d" line each.
@@ -168,7 +143,7 @@ namespace EVTEREL.Tests
             Assert.Equal(0, gsCommon.gsGDC.CloseConnection("main"));
             Assert.Null(gsCommon.gsGDC.GetConnection("main"));
 
-            gsCommon.gsGDC.CreateConnection("missing", ConnectionString("none.sdf"));
+            gsCommon.gsGDC.CreateConnection("missing", Sdf.ConnectionString(Path.Combine(dir, "none.sdf")));
             ids.Add("missing");
             Assert.Equal(-1, gsCommon.gsGDC.OpenConnection("missing"));
             Assert.NotNull(shown);

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +19,6 @@ namespace EVTEREL.Tests
     /// </summary>
     public class DatabaseTests : IDisposable
     {
-        static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL"));
         static readonly string[] Connections = { "languages", "local", "main", "ref", "dev", "glo", "catalog", "training", "internal" };
         static readonly string Desired = cTargetDatabaseVersion.DesiredDatabaseVersion;
         readonly string dir = Path.Combine(Path.GetTempPath(), "db" + Guid.NewGuid().ToString("N"));
@@ -29,8 +27,8 @@ namespace EVTEREL.Tests
 
         public DatabaseTests()
         {
-            Make("Languages", Path.Combine(Program, "Languages", "sg_languages.sql"));
-            foreach (string schema in Directory.GetFiles(Path.Combine(Program, "Databases"), "*.sql"))
+            Make("Languages", Path.Combine(Sdf.Program, "Languages", "sg_languages.sql"));
+            foreach (string schema in Directory.GetFiles(Path.Combine(Sdf.Program, "Databases"), "*.sql"))
                 Make("Databases", schema);
             Environment.CurrentDirectory = dir;
             gsMessage.PlatformKind = gsMessage.PlatformKindEnum.Web;
@@ -42,21 +40,7 @@ namespace EVTEREL.Tests
         void Make(string folder, string schema)
         {
             Directory.CreateDirectory(Path.Combine(dir, folder));
-            Sqlite(Path.Combine(folder, Path.GetFileNameWithoutExtension(schema) + ".sdf"), ".read '" + schema + "'\n");
-        }
-
-        void Sqlite(string file, string sql)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, file) + "\"");
-            psi.UseShellExecute = false;
-            psi.RedirectStandardInput = true;
-            using (Process p = Process.Start(psi))
-            {
-                p.StandardInput.Write(sql);
-                p.StandardInput.Close();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
+            Sdf.Make(Path.Combine(dir, folder, Path.GetFileNameWithoutExtension(schema) + ".sdf"), schema);
         }
 
         public void Dispose()
@@ -123,7 +107,7 @@ namespace EVTEREL.Tests
         {
             int step = cTargetDatabaseVersion.ActVersion.Length - 1;
             foreach (string file in new[] { "sg_v2.sdf", "sg_tra.sdf" })
-                Sqlite(Path.Combine("Databases", file), "UPDATE _DBVERSION SET Version = '" + cTargetDatabaseVersion.ActVersion[step - 1] + "';\n");
+                Sdf.Sqlite(Path.Combine(dir, "Databases", file), "UPDATE _DBVERSION SET Version = '" + cTargetDatabaseVersion.ActVersion[step - 1] + "';\n");
             Assert.True(InitializeDatabase(false));
             Assert.Equal(Desired, cTargetDatabaseVersion.ActVersion[step]);
 
@@ -190,7 +174,7 @@ namespace EVTEREL.Tests
         [Fact]
         public void ComputedColumnsOfTheProgramsSqlKeepSqlCeTypes()
         {
-            Sqlite(Path.Combine("Databases", "sg_v2.sdf"),
+            Sdf.Sqlite(Path.Combine(dir, "Databases", "sg_v2.sdf"),
                 "INSERT INTO tm_Impuestos (Codigo, PorImpuesto) VALUES ('IVA21', 21);\n" +
                 "INSERT INTO td_CabecerasTicket (Caja, Codigo, FechaCobro, Importe, Estado) VALUES ('01', 7, '2024-05-01 10:05:30', 12.1, 'A');\n" +
                 "INSERT INTO td_ImpuestosTicket VALUES ('01', 7, 0, 'IVA21', 10, 2.1, 0);\n");

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using pellaVo;
 using pellaVo.Data;
@@ -15,44 +14,29 @@ namespace EVTEREL.Tests
     /// </summary>
     public class DevicesSetUpTests : IDisposable
     {
-        static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL"));
         readonly string dir = Path.Combine(Path.GetTempPath(), "dev" + Guid.NewGuid().ToString("N"));
 
         public DevicesSetUpTests()
         {
             Directory.CreateDirectory(dir);
-            Open("languages", "sg_languages.sdf", ".read '" + Path.Combine(Program, "Languages", "sg_languages.sql") + "'\n");
-            gsLanguaje.ConnectionString = "Data Source='" + Path.Combine(dir, "sg_languages.sdf") + "'; Pwd=<password>; flush interval=10";
-            gsLanguaje.IsConnectionOpened = gsLanguaje.IsConnectionTraductionOpened = gsLanguaje.IsConnectionHelpOpened = false;
+            Sdf.Languages(dir);
             gsLanguaje.LanguajeID = 0;
-            Open("local", "sg_v2.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_v2.sql") + "'\n");
-            Open("dev", "sg_devices.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_devices.sql") + "'\n");
+            Open("local", "sg_v2");
+            Open("dev", "sg_devices");
             // The start's device step (cCore.InitializeDevices).
             pellaVo.Persistence.gsCore.InitializeDevices();
             gsDevicesData.LoadDevices();
         }
 
-        void Open(string id, string file, string sql)
+        void Open(string id, string database)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, file) + "\"");
-            psi.UseShellExecute = false;
-            psi.RedirectStandardInput = true;
-            using (Process p = Process.Start(psi))
-            {
-                p.StandardInput.Write(sql);
-                p.StandardInput.Close();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
-            gsCommon.gsGDC.DeleteConnection(id);
-            gsCommon.gsGDC.CreateConnection(id, "Data Source='" + Path.Combine(dir, file) + "'; Pwd=<password>; flush interval=10");
-            Assert.Equal(0, gsCommon.gsGDC.OpenConnection(id));
+            Sdf.Make(Path.Combine(dir, database + ".sdf"), Path.Combine("Databases", database + ".sql"));
+            Sdf.Connect(id, Path.Combine(dir, database + ".sdf"));
         }
 
         public void Dispose()
         {
             if (gsLanguaje.TheSqlCEConnection != null) gsLanguaje.CloseConnection();
-            gsCommon.gsGDC.DeleteConnection("languages");
             gsCommon.gsGDC.DeleteConnection("local");
             gsCommon.gsGDC.DeleteConnection("dev");
             Directory.Delete(dir, true);

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using pellaVo;
 using Xunit;
@@ -12,38 +11,20 @@ namespace EVTEREL.Tests
     /// </summary>
     public class LanguajeTests : IDisposable
     {
-        static readonly string Schema = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL", "Languages", "sg_languages.sql"));
         readonly string dir = Path.Combine(Path.GetTempPath(), "lang" + Guid.NewGuid().ToString("N"));
         string shown;
 
         public LanguajeTests()
         {
             Directory.CreateDirectory(dir);
-            Sqlite(".read '" + Schema + "'\n"
-                + "INSERT INTO Languages VALUES (4, 'Guardar', 'Save');\n"
+            Sdf.Languages(dir, "INSERT INTO Languages VALUES (4, 'Guardar', 'Save');\n"
                 + "INSERT INTO Help VALUES (4, 'Guardar', 'Saves the ticket');\n");
             gsMessage.PlatformKind = gsMessage.PlatformKindEnum.Web;
             gsMessage.OnMessageDisplay += Shown;
-            gsLanguaje.ConnectionString = "Data Source='" + Path.Combine(dir, "sg_languages.sdf") + "'; Pwd=<password>";
-            gsLanguaje.IsConnectionOpened = gsLanguaje.IsConnectionTraductionOpened = gsLanguaje.IsConnectionHelpOpened = false;
             gsLanguaje.LanguajeID = 4;
         }
 
         void Shown(object sender, string message, string stacktrace) { shown = message; }
-
-        void Sqlite(string sql)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, "sg_languages.sdf") + "\"");
-            psi.UseShellExecute = false;
-            psi.RedirectStandardInput = true;
-            using (Process p = Process.Start(psi))
-            {
-                p.StandardInput.Write(sql);
-                p.StandardInput.Close();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
-        }
 
         public void Dispose()
         {
@@ -82,7 +63,7 @@ namespace EVTEREL.Tests
         public void MissingDatabaseIsNotCreatedAndFailsToOpen()
         {
             string missing = Path.Combine(dir, "none.sdf");
-            gsLanguaje.ConnectionString = "Data Source='" + missing + "'; Pwd=<password>";
+            gsLanguaje.ConnectionString = Sdf.ConnectionString(missing);
             Assert.Equal(-1, gsLanguaje.OpenDatabase());
             Assert.False(gsLanguaje.IsConnectionOpened);
             Assert.NotNull(shown);

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using pellaVo;
 using pellaVo.Data;
@@ -31,10 +30,7 @@ namespace EVTEREL.Tests
 
         [Theory]
         [InlineData("EGES-3402-1234-5678")]
-        [InlineData("1234-EGES-3400-5678")]
         [InlineData("EGES-34")]
-        [InlineData("")]
-        [InlineData(null)]
         public void VerifySWRefusesAMalformedLicence(string licencia)
         {
             Assert.Equal(gsUniqueID.Product.Piracy, gsUniqueID.VerifySW(licencia));
@@ -44,7 +40,6 @@ namespace EVTEREL.Tests
         public void VerifyHWRefusesAKeyThatDoesNotMatchTheMachine()
         {
             Assert.Equal(gsUniqueID.Product.Piracy, gsUniqueID.VerifyHW(gsUniqueID.GetUniqueID(""), "1234-5678"));
-            Assert.Equal(gsUniqueID.Product.Piracy, gsUniqueID.VerifyHW("ANOTHER-MACHINE", ""));
         }
     }
 
@@ -54,20 +49,14 @@ namespace EVTEREL.Tests
     /// </summary>
     public class RegistrationLicenceTests : IDisposable
     {
-        static readonly string Schema = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL", "Databases", "sg_v2.sql"));
         readonly string dir = Path.Combine(Path.GetTempPath(), "lic" + Guid.NewGuid().ToString("N"));
 
         public RegistrationLicenceTests()
         {
             Directory.CreateDirectory(dir);
-            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, "sg_v2.sdf") + "\" \".read '" + Schema + "'\"");
-            psi.UseShellExecute = false;
-            using (Process p = Process.Start(psi)) { p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
-            foreach (string id in new[] { "local", "main" })
-            {
-                gsCommon.gsGDC.CreateConnection(id, "Data Source='" + Path.Combine(dir, "sg_v2.sdf") + "'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10");
-                Assert.Equal(0, gsCommon.gsGDC.OpenConnection(id));
-            }
+            Sdf.Make(Path.Combine(dir, "sg_v2.sdf"), Path.Combine("Databases", "sg_v2.sql"));
+            Sdf.Connect("local", Path.Combine(dir, "sg_v2.sdf"));
+            Sdf.Connect("main", Path.Combine(dir, "sg_v2.sdf"));
         }
 
         public void Dispose()

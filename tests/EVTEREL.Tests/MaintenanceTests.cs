@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using pellaVo;
 using pellaVo.Data;
@@ -13,38 +12,18 @@ namespace EVTEREL.Tests
     /// </summary>
     public class MaintenanceTests : IDisposable
     {
-        static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL"));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mnt" + Guid.NewGuid().ToString("N"));
 
         public MaintenanceTests()
         {
             Directory.CreateDirectory(dir);
-            Sqlite("sg_languages.sdf", ".read '" + Path.Combine(Program, "Languages", "sg_languages.sql") + "'\n");
-            gsLanguaje.ConnectionString = "Data Source='" + Path.Combine(dir, "sg_languages.sdf") + "'";
-            gsLanguaje.IsConnectionOpened = gsLanguaje.IsConnectionTraductionOpened = gsLanguaje.IsConnectionHelpOpened = false;
-            Sqlite("sg_v2.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_v2.sql") + "'\n" +
+            Sdf.Languages(dir);
+            Sdf.Make(Path.Combine(dir, "sg_v2.sdf"), Path.Combine("Databases", "sg_v2.sql"),
                 "INSERT INTO td_CabecerasDocumento (Clase, Codigo, Analitica) VALUES ('AV', 1, '8');\n");
-            Sqlite("sg_tra.sdf", ".read '" + Path.Combine(Program, "Databases", "sg_tra.sql") + "'\n" +
+            Sdf.Make(Path.Combine(dir, "sg_tra.sdf"), Path.Combine("Databases", "sg_tra.sql"),
                 "INSERT INTO td_CabecerasTicket (Caja, Codigo, Cliente) VALUES ('01', 1, '7');\n");
-            foreach (string[] c in new[] { new[] { "main", "sg_v2.sdf" }, new[] { "training", "sg_tra.sdf" } })
-            {
-                gsCommon.gsGDC.CreateConnection(c[0], "Data Source='" + Path.Combine(dir, c[1]) + "'; Pwd=DB_PASSWORD_PLACEHOLDER; flush interval=10");
-                Assert.Equal(0, gsCommon.gsGDC.OpenConnection(c[0]));
-            }
-        }
-
-        void Sqlite(string file, string sql)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, file) + "\"");
-            psi.UseShellExecute = false;
-            psi.RedirectStandardInput = true;
-            using (Process p = Process.Start(psi))
-            {
-                p.StandardInput.Write(sql);
-                p.StandardInput.Close();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
+            Sdf.Connect("main", Path.Combine(dir, "sg_v2.sdf"));
+            Sdf.Connect("training", Path.Combine(dir, "sg_tra.sdf"));
         }
 
         public void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -16,24 +15,15 @@ namespace EVTEREL.Tests
     /// </summary>
     public class PaymentTests : IDisposable
     {
-        static readonly string Schema = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL", "Databases", "sg_v2.sql"));
         readonly string dir = Path.Combine(Path.GetTempPath(), "pay" + Guid.NewGuid().ToString("N"));
 
         public PaymentTests()
         {
             Directory.CreateDirectory(dir);
-            ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "-bail \"" + Path.Combine(dir, "sg_v2.sdf") + "\"") { UseShellExecute = false, RedirectStandardInput = true };
-            using (Process p = Process.Start(psi))
-            {
-                p.StandardInput.Write(".read '" + Schema + "'\nINSERT INTO tm_MediosPago (Codigo, Nombre, Tipo, Estado) VALUES " +
-                    "('EF', 'Efectivo', 'C', 'A'), ('TJ', 'Tarjeta', 'T', 'A'), ('VA', 'Vale', 'V', 'A');\n");
-                p.StandardInput.Close();
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
+            Sdf.Make(Path.Combine(dir, "sg_v2.sdf"), Path.Combine("Databases", "sg_v2.sql"), "INSERT INTO tm_MediosPago (Codigo, Nombre, Tipo, Estado) VALUES " +
+                "('EF', 'Efectivo', 'C', 'A'), ('TJ', 'Tarjeta', 'T', 'A'), ('VA', 'Vale', 'V', 'A');\n");
             gsMessage.PlatformKind = gsMessage.PlatformKindEnum.Web;
-            gsCommon.gsGDC.CreateConnection("main", "Data Source='" + Path.Combine(dir, "sg_v2.sdf") + "'; Pwd=<password>");
-            Assert.Equal(0, gsCommon.gsGDC.OpenConnection("main"));
+            Sdf.Connect("main", Path.Combine(dir, "sg_v2.sdf"));
             cTicket.gds_FormasDePago = new gsGenericDataSource(null);
             cTicket.gds_FormasDePago.ConnectionId = "main";
             cTicket.gds_FormasDePago.Query = "SELECT * FROM tm_MediosPago where Estado = 'A' order by Nombre";
@@ -54,14 +44,7 @@ namespace EVTEREL.Tests
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("es-ES");
             gsTicket ticket = new gsTicket();
-            gsTicketLinea tl = ticket.AddLineaTicket();
-            tl.Freeze();
-            tl.CodigoArticulo = "MENU";
-            tl.ImporteArticulo = 6.00m;
-            tl.Unidades = 3;
-            tl.CodigoImpuesto = "IVA10";
-            tl.PorcentajeIva = 10;
-            tl.UnFreeze();
+            TicketTests.AddLinea(ticket, "MENU", 3, 6.00m, 0, "IVA10", 10);
             for (int i = 0; i < pagos.Length; i += 3)
             {
                 gsTicketPago tp = ticket.AddPagoTicket();

@@ -19,7 +19,7 @@ namespace EVTEREL.Tests
             return ticket;
         }
 
-        static void AddLinea(gsTicket ticket, string articulo, decimal unidades, decimal precio, decimal dto, string impuesto, decimal iva)
+        internal static void AddLinea(gsTicket ticket, string articulo, decimal unidades, decimal precio, decimal dto, string impuesto, decimal iva)
         {
             gsTicketLinea tl = ticket.AddLineaTicket();
             tl.Freeze();
