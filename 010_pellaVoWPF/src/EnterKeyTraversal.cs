@@ -13,16 +13,6 @@ namespace pellaVo.WPF
                 DependencyProperty.RegisterAttached("IsEnabled", typeof(bool), typeof(EnterKeyTraversal),
                             new UIPropertyMetadata(false, IsEnabledChanged));
 
-        public static void SetIsEnabled(DependencyObject d, bool value)
-        {
-            d.SetValue(IsEnabledProperty, value);
-        }
-
-        public static bool GetIsEnabled(DependencyObject d)
-        {
-            return (bool)d.GetValue(IsEnabledProperty);
-        }
-
         private static void IsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             UIElement element = d as UIElement;

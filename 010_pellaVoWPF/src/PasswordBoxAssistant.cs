@@ -21,11 +21,6 @@ namespace pellaVo.WPF
                 DependencyProperty.RegisterAttached("UpdatingPassword", typeof(bool), typeof(PasswordBoxAssistant),
                             new PropertyMetadata(false));
 
-        public static string GetBoundPassword(DependencyObject d)
-        {
-            return (string)d.GetValue(BoundPassword);
-        }
-
         public static void SetBoundPassword(DependencyObject d, string value)
         {
             d.SetValue(BoundPassword, value);
@@ -34,11 +29,6 @@ namespace pellaVo.WPF
         public static bool GetBindPassword(DependencyObject d)
         {
             return (bool)d.GetValue(BindPassword);
-        }
-
-        public static void SetBindPassword(DependencyObject d, bool value)
-        {
-            d.SetValue(BindPassword, value);
         }
 
         private static void BoundPasswordChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

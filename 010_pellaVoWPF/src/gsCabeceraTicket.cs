@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Media.Imaging;
 using System.Windows.Input;
-using System.IO;
 using pellaVo.Persistence;
 
 namespace pellaVo.WPF
@@ -164,10 +162,6 @@ namespace pellaVo.WPF
             }
         }
 
-        public void CreateComponent()
-        {
-        }
-
         /// <summary>
         /// Muestra el importe del ticket anterior tras un cobro rápido, hasta el próximo cambio del ticket
         /// </summary>
@@ -189,11 +183,7 @@ namespace pellaVo.WPF
                 {
                     if (_Foto != cabecera.UsuarioCreacion_Foto)
                     {
-                        BitmapImage foto = new BitmapImage();
-                        foto.BeginInit();
-                        foto.StreamSource = new MemoryStream(cabecera.UsuarioCreacion_Foto);
-                        foto.EndInit();
-                        _ContentImagenUsuario.Source = foto.Clone();
+                        _ContentImagenUsuario.Source = gsResourceManager.getBitmapImageByBytes(cabecera.UsuarioCreacion_Foto);
                         _Foto = cabecera.UsuarioCreacion_Foto;
                     }
                 }

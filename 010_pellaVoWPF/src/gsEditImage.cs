@@ -86,12 +86,7 @@ namespace pellaVo.WPF
             }
             try
             {
-                BitmapImage image = new BitmapImage();
-                image.BeginInit();
-                image.CacheOption = BitmapCacheOption.OnLoad;
-                image.StreamSource = new MemoryStream(data);
-                image.EndInit();
-                _ContentImage.Source = image;
+                _ContentImage.Source = gsResourceManager.getBitmapImageByBytes(data);
             }
             catch
             {
@@ -132,10 +127,7 @@ namespace pellaVo.WPF
         /// </summary>
         private static byte[] BlackWhite(byte[] data)
         {
-            BitmapImage image = new BitmapImage();
-            image.BeginInit();
-            image.StreamSource = new MemoryStream(data);
-            image.EndInit();
+            BitmapImage image = gsResourceManager.getBitmapImageByBytes(data);
             PngBitmapEncoder encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(new FormatConvertedBitmap(image, System.Windows.Media.PixelFormats.BlackWhite, null, 0)));
             using (MemoryStream ms = new MemoryStream())

@@ -1,10 +1,8 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Media.Imaging;
 using pellaVo.Persistence;
 
 namespace pellaVo.WPF
@@ -38,8 +36,8 @@ namespace pellaVo.WPF
             base.EndInit();
             if (ComponentInitialized)
             {
-                SetupGrid(_ContentCategorias, 6, 1, gsEnum.gsGridViewScrollerBarModeEnum.LitleH);
-                SetupGrid(_ContentImagenes, 6, 3, gsEnum.gsGridViewScrollerBarModeEnum.FullNormal);
+                SetupGrid(_ContentCategorias, this, WindowOwner, 6, 1, gsEnum.gsGridViewScrollerBarModeEnum.LitleH);
+                SetupGrid(_ContentImagenes, this, WindowOwner, 6, 3, gsEnum.gsGridViewScrollerBarModeEnum.FullNormal);
                 _ContentCategorias.OnButtonsGridItemClick += new gsEditGridView.ButtonsGridItemClick(_ContentCategorias_OnButtonsGridItemClick);
                 _ContentImagenes.OnButtonsGridItemClick += new gsEditGridView.ButtonsGridItemClick(_ContentImagenes_OnButtonsGridItemClick);
                 if (FrameOwner != null)
@@ -51,7 +49,11 @@ namespace pellaVo.WPF
             }
         }
 
-        private void SetupGrid(gsEditGridView grid, int cols, int rows, gsEnum.gsGridViewScrollerBarModeEnum scroller)
+        /// <summary>
+        /// Rejilla de botones de selección única de los paneles de la ficha de imágenes (también
+        /// gsPanelColors y gsPanelDirectoryDocument).
+        /// </summary>
+        internal static void SetupGrid(gsEditGridView grid, Canvas parent, Window owner, int cols, int rows, gsEnum.gsGridViewScrollerBarModeEnum scroller)
         {
             grid.BeginInit();
             grid.Caption = "";
@@ -60,8 +62,8 @@ namespace pellaVo.WPF
             grid.GridRows = rows;
             grid.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
             grid.GridScrollerBarMode = scroller;
-            grid.Parent = this;
-            grid.ParentWindow = WindowOwner;
+            grid.Parent = parent;
+            grid.ParentWindow = owner;
             grid.EndInit();
         }
 
@@ -141,7 +143,7 @@ namespace pellaVo.WPF
                 item.ItemText = row.Field<string>("nombre");
                 item.ItemOrder = orden++;
                 item.Row = row;
-                item.ItemImage.Source = ToImage(row.Field<byte[]>("imagen"));
+                item.ItemImage.Source = gsResourceManager.getBitmapImageByBytes(row.Field<byte[]>("imagen"));
                 item.EndInit();
                 _ContentImagenes.AddItem(item);
             }
@@ -153,20 +155,9 @@ namespace pellaVo.WPF
             currentImage = ((gsGridViewItem)sender).Row.Field<byte[]>("imagen");
         }
 
-        private static ImageSource ToImage(byte[] data)
-        {
-            BitmapImage image = new BitmapImage();
-            image.BeginInit();
-            image.CacheOption = BitmapCacheOption.OnLoad;
-            image.StreamSource = new MemoryStream(data);
-            image.EndInit();
-            image.Freeze();
-            return image;
-        }
-
         public ImageSource GetCurrentImage()
         {
-            return currentImage == null ? null : ToImage(currentImage);
+            return currentImage == null ? null : gsResourceManager.getBitmapImageByBytes(currentImage);
         }
 
         public byte[] GetCurrentImageBuffer()

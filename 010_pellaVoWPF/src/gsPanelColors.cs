@@ -37,17 +37,8 @@ namespace pellaVo.WPF
             base.EndInit();
             if (ComponentInitialized)
             {
-                _ContentColors.BeginInit();
-                _ContentColors.Caption = "";
-                _ContentColors.GridItemsType = "Button";
-                _ContentColors.GridCols = 8;
-                _ContentColors.GridRows = 3;
-                _ContentColors.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
-                _ContentColors.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.None;
-                _ContentColors.Parent = this;
-                _ContentColors.ParentWindow = WindowOwner;
+                gsPanelCatalog.SetupGrid(_ContentColors, this, WindowOwner, 8, 3, gsEnum.gsGridViewScrollerBarModeEnum.None);
                 _ContentColors.OnButtonsGridItemClick += new gsEditGridView.ButtonsGridItemClick(_ContentColors_OnButtonsGridItemClick);
-                _ContentColors.EndInit();
                 _ContentColors.Freeze();
                 for (int i = 0; i < Paleta.Length; i++)
                 {

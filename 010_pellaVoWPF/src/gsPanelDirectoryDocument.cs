@@ -62,17 +62,8 @@ namespace pellaVo.WPF
                 _ContentDirectory.FontSize = 14;
                 Children.Add(_ContentDirectory);
 
-                _ContentFiles.BeginInit();
-                _ContentFiles.Caption = "";
-                _ContentFiles.GridItemsType = "Button";
-                _ContentFiles.GridCols = 6;
-                _ContentFiles.GridRows = 3;
-                _ContentFiles.ButtonsGridMode = gsEnum.ButtonsGridModeEnum.SelectionONE;
-                _ContentFiles.GridScrollerBarMode = gsEnum.gsGridViewScrollerBarModeEnum.FullNormal;
-                _ContentFiles.Parent = this;
-                _ContentFiles.ParentWindow = WindowOwner;
+                gsPanelCatalog.SetupGrid(_ContentFiles, this, WindowOwner, 6, 3, gsEnum.gsGridViewScrollerBarModeEnum.FullNormal);
                 _ContentFiles.OnButtonsGridItemClick += new gsEditGridView.ButtonsGridItemClick(_ContentFiles_OnButtonsGridItemClick);
-                _ContentFiles.EndInit();
 
                 if (FrameOwner != null)
                 {

@@ -74,7 +74,7 @@ namespace pellaVo.WPF
             }
         }
 
-        private static BitmapImage getBitmapImageByBytes(byte[] data)
+        internal static BitmapImage getBitmapImageByBytes(byte[] data)
         {
             BitmapImage image = new BitmapImage();
             image.BeginInit();

@@ -39,26 +39,6 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// These overrides only forward to the base class under the same initialization guard.
-        /// </summary>
-        protected override void InitializeLayout()
-        {
-            if (ComponentInitialized)
-            {
-                base.InitializeLayout();
-                
-            }
-        }
-
-        protected override void InitializeStyle()
-        {
-            if (ComponentInitialized)
-            {
-                base.InitializeStyle();
-            }
-        }
-
-        /// <summary>
         /// Both tests open the scanner test card: a serial scanner is read through the port, a
         /// keyboard scanner types into its text field.
         /// </summary>

@@ -37,26 +37,5 @@ namespace pellaVo.WPF
             else 
                 TheDevice = new gsDeviceVFD();
         }
-
-        /// <summary>
-        /// These overrides only forward to the base class under the same initialization guard.
-        /// </summary>
-        protected override void InitializeLayout()
-        {
-            if (ComponentInitialized)
-            {
-                base.InitializeLayout();
-                
-            }
-        }
-
-        protected override void InitializeStyle()
-        {
-            if (ComponentInitialized)
-            {
-                base.InitializeStyle();
-            }
-        }
-        
     }
 }
