@@ -2,8 +2,9 @@
    the program reads and writes, at cTargetDatabaseVersion.DesiredDatabaseVersion. The build makes the .sdf from
    this script with sqlite3; the resource MASTERV2 is this same file, run batch by batch (one per GO line) on a
    central SQL Server, so the script keeps to SQL both accept and has no line comments. The rows are those the
-   program needs at first start: the version, the ADMIN user (no password until one is set) and the company
-   row that the company data page edits. cUserPermissions.CheckPermissionTable fills the permissions itself. */
+   program needs at first start: the version, the ADMIN user (initial password 1234, which cCambiarPasswordAdmin
+   changes) and the company row that the company data page edits. cUserPermissions.CheckPermissionTable fills the
+   permissions itself. */
 CREATE TABLE _DBVERSION (Version nvarchar(20));
 GO
 INSERT INTO _DBVERSION (Version) VALUES ('2.5.302');
@@ -18,19 +19,19 @@ CREATE TABLE t0_Dispositivos (device_kind nvarchar(20) NOT NULL, device_kind_cod
 GO
 CREATE TABLE t0_Diferenciaciones (Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), PosCodigo int, PosCodBarra int, CONSTRAINT PK_t0_Diferenciaciones PRIMARY KEY (Codigo));
 GO
-CREATE TABLE t0_DiferenciacionesValores (Codigo nvarchar(20) NOT NULL, Codigo_Diferenciacion nvarchar(20) NOT NULL, Nombre nvarchar(60), Extender_Articulo nvarchar(2), Extender_CodBarras nvarchar(2), CONSTRAINT PK_t0_DiferenciacionesValores PRIMARY KEY (Codigo_Diferenciacion, Codigo));
+CREATE TABLE t0_DiferenciacionesValores (Codigo_Diferenciacion nvarchar(20) NOT NULL, Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), Extender_Articulo nvarchar(2), Extender_CodBarras nvarchar(2), CONSTRAINT PK_t0_DiferenciacionesValores PRIMARY KEY (Codigo_Diferenciacion, Codigo));
 GO
 CREATE TABLE t0_Modificadores (Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_t0_Modificadores PRIMARY KEY (Codigo));
 GO
-CREATE TABLE t0_ModificadoresValores (Codigo nvarchar(20) NOT NULL, Codigo_Modificador nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_t0_ModificadoresValores PRIMARY KEY (Codigo_Modificador, Codigo));
+CREATE TABLE t0_ModificadoresValores (Codigo_Modificador nvarchar(20) NOT NULL, Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_t0_ModificadoresValores PRIMARY KEY (Codigo_Modificador, Codigo));
 GO
 CREATE TABLE t0_Packs (Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_t0_Packs PRIMARY KEY (Codigo));
 GO
-CREATE TABLE t0_PacksValores (Codigo nvarchar(20) NOT NULL, Codigo_Pack nvarchar(20) NOT NULL, Nombre nvarchar(60), Orden int, CONSTRAINT PK_t0_PacksValores PRIMARY KEY (Codigo_Pack, Codigo));
+CREATE TABLE t0_PacksValores (Codigo_Pack nvarchar(20) NOT NULL, Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), Orden int, CONSTRAINT PK_t0_PacksValores PRIMARY KEY (Codigo_Pack, Codigo));
 GO
 CREATE TABLE t0_Propiedades (Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_t0_Propiedades PRIMARY KEY (Codigo));
 GO
-CREATE TABLE t0_PropiedadesValores (Codigo nvarchar(20) NOT NULL, Codigo_Propiedad nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_t0_PropiedadesValores PRIMARY KEY (Codigo_Propiedad, Codigo));
+CREATE TABLE t0_PropiedadesValores (Codigo_Propiedad nvarchar(20) NOT NULL, Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_t0_PropiedadesValores PRIMARY KEY (Codigo_Propiedad, Codigo));
 GO
 CREATE TABLE tm_ArticulosDiferenciaciones (Codigo_Articulo nvarchar(20) NOT NULL, Codigo_Diferenciacion nvarchar(20) NOT NULL, Valor_Diferenciacion nvarchar(20), CONSTRAINT PK_tm_ArticulosDiferenciaciones PRIMARY KEY (Codigo_Articulo, Codigo_Diferenciacion));
 GO
@@ -64,7 +65,7 @@ CREATE TABLE tm_TarifasArticulos (Codigo_Tarifa nvarchar(20) NOT NULL, Codigo_Ar
 GO
 CREATE TABLE ts_Usuarios (Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), Direccion nvarchar(60), Poblacion nvarchar(60), CPostal nvarchar(5), Provincia nvarchar(30), Telefono nvarchar(20), Password nvarchar(100), Estado nvarchar(1), TipoAcceso nvarchar(1), Imagen image, CodigoTarjeta nvarchar(50), CONSTRAINT PK_ts_Usuarios PRIMARY KEY (Codigo));
 GO
-INSERT INTO ts_Usuarios (Codigo, Nombre, Estado, TipoAcceso) VALUES ('ADMIN', 'ADMIN', 'A', 'N');
+INSERT INTO ts_Usuarios (Codigo, Nombre, Password, Estado, TipoAcceso) VALUES ('ADMIN', 'ADMIN', '1234', 'A', 'N');
 GO
 CREATE TABLE ts_Permisos (Codigo nvarchar(20) NOT NULL, Nombre nvarchar(60), CONSTRAINT PK_ts_Permisos PRIMARY KEY (Codigo));
 GO

@@ -24,7 +24,7 @@ namespace EVTEREL.Tests
             Directory.CreateDirectory(dir);
             Sdf.Make(Path.Combine(dir, "sg_v2.sdf"), Path.Combine("Databases", "sg_v2.sql"),
                 "INSERT INTO t0_Modificadores VALUES ('1', 'Punto'), ('2', 'Salsa');\n" +
-                "INSERT INTO t0_ModificadoresValores VALUES ('1', '1', 'Poco hecho'), ('2', '1', 'Hecho'), ('1', '2', 'Alioli');\n");
+                "INSERT INTO t0_ModificadoresValores (Codigo, Codigo_Modificador, Nombre) VALUES ('1', '1', 'Poco hecho'), ('2', '1', 'Hecho'), ('1', '2', 'Alioli');\n");
             Sdf.Connect("main", Path.Combine(dir, "sg_v2.sdf"));
         }
 

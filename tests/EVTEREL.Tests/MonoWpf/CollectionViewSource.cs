@@ -1,8 +1,9 @@
-// Stands in, for the test runs under Mono only (Mono has no WPF), for three types of WPF's PresentationFramework:
+// Stands in, for the test runs under Mono only (Mono has no WPF), for four types of WPF's PresentationFramework:
 // CollectionViewSource, the view over a DataTable that gsAbstractBinding keeps its current row in, with WPF's
-// currency rules; and Window and ScrollViewer, only so that classes holding a window or page field (gsAbstractMessage,
-// cCore) can be loaded by methods that name them (gsConfigData.SetConfig, gsGenericDataSource, the licence tests):
-// no window or page is made or shown.
+// currency rules; Window and ScrollViewer, only so that classes holding a window or page field (gsAbstractMessage,
+// cCore) can be loaded by methods that name them (gsConfigData.SetConfig, gsGenericDataSource, the licence tests);
+// and Application, whose current instance has no main window, for the data sources that name it as their owner
+// (cTicket, zTicket, cCore.InitializeRegion): no window or page is made or shown.
 // Copied beside the tests; on Windows the real PresentationFramework is used.
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -16,6 +17,13 @@ namespace System.Windows
 {
     public class Window
     {
+    }
+
+    public class Application
+    {
+        public static Application Current { get; } = new Application();
+
+        public Window MainWindow { get; set; }
     }
 }
 
