@@ -124,6 +124,7 @@ namespace EVTEREL.Tests
         [Fact]
         public void TicketSavedAsTheSaleSavesItIsReadBackFromTheTicketHistory()
         {
+            Sdf.Sqlite(Path.Combine(dir, "Databases", "sg_v2.sdf"), "INSERT INTO t0_ModificadoresValores (Codigo_Modificador, Codigo, Nombre) VALUES ('PUNTO', 'POCO', 'Poco hecho'), ('PUNTO', 'HECHO', 'Muy hecho');\n");
             Assert.True(InitializeDatabase(true));
             DateTime cobro = new DateTime(2024, 5, 1, 10, 5, 30);
 
@@ -131,6 +132,7 @@ namespace EVTEREL.Tests
             gsGenericDataSource lineas = Source("SELECT * FROM td_LineasTicket where CodigoCaja = '01' and CodigoTicket = 7", true);
             gsGenericDataSource impuestos = Source("SELECT * FROM td_ImpuestosTicket where CodigoCaja = '01' and CodigoTicket = 7", true);
             gsGenericDataSource cobros = Source("SELECT * FROM td_CobrosTicket where CodigoCaja = '01' and CodigoTicket = 7", true);
+            gsGenericDataSource modificadores = Source("SELECT * FROM td_LineasTicketModificadores where CodigoCaja = '01' and CodigoTicket = 7 order by CodigoLinea", true);
 
             Assert.Null(Rows(cabeceras).Rows.Find(new object[] { "01", 7m }));
             Add(cabeceras, "Caja", "01", "Codigo", 7m, "CodigoFiscal", 7m, "FechaCreacion", cobro.AddMinutes(-5), "FechaCobro", cobro,
@@ -143,7 +145,8 @@ namespace EVTEREL.Tests
                 "ImporteCuota", 2.10m, "ImporteRecargo", 0m);
             Add(cobros, "CodigoCaja", "01", "CodigoTicket", 7m, "LineaCobro", 0m, "FechaCreacion", cobro, "MedioPago", "EF",
                 "Importe", 12.10m, "TotalRecibido", 20m, "Estado", "A", "CajaCobro", "01", "CajaParte", DBNull.Value, "CodigoParte", DBNull.Value);
-            foreach (gsGenericDataSource source in new[] { cabeceras, lineas, impuestos, cobros })
+            Add(modificadores, "CodigoCaja", "01", "CodigoTicket", 7m, "CodigoLinea", 0m, "Modificador", "PUNTO", "ModificadorValor", "HECHO");
+            foreach (gsGenericDataSource source in new[] { cabeceras, lineas, impuestos, cobros, modificadores })
             {
                 source.CloseDataConnection();
                 source.Destroy();
@@ -168,6 +171,14 @@ namespace EVTEREL.Tests
             DataRow cobroLeido = Assert.Single(Rows(Source("SELECT * FROM td_CobrosTicket where CodigoCaja = '01' and CodigoTicket = 7 order by LineaCobro", true)).Rows.Cast<DataRow>());
             Assert.Equal("EF", (string)cobroLeido["MedioPago"]);
             Assert.Equal(20m, (decimal)cobroLeido["TotalRecibido"]);
+
+            // The line's modifiers, named as zTicket.FillSpecialValues names them: found by (modifier, value) in the
+            // lookup table that cTicket.CreateDatabaseConnections loads at login.
+            DataRow modificadorLeido = Assert.Single(Rows(Source("SELECT * FROM td_LineasTicketModificadores where CodigoCaja = '01' and CodigoTicket = 7 order by CodigoLinea", true)).Select("CodigoLinea = 0"));
+            cTicket.CreateDatabaseConnections();
+            DataRow valor = Rows(cTicket.gds_Modificadores).Rows.Find(new object[2] { modificadorLeido["Modificador"], modificadorLeido["ModificadorValor"] });
+            cTicket.CloseDatabaseConnections();
+            Assert.Equal("Muy hecho", (string)valor["Nombre"]);
             Assert.Null(shown);
         }
 
