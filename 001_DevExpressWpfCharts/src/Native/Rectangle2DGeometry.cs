@@ -520,9 +520,9 @@ namespace DevExpress.Wpf.Charts.Native {
 				return Rect.Empty;
 			double left, right;
 			{
-				Point leftPoint = domain.GetDiagramPoint(argument - FullWidth / 2.0, 0.0, false);
+				Point leftPoint = domain.GetDiagramPoint(argument - barWidth / 2.0, 0.0, false);
 				left = MathUtils.StrongRound(leftPoint.X + 0.5);
-				double rightPoint = domain.GetDiagramPoint(argument + FullWidth / 2.0, 0.0, false).X;
+				double rightPoint = domain.GetDiagramPoint(argument + barWidth / 2.0, 0.0, false).X;
 				right = MathUtils.StrongRound(rightPoint + 0.5);
 			}
 			Point loc = new Point(left + fixedOffset, CalcYOffset(domain, argument, lowValue));
