@@ -13,9 +13,10 @@ namespace pellaVo
             gsDateTime.SYSTEMTIME sm = new SYSTEMTIME(dt.ToUniversalTime());
             try
             {
-                SetSystemTime(ref sm);
+                if (!SetSystemTime(ref sm))
+                    throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
             }
-            catch { }
+            catch (Exception e) { gsMessage.Show(e.Message, e.StackTrace); }
         }
 
         [StructLayout(LayoutKind.Sequential)]
