@@ -368,7 +368,7 @@ namespace pellaVo
             switch (_PortStopBits)
             {
                 case SerialPortStopBitsEnum.sb_0:
-                    return StopBits.None;
+                    return StopBits.One;
                 case SerialPortStopBitsEnum.sb_1:
                     return StopBits.One;
                 case SerialPortStopBitsEnum.sb_15:
@@ -376,7 +376,7 @@ namespace pellaVo
                 case SerialPortStopBitsEnum.sb_2:
                     return StopBits.Two;
                 default:
-                    return StopBits.None;
+                    return StopBits.One;
             }
         }
 
