@@ -13,6 +13,8 @@ namespace pellaVo
         //crea un icono a partir de una imagen.
         [DllImport("user32.dll", EntryPoint = "CreateIconIndirect")]
         private static extern IntPtr CreateIconIndirect(IntPtr iconInfo);
+        [DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteObject(IntPtr hObject);
         /// <summary>
         /// Mirrors the Win32 ICONINFO layout field by field. CreateIconIndirect reads it through a
         /// raw pointer, so the field order and types must not change.
@@ -1171,7 +1173,7 @@ namespace pellaVo
                     }
                     else
                     {
-                        cir2 = new Rectangle(0, (k_ancho - k_alto) / 2, k_alto, k_alto);
+                        cir2 = new Rectangle((k_ancho - k_alto) / 2, 0, k_alto, k_alto);
                     }
                     cir2.X = cir2.X + 20;
                     cir2.Y = cir2.Y + 20;
@@ -1206,7 +1208,7 @@ namespace pellaVo
                     }
                     else
                     {
-                        cir = new Rectangle(0, (k_ancho - k_alto) / 2, k_alto, k_alto);
+                        cir = new Rectangle((k_ancho - k_alto) / 2, 0, k_alto, k_alto);
                     }
                     cir.X = cir.X + 20;
                     cir.Y = cir.Y + 20;
@@ -1242,6 +1244,8 @@ namespace pellaVo
             // why the struct is passed right away and not stored.
             IntPtr ptrIconInfo = new IntPtr(&iInfo);
             IntPtr iHandle = CreateIconIndirect(ptrIconInfo);
+            DeleteObject(iInfo.hbmMask);
+            DeleteObject(iInfo.hbmColor);
             return new Cursor(iHandle);
 
         } // CreateCursor()
