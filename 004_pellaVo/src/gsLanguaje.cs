@@ -419,8 +419,8 @@ namespace pellaVo
 
                 case gsEnum.GenericDataConnectionKind.Express:
                 case gsEnum.GenericDataConnectionKind.Server:
-                    TheSqlConnection.Close();
-                    TheSqlConnection.Dispose();
+                    TheSqlExpressConnection.Close();
+                    TheSqlExpressConnection.Dispose();
                     return 0;
 
                 default:
