@@ -441,12 +441,13 @@ namespace pellaVo.Abstract
         public void RemoveCurrent()
         {
             try {
-                // Any failure, such as having no current row, is swallowed, and then no refresh
-                // happens.
+                // Having no current row is ignored, and then no refresh happens; a failure to save
+                // the removal is shown.
                 TheDataTable.Rows.RemoveAt((DataSource as CollectionViewSource).View.CurrentPosition);
                 MustRefreshData();
             }
-            catch { }
+            catch (IndexOutOfRangeException) { }
+            catch (Exception e) { gsMessage.Show(e.Message, e.StackTrace); }
         }
         /// <summary>
         /// Eliminar la fila a través de programación
