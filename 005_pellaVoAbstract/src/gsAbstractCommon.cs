@@ -37,14 +37,14 @@ namespace pellaVo.Abstract
             catch { }
         }
         /// <summary>
-        /// Removes the children from index numero onward. If fewer than numero + 9999 children are
-        /// present, RemoveRange throws and the exception is swallowed, so nothing is removed.
+        /// Removes the children from index numero onward. If numero is out of range, RemoveRange
+        /// throws and the exception is swallowed, so nothing is removed.
         /// </summary>
         public static void ClearCanvas(Object theCanvas, int numero)
         {
             try
             {
-                ((Canvas)theCanvas).Children.RemoveRange(numero, 9999);
+                ((Canvas)theCanvas).Children.RemoveRange(numero, ((Canvas)theCanvas).Children.Count - numero);
             }
             catch { }
         }
