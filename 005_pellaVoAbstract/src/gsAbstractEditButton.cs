@@ -107,7 +107,11 @@ namespace pellaVo.Abstract
         {
             base.OtherPropertiesChanged();
             if (gsEB!=null)
+            {
                 gsEB.IsEnabled = this.Enabled;
+                gsEB.OnlyRead = this.OnlyRead;
+                gsEB.Visible = this.Visible;
+            }
         }
 
 
