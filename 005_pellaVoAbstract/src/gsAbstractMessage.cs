@@ -62,6 +62,7 @@ namespace pellaVo.Abstract
         public gsAbstractMessage(Object _TheCallerForm, int msgWidth, int msgHeight, gsMessage.MensajeKind fMK)
         {
             TheMensaje = new pellaVo.WPF.gsWindowMessage(_TheCallerForm, msgWidth, msgHeight, fMK); 
+            kind = fMK;
         }
 
         /// <summary>
