@@ -989,8 +989,7 @@ namespace pellaVo.Data
 		protected gsSubscriptorSource SubscriptorAddSource(gsSubscriptor subscriptor, string datasourceid, string subscriptorid, object subscriptororigin)
 		{
 			gsGenericDataSource source = GetDataSourceFindById(datasourceid);
-			gsSubscriptorSource subscriptorsource = new gsSubscriptorSource();
-			subscriptor.AddSource(subscriptorid, subscriptororigin);
+			gsSubscriptorSource subscriptorsource = subscriptor.AddSource(subscriptorid, subscriptororigin);
 			return subscriptorsource;
 		}
 
