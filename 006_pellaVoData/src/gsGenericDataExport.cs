@@ -257,8 +257,8 @@ namespace pellaVo.Data
             {
                 currentColumn = 0;
 
-                // Only String, Int32 and Decimal columns produce cells; any other non-binary type
-                // gets a header but no data, so later values shift left under the wrong captions.
+                // String, Int32 and Decimal columns are typed explicitly; any other non-binary type
+                // is written as its raw value so every value stays under its caption.
                 for (int j = 0; j < dataTable.BindingSource.FieldCount; j++)
                 {
                     string formatName = dataTable.BindingSource.TheDataTable.Columns[j].DataType.Name;
@@ -296,6 +296,13 @@ namespace pellaVo.Data
                             currentColumn++;
                             break;
 
+                        default:
+                            if (formatName != "Byte[]")
+                            {
+                                newSheet.Cells[currentRow, currentColumn] = new Cell(dataTable.BindingSource.Current.Field<object>(j));
+                                currentColumn++;
+                            }
+                            break;
                     }
                 }
                 currentRow++;
@@ -390,6 +397,13 @@ namespace pellaVo.Data
                             currentColumn++;
                             break;
 
+                        default:
+                            if (formatName != "Byte[]")
+                            {
+                                newSheet.Cells[currentRow, currentColumn] = new Cell(row.Field<object>(j));
+                                currentColumn++;
+                            }
+                            break;
                     }
                 }
 
