@@ -593,6 +593,9 @@ namespace pellaVo.Data
                         {
                             log.Add(gsLanguaje.GetLanguajeString("Fallo al asignar valores a los campos en el registro") + " " + cadena + ". " + gsLanguaje.GetLanguajeString("Error") + ": " + e.Message);
                             results = -1;
+                            if (dr.RowState != DataRowState.Detached)
+                                dr.CancelEdit();
+                            continue;
                         }
 
                         try
