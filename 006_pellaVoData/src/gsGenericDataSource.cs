@@ -611,8 +611,9 @@ namespace pellaVo.Data
            {
                if (theField.IsUnbound)
                {
-                   theField.UnboundInfo.FindValue = rowchanged.Field<string>(theField.UnboundInfo.OriginField);
-                   rowchanged.SetField(theField.FieldName, (string)theField.UnboundInfo.ResultValue);
+                   object originValue = rowchanged.Field<object>(theField.UnboundInfo.OriginField);
+                   theField.UnboundInfo.FindValue = originValue == null ? null : Convert.ToString(originValue);
+                   rowchanged.SetField(theField.FieldName, theField.UnboundInfo.ResultValue);
                }
            }
 
