@@ -422,7 +422,7 @@ namespace pellaVo.Data
         }
 
         /// <summary>
-        /// Update errors are swallowed; failed changes remain pending.
+        /// Update errors are logged and rethrown; failed changes remain pending.
         /// </summary>
         public void EndUpdate()
         {
@@ -431,8 +431,10 @@ namespace pellaVo.Data
             {
                 this.TheDataAdapter.Update(this.TheDataTable);
             }
-            catch
+            catch (Exception ex)
             {
+                gsLog.AppendLog(gsMessage.MensajeKind.Error, ex.Message, ex.StackTrace);
+                throw;
             }
 
         }
