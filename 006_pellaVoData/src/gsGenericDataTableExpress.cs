@@ -179,6 +179,10 @@ namespace pellaVo.Data
                     this.TheDataAdapter = new SqlDataAdapter(Query, DataConnection.TheSqlExpressConnection);
                     cmdBldr = new SqlCommandBuilder(this.TheDataAdapter);
                     this.BeforeFillDataTable();
+                    if (!IsReadOnly)
+                    {
+                        TheDataAdapter.FillSchema(TheDataTable, SchemaType.Mapped);
+                    }
                     if ((primaryKey.Count > 0))
                     {
                         for (int i = 0; i < primaryKey.Count; i++)
@@ -188,10 +192,6 @@ namespace pellaVo.Data
                         }
 
                         TheDataTable.PrimaryKey = DBKeys;
-                    }
-                    if (!IsReadOnly)
-                    {
-                        TheDataAdapter.FillSchema(TheDataTable, SchemaType.Mapped);
                     }
 
                     this.AfterFillDataTable();
@@ -211,15 +211,6 @@ namespace pellaVo.Data
                     cmdBldr = new SqlCommandBuilder(this.TheDataAdapter);
 
                     this.BeforeFillDataTable();
-                    if ((primaryKey.Count > 0))
-                    {
-                        for (int i = 0; i < primaryKey.Count; i++)
-                        {
-                            DBKeys[i] = TheDataTable.Columns[primaryKey[i]];
-                        }
-
-                        TheDataTable.PrimaryKey = DBKeys;
-                    }
                     try
                     {
                         if (!IsReadOnly)
@@ -233,6 +224,15 @@ namespace pellaVo.Data
                         gsLog.AppendLog(gsMessage.MensajeKind.Error, ex.Message, ex.StackTrace);
                     }
                     TheDataAdapter.Fill(TheDataTable);
+                    if ((primaryKey.Count > 0))
+                    {
+                        for (int i = 0; i < primaryKey.Count; i++)
+                        {
+                            DBKeys[i] = TheDataTable.Columns[primaryKey[i]];
+                        }
+
+                        TheDataTable.PrimaryKey = DBKeys;
+                    }
                     this.AfterFillDataTable();
                 }
 
