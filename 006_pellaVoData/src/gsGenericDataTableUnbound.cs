@@ -181,6 +181,7 @@ namespace pellaVo.Data
                 // Handlers are attached only after filling, and removed first on reload, so each
                 // is attached once.
                 this.TheDataTable.RowDeleted += new DataRowChangeEventHandler(this.TheDataTable_RowDeleted);
+                this.TheDataTable.RowChanged -= new DataRowChangeEventHandler(this.TheDataTable_RowChanged);
                 this.TheDataTable.RowChanged += new DataRowChangeEventHandler(this.TheDataTable_RowChanged);
                 this.TheDataTable.TableNewRow += new DataTableNewRowEventHandler(this.TheDataTable_TableNewRow);
                 this.TheDataTable.EndLoadData();
