@@ -122,7 +122,7 @@ namespace pellaVo.Persistence
             return this.documentoLineas;
         }
         /// <summary>
-        /// A missing number does nothing. Removing a line does not itself recalculate the totals.
+        /// A missing number does nothing. Removing a line recalculates the totals unless the document is frozen.
         /// </summary>
         public void DeleteLineaDocumento(int linea)
         {
@@ -131,6 +131,7 @@ namespace pellaVo.Persistence
             {
                 this.documentoLineas.Remove(remigsDocumentoLinea);
                 SortLineasDocumento();
+                gsTL_DocumentoLineaRecordChanged(this);
             }
         }
         public void ModifyLineaDocumento()
@@ -364,9 +365,9 @@ namespace pellaVo.Persistence
             foreach (gsDocumentoImpuesto impu in this.documentoImpuestos)
             {
                 Total = Total + impu.Base_Imponible + impu.Cuota;
-                // The surcharge field is added into Impuestos as stored, but it is not added into
+                // The surcharge field holds a rate, so it is added into neither Impuestos nor
                 // Total.
-                this.documentoCabecera.Impuestos = this.documentoCabecera.Impuestos + impu.Cuota + impu.Recargo;
+                this.documentoCabecera.Impuestos = this.documentoCabecera.Impuestos + impu.Cuota;
                 this.documentoCabecera.BaseImponible = this.documentoCabecera.BaseImponible + impu.Base_Imponible;
             }
             this.GetCabecera().Importe = Total;
