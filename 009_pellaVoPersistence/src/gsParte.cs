@@ -593,10 +593,11 @@ namespace pellaVo.Persistence
             gsParteLinea x = parteLineas.Find(delegate(gsParteLinea o) { return o.Linea == linea; });
             if (x != null)
             {
-                // Removal itself does not recalculate totals. They stay stale until another change
-                // fires or UnFreeze runs.
+                // Removal recalculates totals unless the report is frozen, in which case they stay
+                // stale until another change fires or UnFreeze runs.
                 parteLineas.Remove(x);
                 SortLineasParte();
+                gsTL_ParteLineaRecordChanged(x);
             }
         }
 
@@ -655,8 +656,9 @@ namespace pellaVo.Persistence
             {
                 partePagos.Remove(x);
                 // Each Linea write in the renumbering raises the payment event, so the totals are
-                // recalculated once per remaining payment unless the report is frozen.
+                // recalculated once per remaining payment, and once more after, unless the report is frozen.
                 SortPagosParte();
+                gsTL_PartePagoRecordChanged(x);
             }
         }
 
