@@ -123,8 +123,8 @@ namespace pellaVo.Persistence
 
 		private void AttachBinding_Abstract()
 		{
-			// The abstract kinds raise the data bind event here, not the abstract one.
-			this.SubscriptorOriginDataBind(this, FieldMaps);
+			// The abstract kinds raise the abstract bind event here.
+			this.SubscriptorOriginAbstractBind(this, FieldMaps);
 		}
 
 		private void AttachBinding_WPF()
