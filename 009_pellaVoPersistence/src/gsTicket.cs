@@ -192,6 +192,7 @@ namespace pellaVo.Persistence
             {
                 ticketDtos.Remove(TD);
                 this.SortDtosTicket();
+                this.gsTL_TicketDtoRecordChanged(this);
             }
         }
 
@@ -438,13 +439,13 @@ namespace pellaVo.Persistence
             this.ticketCabecera.Impuestos = 0;
 
             //Importe_Bruto = BI + CUOTA 
-            //Impuestos = CUOTA + Recargo
+            //Impuestos = CUOTA
             foreach (gsTicketImpuesto item in this.ticketImpuestos)
             {
                 this.ticketCabecera.Importe_Bruto = this.ticketCabecera.Importe_Bruto + item.Base_Imponible + item.Cuota;
-                // The gross header amount holds bases plus tax before discounts; Impuestos also
-                // adds the surcharge percentage as stored, not an amount.
-                this.ticketCabecera.Impuestos = this.ticketCabecera.Impuestos + item.Cuota + item.Recargo;
+                // The gross header amount holds bases plus tax before discounts; the surcharge
+                // field holds a rate, so it is added into neither Impuestos nor the gross.
+                this.ticketCabecera.Impuestos = this.ticketCabecera.Impuestos + item.Cuota;
                 this.ticketCabecera.BaseImponible = this.ticketCabecera.BaseImponible + item.Base_Imponible;
             }
 
@@ -492,6 +493,12 @@ namespace pellaVo.Persistence
 
                         decimal importeTemp = TD.Descuento_Importe;
                         decimal importeDistribuido = 0;
+                        decimal brutoActual = 0;
+
+                        foreach (gsTicketImpuesto item in this.ticketImpuestos)
+                        {
+                            brutoActual += item.Base_Imponible + item.Cuota;
+                        }
 
                         foreach (gsTicketImpuesto item in this.ticketImpuestos)
                         {
@@ -501,10 +508,10 @@ namespace pellaVo.Persistence
                                 item.Base_Imponible = Math.Round(item.Base_Imponible - Math.Round(importeTemp / (1 + (item.Porcentaje / 100)), System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits), System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits);
                                 importeDistribuido += item.Base_Imponible;
 
-                                // The last rate's tax is derived from the header gross minus the
+                                // The last rate's tax is derived from the current gross minus the
                                 // discount minus what was already placed, so the rate totals add
                                 // up to the discounted gross.
-                                item.Cuota = Math.Round(GetCabecera().Importe_Bruto - importeTemp - importeDistribuido, System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits);
+                                item.Cuota = Math.Round(brutoActual - importeTemp - importeDistribuido, System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits);
                             }
                             else
                             {
@@ -541,7 +548,7 @@ namespace pellaVo.Persistence
             
             foreach (gsTicketImpuesto item in this.ticketImpuestos)
             {
-                this.ticketCabecera.Impuestos = this.ticketCabecera.Impuestos + item.Cuota + item.Recargo;
+                this.ticketCabecera.Impuestos = this.ticketCabecera.Impuestos + item.Cuota;
                 this.ticketCabecera.BaseImponible = this.ticketCabecera.BaseImponible + item.Base_Imponible;
             }
 
