@@ -185,6 +185,19 @@ namespace pellaVo.WPF
         ComponentInitialized = true;
         InitializeLayout();
         InitializeStyle();
+        if (initPending)
+        {
+            initPending = false;
+            base.EndInit();
+        }
+    }
+
+    private bool initPending = false;
+
+    public override void BeginInit()
+    {
+        base.BeginInit();
+        initPending = true;
     }
 #endregion
 
