@@ -132,13 +132,24 @@ namespace pellaVo.WPF
 
         /// <summary>
         /// Order matters: the flag must be set first because InitializeLayout and InitializeStyle
-        /// do nothing while it is false, and the border is added last once it is fully configured.
+        /// do nothing while it is false, and the border is added once it is fully configured.
         /// </summary>
         public override void EndInit() {
             ComponentInitialized = true;
             InitializeLayout();
             InitializeStyle();
             InternalChildren.Add(_ContentBorder);
+            if (initPending) {
+                initPending = false;
+                base.EndInit();
+            }
+        }
+
+        private bool initPending = false;
+
+        public override void BeginInit() {
+            base.BeginInit();
+            initPending = true;
         }
 
         /// <summary>
