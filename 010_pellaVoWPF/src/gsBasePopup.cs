@@ -233,6 +233,19 @@ namespace pellaVo.WPF
             ComponentInitialized = true;
             InitializeLayout();
             InitializeStyle();
+            if (initPending)
+            {
+                initPending = false;
+                base.EndInit();
+            }
+        }
+
+        private bool initPending = false;
+
+        public override void BeginInit()
+        {
+            base.BeginInit();
+            initPending = true;
         }
       
         protected virtual void InitializeLayout()
@@ -311,9 +324,9 @@ namespace pellaVo.WPF
                     _ContentScroll.Width = WindowWidth - (ElementBorderThickness.Left * 2) - ElementBorderPadding.Left * 2 - elementExternalPadding.Left * 2;
                     _ContentScroll.Height = WindowHeight - (ElementBorderThickness.Top * 2) - ElementBorderPadding.Top * 2 - elementExternalPadding.Top * 2;
 
-                    _ContentScroll.Background = ElementBackground;
-                    // This sets opacity on the shared ElementBackground brush itself, so a
-                    // translucent brush given by a caller becomes opaque.
+                    _ContentScroll.Background = ElementBackground.Clone();
+                    // This sets opacity on a copy of the ElementBackground brush, so the scroll
+                    // area is opaque while the caller's brush is left as given.
                     _ContentScroll.Background.Opacity = 1;
                     _ContentScroll.Padding = ElementPadding;
 
@@ -371,7 +384,7 @@ namespace pellaVo.WPF
                     _ContentScroll.Width = WindowWidth - (ElementBorderThickness.Left * 2) - ElementBorderPadding.Left * 2 - elementExternalPadding.Left * 2;
                     _ContentScroll.Height = WindowHeight - (ElementBorderThickness.Top * 2) - ElementBorderPadding.Top * 2 - elementExternalPadding.Top * 2;
 
-                    _ContentScroll.Background = ElementBackground;
+                    _ContentScroll.Background = ElementBackground.Clone();
                     _ContentScroll.Background.Opacity = 1;
                     _ContentScroll.Padding = ElementPadding;
 
@@ -654,6 +667,19 @@ namespace pellaVo.WPF
             ComponentInitialized = true;
             InitializeLayout();
             InitializeStyle();
+            if (initPending)
+            {
+                initPending = false;
+                base.EndInit();
+            }
+        }
+
+        private bool initPending = false;
+
+        public override void BeginInit()
+        {
+            base.BeginInit();
+            initPending = true;
         }
       
         protected virtual void InitializeLayout()
@@ -714,9 +740,11 @@ namespace pellaVo.WPF
                     innerSize.Height = WindowHeight - (ElementBorderThickness.Top * 2) - ElementBorderPadding.Top * 2 - ElementPadding.Top * 2;
 
                     // Fits the canvas uniformly by the smaller of the width and height ratios so
-                    // content keeps its aspect. Because _ContentScroll.Width is never set here, it
-                    // is NaN, and the resulting NaN scale or a zero innerSize goes unchecked.
-                    if (_ContentScroll.Width / innerSize.Width <= _ContentScroll.Height / innerSize.Height)
+                    // content keeps its aspect. While _ContentScroll.Width or Height is unset (NaN),
+                    // the canvas is left unscaled; a zero innerSize goes unchecked.
+                    if (double.IsNaN(_ContentScroll.Width) || double.IsNaN(_ContentScroll.Height))
+                        _ContentCanvas.RenderTransform = Transform.Identity;
+                    else if (_ContentScroll.Width / innerSize.Width <= _ContentScroll.Height / innerSize.Height)
                         _ContentCanvas.RenderTransform = new ScaleTransform(_ContentScroll.Width / innerSize.Width, _ContentScroll.Width / innerSize.Width);
                     else
                         _ContentCanvas.RenderTransform = new ScaleTransform(_ContentScroll.Height / innerSize.Height, _ContentScroll.Height / innerSize.Height);
