@@ -247,6 +247,19 @@ namespace pellaVo.WPF
             // created here.
             InitializeLayout();
             InitializeStyle();
+            if (initPending)
+            {
+                initPending = false;
+                base.EndInit();
+            }
+        }
+
+        private bool initPending = false;
+
+        public override void BeginInit()
+        {
+            base.BeginInit();
+            initPending = true;
         }
 
         #endregion
@@ -332,7 +345,7 @@ namespace pellaVo.WPF
                     _ContentScroll.Height = Height - ElementBorderThickness.Top * 2 - ElementBorderPadding.Top * 2 - ElementExternalPadding.Top * 2;
 
                     //Fondo del Scroll
-                    _ContentScroll.Background = ElementBackground;
+                    _ContentScroll.Background = ElementBackground.Clone();
                     //Transparencia del fondo
                     _ContentScroll.Background.Opacity = 0.6;
                     //Margentes internos del fondo
