@@ -153,6 +153,19 @@ namespace pellaVo.WPF
             this.ComponentInitialized = true;
             this.InitializeLayout();
             this.InitializeStyle();
+            if (this.initPending)
+            {
+                this.initPending = false;
+                base.EndInit();
+            }
+        }
+        //--------------------------------------------------------
+        private bool initPending = false;
+        //--------------------------------------------------------
+        public override void BeginInit()
+        {
+            base.BeginInit();
+            this.initPending = true;
         }
         //--------------------------------------------------------
         protected virtual void InitializeLayout()
@@ -230,9 +243,9 @@ namespace pellaVo.WPF
                     
                     this._ContentScroll.Width = this.WindowWidth - this.ElementBorderThickness.Left * 2 - this.ElementBorderPadding.Left * 2 - this.ElementExternalPadding.Left * 2; ;
                     this._ContentScroll.Height = this.WindowHeight - this.ElementBorderThickness.Top * 2 - this.ElementBorderPadding.Top * 2 - this.ElementExternalPadding.Top * 2; ;
-                    this._ContentScroll.Background = this.ElementBackground;
-                    // This changes the opacity of the ElementBackground brush itself, so every
-                    // other user of that brush also becomes 0.6.
+                    this._ContentScroll.Background = this.ElementBackground.IsFrozen ? this.ElementBackground.Clone() : this.ElementBackground;
+                    // For an unfrozen brush this changes the opacity of the ElementBackground brush
+                    // itself, so every other user of that brush also becomes 0.6.
                     this._ContentScroll.Background.Opacity = 0.6;
                     this._ContentScroll.Padding = this.ElementPadding;
 
