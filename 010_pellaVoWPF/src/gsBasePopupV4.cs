@@ -230,6 +230,17 @@ namespace pellaVo.WPF {
             this.ComponentInitialized = true;
             this.InitializeLayout();
             this.InitializeStyle();
+            if (this.initPending) {
+                this.initPending = false;
+                base.EndInit();
+            }
+        }
+
+        private bool initPending = false;
+
+        public override void BeginInit() {
+            base.BeginInit();
+            this.initPending = true;
         }
         
         /// <summary>
@@ -305,9 +316,9 @@ namespace pellaVo.WPF {
                     this._ContentScroll.Height = (this.WindowHeight - (this.ElementBorderThickness.Top * 2)
                         - (this.ElementBorderPadding.Top * 2)
                         - (this.ElementExternalPadding.Top * 2));
-                    this._ContentScroll.Background = this.ElementBackground;
-                    // This changes the opacity of the brush object itself, so any other user of
-                    // the same ElementBackground brush also sees 0.6.
+                    this._ContentScroll.Background = this.ElementBackground.IsFrozen ? this.ElementBackground.Clone() : this.ElementBackground;
+                    // For an unfrozen brush this changes the opacity of the brush object itself, so
+                    // any other user of the same ElementBackground brush also sees 0.6.
                     this._ContentScroll.Background.Opacity = 0.6;
                     this._ContentScroll.Padding = this.ElementPadding;
                     // Usable content size additionally subtracts the inner padding: 990 - 2*3 =
@@ -352,7 +363,7 @@ namespace pellaVo.WPF {
                     this._ContentScroll.Height = (this.WindowHeight - (this.ElementBorderThickness.Top * 2)
                         - (this.ElementBorderPadding.Top * 2)
                         - (this.ElementExternalPadding.Top * 2));
-                    this._ContentScroll.Background = this.ElementBackground;
+                    this._ContentScroll.Background = this.ElementBackground.IsFrozen ? this.ElementBackground.Clone() : this.ElementBackground;
                     this._ContentScroll.Background.Opacity = 0.6;
                     this._ContentScroll.Padding = this.ElementPadding;
                     this.innerSize.Width = (this.WindowWidth - (this.ElementBorderThickness.Left * 2)
