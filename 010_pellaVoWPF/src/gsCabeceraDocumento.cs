@@ -388,8 +388,9 @@ namespace pellaVo.WPF
                 }
                 else
                 {
-                    // Without a photo the previous image stays on screen, but the cache is
-                    // cleared, so if the same array comes back later it is decoded again.
+                    // Without a photo the image is cleared, and so is the cache, so if the
+                    // same array comes back later it is decoded again.
+                    _ContentImagenUsuario.Source = null;
                     _Foto = null;
                 }
                 //Analitica
