@@ -67,6 +67,7 @@ namespace pellaVo.WPF
                     int indextoselect = 0;
                     // Needs CarouselItems filled before the first set, because RunCarousel indexes
                     // the list directly.
+                    carouselItems.Sort(new gsCarouselItemComparer());
                     for (int i = 0; i < carouselItems.Count; i++)
                     {
                         if (carouselItems[i].Order == itemSelected)
