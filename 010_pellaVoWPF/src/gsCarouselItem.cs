@@ -115,8 +115,8 @@ namespace pellaVo.WPF
 
                     // The press runs a 200 ms shrink to 90% that reverses back, for 400 ms in
                     // total, and then Yield pumps the dispatcher for 300 ms.
-                    scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, da, HandoffBehavior.Compose);
-                    scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, da, HandoffBehavior.Compose);
+                    scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, da, HandoffBehavior.SnapshotAndReplace);
+                    scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, da, HandoffBehavior.SnapshotAndReplace);
                     Yield(.3);
                     break;
 
