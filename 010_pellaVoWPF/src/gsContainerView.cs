@@ -391,6 +391,14 @@ namespace pellaVo.WPF
             {
                 Placa._ContentCanvas.Children.Remove(gi);
             }
+            if (Placa != null && ReferenceEquals(Placa, gi))
+            {
+                foreach (gsContainerViewItem tmpItem in containerItems)
+                {
+                    Placa._ContentCanvas.Children.Remove(tmpItem);
+                }
+                this._ContentCanvas.Children.Remove(Placa);
+            }
             containerItems.Remove(gi);
             if (!freezed)
             {
@@ -1030,7 +1038,7 @@ namespace pellaVo.WPF
 
             foreach (gsContainerViewItem tmpItem in containerItems)
             {
-                if (tmpItem.IsMouseOver)
+                if (tmpItem.IsMouseOver && (retorno == null || tmpItem.ItemCodigo != "FLOOR"))
                 {
                     retorno = tmpItem;
                 }
