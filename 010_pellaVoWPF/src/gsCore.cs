@@ -733,9 +733,9 @@ namespace pellaVo.WPF
             {
                 case PopupAlignEnum.Left:
                     // Left alignment puts the popup's right edge against the element's left edge.
-                    // It flips to the element's right side only when the popup's right edge would
+                    // It flips to the element's right side only when the popup's left edge would
                     // lie left of zero.
-                    if (pantallapos.X + thePopup.Width < 0)
+                    if (pantallapos.X - thePopup.Width < 0)
                         thePopup.HorizontalOffset = pantallapos.X + theElemento.RenderSize.Width * gsScreen.xFactor;
                     else
                         thePopup.HorizontalOffset = pantallapos.X - thePopup.Width;
@@ -744,7 +744,7 @@ namespace pellaVo.WPF
                     // Right alignment puts the popup just past the element's scaled right edge.
                     // When the sum exceeds the width on the right of this comparison, the popup
                     // goes to the element's left side instead.
-                    if (pantallapos.X + (theElemento.RenderSize.Width * gsScreen.xFactor) +thePopup.Width > ((UIElement)theElemento).RenderSize.Width)
+                    if (pantallapos.X + (theElemento.RenderSize.Width * gsScreen.xFactor) +thePopup.Width > gsScreen.TheScreenSize.Width)
                         thePopup.HorizontalOffset = pantallapos.X - thePopup.Width;
                     else
                         thePopup.HorizontalOffset = pantallapos.X + theElemento.RenderSize.Width * gsScreen.xFactor;
