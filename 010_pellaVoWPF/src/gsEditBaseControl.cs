@@ -129,7 +129,7 @@ namespace pellaVo.WPF
             {
                 // Not visible maps to Hidden rather than Collapsed, so the control still takes up
                 // layout space.
-                if (visible != value)
+                if (visible != value || (this.Visibility == System.Windows.Visibility.Visible) != value)
                 {
                     visible = value;
                     if (visible)
@@ -284,6 +284,19 @@ namespace pellaVo.WPF
             ComponentInitialized = true;
             InitializeLayout();
             InitializeStyle();
+            if (initPending)
+            {
+                initPending = false;
+                base.EndInit();
+            }
+        }
+
+        private bool initPending = false;
+
+        public override void BeginInit()
+        {
+            base.BeginInit();
+            initPending = true;
         }
 
         Action EmptyDelegate = delegate() { };
