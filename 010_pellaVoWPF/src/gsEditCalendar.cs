@@ -57,10 +57,10 @@ namespace pellaVo.WPF
                 try
                 {
                     base.InitializeStyle();
-                    // The size comes from innerSize, but the 2x transform below draws the calendar
-                    // at twice this size, so it spreads past the inner area.
-                    _ContentCalendar.Width = innerSize.Width;
-                    _ContentCalendar.Height = innerSize.Height - 20;
+                    // The size is half of innerSize, because the 2x transform below draws the calendar
+                    // at twice this size, so it fills the inner area.
+                    _ContentCalendar.Width = innerSize.Width / 2;
+                    _ContentCalendar.Height = (innerSize.Height - 20) / 2;
                     _ContentCalendar.DataContext = DataSource;
                     _ContentCalendar.HorizontalAlignment = HorizontalAlignment.Left;
                     _ContentCalendar.HorizontalContentAlignment = HorizontalAlignment.Left;
