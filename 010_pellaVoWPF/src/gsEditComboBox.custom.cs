@@ -149,8 +149,16 @@ namespace pellaVo.WPF
             try
             {
                 this._ContentComboBox.SelectedValue = null;
-                // Clearing passes null as the new value. The "value" field map is not updated
-                // here; that happens only through SelectionChanged.
+                // Clearing passes null as the new value. The "value" field map is also set to
+                // null here, since SelectionChanged publishes nothing when the selection is cleared.
+                foreach (gsSubscriptorFieldMap tSFM in this.ValuesCollection)
+                {
+                    if (tSFM.FieldOrigen == "value")
+                    {
+                        tSFM.ValueOrigen = null;
+                    }
+                }
+                this.BindingValueChanged(this.ValuesCollection);
                 this.ControlValueChanged(this, null);
             }
             catch
