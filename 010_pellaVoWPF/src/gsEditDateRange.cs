@@ -56,7 +56,8 @@ namespace pellaVo.WPF
             set
             {
                 fromDate = value;
-                SetFromDate();
+                if (MonthList != null)
+                    SetFromDate();
             }
         }
         public DateTime ToDate
@@ -68,7 +69,8 @@ namespace pellaVo.WPF
             set
             {
                 toDate = value;
-                SetToDate();
+                if (_Content_P_ToDate != null)
+                    SetToDate();
             }
         }
         public gsEnum.DateRangeModeEnum DateRangeMode 
@@ -80,7 +82,8 @@ namespace pellaVo.WPF
             set
             {
                 dateRangeMode = value;
-                SetRangeMode();
+                if (_Content_Button_Mode != null)
+                    SetRangeMode();
             } 
         }
         public Boolean Page_All_Enabled
