@@ -223,7 +223,6 @@ namespace pellaVo.WPF
                             this._ContentTextEdit.IsReadOnly = true;
                             this._ContentTextEdit.BorderTemplate = (ControlTemplate)gsDictionaryManager.Resource("borderTemplateReadOnly");
                         }
-                        this._ContentTextEdit.IsReadOnly = true;
 
                         this._ContentTextEdit.VerticalContentAlignment = VerticalAlignment.Top;
                         this._ContentTextEdit.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;

@@ -55,6 +55,7 @@ namespace pellaVo.WPF
                 _ContentMemo.Parent = this._ContentCanvas;
                 _ContentMemo.Left = 10;
                 _ContentMemo.Top = 60;
+                _ContentMemo.OnlyRead = true;
                 _ContentMemo.EndInit();
                 _ContentMemo.CreateComponent();
                
