@@ -200,8 +200,9 @@ namespace pellaVo.WPF
                         _ContentTextEdit.FontSize = EditTextFontSize;
                         _ContentTextEdit.BorderThickness = new Thickness(0);
                         _ContentTextEdit.SetValue(EnterKeyTraversal.IsEnabledProperty, true);
-                        // This runs on every restyle, and each run adds another subscription.
-                        // After N restyles, one Enter press sends N Tab keys.
+                        // This runs on every restyle, so the earlier subscription is removed first
+                        // and one Enter press sends a single Tab key.
+                        _ContentTextEdit.PreviewKeyDown -= _ContentTextEdit_PreviewKeyDown;
                         _ContentTextEdit.PreviewKeyDown += _ContentTextEdit_PreviewKeyDown;
                         if (DataSource != null && Editor != null)
                         {
