@@ -233,11 +233,14 @@ namespace pellaVo.WPF
         //--------------------------------------------------------
         public void SetDatabase(string valor)
         {
-            // This does not check that CurrentPosition is within the rows, so it must only run
-            // while the view has a current row.
+            // Nothing is written while the view has no current row.
             if ((this.Editor != null) && (this.DataSource != null))
             {
                 int cur = ((System.Windows.Data.CollectionViewSource)this.DataSource).View.CurrentPosition;
+                if ((cur < 0) || (cur >= ((DataTable)((System.Windows.Data.CollectionViewSource)this.dataSource).Source).Rows.Count))
+                {
+                    return;
+                }
 
                 string oldValue = ((DataTable)((System.Windows.Data.CollectionViewSource)this.dataSource).Source).Rows[cur].Field<string>(Editor.EditorField.FieldName);
                 // BeginEdit puts the row in edit mode; the edit is left open here and is ended or
