@@ -93,14 +93,14 @@ namespace pellaVo.WPF
                 this._ContentHourButtonUp.Content ="^";
 
                 this._ContentHourButtonDown.FontSize = 30;
-                // All four arrow buttons share the same "^" caption, so up and down look the same.
-                this._ContentHourButtonDown.Content = "^";
+                // The down buttons use a "v" caption so they differ from the "^" up buttons.
+                this._ContentHourButtonDown.Content = "v";
                 
                 this._ContentMinuteButtonUp.FontSize = 30;
                 this._ContentMinuteButtonUp.Content = "^";
 
                 this._ContentMinuteButtonDown.FontSize = 30;
-                this._ContentMinuteButtonDown.Content = "^";
+                this._ContentMinuteButtonDown.Content = "v";
 
                 this._ContentSeparator.FontSize = 50;
                 this._ContentSeparator.Content = ":";
