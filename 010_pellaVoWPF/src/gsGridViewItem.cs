@@ -182,10 +182,13 @@ namespace pellaVo.WPF
                 enc.Frames.Add(BitmapFrame.Create(bmp));
                 MemoryStream memStream = new MemoryStream();
                 enc.Save(memStream);
+                memStream.Position = 0;
 
                 // The getter re-renders and builds a new bitmap on every read; a value given to
                 // the setter is overwritten by the next read.
-                dragDropImage = new System.Drawing.Bitmap(memStream);
+                using (System.Drawing.Bitmap streamBitmap = new System.Drawing.Bitmap(memStream)) {
+                    dragDropImage = new System.Drawing.Bitmap(streamBitmap);
+                }
                 memStream.Close();
                 memStream.Dispose();
 
