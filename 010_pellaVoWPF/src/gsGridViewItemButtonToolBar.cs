@@ -103,6 +103,9 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.elementButtonTextBackground = org.elementButtonTextBackground;
+            this.elementButtonTextForeground = org.elementButtonTextForeground;
             this.prepared = false;
         }
 
