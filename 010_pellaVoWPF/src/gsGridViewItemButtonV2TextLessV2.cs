@@ -130,6 +130,8 @@ namespace pellaVo.WPF
             itemRender = org.itemRender;
             itemSelectable = org.itemSelectable;
             itemSelected = org.ItemSelected;
+            itemImage = org.itemImage;
+            itemActive = org.itemActive;
             prepared = false;
         }
 
