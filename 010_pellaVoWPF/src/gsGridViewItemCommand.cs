@@ -135,6 +135,8 @@ namespace pellaVo.WPF
             itemRender = org.itemRender;
             itemSelectable = org.itemSelectable;
             itemSelected = org.ItemSelected;
+            itemImage = org.itemImage;
+            itemActive = org.itemActive;
             prepared = false;
         }
         #endregion
@@ -385,16 +387,17 @@ namespace pellaVo.WPF
                 {
                     if (newFormatedBitmapSource == null)
                     {
-                        newFormatedBitmapSource = new FormatConvertedBitmap();
-                        newFormatedBitmapSource.BeginInit();
-                        // The cast needs itemImage to be a BitmapImage; any other ImageSource
+                        FormatConvertedBitmap greyBitmap = new FormatConvertedBitmap();
+                        greyBitmap.BeginInit();
+                        // The cast needs itemImage to be a BitmapSource; any other ImageSource
                         // throws, the outer catch swallows it, and only the opacity and background
                         // change.
-                        newFormatedBitmapSource.Source = (BitmapImage)itemImage;
+                        greyBitmap.Source = (BitmapSource)itemImage;
                         // Converting to Gray32Float removes the colour, and the opacity mask built
                         // from the original image keeps its transparent areas transparent.
-                        newFormatedBitmapSource.DestinationFormat = PixelFormats.Gray32Float;
-                        newFormatedBitmapSource.EndInit();
+                        greyBitmap.DestinationFormat = PixelFormats.Gray32Float;
+                        greyBitmap.EndInit();
+                        newFormatedBitmapSource = greyBitmap;
                         newFormatedBitmapSourceImageBrush = new ImageBrush(this.ItemImage);
                     }
                     // The comparison keeps repeat renders from replacing the mask with a new brush
