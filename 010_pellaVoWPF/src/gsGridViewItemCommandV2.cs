@@ -66,7 +66,7 @@ namespace pellaVo.WPF
             get { return elementBorderCornerRadius; }
             set
             {
-                elementBorderCornerRadius = new CornerRadius(8);
+                elementBorderCornerRadius = value;
                 InitializeStyle();
             }
         }
