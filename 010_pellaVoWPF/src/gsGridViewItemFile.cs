@@ -20,7 +20,18 @@ namespace pellaVo.WPF
         public Image ItemImage
         {
             get { return _ContentImage; }
-            set { _ContentImage = value; }
+            set
+            {
+                int index = (_ContentCanvas != null && value != null) ? _ContentCanvas.Children.IndexOf(_ContentImage) : -1;
+                if (index >= 0)
+                {
+                    _ContentCanvas.Children.RemoveAt(index);
+                    value.VerticalAlignment = VerticalAlignment.Top;
+                    _ContentCanvas.Children.Insert(index, value);
+                }
+                _ContentImage = value;
+                InitializeStyle();
+            }
         }
         private void SetImage()
         {
