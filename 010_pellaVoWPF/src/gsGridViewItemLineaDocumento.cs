@@ -316,6 +316,7 @@ namespace pellaVo.WPF
         _ContentCanvas.Children.Add(_ContentLabelPrecioUnitario);
         _ContentCanvas.Children.Add(_ContentLabelPrecioTotal);
         _ContentCanvas.Children.Add(_ContentLabelDescuento);
+        _ContentCanvas.Children.Add(_ContentButtonDelete);
       }
     }
     protected override void InitializeStyle()
@@ -358,6 +359,10 @@ namespace pellaVo.WPF
         _ContentLabelDescuento.Padding = new Thickness(0);
         _ContentLabelDescuento.Width = 50;
         _ContentLabelDescuento.Height = 20;
+        _ContentButtonDelete.Width = 60;
+        _ContentButtonDelete.Height = 30;
+        _ContentButtonDelete.Content = gsLanguaje.GetLanguajeString("Borrar");
+        _ContentButtonDelete.Style = (Style)gsDictionaryManager.Resource("gsDeleteButton");
 
 
         // Fixed columns from left to right: units, decimals, unit price, item name, discount and
@@ -374,6 +379,8 @@ namespace pellaVo.WPF
         PosicionaLeftTop(_ContentLabelDescuento, 303, 6);
 
         PosicionaLeftTop(_ContentLabelPrecioTotal, 333, 5);
+        // The delete button sits over the right end of the row, centred vertically.
+        PosicionaLeftTop(_ContentButtonDelete, this.Width - _ContentButtonDelete.Width - 8, this.Height / 2 - _ContentButtonDelete.Height / 2);
       }
       catch 
       {
