@@ -19,7 +19,7 @@ namespace pellaVo.WPF
         protected object parent;
         protected object parentWindow;
         protected bool enabled;
-        protected bool visible;
+        protected bool visible = true;
 
         /// <summary>
         /// Empty callback that Refresh queues on the dispatcher.
