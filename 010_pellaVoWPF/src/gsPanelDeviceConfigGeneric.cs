@@ -155,7 +155,7 @@ namespace pellaVo.WPF
             {
                 // Hidden rather than Collapsed, so the panel keeps its layout space while
                 // invisible.
-                if (visible != value)
+                if (visible != value || (this.Visibility == Visibility.Visible) != value)
                 {
                     visible = value;
                     if (visible)
