@@ -73,7 +73,7 @@ namespace pellaVo.WPF
                                                                         System.Globalization.CultureInfo.CurrentCulture,
                                                                         System.Windows.FlowDirection.LeftToRight,
                                                                         new Typeface("Verdana"),
-                                                                        14,
+                                                                        this.TextSize,
                                                                         this.TextColor);
 
             
