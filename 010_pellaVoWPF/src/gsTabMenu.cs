@@ -169,9 +169,9 @@ namespace pellaVo.WPF
 
             set 
             {
-                // Setting the same value again does nothing. Hidden rather than Collapsed keeps
-                // the control's layout space.
-                if (visible != value)
+                // Setting the value the control already shows does nothing. Hidden rather than
+                // Collapsed keeps the control's layout space.
+                if (visible != value || (this.Visibility == Visibility.Visible) != value)
                 {
                     visible = value;
 
