@@ -209,7 +209,7 @@ namespace pellaVo.WPF
             }
         }
 
-        protected bool visible;
+        protected bool visible = true;
         public bool Visible
         {
             get
@@ -468,13 +468,14 @@ namespace pellaVo.WPF
         #endregion
         /// <summary>
         /// Layout and style are deferred until EndInit, so properties set before that only store
-        /// values. The base EndInit is not called here.
+        /// values. The base EndInit runs after layout and style are built.
         /// </summary>
         public override void EndInit()
         {
             this.ComponentInitialized = true;
             InitializeLayout();
             InitializeStyle();
+            base.EndInit();
         }
 
         #region · Layout Subfunctions ·
