@@ -29,13 +29,13 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// Gives the version of the assembly holding this code, which is this library and not
-        /// necessarily the launched executable.
+        /// Gives the version of the assembly the application was launched from, or of this
+        /// library when no such assembly is available.
         /// </summary>
         private static Version GetExecutingModuleVersion()
         {
             // Get the Assembly that the application was launched from.
-            Assembly oExecutingAssembly = Assembly.GetExecutingAssembly();
+            Assembly oExecutingAssembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
             // From the assembly, get the AssemblyName and display the version all grown up.
             Version oVersion = oExecutingAssembly.GetName().Version;
             return oVersion;
