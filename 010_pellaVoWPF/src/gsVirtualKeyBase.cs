@@ -516,6 +516,7 @@ namespace pellaVo.WPF
             if (!Completed)
             {
                 Completed = true;
+                SetStyleNormal();
                 RenderImage();
             }
             // The mouse event is marked handled so it does not bubble to the parent keyboard.
@@ -541,6 +542,7 @@ namespace pellaVo.WPF
             if (!Completed)
             {
                 Completed = true;
+                SetStyleNormal();
                 RenderImage();
             }
             e.Handled = true;
