@@ -500,6 +500,8 @@ namespace pellaVo.WPF
             // Meto todos los elementos eliminados en la tabla, en estado Deleted
             for (int i = 0; i < this.Rows.Count; i++)
             {
+                if (Rows[i].RowState == DataRowState.Deleted)
+                    continue;
                 bool isStacked = false;
                 foreach (gsContainerViewItem cI in _ContentContainer.ContainerItems)
                 {
@@ -535,7 +537,7 @@ namespace pellaVo.WPF
                 bool isStacked = false;
                 foreach (gsContainerViewItem cI in _ContentContainer.ContainerItems)
                 {
-                    if (cI.ItemCodigo == dR.Field<string>("Codigo"))
+                    if (dR.RowState != DataRowState.Deleted && cI.ItemCodigo == dR.Field<string>("Codigo"))
                     {
                         switch (cI.GetType().Name)
                         {
@@ -584,7 +586,7 @@ namespace pellaVo.WPF
                 bool isStacked = false;
                 foreach (DataRow dR in this.Rows)
                 {
-                    if (cI.ItemCodigo == dR.Field<string>("Codigo"))
+                    if (dR.RowState != DataRowState.Deleted && cI.ItemCodigo == dR.Field<string>("Codigo"))
                         isStacked = true;
                 }
                 if (!isStacked)
