@@ -1100,6 +1100,7 @@ namespace pellaVo.WPF
                                 TicketMoving.GetCabecera().Estado = "D";
 
                                 this.SaveTicket(TicketMoving);
+                                this.RowsTickets.Remove(TicketMoving);
                                 _ContentContainer.ContainerViewMode = gsEnum.gsContainerViewModeEnum.Normal;
                                 _ContentButtonDesasociar.Visibility = Visibility.Hidden;
                                 _ContentButtonCancelar.Visibility = Visibility.Hidden;
