@@ -212,11 +212,12 @@ namespace pellaVo.WPF
         {
             try
             {
-                // CreateSubKey makes the key if it is absent, so the OpenSubKey that follows finds
-                // it; writing under LocalMachine usually needs elevated rights, and if either call
-                // fails the catch leaves both values empty.
-                Microsoft.Win32.RegistryKey RegKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\EVTEREL");
-                RegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\EVTEREL", true);
+                // CreateSubKey makes the key if it is absent and the user's rights allow it; the
+                // key is then opened read-only, and if it is missing or a read fails the catch
+                // leaves both values empty.
+                Microsoft.Win32.RegistryKey RegKey = null;
+                try { RegKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\EVTEREL"); } catch (Exception) { }
+                RegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\EVTEREL", false);
 
                 // A missing value comes back as the empty default; a value stored with a
                 // non-string type makes the cast throw, and the catch then clears both fields.
