@@ -546,6 +546,7 @@ namespace EVTEREL
             // The copy starts with no units sold, an empty Favorito and no stock limits.
             newrow.SetField<decimal>("UVendidas", 0m);
             newrow.SetField<string>("IVA", arrivado.Field<string>("IVA"));
+            newrow.SetField<string>("IVA2", arrivado.Field<string>("IVA2"));
             // A new copy has no variants of its own, so HasChildren starts empty.
             newrow.SetField<string>("HasChildren", null);
             newrow.SetField<string>("Balanza", arrivado.Field<string>("Balanza"));
