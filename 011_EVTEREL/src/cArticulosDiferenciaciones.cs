@@ -277,8 +277,10 @@ namespace EVTEREL
                     {
                         cQuestions.RemoveArticuloDiferenciaciones(GetDataSourceFindById("articulos").DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo"), WindowParent);
                         cQuestions.DeleteArticulo(GetDataSourceFindById("articulos").DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo"), WindowParent);
-                        GetDataSourceFindById("articulos").DatabaseTable.BindingSource.TheDataTable.Rows[i].Delete();
-                        i--;
+                        DataRow deletedRow = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.TheDataTable.Rows[i];
+                        deletedRow.Delete();
+                        if (deletedRow.RowState == DataRowState.Detached)
+                            i--;
                     }
                     else
                     {
