@@ -1191,7 +1191,8 @@ namespace EVTEREL
         {
             // Pack changes can fire before the view exists; with no editor yet there is nothing to
             // enable or disable.
-            if (GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference == null)
+            if (GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack") == null ||
+                GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference == null)
                 return;
             if (TTablePacks.Rows.Count > 0)
                 ((gsAbstractEditComboBox)GetDataViewFindById("articulos").EditorCollectionFindByName("Ed_TipoPack").ComponentReference).Enabled = false;
@@ -1688,7 +1689,7 @@ namespace EVTEREL
                 GDSAux.ActivateDataConnection(false);
 
                 gsGenericDataSource GDSAux2 = new gsGenericDataSource(WindowParent);
-                // Errors while reading pack lines are swallowed so the card still opens; lines
+                // Errors while reading pack lines are reported but the card still opens; lines
                 // read before the error stay in the grid.
                 try
                 {
@@ -1718,7 +1719,14 @@ namespace EVTEREL
                         TTablePacks.Rows.Add(DRNuevo);
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    gsAbstractMessage Mensaje = new gsAbstractMessage(WindowParent);
+                    Mensaje.Kind = pellaVo.gsMessage.MensajeKind.Error;
+                    Mensaje.Message = ex.Message;
+                    Mensaje.StackTrace = ex.StackTrace;
+                    Mensaje.Run(WindowParent);
+                }
                 GetDataSourceFindById("packs").DatabaseTable.BindingSource.MustRefreshData();
                 GDSAux2.CloseDataConnection();
                 GDSAux2.Destroy();
