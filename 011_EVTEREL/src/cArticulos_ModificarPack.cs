@@ -166,7 +166,7 @@ namespace EVTEREL
 
                                 theDataSource = GetDataSourceFindById("main");
                                 theDataSource.CloseDataConnection();
-                                theDataSource.Query = "SELECT * FROM tm_Articulos where Estado = 'A' and (Codigo like '" + gsCore.Normalize(filter) + "' or Nombre like '" + gsCore.Normalize(filter) + "' or CodBarras like '" + gsCore.Normalize(filter) + "') order by Nombre asc";
+                                theDataSource.Query = "SELECT * FROM tm_Articulos where Tipo = '1' and Estado = 'A' and PerteneceA IS NULL and (Codigo like '" + gsCore.Normalize(filter) + "' or Nombre like '" + gsCore.Normalize(filter) + "' or CodBarras like '" + gsCore.Normalize(filter) + "') order by Nombre asc";
                                 theDataSource.ActivateDataConnection(false);
                             }
                             else
@@ -174,7 +174,7 @@ namespace EVTEREL
                                 // Parte Sin Filtro
                                 theDataSource = GetDataSourceFindById("main");
                                 theDataSource.CloseDataConnection();
-                                theDataSource.Query = "SELECT * FROM tm_Articulos where Estado = 'A' order by Nombre asc";
+                                theDataSource.Query = "SELECT * FROM tm_Articulos where Tipo = '1' and Estado = 'A' and PerteneceA IS NULL order by Nombre asc";
                                 theDataSource.ActivateDataConnection(false);
                             }
 
