@@ -119,7 +119,7 @@ namespace EVTEREL
 			__ContentEditNuevoPassword1.Parent = this.Parent;
 			__ContentEditNuevoPassword1.Caption = gsLanguaje.GetLanguajeString("Nueva contraseña:");
 			__ContentEditNuevoPassword1.EditTextFontSize = 20;
-            __ContentEditNuevoPassword1.OnlyRead = true;
+            __ContentEditNuevoPassword1.OnlyRead = false;
             __ContentEditNuevoPassword1.Editor = EdicionPassword;
 			__ContentEditNuevoPassword1.CreateComponent();
 			
