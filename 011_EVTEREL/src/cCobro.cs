@@ -557,13 +557,13 @@ namespace EVTEREL
         {
             set
             {
-                // Assigning the same ticket again still resets the split and redraws. Both
-                // branches do the same work, so a refresh can be forced by setting the current
-                // ticket again.
+                // Assigning the same ticket again still resets the split and redraws, after
+                // clearing the payment grid, so a refresh can be forced by setting the current
+                // ticket again. Before CreateLayout nothing is drawn; CreateComponents does it.
                 if (this.ticketActual != value)
                 {
                     this.ticketActual = value;
-                    if (this.ticketActual != null)
+                    if (this.ticketActual != null && this._ContentLabelTotalPorCliente != null)
                     {
                         this._ContentLabelTotalPorCliente.Visibility = Visibility.Collapsed;
                         this._ContentLabelTotalPorCliente.Caption = "";
@@ -575,13 +575,14 @@ namespace EVTEREL
                 }
                 else
                 {
-                    if (this.ticketActual != null)
+                    if (this.ticketActual != null && this._ContentLabelTotalPorCliente != null)
                     {
                         this._ContentLabelTotalPorCliente.Visibility = Visibility.Collapsed;
                         this._ContentLabelTotalPorCliente.Caption = "";
                         this.TicketActual.GetCabecera().DividirEntre = null;
                         this.TicketActual.GetCabecera().TotalDividir = null;
                         this.PreviewTicket();
+                        this.gvLineasPago.ClearItems();
                         this.PreviewPagos();
                     }
                 }
@@ -1852,7 +1853,7 @@ namespace EVTEREL
 
                 gsAbstractMessage message = new gsAbstractMessage(this.WindowParent);
                 message.Kind = MensajeKind.Information;
-                // On a repeated charge the message differs but the same removal loop still runs.
+                // On a repeated charge the message differs and the payment lines are kept.
                 if (this.IsRecobro == false)
                 {
                     message.Message = gsLanguaje.GetLanguajeString("Si continúa con la venta, se eliminarán todas las líneas de pago introducidas.");
@@ -1872,7 +1873,7 @@ namespace EVTEREL
                     // Every line except "T" is removed one at a time. The scan restarts after each
                     // removal because the list shrinks. It ends when the list is empty or only "T"
                     // lines remain. For example, [A, T, A] becomes [T].
-                    while (this.TicketActual.GetPagosTicket().Count > 0 && ok != false)
+                    while (this.IsRecobro == false && this.TicketActual.GetPagosTicket().Count > 0 && ok != false)
                     {
                         ok = false;
 
