@@ -83,7 +83,7 @@ namespace EVTEREL
             set
             {
                 ticketActual = value;
-                if (ticketActual != null)
+                if (ticketActual != null && gvTicketL != null)
                 {
                     RecoverLineas(ticketActual, gvTicketL);
                 }
@@ -363,12 +363,16 @@ namespace EVTEREL
                         }
                     }
                     LineaDestino = null;
-                    // With consolidation on, a unit joins an existing destination line for the
-                    // same article. Otherwise every moved unit gets its own destination line of
-                    // one unit.
+                    // With consolidation on, a unit joins an existing Tipo "1" destination line
+                    // for the same article, never a pack line. Otherwise every moved unit gets its
+                    // own destination line of one unit.
                     if (ConsolidarLineas())
                     {
                         LineaDestino = TicketDestino.GetLineaTicketByArticulo(LineaOrigen.CodigoArticulo);
+                        if (LineaDestino != null && LineaDestino.Tipo != "1")
+                        {
+                            LineaDestino = null;
+                        }
                     }
                     if (LineaDestino != null)
                     {
