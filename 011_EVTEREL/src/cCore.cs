@@ -880,6 +880,7 @@ namespace EVTEREL
                                     pA.Run(1);
                                     break;
                                 default:
+                                    pA.Run(3);
                                     break;
                             }
                         }
