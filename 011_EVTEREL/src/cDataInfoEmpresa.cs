@@ -340,12 +340,16 @@ namespace EVTEREL
                         return false;
                     }
                 }
-                // The demo ticket is dropped only when validation passes. After that, any preview
-                // or print would need a new one.
-                this.TicketDemo = null;
+                // The demo ticket is dropped only when validation passes and the base allows
+                // closing. After that, any preview or print would need a new one.
                 // Returns whatever the base decides. The page can still stay open even after
                 // validation passes.
-                return base.CanClose();
+                Boolean cierra = base.CanClose();
+                if (cierra)
+                {
+                    this.TicketDemo = null;
+                }
+                return cierra;
             }
             else
             {
