@@ -740,8 +740,10 @@ namespace EVTEREL
 				// The price change goes through InsertaLineaDocumento with a quantity of 0, so the
 				// units stay the same and only the price and tariff mark are rewritten.
 				DataRow articuloByCodigo = cDocumento.GetArticuloByCodigo(((gsGridViewItemLineaDocumento)PopupLineas.PopupObject).ItemDocumentoLinea.CodigoArticulo);
-				ForzarCambioPrecio();
-				InsertaLineaDocumento(((gsGridViewItemLineaDocumento)PopupLineas.PopupObject).ItemDocumentoLinea.CodigoArticulo, 0m, articuloByCodigo, NUEVOPRECIO);
+				if (ForzarCambioPrecio())
+				{
+					InsertaLineaDocumento(((gsGridViewItemLineaDocumento)PopupLineas.PopupObject).ItemDocumentoLinea.CodigoArticulo, 0m, articuloByCodigo, NUEVOPRECIO);
+				}
 				break;
 			}
 			}
@@ -1105,8 +1107,10 @@ namespace EVTEREL
 							InsertaLineaDocumento(ButtonCodigo, ((gsGridViewItemArticuloDocumento)sender).Row);
 							break;
 						case 2:
-							ForzarCambioPrecio();
-							InsertaLineaDocumento(ButtonCodigo, ((gsGridViewItemArticuloDocumento)sender).Row, NUEVOPRECIO);
+							if (ForzarCambioPrecio())
+							{
+								InsertaLineaDocumento(ButtonCodigo, ((gsGridViewItemArticuloDocumento)sender).Row, NUEVOPRECIO);
+							}
 							break;
 						}
 					}
@@ -1982,6 +1986,7 @@ namespace EVTEREL
 					break;
 				}
 			}
+			CloseDevices();
 			LoadDevices();
 			InitializeDevices();
 		}
@@ -2137,9 +2142,9 @@ namespace EVTEREL
 					foreach (gsGridViewItemArticuloDocumento articulos in pagina.ArticulosCollection)
 					{
 						decimal importeArticulo = cDocumento.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, articulos.ItemCodigo, Clase);
-						// Any non-null HasChildren, even "N", takes the variant branch, which
-						// looks up children; that differs from ArticuloHasChildren.
-						if (articulos.Row.IsNull("HasChildren"))
+						// Only articles marked as parents take the variant branch, which looks up
+						// children, as in ArticuloHasChildren.
+						if (!ArticuloHasChildren(articulos.Row))
 						{
 							if (importeArticulo != 0m && articulos.ItemUnidadesVendidasUltimoDocumento != 0m)
 							{
@@ -2386,7 +2391,7 @@ namespace EVTEREL
 					foreach (gsGridViewItemArticuloDocumento articulos in pagina.ArticulosCollection)
 					{
 						decimal importeArticulo = cDocumento.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, articulos.ItemCodigo, Clase);
-						if (articulos.Row.IsNull("HasChildren"))
+						if (!ArticuloHasChildren(articulos.Row))
 						{
 							if (importeArticulo != 0m)
 							{
@@ -3341,11 +3346,10 @@ namespace EVTEREL
 				{
 					continue;
 				}
-				if (num != 0m)
+				if (num != 0m && pedido == null)
 				{
-					// The first order is re-read from the database on every leftover line; lines
-					// added in memory on an earlier pass are only kept if the reload returns the
-					// same object or they were saved.
+					// The first order is read from the database once, on the first leftover line;
+					// later leftover lines are added to that same copy.
 					pedido = cDocumento.GetDocumentoByCodigo("PC", num);
 				}
 				if (pedido == null)
