@@ -264,6 +264,12 @@ namespace EVTEREL
                     base.gda_OnDataActionExecute(gsA);
                     GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas").SetCurrentValue(TFechasMain1);
                     GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas2").SetCurrentValue(TFechasMain21);
+                    if (ActualView.Id=="main")
+                    {
+                        _ContentChart.ClearSeries();
+                        _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.BarSeries2D, GetMes(TFechasMain1.FromDate.Month) + "/" + TFechasMain1.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+                        _ContentChart.AddSerie(pellaVo.WPF.gsEditChart.SeriesChartKindEnum.BarSeries2D, GetMes(TFechasMain21.FromDate.Month) + "/" + TFechasMain21.FromDate.Year.ToString(), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Dia"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"), GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+                    }
                     break;
                 default:
                     base.gda_OnDataActionExecute(gsA);
