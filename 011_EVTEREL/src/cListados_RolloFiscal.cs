@@ -386,16 +386,23 @@ namespace EVTEREL
                         sw.WriteLine("");
                         sw.Close();
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         // Errorcillo
+                        gsAbstractMessage
+                            gsAMErr = new gsAbstractMessage(WindowParent);
+                        gsAMErr.Kind = gsMessage.MensajeKind.Information;
+                        gsAMErr.Message = gsLanguaje.GetLanguajeString("Error al generar el archivo.") + "\n" + ex.Message;
+                        gsAMErr.StackTrace = ex.StackTrace ?? "";
+                        gsAMErr.Run(WindowParent);
+                        return;
                     }
                 }
                 gsTicket = null;
             }
 
-            // This message appears even when some tickets failed to be written, because errors in
-            // the loop are swallowed.
+            // This message appears only when no write error occurred; a write error is reported
+            // and stops the process before reaching here.
             gsAbstractMessage
                 gsAM2 = new gsAbstractMessage(WindowParent);
             gsAM2.Kind = gsMessage.MensajeKind.Custom;
