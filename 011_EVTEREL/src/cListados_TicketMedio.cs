@@ -238,7 +238,7 @@ namespace EVTEREL
                 foreach (DataRow idr in ds.DatabaseTable.BindingSource.TheDataTable.Rows)
                 {
                     dr = this.TTable.NewRow();
-                    dr.SetField("Importe", idr.Field<decimal>("IMPORTE"));
+                    dr.SetField("Importe", idr.Field<decimal?>("IMPORTE"));
                     dr.SetField("Comensales", idr.Field<int?>("COMENSALES"));
                     
                     // If there are no diners (null value or zero) the division throws, and the
