@@ -381,7 +381,7 @@ namespace EVTEREL
                     // list code first, then article code.
                     DataRow theRow2 = this.GetDataSourceFindById("precios").DatabaseTable.BindingSource.TheDataTable.Rows.Find(new object[] { row.Field<string>("Codigo"), theCode });
                     // The tax rate comes from the article's own IVA code, not from the price row.
-                    DataRow theImpuesto = this.GetDataSourceFindById("impuestos").DatabaseTable.BindingSource.TheDataTable.Rows.Find(theRow.Field<string>("IVA"));
+                    DataRow theImpuesto = theRow == null ? null : this.GetDataSourceFindById("impuestos").DatabaseTable.BindingSource.TheDataTable.Rows.Find(theRow.Field<string>("IVA"));
                     if (theRow2 != null)
                     {
 
@@ -398,7 +398,8 @@ namespace EVTEREL
                             // The tax is rounded to the currency's decimal digits of the current
                             // culture before it is added. For example, 10.00 at 21% adds 2.10 and
                             // gives 12.10.
-                            totalconimpuesto = totalconimpuesto + Math.Round((totalconimpuesto * theImpuesto.Field<Decimal>("PorImpuesto") / 100), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits);
+                            if (theImpuesto != null)
+                                totalconimpuesto = totalconimpuesto + Math.Round((totalconimpuesto * theImpuesto.Field<Decimal>("PorImpuesto") / 100), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits);
                         }
                         // A zero price does not count as found, so the scan moves on to the next
                         // cost list. If every list gives 0 or has no entry, 0 is returned below.
