@@ -170,7 +170,7 @@ namespace EVTEREL
 
             gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(5, "MP_OTROS", "Otros Mantenimientos", true);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Otros Mantenimientos", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 4);
+            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 5);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "16", "Descuentos", gsCore.Menu_Descuentos, true, 0);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "17", "Clientes", gsCore.Menu_Clientes, true, 0);
             gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Proveedores).ToString(), "Proveedores", gsCore.Menu_Proveedores, true, 0);
