@@ -331,6 +331,12 @@ namespace EVTEREL
 				});
 				if (dataRow == null)
 				{
+					gsGenericDataSource.CloseDataConnection();
+					gsGenericDataSource.Destroy();
+					gsGenericDataSource2.CloseDataConnection();
+					gsGenericDataSource2.Destroy();
+					gsGenericDataSource3.CloseDataConnection();
+					gsGenericDataSource3.Destroy();
 					result = null;
 				}
 				else
