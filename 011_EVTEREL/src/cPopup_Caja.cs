@@ -217,9 +217,10 @@ namespace EVTEREL
                 }
                 gds.Query = "SELECT max(FechaApertura) FROM td_CabecerasParte where Caja = '" + this.CAJA + "'";
                 gds.ActivateDataConnection(false);
-                // MAX over no rows still returns one row holding DBNull, so this check alone does
-                // not cover a register that has never opened a shift.
-                if (gds.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
+                // MAX over no rows still returns one row holding DBNull, so the value is also
+                // checked to cover a register that has never opened a shift.
+                if (gds.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0 &&
+                    !gds.DatabaseTable.BindingSource.TheDataTable.Rows[0].IsNull(0))
                 {
                     result = gds.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<DateTime>(0);
                 }
