@@ -583,11 +583,11 @@ namespace EVTEREL
                 gds.Destroy();
                 gds = null;
 
-                // This sums lines across all cash reports and all states for the customer, not
-                // only active lines of the current report.
+                // This sums active lines across all cash reports for the customer, not only
+                // lines of the current report.
                 String Query1 = "select Analitica \"ANALITICA\", convert(numeric(18,2), sum(ImporteTotal)) \"IMPORTE\" " +
                             "from td_LineasParte " +
-                            "where Analitica = '" + gsCore.Normalize(cliente) + "' " +
+                            "where Analitica = '" + gsCore.Normalize(cliente) + "' and Estado = 'A' " +
                             "group by Analitica";
 
                 gds = new gsGenericDataSource(WindowParent);
