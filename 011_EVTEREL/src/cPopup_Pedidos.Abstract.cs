@@ -95,9 +95,9 @@ namespace EVTEREL
 		pellaVo.DateRange range = new pellaVo.DateRange ();
 		range.FromDate= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 		// Default range is the whole current calendar month: for a day in February 2024 it runs
-		// from the 1st at 00:00:00 to the 29th at 00:00:00, so documents created later on the last
-		// day fall outside it.
-		range.ToDate= new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month));
+		// from the 1st at 00:00:00 to the 29th at 23:59:59, so documents created on the last
+		// day fall inside it.
+		range.ToDate= new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month)).AddDays(1).AddSeconds(-1);
 		
 		// Training users get the same query run against the "training" connection instead of
 		// "main", so practice sessions never read real documents.
