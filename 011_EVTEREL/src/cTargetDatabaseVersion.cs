@@ -104,12 +104,14 @@ namespace EVTEREL
             String ActualVersionSQL = GetActDatabaseVersionSQL();
 
             // IndexOf returns -1 when the stored version is not in ActVersion, and an unreadable
-            // or missing version comes back as the empty string, which matches index 0; either way
-            // the upgrade then starts at index 0 or 1 and replays every script from the first.
+            // or missing version comes back as the empty string, which matches index 0; a -1 is
+            // raised to 0, so either way the upgrade starts at index 1 and replays every script.
             vAct = ActVersion.ToList<String>().IndexOf(ActualVersion);
+            if (vAct < 0) vAct = 0;
             // Without SQL Server there is no separate central copy, so the central index mirrors
             // the local one.
             if (SQLSERVER) vActSQL = ActVersion.ToList<String>().IndexOf(ActualVersionSQL); else vActSQL = vAct;
+            if (vActSQL < 0) vActSQL = 0;
             vNew = ActVersion.ToList<String>().IndexOf(DesiredDatabaseVersion);
             // No scripts run and no backup is taken when both databases already hold the target
             // version.
@@ -847,7 +849,7 @@ namespace EVTEREL
                     }
 
                     //Se adaptan las bases de datos más antiguas a la última versión
-                    ConvertDatabaseTransfer();
+                    bool todoOK = ConvertDatabaseTransfer();
 
                     //Se pasa la Base de Datos Principal
                     gsGenericDataSource Tables = new gsGenericDataSource(null);
@@ -859,7 +861,7 @@ namespace EVTEREL
                         // _DBVERSION is skipped so that the target keeps the version row written
                         // when it was created.
                         if (dest.Field<String>(0)!="_DBVERSION")
-                            TransferTable("mainorigen", "mainsqlserver", dest.Field<String>(0), true);
+                            if (!TransferTable("mainorigen", "mainsqlserver", dest.Field<String>(0), true)) todoOK = false;
                     }
                     Tables.CloseDataConnection();
                     Tables.Destroy();
@@ -873,7 +875,7 @@ namespace EVTEREL
                     foreach (DataRow dest in Tables.DatabaseTable.BindingSource.TheDataTable.Rows)
                     {
                         if (dest.Field<String>(0) != "_DBVERSION")
-                            TransferTable("trainingorigen", "trainingsqlserver", dest.Field<String>(0), true);
+                            if (!TransferTable("trainingorigen", "trainingsqlserver", dest.Field<String>(0), true)) todoOK = false;
                     }
                     Tables.CloseDataConnection();
                     Tables.Destroy();
@@ -893,7 +895,7 @@ namespace EVTEREL
                     }
 
 
-                    return true;
+                    return todoOK;
                 }
                 else
                 {
@@ -1093,6 +1095,7 @@ namespace EVTEREL
             // Same index rules as ConvertDatabase, applied only to the unpacked source databases,
             // so an unknown version replays every script.
             vAct = ActVersion.ToList<String>().IndexOf(ActualVersion);
+            if (vAct < 0) vAct = 0;
             vNew = ActVersion.ToList<String>().IndexOf(DesiredDatabaseVersion);
             if (vAct != vNew)
                 return ActualizaVersionTransfer(vAct + 1, vNew);
