@@ -19,24 +19,33 @@ namespace EVTEREL
             // SQL literal; the permission is sent as the enum's integer value, e.g. 4 for the
             // fifth entry if numbering starts at zero.
             gs.Query = "SELECT * FROM ts_PermisosUsuario where Codigo_Usuario = '" + (cCore._CodigoUsuario ?? "").Replace("'", "''") + "' and Codigo_Permiso = " + ((int)permission);
-            gs.ActivateDataConnection(false);
-
-            // Only the first matching row is consulted; duplicate rows for the same user and
-            // permission are not compared.
-            if (gs.DatabaseTable.BindingSource.TheDataTable.Rows.Count >= 1)
+            try
             {
-                if (gs.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<string>("Estado") == "A")
+                gs.ActivateDataConnection(false);
+
+                // Only the first matching row is consulted; duplicate rows for the same user and
+                // permission are not compared.
+                if (gs.DatabaseTable.BindingSource.TheDataTable.Rows.Count >= 1)
                 {
-                    return true;
+                    if (gs.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<string>("Estado") == "A")
+                    {
+                        return true;
+                    }
+                    else
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
                     return false;
                 }
             }
-            else
+            finally
             {
-                return false;
+                gs.CloseDataConnection();
+                gs.Destroy();
+                gs = null;
             }
         }
 
