@@ -177,6 +177,13 @@ namespace EVTEREL
             }
             catch
             {
+                try
+                {
+                    OpenCEConnections();
+                }
+                catch
+                {
+                }
                 return -1;
             }
         }
@@ -185,6 +192,7 @@ namespace EVTEREL
             List<String> zipList;
             String currentPath;
             gsGenericDataSource gds;
+            Boolean ceClosed = true;
 
             try
             {
@@ -222,6 +230,8 @@ namespace EVTEREL
                     }
                 }
                 
+                ceClosed = false;
+
                 // Directorios
                 currentPath = Environment.CurrentDirectory;
 
@@ -280,8 +290,19 @@ namespace EVTEREL
                 zipList.Add(".\\Backup\\sg_catalog.bak");
 
                 // Rebuilds the archive with the database files plus the three .bak dumps. The list
-                // still holds the eight .sdf paths, so the archive carries both sets.
+                // still holds the eight .sdf paths, so the archive carries both sets; the CE
+                // connections are closed again while the files are zipped.
+                ceClosed = true;
+                foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
+                {
+                    if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
+                    {
+                        gdc.CloseConnection();
+                    }
+                }
                 gsCompress.AddFilesToZip(filename, zipList);
+                OpenCEConnections();
+                ceClosed = false;
 
                 // Each temporary .bak is deleted in its own try so that one failed delete does not
                 // leave the others behind or turn a finished backup into a failure.
@@ -311,7 +332,27 @@ namespace EVTEREL
             }
             catch (Exception)
             {
+                if (ceClosed)
+                {
+                    try
+                    {
+                        OpenCEConnections();
+                    }
+                    catch
+                    {
+                    }
+                }
                 return -1;
+            }
+        }
+        private static void OpenCEConnections()
+        {
+            foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
+            {
+                if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
+                {
+                    gdc.OpenConnection();
+                }
             }
         }
         /// <summary>
@@ -601,8 +642,18 @@ namespace EVTEREL
                     // contains a quote or a semicolon will change how the string is parsed.
                     s = "Data Source='" + server + "'; User='" + user + "'; Pwd='" + password + "'; User Instance=False";
                     
-                    conn = new SqlConnection(s);
-                    conn.Open();
+                    try
+                    {
+                        conn = new SqlConnection(s);
+                        conn.Open();
+                    }
+                    catch
+                    {
+                        pellaVo.Data.gsCommon.gsGDC.CloseConnection("local");
+                        pellaVo.Data.gsCommon.gsGDC.gsDataConnections.Remove(pellaVo.Data.gsCommon.gsGDC.GetDataConnectionFindById("local"));
+                        cCore.IsReset = -1;
+                        return -1;
+                    }
 
                     // Each DROP runs in its own try so that a database that is missing or in use
                     // does not stop the others from being dropped.
