@@ -325,6 +325,7 @@ namespace EVTEREL
                     // No grid item is created here, so the new line is not added to gvTicket by
                     // this method.
                     tl.UnFreeze();
+                    gsTL = tl;
                 }
                 ConfirmarSonido();
                 VFD_Display((decimal)lineacantidad, (string)Row.Field<string>("Nombre"), cTicket.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, codigoarticulo));
@@ -590,7 +591,9 @@ namespace EVTEREL
                 {
                     if (TarifasCollection[TarifaActual].Codigo != (string)drCte.Field<string>("Tarifa") || TicketActual.GetCabecera().Tarifa != (string)drCte.Field<string>("Tarifa"))
                     {
-                       TarifaActual = Cambiar_Tarifa((string)drCte.Field<string>("Tarifa"));
+                       int nuevaTarifa = Cambiar_Tarifa((string)drCte.Field<string>("Tarifa"));
+                       if (nuevaTarifa != -1)
+                           TarifaActual = nuevaTarifa;
                     }
                 }
                 if (!drCte.IsNull("Descuento") && (string)drCte.Field<string>("Descuento") != "")
@@ -615,7 +618,9 @@ namespace EVTEREL
                     ct = TarifasCollection.IndexOf(sTarifa);
                 }
             }
-            // With no match ct stays -1 and indexing TarifasCollection[-1] throws.
+            // With no match ct stays -1 and nothing is changed.
+            if (ct == -1)
+                return ct;
             if (ct != TarifaActual)
             {
                 TarifaChanged(TarifasCollection[ct].Nombre);
@@ -655,7 +660,7 @@ namespace EVTEREL
                     bool hitours = this.ArticuloHasChildren(row_codbarra);
                     _ContentKeyboardTicket.ClearText();
                     // Articles with variants open the picker first; the typed units are passed on
-                    // but the picker path does not use them.
+                    // to the picker path.
                     if (hitours == true)
                     {
                         ProcesaArticuloPadre(row_codbarra, (decimal)Unidades);
@@ -860,11 +865,12 @@ namespace EVTEREL
         }
 
         /// <summary>
-        /// The weighed test uses the parent row, yet both branches make the same call, with no
-        /// quantity and not on Enter, so the typed entry decides the units.
+        /// The weighed test uses the parent row, yet both branches make the same call, with the
+        /// given quantity only when nothing is typed and not on Enter, so a typed entry decides the units.
         /// </summary>
         protected void ProcesaArticuloPadre(DataRow row, decimal cantidad)
         {
+            decimal? unidades = string.IsNullOrEmpty(_ContentKeyboardTicket.GetText()) ? (decimal?)cantidad : null;
             DataRow dr = InternalProcesaArticuloPadre(row, cantidad);
             if (dr != null)
             {
@@ -874,11 +880,11 @@ namespace EVTEREL
                     {
                         if (ArticuloPorPeso(row))
                         {
-                            InsertaLineaTicket(dr.Field<string>("Codigo"), dr, NUEVOPRECIO, null, false);
+                            InsertaLineaTicket(dr.Field<string>("Codigo"), dr, NUEVOPRECIO, unidades, false);
                         }
                         else
                         {
-                            InsertaLineaTicket(dr.Field<string>("Codigo"), dr, NUEVOPRECIO, null, false);
+                            InsertaLineaTicket(dr.Field<string>("Codigo"), dr, NUEVOPRECIO, unidades, false);
                         }
                     }
                 }
@@ -886,11 +892,11 @@ namespace EVTEREL
                 {
                     if (ArticuloPorPeso(row))
                     {
-                        InsertaLineaTicket(dr.Field<string>("Codigo"), dr, null, null, false);
+                        InsertaLineaTicket(dr.Field<string>("Codigo"), dr, null, unidades, false);
                     }
                     else
                     {
-                        InsertaLineaTicket(dr.Field<string>("Codigo"), dr, null, null, false);
+                        InsertaLineaTicket(dr.Field<string>("Codigo"), dr, null, unidades, false);
                     }
                 }
             }
