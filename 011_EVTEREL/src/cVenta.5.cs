@@ -255,6 +255,12 @@ namespace EVTEREL
                                 , ((gsGridViewItemArticulo)sender).ItemCodigo
                                 , puesto);
 
+                            if (this.TicketActual == null)
+                            {
+                                this._ContentKeyboardTicket.ClearText();
+                                return;
+                            }
+
                             this.RecoverLineas(TicketActual);
                             
                             foreach (ArticulosTarifas Tarifa in this.TarifasCollection)
@@ -420,6 +426,13 @@ namespace EVTEREL
 
         private void gWCP_OnContainerViewItemAddTicket(object sender, gsTicket ticket, gsTicket TicketDestino)                                          // FUNCIÓN AÑADIR UN TICKET A ÉSTE
         {
+            // The source ticket is switched to the destination's price list before its lines are
+            // copied, so the copied lines carry the destination's prices.
+            if (ticket.GetCabecera().Tarifa != TicketDestino.GetCabecera().Tarifa)
+            {
+                cTicket.Cambiar_Tarifa_Ticket(ticket, TicketDestino.GetCabecera().Tarifa);
+            }
+
             bool terminar = true;
             // Lines are consumed from the head of the source list. The loop stops at the first
             // line whose Tipo is neither 1 nor 2, so that line and everything after it stay in the
@@ -476,12 +489,6 @@ namespace EVTEREL
                 }
             }
 
-            // Only the source ticket is switched to the destination's price list, after its lines
-            // have been copied. The copied lines keep the prices they had when copied.
-            if (ticket.GetCabecera().Tarifa != TicketDestino.GetCabecera().Tarifa)
-            {
-                cTicket.Cambiar_Tarifa_Ticket(ticket, TicketDestino.GetCabecera().Tarifa);
-            }
             cTicket.zTicket.SaveTicket(TicketDestino);
         }
 
