@@ -828,8 +828,14 @@ namespace EVTEREL
                 // The article code is inserted into the SQL text after gsCore.Normalize.
                 gds.Query = "SELECT * FROM td_Stocks where Articulo = '" + gsCore.Normalize(articulo) + "'";
                 gds.ActivateDataConnection(false);
-                // The code assumes a stock row exists for every article that controls stock.
-                // Reading row 0 throws if there is none.
+                // An article that controls stock but has no stock row yet is skipped, after the
+                // data source is released.
+                if (gds.DatabaseTable.BindingSource.TheDataTable.Rows.Count == 0)
+                {
+                    gds.CloseDataConnection();
+                    gds.Destroy();
+                    return;
+                }
                 unidades = gds.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<decimal>("Unidades");
                 gds.CloseDataConnection();
                 gds.Destroy();
