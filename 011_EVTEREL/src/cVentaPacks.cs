@@ -904,6 +904,8 @@ namespace EVTEREL
                         }
                         break;
                 }
+
+            TicketDummy.GetLineasTicket()[0].IsPackComplete = cTicket.IsPackComplete(TicketDummy, TicketDummy.GetLineasTicket()[0]);
         }
 
         /// <summary>
