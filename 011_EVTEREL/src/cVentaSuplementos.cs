@@ -133,12 +133,21 @@ namespace EVTEREL
         {
             try
             {
+                SUPLEMENTOS = GetDataSourceFindById("suplementos");
+                foreach (DataRow DR in SUPLEMENTOS.DatabaseTable.BindingSource.TheDataTable.Rows)
+                {
+                    if (DR.Field<string>("Estado") == "A")
+                    {
+                        DataRow ArticuloR = cTicket.GetArticuloByCodigo(DR.Field<string>("Codigo"));
+                        if (ArticuloR == null || cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(ArticuloR.Field<string>("IVA")) == null)
+                            return false;
+                    }
+                }
                 //Volcamos datos de tabla a los suplementos del ticket
                 TicketActual.Freeze();
                 // The existing add-ons are cleared first, so add-ons that are deselected disappear
                 // and reselected ones are not duplicated.
                 LineaActual.GetSuplementos().Clear();
-                SUPLEMENTOS = GetDataSourceFindById("suplementos");
                 foreach (DataRow DR in SUPLEMENTOS.DatabaseTable.BindingSource.TheDataTable.Rows)
                 {
                     if (DR.Field<string>("Estado") == "A")
@@ -159,8 +168,8 @@ namespace EVTEREL
                         GTL.PorcentajeDescuento = LineaActual.PorcentajeDescuento;
                         //Busco qué IVA asignar
                         DataRow ArticuloR = cTicket.GetArticuloByCodigo(DR.Field<string>("Codigo"));
-                        // The tax row is found through the article's IVA code. If the article or
-                        // the tax is missing, this throws and the method returns false.
+                        // The tax row is found through the article's IVA code. A missing article or
+                        // tax is detected before the line is changed, and the method returns false.
                         DataRow IVA = cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(ArticuloR.Field<string>("IVA"));
                         GTL.CodigoImpuesto = IVA.Field<string>("Codigo");
                         GTL.PorcentajeIva = IVA.Field<decimal>("PorImpuesto");
