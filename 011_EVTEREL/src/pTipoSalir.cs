@@ -229,7 +229,7 @@ namespace EVTEREL
             GridItems[0].IsEnabled = opc_ticket;
             GridItems[1].IsEnabled = opc_print;
             GridItems[2].IsEnabled = opc_excel;
-            GridItems[3].IsEnabled = opc_pdf;
+            if (GridItems.Count > 3) GridItems[3].IsEnabled = opc_pdf;
         }
 
         /// <summary>
