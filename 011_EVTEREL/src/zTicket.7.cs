@@ -33,6 +33,7 @@ namespace EVTEREL
             // Highest position given out so far. Annotations are numbered from the value after it,
             // so with an empty list they start at 0.
             int i_real = -1;
+            List<KeyValuePair<gsTicketLinea, decimal>> repuntes = new List<KeyValuePair<gsTicketLinea, decimal>>();
             foreach (gsGridViewItem item in lineas)
             {
                 if (lineas.IndexOf(item) >= 0)
@@ -40,14 +41,15 @@ namespace EVTEREL
                     // Renumeramos las líneas pertenecientes a PACK
                     if (((gsGridViewItemLineaTicket)item).ItemTicketLinea.Tipo == "2")
                     {
-                        // Pack children are repointed before the pack's own Linea is overwritten
-                        // below, because the match uses the pack's old number. Example: a pack
-                        // moving from 5 to 2 first sets every child with PerteneceA 5 to 2.
+                        // Pack children are matched before the pack's own Linea is overwritten
+                        // below, because the match uses the pack's old number. The new number is
+                        // applied after the loop. Example: a pack moving from 5 to 2 sets every
+                        // child with PerteneceA 5 to 2.
                         foreach (gsTicketLinea tl in ticket.GetLineasTicket())
                         {
                             if (tl.PerteneceA == (decimal)((gsGridViewItemLineaTicket)item).ItemTicketLinea.Linea)
                             {
-                                tl.PerteneceA = (decimal)lineas.IndexOf(item);
+                                repuntes.Add(new KeyValuePair<gsTicketLinea, decimal>(tl, (decimal)lineas.IndexOf(item)));
                             }
                         }
                     }
@@ -64,6 +66,11 @@ namespace EVTEREL
                     ((gsGridViewItemLineaTicket)item).ItemTicketLinea.Linea = i_temp;
                     i_temp++;
                 }
+            }
+
+            foreach (KeyValuePair<gsTicketLinea, decimal> rp in repuntes)
+            {
+                rp.Key.PerteneceA = rp.Value;
             }
 
             // El ultimo número no borrado + 1, recolocamos anotaciones
@@ -314,8 +321,9 @@ namespace EVTEREL
         }
 
         /// <summary>
-        /// Moves every line of TicketNuevo back into TicketActual one unit at a time, then deletes
-        /// TicketNuevo. A null TicketNuevo does nothing.
+        /// Moves every article and pack line of TicketNuevo back into TicketActual one unit at a
+        /// time, then deletes TicketNuevo with any other line left in it. A null TicketNuevo does
+        /// nothing.
         /// </summary>
         public void DeshacerDivision(gsTicket TicketActual, gsTicket TicketNuevo)
         {
@@ -326,11 +334,17 @@ namespace EVTEREL
 
             if (TicketNuevo != null)
             {
-                // Always takes the first line. That line leaves the collection only after its last
-                // unit has moved, so the loop repeats on it until it is gone.
+                // Always takes the first article or pack line. That line leaves the collection only
+                // after its last unit has moved, so the loop repeats on it until it is gone.
                 while (TicketNuevo.GetLineasTicket().Count > 0)
                 {
-                    MoveLine(TicketNuevo, TicketActual, TicketNuevo.GetLineasTicket()[0], false);
+                    gsTicketLinea linea = null;
+                    foreach (gsTicketLinea tl in TicketNuevo.GetLineasTicket())
+                    {
+                        if (tl.Tipo == "1" || tl.Tipo == "2") { linea = tl; break; }
+                    }
+                    if (linea == null) { break; }
+                    MoveLine(TicketNuevo, TicketActual, linea, false);
                 }
 
                 DeleteTicket(TicketNuevo);
@@ -457,7 +471,7 @@ namespace EVTEREL
         {
             // The article button shows the new stock only when "STOCKENVENTA" is "S". The
             // recalculation itself runs either way.
-            if (gsConfigData.GetConfig("CLNT", "STOCKENVENTA") == "S")
+            if (e.Error == null && !e.Cancelled && gsConfigData.GetConfig("CLNT", "STOCKENVENTA") == "S")
             {
                 cTicket.ButtonArticuloStockProcedure(((cStocksResult)e.Result).Articulo, ((cStocksResult)e.Result).Unidades);
             }
