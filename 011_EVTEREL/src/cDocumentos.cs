@@ -2063,8 +2063,10 @@ namespace EVTEREL
 						case "AV":
 							if (ArticuloCambiarPrecio(row) == 2)
 							{
-								ForzarCambioPrecio();
-								InsertaLineaDocumento(articulo, row, NUEVOPRECIO);
+								if (ForzarCambioPrecio())
+								{
+									InsertaLineaDocumento(articulo, row, NUEVOPRECIO);
+								}
 							}
 							else
 							{
@@ -2636,8 +2638,10 @@ namespace EVTEREL
 							InsertaLineaDocumento(articuloByCodigoBarras.Field<string>("Codigo"), num, articuloByCodigoBarras);
 							break;
 						case 2:
-							ForzarCambioPrecio();
-							InsertaLineaDocumento(articuloByCodigoBarras.Field<string>("Codigo"), num, articuloByCodigoBarras, NUEVOPRECIO);
+							if (ForzarCambioPrecio())
+							{
+								InsertaLineaDocumento(articuloByCodigoBarras.Field<string>("Codigo"), num, articuloByCodigoBarras, NUEVOPRECIO);
+							}
 							break;
 						}
 						break;
@@ -2676,8 +2680,10 @@ namespace EVTEREL
 							InsertaLineaDocumento(articuloByCodigo.Field<string>("Codigo"), num, articuloByCodigo);
 							break;
 						case 2:
-							ForzarCambioPrecio();
-							InsertaLineaDocumento(articuloByCodigo.Field<string>("Codigo"), num, articuloByCodigo, NUEVOPRECIO);
+							if (ForzarCambioPrecio())
+							{
+								InsertaLineaDocumento(articuloByCodigo.Field<string>("Codigo"), num, articuloByCodigo, NUEVOPRECIO);
+							}
 							break;
 						}
 						break;
@@ -2713,8 +2719,8 @@ namespace EVTEREL
 
 		/// <summary>
 		/// Opens the price dialog modally and leaves the entered value in NUEVOPRECIO. If the
-		/// dialog is cancelled, NUEVOPRECIO keeps its previous value, and callers that ignore the
-		/// return value insert at that value.
+		/// dialog is cancelled, NUEVOPRECIO keeps its previous value and false is returned, so
+		/// callers insert nothing.
 		/// </summary>
 		protected bool ForzarCambioPrecio()
 		{
@@ -2896,7 +2902,10 @@ namespace EVTEREL
 					}
 					break;
 				case 2:
-					ForzarCambioPrecio();
+					if (!ForzarCambioPrecio())
+					{
+						break;
+					}
 					if (ArticuloPorPeso(row))
 					{
 						InsertaLineaDocumento(dataRow.Field<string>("Codigo"), dataRow, NUEVOPRECIO);
