@@ -939,7 +939,8 @@ namespace EVTEREL
                 else
                 {
                     // The wizard is already done, so it is skipped. A multi-till setup whose
-                    // server database is missing still reopens it at the client or server step.
+                    // server database is missing still reopens it at the client or server step,
+                    // or at step 3 for other licences.
                     if (_MultiTPV == 1)
                     {
                         string _Servidor = gsConfigData.GetConfig("CAJA", "SQLSERVER");
@@ -961,6 +962,7 @@ namespace EVTEREL
                                     pA.Run(1);
                                     break;
                                 default:
+                                    pA.Run(3);
                                     break;
                             }
                         }
