@@ -273,6 +273,16 @@ namespace EVTEREL
                     base.gda_OnDataActionExecute(gsA);
                     this.GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas").SetCurrentValue(dra3);
                     this.GetDataViewFindById(ActualView.Id).EditorCollectionFindByName("Ed_RangoFechas2").SetCurrentValue(dra4);
+                    if (ActualView.Id == "main")
+                    {
+                        _ContentChart.ClearSeries();
+                        _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.LineSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + dra3.FromDate.Year.ToString(),
+                            GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe"),
+                            GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+                        _ContentChart.AddSerie(gsEditChart.SeriesChartKindEnum.LineSeries2D, gsLanguaje.GetLanguajeString("Año") + " " + dra4.FromDate.Year.ToString(),
+                            GetDataSourceFindById("comp_any").FieldCollectionFindByName("Mes"), GetDataSourceFindById("comp_any").FieldCollectionFindByName("Importe2"),
+                            GetDataSourceFindById("comp_any").DatabaseTable.DataSource, false);
+                    }
                     break;
                 default:
                     base.gda_OnDataActionExecute(gsA);
