@@ -461,9 +461,8 @@ namespace EVTEREL
                     if (DR1.Field<string>("Tipo") == "2")
                     {
                         DataRow DR = GetDataSourceFindById("precios").DatabaseTable.BindingSource.TheDataTable.Rows.Find(new object[] { DR1.Field<string>("Codigo"), TPrecioArticulo });
-                        // TArticulo is read here without a null check, so an unknown article code
-                        // throws once a Tipo "2" rate exists.
-                        DataRow DRImpuesto = GetDataSourceFindById("impuestos").DatabaseTable.BindingSource.TheDataTable.Rows.Find(TArticulo.Field<string>("IVA"));
+                        // An unknown article code has no tax code, so no tax is added to its price.
+                        DataRow DRImpuesto = TArticulo == null ? null : GetDataSourceFindById("impuestos").DatabaseTable.BindingSource.TheDataTable.Rows.Find(TArticulo.Field<string>("IVA"));
                         if (DR != null)
                         {
                             decimal TImporte = 0;
@@ -477,7 +476,8 @@ namespace EVTEREL
                             else
                             {                                
                                 TImporte = DR.Field<decimal>("Importe");                                
-                                TImporte += Math.Round((TImporte * DRImpuesto.Field<decimal>("PorImpuesto") / 100), System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits);
+                                if (DRImpuesto != null)
+                                    TImporte += Math.Round((TImporte * DRImpuesto.Field<decimal>("PorImpuesto") / 100), System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits);
                             }
                             // A zero price does not count as found, so the search goes on to the
                             // next rate.
