@@ -376,6 +376,7 @@ namespace EVTEREL
                 // sold.
                 Articulo.SetField<decimal>("UVendidas", 0);
                 Articulo.SetField<string>("IVA", Articulos.Rows[0].Field<string>("IVA"));
+                Articulo.SetField<string>("IVA2", Articulos.Rows[0].Field<string>("IVA2"));
                 Articulo.SetField<string>("HasChildren", null);
                 ARTICULOS2.DatabaseTable.BindingSource.TheDataTable.Rows.Add(Articulo);
             }
@@ -394,6 +395,7 @@ namespace EVTEREL
                 Articulo.SetField<int>("Orden", 0);
                 Articulo.SetField<string>("Favorito", "");
                 Articulo.SetField<string>("IVA", Articulos.Rows[0].Field<string>("IVA"));
+                Articulo.SetField<string>("IVA2", Articulos.Rows[0].Field<string>("IVA2"));
                 Articulo.SetField<string>("HasChildren", null);
                 Articulo.EndEdit();
             }
