@@ -773,7 +773,8 @@ namespace EVTEREL
                 gsGenericDataSource gsGDS = new gsGenericDataSource(WindowParent);
                 gsGDS.ConnectionId = "main";
                 // Variants are the articles whose PerteneceA is this code. Each change to the
-                // parent overwrites their family, image, type, free-price flag, state and IVA.
+                // parent overwrites their family, image, type, free-price flag, state, IVA and
+                // IVA2.
                 gsGDS.Query = "SELECT * FROM tm_Articulos where PerteneceA = '" + pellaVo.gsCore.Normalize(rowchanged.Field<string>("Codigo")) + "'";
                 gsGDS.ActivateDataConnection(false);
 
@@ -790,6 +791,7 @@ namespace EVTEREL
                     dr.SetField<int>("Orden", 0);
                     dr.SetField<string>("Favorito", "");
                     dr.SetField<string>("IVA", rowchanged.Field<string>("IVA"));
+                    dr.SetField<string>("IVA2", rowchanged.Field<string>("IVA2"));
                     dr.SetField<string>("HasChildren", null);
 
                     dr.EndEdit();
