@@ -63,6 +63,7 @@ namespace pellaVo.Abstract
 		public gsAbstractCard(object _TheCallerForm, int msgWidth, int msgHeight, gsEnum.CardKind fMK)
 		{
 			TheCard = new pellaVo.WPF.gsWindowCard(_TheCallerForm, msgWidth, msgHeight, fMK);
+			kind = fMK;
 		}
 
 		public object PhisicalObject
