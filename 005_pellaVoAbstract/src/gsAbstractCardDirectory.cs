@@ -37,13 +37,10 @@ namespace pellaVo.Abstract
         {
             TheCard = new gsWindowCardSelectorDocument(_TheCallerForm, msgWidth, msgHeight);
         }
-        /// <summary>
-        /// fMK goes to the window, but the Kind field keeps Directory until set, and Run overwrites
-        /// the window's kind with it.
-        /// </summary>
         public gsAbstractCardDirectory(object _TheCallerForm, int msgWidth, int msgHeight, gsEnum.CardKind fMK)
         {
             TheCard = new gsWindowCardSelectorDocument(_TheCallerForm, msgWidth,msgHeight,fMK );  
+            kind = fMK;
         }
 
         public gsEnum.CardKind Kind
