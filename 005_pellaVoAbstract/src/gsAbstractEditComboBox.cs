@@ -152,10 +152,14 @@ namespace pellaVo.Abstract
         protected override void OtherPropertiesChanged()
         {
             // Unlike the text and date-range wrappers, this calls the base first, then adds
-            // Enabled.
+            // Enabled, OnlyRead and Visible.
             base.OtherPropertiesChanged();
             if (gsLB != null)
+            {
                 gsLB.IsEnabled = this.Enabled;
+                gsLB.OnlyRead = this.OnlyRead;
+                gsLB.Visible = this.Visible;
+            }
         }
 
         public override object GetVisualObject()
