@@ -134,13 +134,17 @@ namespace pellaVo.Abstract
         {
         }
         /// <summary>
-        /// Only the Enabled state is passed to the inner switch here.
+        /// Enabled, OnlyRead and Visible are passed to the inner switch here.
         /// </summary>
         protected override void OtherPropertiesChanged()
         {
             base.OtherPropertiesChanged();
             if (gsES != null) 
+            {
                 gsES.IsEnabled = Enabled;
+                gsES.OnlyRead = OnlyRead;
+                gsES.Visible = Visible;
+            }
         }
         #endregion
         /// <summary>
