@@ -592,13 +592,15 @@ namespace pellaVo.Abstract
                 k(this, rowchanged, rowchangedstate);
         }
         /// <summary>
-        /// Only the Enabled state is propagated to the inner grid after creation.
+        /// Enabled, OnlyRead and Visible are propagated to the inner grid after creation.
         /// </summary>
         protected override void OtherPropertiesChanged()
         {
             if (gsG != null)
             {
                 gsG.IsEnabled = Enabled;
+                gsG.OnlyRead = OnlyRead;
+                gsG.Visible = Visible;
             }
         }
         public override object GetVisualObject()
