@@ -19,7 +19,7 @@ namespace EVTEREL.Tests
     /// </summary>
     public class DatabaseTests : IDisposable
     {
-        static readonly string[] Connections = { "languages", "local", "main", "ref", "dev", "glo", "catalog", "training", "internal" };
+        static readonly string[] Connections = { "languages", "local", "main", "ref", "dev", "glo", "catalog", "training", "internal", "mainorigen", "trainingorigen" };
         static readonly string Desired = cTargetDatabaseVersion.DesiredDatabaseVersion;
         readonly string dir = Path.Combine(Path.GetTempPath(), "db" + Guid.NewGuid().ToString("N"));
         readonly string cwd = Environment.CurrentDirectory;
@@ -119,6 +119,20 @@ namespace EVTEREL.Tests
             Assert.Equal(new[] { Desired }, Versions("training"));
             Assert.True(cTargetDatabaseVersion.ConvertDatabase(false));
             Assert.Null(shown);
+        }
+
+        [Fact]
+        public void ImportedDatabasesOfAVersionNotListedAreUpgradedFromTheFirstStep()
+        {
+            // The backup's databases as cTargetDatabaseVersion.TransferDatabases opens them, stamped by a later release.
+            foreach (string file in new[] { "sg_v2.sdf", "sg_tra.sdf" })
+                Sdf.Sqlite(Path.Combine(dir, "Databases", file), "UPDATE _DBVERSION SET Version = '2.6.0';\n");
+            Sdf.Connect("mainorigen", Path.Combine(dir, "Databases", "sg_v2.sdf"));
+            Sdf.Connect("trainingorigen", Path.Combine(dir, "Databases", "sg_tra.sdf"));
+
+            cTargetDatabaseVersion.ConvertDatabaseTransfer();
+            Assert.Equal(new[] { Desired }, Versions("mainorigen"));
+            Assert.Equal(new[] { Desired }, Versions("trainingorigen"));
         }
 
         [Fact]
