@@ -384,7 +384,7 @@ namespace EVTEREL
                 theTotalDS.Destroy();
                 theTotalDS = null;
                 // ---
-                string partesString = "select Analitica \"ANALITICA\", convert(numeric(18,2), sum(ImporteTotal)) \"IMPORTE\" from td_LineasParte group by Analitica";
+                string partesString = "select Analitica \"ANALITICA\", convert(numeric(18,2), sum(ImporteTotal)) \"IMPORTE\" from td_LineasParte where Estado = 'A' group by Analitica";
                 theTotalDS = new gsGenericDataSource(this.WindowParent);
                 theTotalDS.ConnectionId = db_connection;
                 theTotalDS.Query = partesString;
