@@ -331,7 +331,7 @@ namespace EVTEREL
                 data = null;
                 
                 //#2 - td_LineasParte, Partes de Venta, Analitica con código cliente
-                String query2 = "select FechaCreacion \"FECHA\", CodigoCaja \"CAJA\", CodigoParte \"CODIGO\", ImporteTotal \"IMPORTE\" from td_LineasParte where Analitica='" + gsCore.Normalize(CodigoCliente) + "'";
+                String query2 = "select FechaCreacion \"FECHA\", CodigoCaja \"CAJA\", CodigoParte \"CODIGO\", ImporteTotal \"IMPORTE\" from td_LineasParte where Analitica='" + gsCore.Normalize(CodigoCliente) + "' and Estado = 'A'";
 				
 				data = new gsGenericDataSource(null);
 				data.ConnectionId = ConnectionId;
