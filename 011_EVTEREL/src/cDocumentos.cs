@@ -2529,8 +2529,8 @@ namespace EVTEREL
 
 		/// <summary>
 		/// Switches to the tariff with this code and reprices the document. If several tariffs
-		/// share a code, the last match wins. An unknown code leaves num at -1, and indexing
-		/// TarifasCollection with -1 throws.
+		/// share a code, the last match wins. An unknown code changes nothing and keeps the
+		/// current tariff.
 		/// </summary>
 		public int Cambiar_Tarifa(string codigo)
 		{
@@ -2542,6 +2542,8 @@ namespace EVTEREL
 					num = TarifasCollection.IndexOf(tarifa);
 				}
 			}
+			if (num == -1)
+				return TarifaActual;
 			// Listeners are notified only when the index actually changes.
 			if (num != TarifaActual)
 			{
@@ -2565,6 +2567,8 @@ namespace EVTEREL
 					num = TarifasCollection.IndexOf(tarifa);
 				}
 			}
+			if (num == -1)
+				return TarifaActual;
 			if (num != TarifaActual)
 			{
 				TarifaChanged(TarifasCollection[num].Nombre);
