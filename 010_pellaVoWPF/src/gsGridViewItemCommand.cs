@@ -51,8 +51,7 @@ namespace pellaVo.WPF
         public CornerRadius ElementBorderCornerRadius
         {
             get { return elementBorderCornerRadius; }
-            // Whatever value is passed, the radius is set to 8 and the style is applied again.
-            set { elementBorderCornerRadius = new CornerRadius(8);InitializeStyle(); }
+            set { elementBorderCornerRadius = value;InitializeStyle(); }
         }
         #endregion
         #endregion
