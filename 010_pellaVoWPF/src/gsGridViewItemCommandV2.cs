@@ -206,7 +206,7 @@ namespace pellaVo.WPF
 
 
         /// <summary>
-        /// The copy takes the item data only; image, activity flag and colors are not copied, and
+        /// The copy takes the item data, image and activity flag; colors are not copied, and
         /// prepared is reset so the copy is built again.
         /// </summary>
         public gsGridViewItemCommandV2(gsGridViewItemCommandV2 org) : this()
@@ -218,6 +218,8 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.itemActive = org.itemActive;
             this.prepared = false;
         }
 
@@ -591,15 +593,16 @@ namespace pellaVo.WPF
                     // background are applied, and the image is left untouched.
                     if (newFormatedBitmapSource == null)
                     {
-                        newFormatedBitmapSource = new FormatConvertedBitmap();
+                        FormatConvertedBitmap greyBitmap = new FormatConvertedBitmap();
                         // Begin initialization.
-                        newFormatedBitmapSource.BeginInit();
+                        greyBitmap.BeginInit();
                         // Source stream.
-                        newFormatedBitmapSource.Source = (BitmapImage)itemImage;
+                        greyBitmap.Source = (BitmapSource)itemImage;
                         // Destination format.
-                        newFormatedBitmapSource.DestinationFormat = PixelFormats.Gray32Float;
+                        greyBitmap.DestinationFormat = PixelFormats.Gray32Float;
                         // End initialization.
-                        newFormatedBitmapSource.EndInit();
+                        greyBitmap.EndInit();
+                        newFormatedBitmapSource = greyBitmap;
                         // The grey conversion and its brush are built once per image; SetImage
                         // clears both so that a new ItemImage is converted again on the next
                         // disabled render.
