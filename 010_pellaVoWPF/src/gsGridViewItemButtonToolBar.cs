@@ -238,9 +238,9 @@ namespace pellaVo.WPF
                     {
                         FormatConvertedBitmap myConvertedImage = new FormatConvertedBitmap();
                         myConvertedImage.BeginInit();
-                        // The cast needs a BitmapImage source; any other ImageSource throws here
-                        // and is swallowed, leaving the image unchanged.
-                        myConvertedImage.Source = (BitmapSource)((BitmapImage)itemImage);
+                        // The cast needs a BitmapSource; any other ImageSource throws here and is
+                        // swallowed, leaving the image unchanged.
+                        myConvertedImage.Source = (BitmapSource)itemImage;
                         myConvertedImage.DestinationFormat = PixelFormats.Gray32Float;
                         myConvertedImage.EndInit();
                         _ContentImage.Source = myConvertedImage;
@@ -278,7 +278,7 @@ namespace pellaVo.WPF
                     {
                         FormatConvertedBitmap myConvertedImage = new FormatConvertedBitmap();
                         myConvertedImage.BeginInit();
-                        myConvertedImage.Source = (BitmapSource)((BitmapImage)itemImage);
+                        myConvertedImage.Source = (BitmapSource)itemImage;
                         myConvertedImage.DestinationFormat = PixelFormats.Gray32Float;
                         myConvertedImage.EndInit();
                         _ContentImage.Source = myConvertedImage;
