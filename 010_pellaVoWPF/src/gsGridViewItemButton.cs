@@ -60,9 +60,10 @@ namespace pellaVo.WPF
             itemRender = org.itemRender;
             itemSelectable = org.itemSelectable;
             itemSelected = org.ItemSelected;
+            itemImage = org.itemImage;
 
-            // The copy starts unprepared and gets its own child elements from this(); the image
-            // and both caption brushes are not copied and keep their defaults.
+            // The copy starts unprepared and gets its own child elements from this(); both
+            // caption brushes are not copied and keep their defaults.
             prepared = false;
         }
         private Border _LabelMaskBorder;
@@ -204,10 +205,10 @@ namespace pellaVo.WPF
                     {
                         FormatConvertedBitmap myImage = new FormatConvertedBitmap();
                         myImage.BeginInit();
-                        // The hard cast throws for any ImageSource that is not a BitmapImage, such
+                        // The hard cast throws for any ImageSource that is not a BitmapSource, such
                         // as a DrawingImage; the inner catch swallows it and the previous Source
                         // stays visible.
-                        myImage.Source = (BitmapImage)itemImage;
+                        myImage.Source = (BitmapSource)itemImage;
                         myImage.DestinationFormat = PixelFormats.Gray32Float;
                         myImage.EndInit();
                         _ContentImage.Source = myImage;//Gray image
@@ -239,7 +240,7 @@ namespace pellaVo.WPF
                     {
                         FormatConvertedBitmap myImage = new FormatConvertedBitmap();
                         myImage.BeginInit();
-                        myImage.Source = (BitmapImage)itemImage;
+                        myImage.Source = (BitmapSource)itemImage;
                         myImage.DestinationFormat = PixelFormats.Gray32Float;
                         myImage.EndInit();
                         _ContentImage.Source = myImage;//Gray image
