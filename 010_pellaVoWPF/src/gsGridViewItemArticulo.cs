@@ -226,8 +226,9 @@ namespace pellaVo.WPF
             this._ContentImageHasChildren = new Image();
         }
         /// <summary>
-        /// Only the base item fields are copied. Image, stock, minimum, colour and the flags keep
-        /// the defaults from this(), and prepared is reset so the copy builds its own layout.
+        /// The base item fields, image and active flag are copied. Stock, minimum, colour and the
+        /// other flags keep the defaults from this(), and prepared is reset so the copy builds its
+        /// own layout.
         /// </summary>
         public gsGridViewItemArticulo(gsGridViewItemArticulo org)
             : this()
@@ -239,6 +240,8 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.itemActive = org.itemActive;
             this.Row = org.Row;
             this.prepared = false;
         }
