@@ -280,8 +280,9 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// Only the shared grid-item state is copied. Image, favourite, sub-item, on-document and
-        /// unit values start at their defaults, and prepared is false whatever the source had.
+        /// The shared grid-item state, image and active flag are copied. Favourite, sub-item,
+        /// on-document and unit values start at their defaults, and prepared is false whatever the
+        /// source had.
         /// </summary>
         public gsGridViewItemArticuloDocumento(gsGridViewItemArticuloDocumento org) : this()
         {
@@ -292,6 +293,8 @@ namespace pellaVo.WPF
             itemRender = org.itemRender;
             itemSelectable = org.itemSelectable;
             itemSelected = org.ItemSelected;
+            itemImage = org.itemImage;
+            itemActive = org.itemActive;
             Row = org.Row;
             prepared = false;
         }
