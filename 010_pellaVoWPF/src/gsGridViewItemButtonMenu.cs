@@ -154,7 +154,7 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// Copies the item data and Row, but not the image, favourite, active flag or visuals.
+        /// Copies the item data, Row, image and active flag, but not the favourite or visuals.
         /// prepared is cleared so the copy is prepared again.
         /// </summary>
         public gsGridViewItemButtonMenu(gsGridViewItemButtonMenu org)
@@ -167,6 +167,8 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.itemActive = org.itemActive;
             this.Row = org.Row;
 
             this.prepared = false;
