@@ -155,8 +155,8 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// Copies only the item data fields. Image, active flag, brushes and visuals are not
-        /// copied. prepared is cleared so the copy goes through its own preparation.
+        /// Copies the item data fields, image and active flag. Brushes and visuals are not copied.
+        /// prepared is cleared so the copy goes through its own preparation.
         /// </summary>
         public gsGridViewItemButtonV2(gsGridViewItemButtonV2 org)
             : this()
@@ -168,6 +168,8 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.itemActive = org.itemActive;
 
             this.prepared = false;
         }
