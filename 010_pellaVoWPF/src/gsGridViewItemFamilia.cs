@@ -57,9 +57,8 @@ namespace pellaVo.WPF
             this._ContentIsEnabled = new Viewbox();
         }
         /// <summary>
-        /// Copies code, order, text, state, flags, selection and row only. The picture, picture
-        /// stream, colour and active flag start empty. prepared is reset so the copy is prepared
-        /// again.
+        /// Copies code, order, text, state, flags, selection, row, picture and active flag. The
+        /// picture stream and colour start empty. prepared is reset so the copy is prepared again.
         /// </summary>
         public gsGridViewItemFamilia(gsGridViewItemFamilia org)
             : this()
@@ -71,6 +70,8 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.itemActive = org.itemActive;
             this.Row = org.Row;
             this.prepared = false;
         }
