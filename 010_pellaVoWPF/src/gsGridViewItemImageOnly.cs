@@ -204,7 +204,7 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// Copies only the data fields. Image, favourite, has-children and active flags are not
+        /// Copies the data fields, image and active flag. Favourite and has-children flags are not
         /// copied and keep their defaults.
         /// </summary>
         public gsGridViewItemImageOnly(gsGridViewItemImageOnly org)
@@ -217,6 +217,8 @@ namespace pellaVo.WPF
             itemRender = org.itemRender;
             itemSelectable = org.itemSelectable;
             itemSelected = org.ItemSelected;
+            itemImage = org.itemImage;
+            itemActive = org.itemActive;
             Row = org.Row;
 
             this.prepared = false;
