@@ -164,6 +164,8 @@ namespace pellaVo.WPF {
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.itemActive = org.itemActive;
             this.Row = org.Row;
 
 			// Eliminar referencia que indica que está preparado para el modo que indica el check
