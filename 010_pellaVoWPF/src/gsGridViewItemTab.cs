@@ -129,8 +129,8 @@ namespace pellaVo.WPF
         public gsGridViewItemTab(gsGridViewItemTab org)
             : this()
         {
-            // The copy takes identity, text, state and selection only. ItemImage, ItemActive and
-            // the text brushes keep the defaults set by the constructor.
+            // The copy takes identity, text, state, selection, ItemImage and ItemActive. The text
+            // brushes keep the defaults set by the constructor.
             this.itemCodigo = org.itemCodigo;
             this.itemOrder = org.itemOrder;
             this.itemText = org.itemText;
@@ -140,6 +140,8 @@ namespace pellaVo.WPF
 
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
+            this.itemActive = org.itemActive;
 
             // Marks the copy as not prepared yet, whatever the source's state was.
             this.prepared = false;
