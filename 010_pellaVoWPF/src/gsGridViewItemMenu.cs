@@ -118,8 +118,8 @@ namespace pellaVo.WPF
             _ContentSeparator = new Rectangle();
         }
         /// <summary>
-        /// Copy constructor: copies the data fields only. The image and colour return to their
-        /// defaults and the parent must prepare the item again.
+        /// Copy constructor: copies the data fields and the image. The colour returns to its
+        /// default and the parent must prepare the item again.
         /// </summary>
         public gsGridViewItemMenu(gsGridViewItemMenu org)
             : this()
@@ -132,6 +132,7 @@ namespace pellaVo.WPF
             itemRender = org.itemRender;
             itemSelectable = org.itemSelectable;
             itemSelected = org.ItemSelected;
+            itemImage = org.itemImage;
             // Aviso al control padre que debe preparar la estructura
             prepared = false;
         }
