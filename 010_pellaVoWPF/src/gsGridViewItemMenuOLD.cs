@@ -113,6 +113,7 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemImage = org.itemImage;
             // The copy is marked unprepared so its visuals are built again rather than shared with
             // the source.
             this.prepared = false;
