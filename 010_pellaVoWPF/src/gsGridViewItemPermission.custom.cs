@@ -185,7 +185,7 @@ namespace pellaVo.WPF
 
         /// <summary>
         /// Copy constructor. It starts from the defaults of the parameterless constructor and
-        /// copies only the base item state; explanation, active flag and brushes are not copied.
+        /// copies the base item state and active flag; explanation and brushes are not copied.
         /// Setting prepared to false makes the copy go through preparation again.
         /// </summary>
         public gsGridViewItemPermission(gsGridViewItemPermission org): this ()
@@ -197,6 +197,7 @@ namespace pellaVo.WPF
             this.itemRender = org.itemRender;
             this.itemSelectable = org.itemSelectable;
             this.itemSelected = org.ItemSelected;
+            this.itemActive = org.itemActive;
             this.prepared = false;
         }
         #endregion
