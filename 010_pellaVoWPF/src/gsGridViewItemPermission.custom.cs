@@ -66,10 +66,15 @@ namespace pellaVo.WPF
             }
             set
             {
-                // Only swaps the field. An image that has already been added to _ContentCanvas
-                // stays in the canvas, and the new one is not added until InitializeLayout runs
-                // again.
+                int index = (_ContentCanvas != null && value != null) ? _ContentCanvas.Children.IndexOf(_ContentImage) : -1;
+                if (index >= 0)
+                {
+                    _ContentCanvas.Children.RemoveAt(index);
+                    value.SetValue(Panel.ZIndexProperty, 99);
+                    _ContentCanvas.Children.Insert(index, value);
+                }
                 _ContentImage = value;
+                InitializeStyle();
             }
         }
         #endregion
