@@ -62,9 +62,15 @@ namespace pellaVo.WPF
         {
             set
             {
-                // Replaces the field without touching the canvas; an Image set after
-                // InitializeLayout is never added to the visual tree.
+                int index = (_ContentCanvas != null && value != null) ? _ContentCanvas.Children.IndexOf(_ContentImage) : -1;
+                if (index >= 0)
+                {
+                    _ContentCanvas.Children.RemoveAt(index);
+                    value.SetValue(Panel.ZIndexProperty, 99);
+                    _ContentCanvas.Children.Insert(index, value);
+                }
                 _ContentImage = value;
+                InitializeStyle();
             }
             get
             {
