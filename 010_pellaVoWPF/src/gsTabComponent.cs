@@ -211,9 +211,9 @@ namespace pellaVo.WPF
             }
             set
             {
-                // The setter only acts when the value changes. False maps to Hidden, not
-                // Collapsed, so the component still takes up layout space.
-                if (visible != value)
+                // The setter only acts when the value or the shown state differs. False maps to
+                // Hidden, not Collapsed, so the component still takes up layout space.
+                if (visible != value || (this.Visibility == Visibility.Visible) != value)
                 {
                     visible = value;
 
@@ -291,7 +291,7 @@ namespace pellaVo.WPF
         }
         /// <summary>
         /// Sets the flag first, because both InitializeLayout and InitializeStyle return without
-        /// doing anything until it is true. Does not call base.EndInit.
+        /// doing anything until it is true. The base EndInit runs after layout and style are built.
         /// </summary>
         public override void EndInit()
         {
@@ -300,6 +300,7 @@ namespace pellaVo.WPF
             InitializeLayout();
 
             InitializeStyle();
+            base.EndInit();
         }
         protected virtual void InitializeLayout()
         {
