@@ -289,6 +289,7 @@ namespace pellaVo.WPF
             ComponentInitialized = true;
             InitializeLayout();
             InitializeStyle();
+            base.EndInit();
         }
 
         /// <summary>
