@@ -273,6 +273,7 @@ namespace pellaVo.WPF
             ComponentInitilized = true;
             InitializeLayout();
             InitializeStyle();
+            base.EndInit();
         }
         protected virtual void InitializeLayout()
         {
