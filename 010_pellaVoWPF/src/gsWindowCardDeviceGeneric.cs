@@ -648,9 +648,15 @@ namespace pellaVo.WPF
         {
             if (TheDevice != null)
             {
-                TheDevice.Command_Test();
-                TheDevice.ClosePort();
-                this.theDevice.DisposePort();
+                try
+                {
+                    TheDevice.Command_Test();
+                }
+                finally
+                {
+                    TheDevice.ClosePort();
+                    this.theDevice.DisposePort();
+                }
             }
         }
 
