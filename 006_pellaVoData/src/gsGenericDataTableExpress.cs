@@ -238,6 +238,7 @@ namespace pellaVo.Data
 
                 // Handlers are attached only after the fill so loaded rows are not written back.
                 TheDataTable.RowDeleted += new DataRowChangeEventHandler(this.TheDataTable_RowDeleted);
+                TheDataTable.RowChanged -= new DataRowChangeEventHandler(this.TheDataTable_RowChanged);
                 TheDataTable.RowChanged += new DataRowChangeEventHandler(this.TheDataTable_RowChanged);
                 TheDataTable.TableNewRow += new DataTableNewRowEventHandler(this.TheDataTable_TableNewRow);
                 TheDataTable.EndLoadData();
@@ -369,15 +370,16 @@ namespace pellaVo.Data
         }
 		
 		/// <summary>
-		/// Update errors are swallowed, so failed changes stay pending in the table.
+		/// Update errors are logged and rethrown; failed changes stay pending in the table.
 		/// </summary>
 		public void EndUpdate()
 		{
 			FastMode = false;
 			try {
             	TheDataAdapter.Update(TheDataTable);		
-			} catch {
-				
+			} catch (Exception ex) {
+				gsLog.AppendLog(gsMessage.MensajeKind.Error, ex.Message, ex.StackTrace);
+				throw;
 			}
 		}
 
