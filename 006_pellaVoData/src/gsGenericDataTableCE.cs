@@ -221,6 +221,10 @@ namespace pellaVo.Data
                     // commands to the adapter for Update.
                     new SqlCeCommandBuilder(this.TheDataAdapter);
                     this.BeforeFillDataTable();
+                    if (!isReadOnly)
+                    {
+                        this.TheDataAdapter.FillSchema(this.TheDataTable, SchemaType.Mapped);
+                    }
                     if (this.primaryKey.Count > 0)
                     {
                         for (int i = 0; i < this.primaryKey.Count; i++)
@@ -228,10 +232,6 @@ namespace pellaVo.Data
                             DBKeys[i] = this.TheDataTable.Columns[this.primaryKey[i]];
                         }
                         this.TheDataTable.PrimaryKey = DBKeys;
-                    }
-                    if (!isReadOnly)
-                    {
-                        this.TheDataAdapter.FillSchema(this.TheDataTable, SchemaType.Mapped);
                     }
 
                     this.AfterFillDataTable();
@@ -246,14 +246,6 @@ namespace pellaVo.Data
                     new SqlCeCommandBuilder(this.TheDataAdapter);
 
                     this.BeforeFillDataTable();
-                    if (this.primaryKey.Count > 0)
-                    {
-                        for (int i = 0; i < this.primaryKey.Count; i++)
-                        {
-                            DBKeys[i] = this.TheDataTable.Columns[this.primaryKey[i]];
-                        }
-                        this.TheDataTable.PrimaryKey = DBKeys;
-                    }
                     // Mirrors the database collation: when Compact reports case sensitivity, row
                     // comparisons in the DataTable become case sensitive too.
                     var Info = this.DataConnection.TheSqlCEConnection.GetDatabaseInfo();
@@ -275,11 +267,20 @@ namespace pellaVo.Data
                     
 
                     this.TheDataAdapter.Fill(this.TheDataTable);
+                    if (this.primaryKey.Count > 0)
+                    {
+                        for (int i = 0; i < this.primaryKey.Count; i++)
+                        {
+                            DBKeys[i] = this.TheDataTable.Columns[this.primaryKey[i]];
+                        }
+                        this.TheDataTable.PrimaryKey = DBKeys;
+                    }
                     this.AfterFillDataTable();
                 }
 
                 // Attached after the fill so loaded rows are not written back.
                 this.TheDataTable.RowDeleted += new DataRowChangeEventHandler(this.TheDataTable_RowDeleted);
+                this.TheDataTable.RowChanged -= new DataRowChangeEventHandler(this.TheDataTable_RowChanged);
                 this.TheDataTable.RowChanged += new DataRowChangeEventHandler(this.TheDataTable_RowChanged);
                 this.TheDataTable.TableNewRow += new DataTableNewRowEventHandler(this.TheDataTable_TableNewRow);
                 this.TheDataTable.EndLoadData();
