@@ -124,9 +124,9 @@ namespace pellaVo.Persistence
             if (TL != null)
             {
                 ticketLineas.Remove(TL);
-                // Removing a line does not recalculate taxes by itself; totals update on the next
-                // change event or UnFreeze.
+                // Removing a line recalculates taxes and totals unless the ticket is frozen.
                 SortLineasTicket();
+                this.gsTL_TicketLineaRecordChanged(this);
             }
         }
 
@@ -142,8 +142,8 @@ namespace pellaVo.Persistence
             foreach (gsTicketLinea item in ticketLineas)
             {
                 // Renumbers from zero in sorted order, so line numbers always equal list positions
-                // after a delete. Each assignment fires the line's change event, recalculating
-                // once per line when not frozen.
+                // after a delete. The assignment raises no change event of its own; only pack
+                // children whose PerteneceA follows the new number raise theirs.
                 item.Linea = ticketLineas.IndexOf(item);
             }
         }
