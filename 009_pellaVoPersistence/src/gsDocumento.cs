@@ -189,6 +189,7 @@ namespace pellaVo.Persistence
             {
                 this.documentoDtos.Remove(ree);
                 SortDtosDocumento();
+                gsTL_DocumentoDtoRecordChanged(this);
             }
         }
         public void ModifyDtoDocumento()
