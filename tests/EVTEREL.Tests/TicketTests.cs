@@ -82,5 +82,32 @@ namespace EVTEREL.Tests
             Assert.Equal(26.70m, ticket.GetCabecera().Importe);
             Assert.Equal(3.00m, ticket.GetCabecera().Importe_Descuentos);
         }
+
+        [Fact]
+        public void AmountDiscountAfterAPercentDiscountTakesOnlyItsAmount()
+        {
+            gsTicket ticket = NewTicket();
+            AddDto(ticket, "1", 10, 0);
+            AddDto(ticket, "2", 0, 3.00m);
+
+            // 26.73 after the 10% discount, less 3.00.
+            Assert.Equal(23.73m, ticket.GetCabecera().Importe);
+            Assert.Equal(5.97m, ticket.GetCabecera().Importe_Descuentos);
+        }
+
+        [Fact]
+        public void SurchargeRateIsNoTaxAmount()
+        {
+            gsTicket ticket = NewTicket();
+            ticket.Freeze();
+            foreach (gsTicketLinea tl in ticket.GetLineasTicket())
+                tl.PorcentajeRecargo = tl.PorcentajeIva == 21 ? 5.2m : 1.4m;
+            ticket.UnFreeze();
+
+            gsTicketCabecera cab = ticket.GetCabecera();
+            Assert.Equal(25.00m, cab.BaseImponible);
+            Assert.Equal(4.70m, cab.Impuestos);
+            Assert.Equal(cab.Importe, cab.BaseImponible + cab.Impuestos);
+        }
     }
 }
