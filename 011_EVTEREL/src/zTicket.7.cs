@@ -117,11 +117,15 @@ namespace EVTEREL
                         if (TicketDestino != null)
                         {
                             LineaNueva = null;
-                            // With consolidation on, the unit is added to an existing destination
-                            // line for the same article instead of creating a new line.
+                            // With consolidation on, the unit is added to an existing Tipo "1"
+                            // destination line for the same article instead of creating a new line.
                             if (ConsolidarLineas())
                             {
                                 LineaNueva = TicketDestino.GetLineaTicketByArticulo(Seleccionada.CodigoArticulo);
+                                if (LineaNueva != null && LineaNueva.Tipo != "1")
+                                {
+                                    LineaNueva = null;
+                                }
                             }
 
                             if (LineaNueva != null)
