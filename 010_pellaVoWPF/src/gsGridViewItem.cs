@@ -534,8 +534,8 @@ namespace pellaVo.WPF
             s_it.CenterX = this.ActualWidth / 2;
             s_it.CenterY = this.ActualHeight / 2;
             // 3.- Inicias las instancias de las animaciones de escalado para cada ejes X e Y, del Transform.
-            s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.Compose);
-            s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.Compose);
+            s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.SnapshotAndReplace);
+            s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.SnapshotAndReplace);
         }
 
         void annSize_Completed3(object sender, EventArgs e) {
@@ -586,8 +586,8 @@ namespace pellaVo.WPF
             s_it.CenterX = this.ActualWidth / 2;
             s_it.CenterY = this.ActualHeight / 2;
             // 3.- Inicias las instancias de las animaciones de escalado para cada ejes X e Y, del Transform.
-            s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.Compose);
-            s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.Compose);
+            s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.SnapshotAndReplace);
+            s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.SnapshotAndReplace);
         }
 
         /// <summary>
@@ -627,8 +627,8 @@ namespace pellaVo.WPF
                 s_it.CenterX = this.ActualWidth / 2;
                 s_it.CenterY = this.ActualHeight / 2;
                 // 3.- Inicias las instancias de las animaciones de escalado para cada ejes X e Y, del Transform.
-                s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.Compose);
-                s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.Compose);
+                s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.SnapshotAndReplace);
+                s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.SnapshotAndReplace);
 
             }
         }
@@ -684,8 +684,8 @@ namespace pellaVo.WPF
             s_it.CenterX = this.ActualWidth / 2;
             s_it.CenterY = this.ActualHeight / 2;
             // 3.- Inicias las instancias de las animaciones de escalado para cada ejes X e Y, del Transform.
-            s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.Compose);
-            s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.Compose);
+            s_it.BeginAnimation(ScaleTransform.ScaleXProperty, annSize, HandoffBehavior.SnapshotAndReplace);
+            s_it.BeginAnimation(ScaleTransform.ScaleYProperty, annSize, HandoffBehavior.SnapshotAndReplace);
         }
 
         void annSize_Completed(object sender, EventArgs e) {
