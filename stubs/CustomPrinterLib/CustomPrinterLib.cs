@@ -1,5 +1,5 @@
 // Plain stand-in for CustomPrinterLib, the template engine that prints tickets on the receipt
-// printer (used by 010_pellaVoWPF's gsCore and gsWindowCardDevicePRT and by 011_EVTEREL's tickets,
+// printer (used by pellaVo.WPF's gsCore and gsWindowCardDevicePRT and by EVTEREL's tickets,
 // kitchen slips, documents, shift and Z reports). Written from those callers: no template is
 // rendered; Print writes the loaded template's file name, then what DataToPrint holds as plain
 // text lines (InterchangeDataLib.DataLines), in UTF-8, to the port the engine was built with: the

@@ -1,5 +1,5 @@
 // Plain stand-in for CustomViewLib, the engine that draws the ticket templates on screen as a
-// list of items (used by 010_pellaVoWPF's gsCore and 011_EVTEREL's ticket and shift previews).
+// list of items (used by pellaVo.WPF's gsCore and EVTEREL's ticket and shift previews).
 // Written from those callers: no template is rendered; Print gives one left-aligned text item per
 // line of what DataToPrint holds (InterchangeDataLib.DataLines), and no image item.
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress WPF charts (DevExpress.Wpf.Charts), with the members that
-// 010_pellaVoWPF's gsEditChart uses. The chart is a renderer: this ChartControl holds its
+// pellaVo.WPF's gsEditChart uses. The chart is a renderer: this ChartControl holds its
 // diagram, series, labels, axes and legend as they are given, and draws none of them.
 using System.Collections.Generic;
 using System.Windows;

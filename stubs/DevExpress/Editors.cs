@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress WPF editors (DevExpress.Wpf.Editors, DevExpress.Wpf.Editors.Settings),
-// with the members that 010_pellaVoWPF's gsEditText, gsEditMemo, gsEditSpinText, gsEditComboDate,
+// with the members that pellaVo.WPF's gsEditText, gsEditMemo, gsEditSpinText, gsEditComboDate,
 // gsEditGrid and gsCore use. Each editor is a plain TextBox whose EditValue follows its Text and
 // raises EditValueChanged; masks and border templates are held, not applied.
 using System;

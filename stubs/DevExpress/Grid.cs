@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress WPF grid (DevExpress.Wpf.Grid, with DevExpress.Wpf.Data,
-// DevExpress.Data and DevExpress.Utils), with the members that 010_pellaVoWPF's gsEditGrid,
+// DevExpress.Data and DevExpress.Utils), with the members that pellaVo.WPF's gsEditGrid,
 // gsEditChart and gsCore use. The grid shows its view, a WPF DataGrid of the DataSource rows;
 // a row handle is the row's index in the list (rows are neither grouped nor sorted here).
 // Summaries, the column's unbound type and the view's navigation options are held, not drawn.

@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress WPF printing system (DevExpress.Wpf.Printing,
-// DevExpress.Wpf.Printing.UI), with the members that 010_pellaVoWPF's gsEditGrid and gsEditChart
+// DevExpress.Wpf.Printing.UI), with the members that pellaVo.WPF's gsEditGrid and gsEditChart
 // use. A link takes the rows of a grid view as the grid shows them and makes of them a WPF
 // FlowDocument table (shown and printed by the preview window), an .xls file (through NPOI) or
 // a .pdf file (through PdfPig).

@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress WPF theme support (DevExpress.Wpf.Utils.Themes), with what
-// 010_pellaVoWPF's gsCore and 002_DevExpressWpfPrinting use: the theme name is only held on the
+// pellaVo.WPF's gsCore and DevExpress.Wpf.Printing use: the theme name is only held on the
 // element; no theme is drawn.
 using System;
 using System.Windows;

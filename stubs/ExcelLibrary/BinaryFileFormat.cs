@@ -1,5 +1,5 @@
 // Stand-in for ExcelLibrary's .xls readers (ExcelLibrary.CompoundDocumentFormat.CompoundDocument,
-// ExcelLibrary.BinaryFileFormat.WorkbookDecoder), with the members that 006_pellaVoData's
+// ExcelLibrary.BinaryFileFormat.WorkbookDecoder), with the members that pellaVo.Data's
 // gsGenericDataImport calls; written from that caller, handing on to NPOI (POIFS and HSSF).
 using System.IO;
 using NPOI.HSSF.UserModel;

@@ -1,5 +1,5 @@
 // Stand-in for ExcelLibrary's spreadsheet model (ExcelLibrary.SpreadSheet), with the members
-// that 006_pellaVoData's gsGenericDataExport and gsGenericDataImport call; written from those
+// that pellaVo.Data's gsGenericDataExport and gsGenericDataImport call; written from those
 // callers. Save writes an .xls (BIFF8) file through NPOI's HSSF.
 using System;
 using System.Collections.Generic;

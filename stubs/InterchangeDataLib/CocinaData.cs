@@ -1,5 +1,5 @@
 // Stand-in for InterchangeDataLib's kitchen slip data (CocinaData and its line classes), filled
-// by 011_EVTEREL's cCocina and handed to the print engine. Written from that caller.
+// by EVTEREL's cCocina and handed to the print engine. Written from that caller.
 using System.Collections.Generic;
 
 namespace InterchangeDataLib

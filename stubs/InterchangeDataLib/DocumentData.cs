@@ -1,5 +1,5 @@
 // Stand-in for InterchangeDataLib's document data (DocumentData and its line classes), filled
-// by 011_EVTEREL's cDocumento and handed to the print engine. Written from that caller.
+// by EVTEREL's cDocumento and handed to the print engine. Written from that caller.
 using System.Collections.Generic;
 
 namespace InterchangeDataLib

@@ -1,5 +1,5 @@
 // Stand-in for InterchangeDataLib's shift report data (ParteData and its line classes), filled
-// by 011_EVTEREL's cParte and handed to the print and view engines. Written from that caller.
+// by EVTEREL's cParte and handed to the print and view engines. Written from that caller.
 using System.Collections.Generic;
 
 namespace InterchangeDataLib

@@ -1,5 +1,5 @@
 // Stand-in for InterchangeDataLib's receipt data (ReceiptData and its line classes), the plain
-// objects that 010_pellaVoWPF and 011_EVTEREL fill and hand to the print and view engines.
+// objects that pellaVo.WPF and EVTEREL fill and hand to the print and view engines.
 // Written from those callers: flags are "Yes"/"No" strings, amounts decimals, Logotipo the logo bytes.
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 // Stand-in for InterchangeDataLib's Z report data (ZData and its line classes), filled by
-// 011_EVTEREL's cListados_Z and handed to the print engine. Written from that caller.
+// EVTEREL's cListados_Z and handed to the print engine. Written from that caller.
 using System.Collections.Generic;
 
 namespace InterchangeDataLib

@@ -10,7 +10,7 @@ using Xunit;
 namespace EVTEREL.Tests
 {
     /// <summary>
-    /// The program's databases, made with sqlite3 from the schemas it ships (011_EVTEREL/Databases/*.sql and
+    /// The program's databases, made with sqlite3 from the schemas it ships (EVTEREL/Databases/*.sql and
     /// Languages/sg_languages.sql) in a working folder laid out as the program's. The start's database step is the
     /// program's own cCore.InitializeDatabase on a single till, and an upgrade step its own
     /// cTargetDatabaseVersion.ExecuteScript (both private, called by reflection); saving a ticket (zTicket.SaveTicket,

@@ -7,7 +7,7 @@ namespace EVTEREL.Tests
 {
     /// <summary>
     /// gsLanguaje as the program calls it (local SQL CE kind), on a languages database made with sqlite3 from the
-    /// schema that ships with the program (011_EVTEREL/Languages/sg_languages.sql), plus a few rows of its own.
+    /// schema that ships with the program (EVTEREL/Languages/sg_languages.sql), plus a few rows of its own.
     /// </summary>
     public class LanguajeTests : IDisposable
     {

@@ -9,13 +9,13 @@ namespace EVTEREL.Tests
 {
     /// <summary>
     /// The .sdf files the tests work on, made and changed with sqlite3 (the SQL CE stand-in opens them as SQLite files),
-    /// mostly from the schemas that ship with the program in 011_EVTEREL; and the program's connections to them.
+    /// mostly from the schemas that ship with the program in EVTEREL; and the program's connections to them.
     /// </summary>
     static class Sdf
     {
-        public static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "011_EVTEREL"));
+        public static readonly string Program = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "EVTEREL"));
 
-        // The file made from a schema, a path under 011_EVTEREL or a full one, then the SQL run on it.
+        // The file made from a schema, a path under EVTEREL or a full one, then the SQL run on it.
         public static void Make(string file, string schema, string sql = "")
         {
             Sqlite(file, ".read '" + Path.Combine(Program, schema) + "'\n" + sql);
