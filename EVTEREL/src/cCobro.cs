@@ -2390,7 +2390,7 @@ namespace EVTEREL
         /// <summary>
         /// Manejadores suscritos al evento.
         /// </summary>
-        private FinalizarActionHandler ap;
+        private FinalizarActionHandler _onFinalizarAction;
 
         /// <summary>
         /// Evento OnFinalizarAction.
@@ -2400,9 +2400,9 @@ namespace EVTEREL
             // Adding and removing handlers are locked on the instance, so concurrent subscribers
             // do not lose each other.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            add { this.ap += value; }
+            add { this._onFinalizarAction += value; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            remove { this.ap -= value; }
+            remove { this._onFinalizarAction -= value; }
         }
 
         /// <summary>
@@ -2412,9 +2412,9 @@ namespace EVTEREL
         {
             // The event is raised only when there are subscribers. Without any, finishing a
             // voucher ticket just stays on the screen.
-            if (this.ap != null)
+            if (this._onFinalizarAction != null)
             {
-                this.ap(this);
+                this._onFinalizarAction(this);
             }
         }
         #endregion
