@@ -295,23 +295,23 @@ namespace EVTEREL
                {
                   // Both cards receive this page's DataSources, so the card edits the same rows
                   // the grid shows.
-                  cDivisas_Card ioHbt=new cDivisas_Card(WindowParent);
-                  ioHbt.CardCaption=gsLanguaje.GetLanguajeString("Insertar Divisa");
-                  ioHbt.CardKind=gsEnum.CardKind.Insert; 
-                  ioHbt.CardParent=WindowParent;
-                  ioHbt.DataSources= DataSources;
-                  ioHbt.CreateLayout("main");
+                  cDivisas_Card cardInsertar=new cDivisas_Card(WindowParent);
+                  cardInsertar.CardCaption=gsLanguaje.GetLanguajeString("Insertar Divisa");
+                  cardInsertar.CardKind=gsEnum.CardKind.Insert; 
+                  cardInsertar.CardParent=WindowParent;
+                  cardInsertar.DataSources= DataSources;
+                  cardInsertar.CreateLayout("main");
                  
                   break;
                }
             case gsEnum.ToolBarAction.Edit:
                {
-                  cDivisas_Card idHbt=new cDivisas_Card(WindowParent);
-                  idHbt.CardCaption=gsLanguaje.GetLanguajeString("Modificar Divisa");
-                  idHbt.CardKind=gsEnum.CardKind.Edit; 
-                  idHbt.CardParent=WindowParent;
-                  idHbt.DataSources= DataSources;
-                  idHbt.CreateLayout("main");
+                  cDivisas_Card cardModificar=new cDivisas_Card(WindowParent);
+                  cardModificar.CardCaption=gsLanguaje.GetLanguajeString("Modificar Divisa");
+                  cardModificar.CardKind=gsEnum.CardKind.Edit; 
+                  cardModificar.CardParent=WindowParent;
+                  cardModificar.DataSources= DataSources;
+                  cardModificar.CreateLayout("main");
                   break;
                }
              default:

@@ -140,13 +140,13 @@ namespace EVTEREL
             bool can = cQuestions.CanDeleteGrupoProduccion(rowchanged.Field<string>("Codigo"),WindowParent, out errorMessage  );
             if (!can)
             {
-                gsAbstractMessage MsqC = new gsAbstractMessage(WindowParent);
-                MsqC.Kind = gsMessage.MensajeKind.Error;
-                MsqC.Message = errorMessage;
+                gsAbstractMessage msgError = new gsAbstractMessage(WindowParent);
+                msgError.Kind = gsMessage.MensajeKind.Error;
+                msgError.Message = errorMessage;
                 // StackTrace is blanked so the message shows only the reason the group is in use.
-                MsqC.StackTrace = "";
+                msgError.StackTrace = "";
 
-                MsqC.Run(WindowParent);
+                msgError.Run(WindowParent);
                 return false;
             }
             return true;

@@ -452,10 +452,10 @@ namespace EVTEREL
                         // the column as non-nullable decimal and would fail on DBNull.
                         if (DsQuery.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
                         {
-                            decimal? uXTotalVentasMonth = DsQuery.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<decimal?>("IMPORTE");
-                            if (uXTotalVentasMonth.HasValue)
+                            decimal? totalVentasMes = DsQuery.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<decimal?>("IMPORTE");
+                            if (totalVentasMes.HasValue)
                             {
-                                TRow.SetField<decimal>("Importe", (decimal)uXTotalVentasMonth);
+                                TRow.SetField<decimal>("Importe", (decimal)totalVentasMes);
                             }
                             else
                             {
@@ -491,10 +491,10 @@ namespace EVTEREL
                         DsQuery.ActivateDataConnection(false);
                         if (DsQuery.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0)
                         {
-                            decimal? uXTotalVentasMonth = DsQuery.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<decimal?>("IMPORTE");
-                            if (uXTotalVentasMonth.HasValue)
+                            decimal? totalVentasMes = DsQuery.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<decimal?>("IMPORTE");
+                            if (totalVentasMes.HasValue)
                             {
-                                TRow.SetField<decimal>("Importe2", (decimal)uXTotalVentasMonth);
+                                TRow.SetField<decimal>("Importe2", (decimal)totalVentasMes);
                             }
                             else
                             {

@@ -79,12 +79,12 @@ namespace EVTEREL
             o_data.FromDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1, 0, 0, 0);
             o_data.ToDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month), 23, 59, 59);
 
-            gsAbstractEditDateRange odeTickets = (gsAbstractEditDateRange)GetDataViewFindById("main").EditorCollectionFindByName("Ed_RangoFechas").ComponentReference;
-            odeTickets.FromDate = o_data.FromDate;
-            odeTickets.ToDate = o_data.ToDate;
+            gsAbstractEditDateRange rangoFechas = (gsAbstractEditDateRange)GetDataViewFindById("main").EditorCollectionFindByName("Ed_RangoFechas").ComponentReference;
+            rangoFechas.FromDate = o_data.FromDate;
+            rangoFechas.ToDate = o_data.ToDate;
             // Date-only mode hides the time part, but the stored times above still make the range
             // cover whole days.
-            odeTickets.DateRangeMode = gsEnum.DateRangeModeEnum.Day;
+            rangoFechas.DateRangeMode = gsEnum.DateRangeModeEnum.Day;
 
             _ContentChart = new gsEditChart();
             _ContentChart.BeginInit();
