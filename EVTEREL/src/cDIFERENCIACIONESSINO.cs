@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Data.SqlClient;
 using pellaVo.WPF;
 using pellaVo.Abstract;
-using clib = System.Windows.Controls;
 using gsCore = pellaVo.WPF.gsCore;
 
 
@@ -30,13 +29,13 @@ namespace EVTEREL
       pAP = new pAsistentePage();
       pAP.BeginInit();
       pAP.Caption =gsLanguaje.GetLanguajeString("¿Trabaja con Diferenciaciones por Artículo?");
-      pAP.FrameOwner = (clib.Canvas)theParent;
+      pAP.FrameOwner = (Canvas)theParent;
       pAP.EndInit();
       // Child editors are placed on the page's content canvas, so Parent must be set before
       // CreateLayout builds them.
       this.Parent = pAP._ContentCanvas;
-      ((clib.Canvas)theParent).Children.Clear();
-      ((clib.Canvas)theParent).Children.Add(pAP);
+      ((Canvas)theParent).Children.Clear();
+      ((Canvas)theParent).Children.Add(pAP);
       this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
       this.HelpCaption = "Ayuda - DIFERENCIACIONES SI/NO";
       this.HelpMessage = "HELPDIFERENCIACIONESSINO";

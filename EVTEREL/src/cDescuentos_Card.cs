@@ -5,7 +5,6 @@ using pellaVo.Data;
 using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
-using clib = System.Windows.Controls;
 
 namespace EVTEREL
 {

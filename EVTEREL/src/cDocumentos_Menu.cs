@@ -1,7 +1,7 @@
 using pellaVo.Abstract;
 using pellaVo.Data;
 using pellaVo.WPF;
-using clib = System.Windows.Controls;
+using System.Windows.Controls;
 using gsCore = pellaVo.WPF.gsCore;
 
 namespace EVTEREL
@@ -27,11 +27,11 @@ namespace EVTEREL
       pAP = new pAsistentePage();
       pAP.BeginInit();
       pAP.Caption = pellaVo.gsLanguaje.GetLanguajeString("Documentos");
-      pAP.FrameOwner = (clib.Canvas)theParent;
+      pAP.FrameOwner = (Canvas)theParent;
       pAP.EndInit();
       this.Parent = pAP._ContentCanvas;
-      ((clib.Canvas)theParent).Children.Clear();
-      ((clib.Canvas)theParent).Children.Add(pAP);
+      ((Canvas)theParent).Children.Clear();
+      ((Canvas)theParent).Children.Add(pAP);
       this.gsGenericDataKind = pellaVo.gsEnum.gsGenericDataKindEnum.Grid;
       this.HelpCaption = "Ayuda - Selección de documentos";
       this.HelpMessage = "HELPSELECCIONDEDOCUMENTOS";
