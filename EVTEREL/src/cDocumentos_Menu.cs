@@ -69,31 +69,31 @@ namespace EVTEREL
       tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_1", "", null, true, 2);
       // The numeric button code is the value passed to OnMenuItemClick, so the handlers depend on
       // these numbers staying the same.
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 10.ToString(), "Propuestas de Pedido", gsCore.Menu_Articulos, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 1.ToString(), "Pedidos de Compras", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.ListaDocumentosPP).ToString(), "Propuestas de Pedido", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.ListaDocumentosPC).ToString(), "Pedidos de Compras", gsCore.Menu_Articulos, true, 0);
       
 
       tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, this.elementOrder++, "SEP_2", "Albaranes", null, true, 0);
       tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_2", "", null, true, 1);
       
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 2.ToString(), "Albaranes de Compra", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.ListaDocumentosAC).ToString(), "Albaranes de Compra", gsCore.Menu_Articulos, true, 0);
 
 
       tbpage = this.gvMenu.AddMenuPage(this.creationOrder++, "MP_VENTAS", "Documentos de Venta", true);
       this.elementOrder = 0;
       tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, this.elementOrder++, "SEP_1", "Albaranes", null, true, 0);
       tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_1", "", null, true, 1);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 3.ToString(), "Albaranes de Venta", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.ListaDocumentosAV).ToString(), "Albaranes de Venta", gsCore.Menu_Articulos, true, 0);
       
 
       tbpage = this.gvMenu.AddMenuPage(this.creationOrder++, "MP_INVENTARIOS", "Documentos de Stocks", true);
       this.elementOrder = 0;
       tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, this.elementOrder++, "SEP_1", "Inventarios", null, true, 0);
       tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, this.elementOrder++, "MEN_1", "", null, true, 4);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 4.ToString(), "Inventario", gsCore.Menu_Articulos, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 9.ToString(), "Listado de Stock", gsCore.Menu_Tarifas, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 12.ToString(), "Movimientos Stock", gsCore.Menu_Tarifas, true, 0);
-      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, 13.ToString(), "Stock bajo Mínimos", gsCore.Menu_Tarifas, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.ListaDocumentosIN).ToString(), "Inventario", gsCore.Menu_Articulos, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.ListadoStock).ToString(), "Listado de Stock", gsCore.Menu_Tarifas, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.MovimientosStock).ToString(), "Movimientos Stock", gsCore.Menu_Tarifas, true, 0);
+      tbpage.AddMenuItem(pellaVo.WPF.gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, this.elementOrder++, ((int)pDocumentos.Fichas.StockMinimo).ToString(), "Stock bajo Mínimos", gsCore.Menu_Tarifas, true, 0);
 
       // This runs after every page is added, because it looks pages and items up by code and those
       // lookups need the entries to exist.
