@@ -499,7 +499,7 @@ namespace EVTEREL
             // started.
             DataRow arrivado = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.Current;
 
-            newrow = (DataRow)GetDataSourceFindById("articulos").DatabaseTable.BindingSource.TheDataTable.NewRow();
+            newrow = GetDataSourceFindById("articulos").DatabaseTable.BindingSource.TheDataTable.NewRow();
             newrow.SetField<string>("Codigo", ArtDestino);
             // The copy gets a placeholder name that the user is expected to replace in the card
             // opened afterwards.
@@ -585,7 +585,7 @@ namespace EVTEREL
             // source with no modifiers adds nothing.
             foreach (DataRow _Row in gsGDS.DatabaseTable.BindingSource.TheDataTable.Rows)
             {
-                newrow = (DataRow)gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
+                newrow = gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
                 newrow.SetField<string>("Codigo_Articulo", ArtDestino);
                 newrow.SetField<string>("Codigo_Modificador", _Row.Field<string>("Codigo_Modificador"));
                 gsGDS2.DatabaseTable.BindingSource.TheDataTable.Rows.Add(newrow);
@@ -611,7 +611,7 @@ namespace EVTEREL
 
             foreach (DataRow _Row in gsGDS.DatabaseTable.BindingSource.TheDataTable.Rows)
             {
-                newrow = (DataRow)gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
+                newrow = gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
                 newrow.SetField<string>("Codigo_Articulo", ArtDestino);
                 newrow.SetField<string>("Codigo_Suplemento", _Row.Field<string>("Codigo_Suplemento"));
                 gsGDS2.DatabaseTable.BindingSource.TheDataTable.Rows.Add(newrow);
@@ -637,7 +637,7 @@ namespace EVTEREL
 
             foreach (DataRow _Row in gsGDS.DatabaseTable.BindingSource.TheDataTable.Rows)
             {
-                newrow = (DataRow)gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
+                newrow = gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
                 newrow.SetField<string>("Codigo_Articulo", ArtDestino);
                 newrow.SetField<string>("Codigo_Propiedad", _Row.Field<string>("Codigo_Propiedad"));
                 newrow.SetField<string>("Valor_Propiedad", _Row.Field<string>("Valor_Propiedad"));
@@ -664,7 +664,7 @@ namespace EVTEREL
 
             foreach (DataRow _Row in gsGDS.DatabaseTable.BindingSource.TheDataTable.Rows)
             {
-                newrow = (DataRow)gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
+                newrow = gsGDS2.DatabaseTable.BindingSource.TheDataTable.NewRow();
                 newrow.SetField<string>("Codigo_Articulo", ArtDestino);
                 newrow.SetField<string>("Codigo_Pack", _Row.Field<string>("Codigo_Pack"));
                 newrow.SetField<string>("Grupo", _Row.Field<string>("Grupo"));
