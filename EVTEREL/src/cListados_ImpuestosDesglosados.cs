@@ -538,8 +538,7 @@ namespace EVTEREL
         /// </summary>
         public DateTime GetTimeSpan(DateTime FF)
         {
-            DateTime R = new DateTime(FF.Year, FF.Month, FF.Day, 0, 0, 0, 0);
-            return R;
+            return new DateTime(FF.Year, FF.Month, FF.Day, 0, 0, 0, 0);
         }
 
         #endregion
