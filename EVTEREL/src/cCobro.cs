@@ -2017,7 +2017,7 @@ namespace EVTEREL
                         int nres = TEF.CommitTransaction(importe, false);
                         switch (nres)
                         {
-                            case 0:
+                            case gsBaseDevice.DEVICEOK:
                                 message = new gsAbstractMessage(this.WindowParent);
                                 message.Kind = MensajeKind.Information;
                                 message.Message = gsLanguaje.GetLanguajeString("Operación de cobro realizada CORRECTAMENTE.");
@@ -2025,7 +2025,7 @@ namespace EVTEREL
                                 message.Run(this.WindowParent);
 
                                 return true;
-                            case -1:
+                            case gsBaseDevice.DEVICEERROR:
                                 message = new gsAbstractMessage(this.WindowParent);
                                 message.Kind = MensajeKind.Error;
                                 message.Message = gsLanguaje.GetLanguajeString("Fallo en la comunicación con el dispositivo de cobro.");
