@@ -230,7 +230,7 @@ namespace EVTEREL
 									if (cTargetDatabaseVersion.TransferCatalog())
 									{
 										SaveInfo(servidor, usuario, password, caja);
-                                        cCore._MultiTPV = 1;
+                                        cCore._MultiTPV = (int)cCore.MultiCaja.MULTITPV_SI;
 										gsConfigData.SetConfig("CAJA", "IDIOMA", gsLanguaje.LanguajeID.ToString());
 
 										// The import question is asked again each time an import
@@ -300,7 +300,7 @@ namespace EVTEREL
 			// read the new values from the config.
 			OnRegisterComplete();
 			SaveInfo(servidor, usuario, password, caja);
-			cCore._MultiTPV = 1;
+			cCore._MultiTPV = (int)cCore.MultiCaja.MULTITPV_SI;
 			gsConfigData.SetConfig("CAJA", "IDIOMA", gsLanguaje.LanguajeID.ToString());
 			ShowInfo("El proceso de ha completado satisfactoriamente. El programa se reiniciará para continuar con el proceso de configuración.");
 			cUtilidades.RestartAPP(null);

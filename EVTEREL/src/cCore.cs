@@ -1377,7 +1377,7 @@ namespace EVTEREL
 
                 bool _IsSQL = false;
 
-                if (_MultiTPV == 1)
+                if (_MultiTPV == (int)MultiCaja.MULTITPV_SI)
                 {
                     _Servidor = gsConfigData.GetConfig("CAJA", "SQLSERVER");
                     _Usuario = gsConfigData.GetConfig("CAJA", "SQLUSUARIO");
@@ -1393,7 +1393,7 @@ namespace EVTEREL
                     _IsSQL = TEST_CONNECTION.GetDatabaseExists(_Servidor, "sg_v2", _Usuario, _Password);
                 }
 
-                if (_MultiTPV == 1 && _IsSQL != false)
+                if (_MultiTPV == (int)MultiCaja.MULTITPV_SI && _IsSQL != false)
                 {
                     gsGDC.CreateConnection("main", "Data Source='" + _Servidor + "'; Database = 'sg_v2'; User='" + _Usuario + "'; Pwd='" + _Password + "'");
                     gsGDC.GetDataConnectionFindById("main").DataConnectionKind = gsEnum.GenericDataConnectionKind.MSSQLServer;
@@ -1429,7 +1429,7 @@ namespace EVTEREL
                 gsMessage.ShowInternal("No se ha podido abrir la base de datos [glo].");
             }
 
-            if (_MultiTPV == 1 && _IsSQL != false)
+            if (_MultiTPV == (int)MultiCaja.MULTITPV_SI && _IsSQL != false)
             {
                 gsGDC.CreateConnection("catalog", "Data Source='" + _Servidor + "'; Database = 'sg_catalog'; User='" + _Usuario + "'; Pwd='" + _Password + "'");
                 gsGDC.GetDataConnectionFindById("catalog").DataConnectionKind = gsEnum.GenericDataConnectionKind.MSSQLServer;
@@ -1447,7 +1447,7 @@ namespace EVTEREL
                 }
             }
 
-            if (_MultiTPV == 1 && _IsSQL != false)
+            if (_MultiTPV == (int)MultiCaja.MULTITPV_SI && _IsSQL != false)
             {
                 gsGDC.CreateConnection("training", "Data Source='" + _Servidor + "'; Database = 'sg_tra'; User='" + _Usuario + "'; Pwd='" + _Password + "'");
                 gsGDC.GetDataConnectionFindById("training").DataConnectionKind = gsEnum.GenericDataConnectionKind.MSSQLServer;
@@ -1492,7 +1492,7 @@ namespace EVTEREL
             // missing.
             if (actualizar)
             {
-                if (_MultiTPV == 1)
+                if (_MultiTPV == (int)MultiCaja.MULTITPV_SI)
                 {
                     if (_IsSQL)
                     {
