@@ -388,49 +388,49 @@ namespace EVTEREL
 
         public event TarifaChangedHandler OnTarifaChanged
         {
-            // Events are backed by the single letter fields; the raise methods check for null so
+            // Events are backed by the _on<Event> fields; the raise methods check for null so
             // raising with no subscribers does nothing.
-            add { j += value; }
-            remove { j -= value; }
+            add { _onTarifaChanged += value; }
+            remove { _onTarifaChanged -= value; }
         }
         private void TarifaChanged(string nombre)
         {
-            if (j != null)
+            if (_onTarifaChanged != null)
             {
-                j(nombre);
+                _onTarifaChanged(nombre);
             }
         }
 
         public event ClienteChangedHandler OnClienteChanged
         {
-            add { k += value; }
-            remove { k -= value; }
+            add { _onClienteChanged += value; }
+            remove { _onClienteChanged -= value; }
         }
         private void ClienteChanged(string nombre)
         {
-            if (k != null)
+            if (_onClienteChanged != null)
             {
-                k(nombre);
+                _onClienteChanged(nombre);
             }
         }
 
         public event CrearArticuloHandler OnCrearArticulo
         {
-            add { l += value; }
-            remove { l -= value; }
+            add { _onCrearArticulo += value; }
+            remove { _onCrearArticulo -= value; }
         }
         private void CrearArticulo()
         {
-            if (l != null)
+            if (_onCrearArticulo != null)
             {
-                l();
+                _onCrearArticulo();
             }
         }
 
         public event DisableUIHandler OnDisableUI
         {
-            add { m += value; }
-            remove { m -= value; }
+            add { _onDisableUI += value; }
+            remove { _onDisableUI -= value; }
         }
         /// <summary>
         /// The local grids and keyboard are disabled before subscribers are told, so no input
@@ -442,16 +442,16 @@ namespace EVTEREL
             gvArticulos.Enabled = false;
             gvFamilias.Enabled = false;
             _ContentKeyboardTicket.IsEnabled = false;
-            if (m != null)
+            if (_onDisableUI != null)
             {
-                m();
+                _onDisableUI();
             }
         }
 
         public event EnableUIHandler OnEnableUI
         {
-            add { n += value; }
-            remove { n -= value; }
+            add { _onEnableUI += value; }
+            remove { _onEnableUI -= value; }
         }
         private void EnableUI()
         {
@@ -459,9 +459,9 @@ namespace EVTEREL
             gvArticulos.Enabled = true;
             gvFamilias.Enabled = true;
             _ContentKeyboardTicket.IsEnabled = true;
-            if (n != null)
+            if (_onEnableUI != null)
             {
-                n();
+                _onEnableUI();
             }
        }
 

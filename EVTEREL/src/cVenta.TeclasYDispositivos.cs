@@ -249,28 +249,28 @@ namespace EVTEREL
 
         public event CobroButtonHandler OnCobroButton
         {
-            add { q += value; }
-            remove { q -= value; }
+            add { _onCobroButton += value; }
+            remove { _onCobroButton -= value; }
         }
 
         void CobroButton(gsTicket ticket)
         {
-            // The event is raised through the backing field q. When nothing is subscribed the call
+            // The event is raised through the backing field _onCobroButton. When nothing is subscribed the call
             // does nothing.
-            if (q != null)
-                q(ticket);
+            if (_onCobroButton != null)
+                _onCobroButton(ticket);
         }
 
         public event CobroFastButtonHandler OnCobroFastButton
         {
-            add { r += value; }
-            remove { r -= value; }
+            add { _onCobroFastButton += value; }
+            remove { _onCobroFastButton -= value; }
         }
 
         void CobroFastButton(gsTicket ticket, decimal importe)
         {
-            if (r != null)
-                r(ticket, importe);
+            if (_onCobroFastButton != null)
+                _onCobroFastButton(ticket, importe);
         }
 
         public void CobroButtonClick()
@@ -652,14 +652,14 @@ namespace EVTEREL
 
         public event ChangeUserForceHandler OnChangeUserForce
         {
-            add { t += value; }
-            remove { t -= value; }
+            add { _onChangeUserForce += value; }
+            remove { _onChangeUserForce -= value; }
         }
 
         void gvCabecera_OnChangeUserForce(string codigo, string nombre, byte[] foto)
         {
-            if (t != null)
-                t(codigo, nombre, foto);
+            if (_onChangeUserForce != null)
+                _onChangeUserForce(codigo, nombre, foto);
         }
 
         public void OpenCashDrawer()

@@ -58,14 +58,14 @@ namespace EVTEREL
         private int TarifaActual = -1;
         private Action EmptyDelegate = delegate { };
         // Backing fields of the custom events below and in the other parts.
-        private TarifaChangedHandler j;
-        private ClienteChangedHandler k;
-        private CrearArticuloHandler l;
-        private DisableUIHandler m;
-        private EnableUIHandler n;
-        private CobroButtonHandler q;
-        private CobroFastButtonHandler r;
-        private ChangeUserForceHandler t;
+        private TarifaChangedHandler _onTarifaChanged;
+        private ClienteChangedHandler _onClienteChanged;
+        private CrearArticuloHandler _onCrearArticulo;
+        private DisableUIHandler _onDisableUI;
+        private EnableUIHandler _onEnableUI;
+        private CobroButtonHandler _onCobroButton;
+        private CobroFastButtonHandler _onCobroFastButton;
+        private ChangeUserForceHandler _onChangeUserForce;
         public cVenta(Object theParent)
       : base(null)
         {
