@@ -41,12 +41,12 @@ namespace EVTEREL
         }
 
         public delegate bool CambiNombreButtonClickHandler(object sender, int ButtonId, string newvalue);
-        private CambiNombreButtonClickHandler aa;
+        private CambiNombreButtonClickHandler _cambioNombreButtonClick;
 
         public event CambiNombreButtonClickHandler CambioNombreButtonClick
         {
-            add { aa += value; }
-            remove { aa -= value; }
+            add { _cambioNombreButtonClick += value; }
+            remove { _cambioNombreButtonClick -= value; }
         }
         /// <summary>
         /// With no subscriber this returns false; with several, only the last handler's result is
@@ -54,9 +54,9 @@ namespace EVTEREL
         /// </summary>
         protected bool OnCambioNombreButtonClick(int ButtonId, string newvalue)
         {
-            if (aa != null)
+            if (_cambioNombreButtonClick != null)
             {
-                return aa(this, ButtonId, newvalue);
+                return _cambioNombreButtonClick(this, ButtonId, newvalue);
             }
 
             return false;

@@ -1598,7 +1598,7 @@ namespace EVTEREL
             AsistenteClose();
         }
 
-        private AsistenteCloseHandler cm;
+        private AsistenteCloseHandler _onAsistenteClose;
 
         /// <summary>
         /// The add and remove accessors are synchronized, so subscribers can be changed from any
@@ -1609,12 +1609,12 @@ namespace EVTEREL
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                cm += value;
+                _onAsistenteClose += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                cm -= value;
+                _onAsistenteClose -= value;
             }
         }
 
@@ -1643,9 +1643,9 @@ namespace EVTEREL
 
             // The field is tested here, but it can still be changed between this test and the
             // call.
-            if (cm != null)
+            if (_onAsistenteClose != null)
             {
-                cm();
+                _onAsistenteClose();
             }
         }
 
