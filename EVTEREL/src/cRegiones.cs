@@ -257,17 +257,17 @@ namespace EVTEREL
             }
             // Antes de proceder a sustituir los datos precargados, compruebo que ya no se haya creado ningún artículo:
             bool Control = false;
-            gsGenericDataSource Cnf = new gsGenericDataSource(WindowParent);
-            Cnf.ConnectionId = "main";
-            Cnf.Query = "SELECT count(*) from tm_Articulos";
-            Cnf.ActivateDataConnection(false);
+            gsGenericDataSource dsCuentaArticulos = new gsGenericDataSource(WindowParent);
+            dsCuentaArticulos.ConnectionId = "main";
+            dsCuentaArticulos.Query = "SELECT count(*) from tm_Articulos";
+            dsCuentaArticulos.ActivateDataConnection(false);
             // Any existing article blocks the reload, because replacing taxes or payment methods
             // under existing articles would change data already in use.
-            if ((Cnf.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0) && (Cnf.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<int>(0) > 0))
+            if ((dsCuentaArticulos.DatabaseTable.BindingSource.TheDataTable.Rows.Count > 0) && (dsCuentaArticulos.DatabaseTable.BindingSource.TheDataTable.Rows[0].Field<int>(0) > 0))
                 Control = true;
-            Cnf.CloseDataConnection();
-            Cnf.Destroy();
-            Cnf = null;
+            dsCuentaArticulos.CloseDataConnection();
+            dsCuentaArticulos.Destroy();
+            dsCuentaArticulos = null;
             if (!Control)
             {
                 // Lanzo la carga de las tablas:

@@ -27,33 +27,33 @@ namespace EVTEREL
 
         protected void InsertArticulo(ArticulosPage AP, DataRow row)
         {
-            gsGridViewItemArticulo XditemArticulo = new gsGridViewItemArticulo();
+            gsGridViewItemArticulo itemArticulo = new gsGridViewItemArticulo();
 
             // Properties are set between BeginInit and EndInit so the item can apply them
             // together.
-            XditemArticulo.BeginInit();
+            itemArticulo.BeginInit();
 
             // Tamaños
-            XditemArticulo.Width = this.gvArticulos.GridItemsWidth;
-            XditemArticulo.Height = this.gvArticulos.GridItemsHeight;
+            itemArticulo.Width = this.gvArticulos.GridItemsWidth;
+            itemArticulo.Height = this.gvArticulos.GridItemsHeight;
 
             // Establece color si existe
-            XditemArticulo.ItemColor = row.Field<int?>("Color");
+            itemArticulo.ItemColor = row.Field<int?>("Color");
 
             // Activo
-            XditemArticulo.ItemActive = true;
+            itemArticulo.ItemActive = true;
             
             // Codigo
-            XditemArticulo.ItemCodigo = row.Field<string>("Codigo");
+            itemArticulo.ItemCodigo = row.Field<string>("Codigo");
 
             // Orden
-            XditemArticulo.ItemOrder = row.Field<int>("Orden");
+            itemArticulo.ItemOrder = row.Field<int>("Orden");
 
             // Seleccionado
-            XditemArticulo.ItemSelected = false;
+            itemArticulo.ItemSelected = false;
 
             // Texto
-            XditemArticulo.ItemText = row.Field<string>("Nombre");
+            itemArticulo.ItemText = row.Field<string>("Nombre");
 
             // Stock y mínimo
             if( gsConfigData.GetConfig("CLNT", "STOCKENVENTA") == "S" && 
@@ -62,51 +62,51 @@ namespace EVTEREL
                 // Stock and minimum are filled only when stock-in-sale is on and the article
                 // controls stock. Otherwise they stay unset and the hold popup shows the labels
                 // without numbers.
-                XditemArticulo.ItemStock = row.Field<decimal?>("Unidades");
-                XditemArticulo.ItemMinimum = row.Field<decimal?>("StMin");
+                itemArticulo.ItemStock = row.Field<decimal?>("Unidades");
+                itemArticulo.ItemMinimum = row.Field<decimal?>("StMin");
             }
 
             // Contador
             if( row.IsNull("UVendidas") == true )
             {
-                XditemArticulo.ItemCount = 0;
+                itemArticulo.ItemCount = 0;
             }
             else
             {
                 // A null sold count shows as 0; a non-null value is read as decimal, so the column
                 // must hold decimals.
-                XditemArticulo.ItemCount = row.Field<decimal>("UVendidas");
+                itemArticulo.ItemCount = row.Field<decimal>("UVendidas");
             }
 
             // HasChildren ( Si tiene hijos es un pack )
             if( row.IsNull("HasChildren") == true )
             {
-                XditemArticulo.ItemHasChildren = false;
+                itemArticulo.ItemHasChildren = false;
             }
             else
             {
                 // Only "S" marks a pack; null or any other value means no children.
                 if( row.Field<string>("HasChildren") == "S" )
-                    XditemArticulo.ItemHasChildren = true;
+                    itemArticulo.ItemHasChildren = true;
                 else
-                    XditemArticulo.ItemHasChildren = false;
+                    itemArticulo.ItemHasChildren = false;
             }
 
             // Es favorito
             if( row.Field<string>("Favorito") == "S" )
-                XditemArticulo.ItemFavorito = true;
+                itemArticulo.ItemFavorito = true;
             else
-                XditemArticulo.ItemFavorito = false;
+                itemArticulo.ItemFavorito = false;
 
             // Row de referencia
-            XditemArticulo.Row = row;
+            itemArticulo.Row = row;
 
             // Imagen
             if( row.Field<byte[]>("Imagen") != null )
             {
                 // The image is loaded only when the row has no colour, so a colour always wins
                 // over an image.
-                if(XditemArticulo.ItemColor == null)
+                if(itemArticulo.ItemColor == null)
                 {
                     // The stream is kept on the item through ItemImageMS and not disposed here,
                     // because the bitmap reads from it.
@@ -116,16 +116,16 @@ namespace EVTEREL
                     bmi.StreamSource = mmt;
                     bmi.EndInit();
                     // The item gets a clone, and the local bitmap reference is then dropped.
-                    XditemArticulo.ItemImage = bmi.Clone() as ImageSource;
+                    itemArticulo.ItemImage = bmi.Clone() as ImageSource;
                     bmi = null;
-                    XditemArticulo.ItemImageMS = mmt;
+                    itemArticulo.ItemImageMS = mmt;
                 }    
             }
 
-            XditemArticulo.EndInit();
+            itemArticulo.EndInit();
             
             // Inserta en la colleccion del artículo
-            AP.ArticulosCollection.Add(XditemArticulo);
+            AP.ArticulosCollection.Add(itemArticulo);
         }
 
         /// <summary>

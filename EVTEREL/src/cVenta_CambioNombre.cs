@@ -75,39 +75,39 @@ namespace EVTEREL
 
 				case 0:
 
-					pellaVo.Persistence.gsEditor jEdReferencia = this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Referencia");
+					pellaVo.Persistence.gsEditor edReferencia = this.GetDataViewFindById("main").EditorCollectionFindByName("Ed_Referencia");
 					// The string cast throws if the value is not a string, and a null value passes
 					// this test.
-					if (((string)jEdReferencia.GetCurrentValue()) != "")
+					if (((string)edReferencia.GetCurrentValue()) != "")
 					{
                         try
                         {
 
-                            string kena;
+                            string nuevoNombre;
 
-                            kena = (string)jEdReferencia.GetCurrentValue();
+                            nuevoNombre = (string)edReferencia.GetCurrentValue();
                             // Handler exceptions are caught below and shown as invalid text; the
                             // handler's return value is ignored.
-                            this.OnCambioNombreButtonClick(0, kena);
+                            this.OnCambioNombreButtonClick(0, nuevoNombre);
                             return true;
                         }
                         catch
                         {
-                            gsAbstractMessage aa = new gsAbstractMessage(this.WindowParent);
-                            aa.Kind = pellaVo.gsMessage.MensajeKind.Information;
-                            aa.Message = gsLanguaje.GetLanguajeString("El texto introducido no es correcto.");
-                            aa.StackTrace = "";
-                            aa.Run(this.WindowParent);
+                            gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
+                            mensaje.Kind = pellaVo.gsMessage.MensajeKind.Information;
+                            mensaje.Message = gsLanguaje.GetLanguajeString("El texto introducido no es correcto.");
+                            mensaje.StackTrace = "";
+                            mensaje.Run(this.WindowParent);
                             return false;
                         }
 					}
 					else
 					{
-						gsAbstractMessage aa = new gsAbstractMessage(this.WindowParent);
-						aa.Kind = pellaVo.gsMessage.MensajeKind.Information;
-						aa.Message = gsLanguaje.GetLanguajeString("No ha introducido ningún texto.");
-						aa.StackTrace = "";
-						aa.Run(this.WindowParent);
+						gsAbstractMessage mensaje = new gsAbstractMessage(this.WindowParent);
+						mensaje.Kind = pellaVo.gsMessage.MensajeKind.Information;
+						mensaje.Message = gsLanguaje.GetLanguajeString("No ha introducido ningún texto.");
+						mensaje.StackTrace = "";
+						mensaje.Run(this.WindowParent);
 						return false;
 					}
 
