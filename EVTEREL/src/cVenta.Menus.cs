@@ -362,15 +362,15 @@ namespace EVTEREL {
                     ShowPack(((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.CodigoArticulo, ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea);
                     break;
                 case "SET TEXTO COCINA":
-                    var cIF_Ti1 = new cVenta_TextoCocina(WindowParent);
-                    cIF_Ti1.CardCaption = gsLanguaje.GetLanguajeString("Modificar texto a cocina");
-                    cIF_Ti1.CardKind = CardKind.Custom;
-                    cIF_Ti1.CardParent = this.WindowParent;
-                    cIF_Ti1.VALOR = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina;
-                    cIF_Ti1.NombreButtonClick += new cVenta_TextoCocina.NombreButtonClickHandler(cIF_Ti1_NombreButtonClick);
-                    cIF_Ti1.CreateLayout("main");
-                    cIF_Ti1.Close();
-                    cIF_Ti1 = null;
+                    var cIF_TextoCocina = new cVenta_TextoCocina(WindowParent);
+                    cIF_TextoCocina.CardCaption = gsLanguaje.GetLanguajeString("Modificar texto a cocina");
+                    cIF_TextoCocina.CardKind = CardKind.Custom;
+                    cIF_TextoCocina.CardParent = this.WindowParent;
+                    cIF_TextoCocina.VALOR = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina;
+                    cIF_TextoCocina.NombreButtonClick += new cVenta_TextoCocina.NombreButtonClickHandler(cIF_TextoCocinaButtonClick);
+                    cIF_TextoCocina.CreateLayout("main");
+                    cIF_TextoCocina.Close();
+                    cIF_TextoCocina = null;
                     _ContentKeyboardTicket.ClearText();
                     _ContentKeyboardTicket.GainFocus();
                     break;
@@ -384,7 +384,7 @@ namespace EVTEREL {
         /// Button 0 stores the typed text. Any other button asks before clearing, and only when the
         /// line already has kitchen text.
         /// </summary>
-        private bool cIF_Ti1_NombreButtonClick(object sender, int ButtonId, string newvalue) {
+        private bool cIF_TextoCocinaButtonClick(object sender, int ButtonId, string newvalue) {
             if (ButtonId == 0) {
                 ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina = newvalue;
             }

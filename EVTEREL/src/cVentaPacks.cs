@@ -938,7 +938,7 @@ namespace EVTEREL
                     Form = null;
                     break;
                 case "SET TEXTO COCINA":
-                    // The note dialog is modal. Its callback cIF_Ti1_NombreButtonClick reads
+                    // The note dialog is modal. Its callback cIF_TextoCocinaButtonClick reads
                     // PopupObject while the dialog is open, so PopupObject may be cleared only
                     // after this case returns.
                     cVenta_TextoCocina ven = new cVenta_TextoCocina(WindowParent);
@@ -946,7 +946,7 @@ namespace EVTEREL
                     ven.CardKind = CardKind.Custom;
                     ven.CardParent = WindowParent;
                     ven.VALOR = ((gsGridViewItemLineaTicket)PopupLineas.PopupObject).ItemTicketLinea.TextoCocina;
-                    ven.NombreButtonClick += cIF_Ti1_NombreButtonClick;
+                    ven.NombreButtonClick += cIF_TextoCocinaButtonClick;
                     ven.CreateLayout("main");
                     ven.Close();
                     ven = null;
@@ -961,7 +961,7 @@ namespace EVTEREL
         /// Button 0 saves the typed text. Any other button asks whether to clear an existing note,
         /// and only a Yes answer clears it. Nothing is asked when there is no note.
         /// </summary>
-        private bool cIF_Ti1_NombreButtonClick(object sender, int ButtonId, string newvalue)
+        private bool cIF_TextoCocinaButtonClick(object sender, int ButtonId, string newvalue)
         {
             if (ButtonId == 0)
             {
