@@ -5,7 +5,7 @@ using static pellaVo.gsEnum;
 using pellaVo.Persistence;
 using pellaVo.WPF;
 using System;
-using clib = System.Windows.Controls;
+using System.Windows.Controls;
 using System.Data;
 
 namespace EVTEREL
@@ -23,11 +23,11 @@ namespace EVTEREL
       pAP = new pAsistentePage();
       pAP.BeginInit();
       pAP.Caption = gsLanguaje.GetLanguajeString("Gestión de Medios de Pago");
-      pAP.FrameOwner = (clib.Canvas)theParent;
+      pAP.FrameOwner = (Canvas)theParent;
       pAP.EndInit();
       base.Parent = pAP._ContentCanvas;
-      ((clib.Canvas)theParent).Children.Clear();
-      ((clib.Canvas)theParent).Children.Add(pAP);
+      ((Canvas)theParent).Children.Clear();
+      ((Canvas)theParent).Children.Add(pAP);
       base.gsGenericDataKind = gsGenericDataKindEnum.Grid;
       HelpCaption = "Ayuda - Mantenimiento de Medios de Pago";
       HelpMessage = "HELPMEDIOSPAGO";
