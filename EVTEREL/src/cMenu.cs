@@ -107,88 +107,88 @@ namespace EVTEREL
             gsTabMenuPage gsMP = null;
             gsTabMenuItem gsMI = null;
 
-            gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(0, "MP_GENERAL", "Mantenimientos generales", true);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Configuración Global", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 4);
+            gsMP = gvMenu.AddMenuPage(0, "MP_GENERAL", "Mantenimientos generales", true);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Configuración Global", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 4);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "-2", "Idiomas", gsCore.Menu_Idiomas, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "1", "Fecha y Hora", gsCore.Menu_Hora, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "2", "Regiones", gsCore.Menu_Regiones, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, "3", "Modelos", gsCore.Menu_Modelos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "-2", "Idiomas", gsCore.Menu_Idiomas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "1", "Fecha y Hora", gsCore.Menu_Hora, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "2", "Regiones", gsCore.Menu_Regiones, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, "3", "Modelos", gsCore.Menu_Modelos, true, 0);
 
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 6, "SEP_2", "Dispositivos", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 7, "MEN_2", "", null, true, 2);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 6, "SEP_2", "Dispositivos", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 7, "MEN_2", "", null, true, 2);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, "5", "Dispositivos", gsCore.Menu_Dispositivos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, "5", "Dispositivos", gsCore.Menu_Dispositivos, true, 0);
             // Some codes are taken from enum values instead of literals. They must not clash with
             // the numeric literal codes, because lookups by code would then return the wrong item.
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pMantenimientos.Fichas.ConfigNano).ToString(), "Configuración NANO", gsCore.Image_NNO, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pMantenimientos.Fichas.ConfigNano).ToString(), "Configuración NANO", gsCore.Image_NNO, true, 0);
             
 
-            gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(1, "MP_EMPRESA", "Configuración básica de la Empresa", true);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Configuración básica de la Empresa", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 5);
+            gsMP = gvMenu.AddMenuPage(1, "MP_EMPRESA", "Configuración básica de la Empresa", true);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Configuración básica de la Empresa", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 5);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "6", "Datos Empresa", gsCore.Menu_Empresa, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "4", "Divisas", gsCore.Menu_Divisas, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "7", "Impuestos", gsCore.Menu_Impuestos, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, "8", "IVA INCLUIDO", gsCore.Menu_IvaIncluido, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, "10", "Medios de Pago", gsCore.Menu_Medios, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "6", "Datos Empresa", gsCore.Menu_Empresa, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "4", "Divisas", gsCore.Menu_Divisas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "7", "Impuestos", gsCore.Menu_Impuestos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, "8", "IVA INCLUIDO", gsCore.Menu_IvaIncluido, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, "10", "Medios de Pago", gsCore.Menu_Medios, true, 0);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 7, "SEP_2", "Usuarios", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 8, "MEN_2", "", null, true, 2);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 7, "SEP_2", "Usuarios", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 8, "MEN_2", "", null, true, 2);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, "9", "Usuarios", gsCore.Menu_Usuarios, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)pMantenimientos.Fichas.CambiarPasswordAdmin).ToString(), "Cambiar Contraseña Admin", gsCore.Menu_Usuarios, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, "9", "Usuarios", gsCore.Menu_Usuarios, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)pMantenimientos.Fichas.CambiarPasswordAdmin).ToString(), "Cambiar Contraseña Admin", gsCore.Menu_Usuarios, true, 0);
 
-            gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(2, "MP_MANTENIMIENTOSAVANZADOS", "Mantenimientos avanzados", true);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Generales", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 6);
+            gsMP = gvMenu.AddMenuPage(2, "MP_MANTENIMIENTOSAVANZADOS", "Mantenimientos avanzados", true);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Generales", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 6);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "11", "¿DIFERENCIACIONES?", gsCore.Menu_TienePropiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "12", "Diferenciaciones", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Propiedades).ToString(), "Clasificaciones", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Modificadores).ToString(), "Modificadores", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.GruposProduccion).ToString(), "Grupos de Producción", gsCore.Menu_Propiedades, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pMantenimientos.Fichas.Packs).ToString(), "Tipos de Packs", gsCore.Menu_Propiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "11", "¿DIFERENCIACIONES?", gsCore.Menu_TienePropiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "12", "Diferenciaciones", gsCore.Menu_Propiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Propiedades).ToString(), "Clasificaciones", gsCore.Menu_Propiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Modificadores).ToString(), "Modificadores", gsCore.Menu_Propiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.GruposProduccion).ToString(), "Grupos de Producción", gsCore.Menu_Propiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pMantenimientos.Fichas.Packs).ToString(), "Tipos de Packs", gsCore.Menu_Propiedades, true, 0);
   
-            gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(3, "MP_ARTICULOS", "Artículos y Tarifas", true);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Artículos y Tarifas", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 3);
+            gsMP = gvMenu.AddMenuPage(3, "MP_ARTICULOS", "Artículos y Tarifas", true);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Artículos y Tarifas", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 3);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "13", "Artículos", gsCore.Menu_Articulos, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "14", "Tarifas", gsCore.Menu_Tarifas, true, 0);            
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "19", "Tarifas Adv.", gsCore.Menu_TarifasAvanzadas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "13", "Artículos", gsCore.Menu_Articulos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "14", "Tarifas", gsCore.Menu_Tarifas, true, 0);            
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "19", "Tarifas Adv.", gsCore.Menu_TarifasAvanzadas, true, 0);
 
-            gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(4, "MP_ZONAS", "Zonas de Consumo", true);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Zonas y Puestos de Consumo", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 2);
+            gsMP = gvMenu.AddMenuPage(4, "MP_ZONAS", "Zonas de Consumo", true);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Zonas y Puestos de Consumo", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 2);
 
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "20", "¿ZONAS Y PUESTOS?", gsCore.Menu_TieneZonas, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "15", "Puestos", gsCore.Menu_Zonas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "20", "¿ZONAS Y PUESTOS?", gsCore.Menu_TieneZonas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "15", "Puestos", gsCore.Menu_Zonas, true, 0);
 
-            gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(5, "MP_OTROS", "Otros Mantenimientos", true);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Otros Mantenimientos", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 5);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "16", "Descuentos", gsCore.Menu_Descuentos, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "17", "Clientes", gsCore.Menu_Clientes, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Proveedores).ToString(), "Proveedores", gsCore.Menu_Proveedores, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Parametros).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
+            gsMP = gvMenu.AddMenuPage(5, "MP_OTROS", "Otros Mantenimientos", true);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Otros Mantenimientos", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 5);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "16", "Descuentos", gsCore.Menu_Descuentos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "17", "Clientes", gsCore.Menu_Clientes, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Proveedores).ToString(), "Proveedores", gsCore.Menu_Proveedores, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Parametros).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
             // Both entries share the caption "Otros Parámetros" and are told apart only by their
             // codes.
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.Parametros1).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.Parametros1).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
             
 
-            gsMP = (gsTabMenuPage)gvMenu.AddMenuPage(6, "MP_UTILIDADES", "Utilidades", true);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Utilidades", null, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 7);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.UtBackup).ToString(), "Copia de Seguridad", gsCore.UtBackup, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.UtRestore).ToString(), "Restaurar Copia de Seguridad", gsCore.UtRestore, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.UtBorrarVentas).ToString(), "Borrar Ventas", gsCore.UtClear, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.UtInicializar).ToString(), "Eliminar todos los datos", gsCore.UtDelete, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.UtExportar).ToString(), "Exportar Información", gsCore.UtImpExp, true, 0);
-            gsMI = (gsTabMenuItem)gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pMantenimientos.Fichas.UtImportar).ToString(), "Importar Información", gsCore.UtImpExp, true, 0);
+            gsMP = gvMenu.AddMenuPage(6, "MP_UTILIDADES", "Utilidades", true);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Utilidades", null, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 7);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.UtBackup).ToString(), "Copia de Seguridad", gsCore.UtBackup, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.UtRestore).ToString(), "Restaurar Copia de Seguridad", gsCore.UtRestore, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.UtBorrarVentas).ToString(), "Borrar Ventas", gsCore.UtClear, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.UtInicializar).ToString(), "Eliminar todos los datos", gsCore.UtDelete, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.UtExportar).ToString(), "Exportar Información", gsCore.UtImpExp, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 7, ((int)pMantenimientos.Fichas.UtImportar).ToString(), "Importar Información", gsCore.UtImpExp, true, 0);
             
             // Flags are applied before the first page is shown, so the user never sees entries
             // enabled before the rules run.
@@ -267,7 +267,7 @@ namespace EVTEREL
             // The NANO entry is enabled only when a NANO device loads and the edition is not 0. In
             // every other case it ends up disabled.
             gsDeviceNNO gdNNO;
-            gdNNO = (gsDeviceNNO) dDevices.LoadDeviceNNO(); 
+            gdNNO = dDevices.LoadDeviceNNO(); 
             if(gdNNO != null)
             {   
                 if (cCore._Version == 0) gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.ConfigNano).ToString()).Enabled = false;                

@@ -50,12 +50,12 @@ namespace EVTEREL
                 }
                 // A price passed by the caller wins over any typed amount.
                 if (newprecio != null)
-                    _cVenta.Importe = (decimal?)newprecio;
+                    _cVenta.Importe = newprecio;
                 // nuevo para fijar cantidad
                 if (cantidad != null)
                 {
                     // Pack articles (Tipo "2") take whole units only, so 2.6 becomes 3.
-                    if ((string)Row.Field<string>("Tipo") == "2")
+                    if (Row.Field<string>("Tipo") == "2")
                         lineacantidad = Math.Round((decimal)cantidad);
                     else
                         lineacantidad = (decimal)cantidad;
@@ -71,14 +71,14 @@ namespace EVTEREL
                 // On Enter the typed amount is never used as the price; only the caller's price
                 // counts, otherwise the price list price applies.
                 if (newprecio != null)
-                    _cVenta.Importe = (decimal?)newprecio;
+                    _cVenta.Importe = newprecio;
                 else
                     _cVenta.Importe = null;
 
                 // nuevo para fijar cantidad
                 if (cantidad != null)
                 {
-                    if ((string)Row.Field<string>("Tipo") == "2")
+                    if (Row.Field<string>("Tipo") == "2")
                         lineacantidad = Math.Round((decimal)cantidad);
                     else
                         lineacantidad = (decimal)cantidad;
@@ -116,8 +116,8 @@ namespace EVTEREL
             if (TicketActual != null)
             {
                 // Rounded again because a scale read can give a fraction for a pack article.
-                if ((string)Row.Field<string>("Tipo") == "2")
-                    lineacantidad = Math.Round((decimal)lineacantidad);
+                if (Row.Field<string>("Tipo") == "2")
+                    lineacantidad = Math.Round(lineacantidad);
 
                 gsTicketLinea gsTL = null;
                 // Merging only takes a line that is not marked "D", has the same article and has
@@ -126,7 +126,7 @@ namespace EVTEREL
                 {
                     for (int i = 0; i < TicketActual.GetLineasTicket().Count; i++)
                     {
-                        if ((string)TicketActual.GetLineasTicket()[i].Estado != "D")
+                        if (TicketActual.GetLineasTicket()[i].Estado != "D")
                         {
                             if (TicketActual.GetLineasTicket()[i].CodigoArticulo == codigoarticulo)
                             {
@@ -181,7 +181,7 @@ namespace EVTEREL
                     gsTicketLinea tl = TicketActual.AddLineaTicket();
                     tl.Freeze();
                     tl.CodigoArticulo = codigoarticulo;
-                    tl.NombreArticulo = (string)Row.Field<string>("Nombre");
+                    tl.NombreArticulo = Row.Field<string>("Nombre");
                     if (_cVenta.Importe != null)
                         tl.ImporteArticulo = (decimal)_cVenta.Importe;
                     else
@@ -189,17 +189,17 @@ namespace EVTEREL
                     tl.Tarifa = TarifasCollection[TarifaActual].Codigo;
                     tl.Unidades = lineacantidad;
                     tl.UsuarioCreacion = Codigo_Usuario;
-                    tl.ImagenArticulo = (byte[])Row.Field<byte[]>("Imagen");
+                    tl.ImagenArticulo = Row.Field<byte[]>("Imagen");
                     tl.FechaCreacion = DateTime.Now;
                     // The tax row is looked up by the code that the article has for this price
                     // list; Field on the result assumes a row is found.
                     DataRow dr = cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(cTicket.GetImpuestoArticulo(codigoarticulo, TarifasCollection[TarifaActual].Codigo));
-                    tl.CodigoImpuesto = (string)dr.Field<string>("Codigo");
-                    tl.PorcentajeIva = (decimal)dr.Field<decimal>("PorImpuesto");
-                    tl.PorcentajeRecargo = (decimal)dr.Field<decimal>("PorRecargo");
+                    tl.CodigoImpuesto = dr.Field<string>("Codigo");
+                    tl.PorcentajeIva = dr.Field<decimal>("PorImpuesto");
+                    tl.PorcentajeRecargo = dr.Field<decimal>("PorRecargo");
                     // Only types "1" and "2" set Tipo and PerteneceA; any other type leaves the
                     // line with its defaults.
-                    switch ((string)Row.Field<string>("Tipo"))
+                    switch (Row.Field<string>("Tipo"))
                     {
                         case "1":
                             tl.Tipo = "1";
@@ -207,7 +207,7 @@ namespace EVTEREL
                             break;
                         case "2":
                             tl.Tipo = "2";
-                            tl.TipoPack = (string)Row.Field<string>("TipoPack");
+                            tl.TipoPack = Row.Field<string>("TipoPack");
                             tl.PerteneceA = null;
                             break;
                         default:
@@ -236,21 +236,21 @@ namespace EVTEREL
                 }
                 ConfirmarSonido();
                 if (_cVenta.Importe != null)
-                    VFD_Display((decimal)lineacantidad, (string)Row.Field<string>("Nombre"), (decimal)_cVenta.Importe);
+                    VFD_Display(lineacantidad, Row.Field<string>("Nombre"), (decimal)_cVenta.Importe);
                 else
-                    VFD_Display((decimal)lineacantidad, (string)Row.Field<string>("Nombre"), cTicket.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, codigoarticulo));
+                    VFD_Display(lineacantidad, Row.Field<string>("Nombre"), cTicket.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, codigoarticulo));
                 // After the line exists, pack, supplement and modifier pickers open for it; they
                 // receive the line that was merged or just created.
-                if ((string)Row.Field<string>("Tipo") == "2")
+                if (Row.Field<string>("Tipo") == "2")
                 {
                     ShowPack(codigoarticulo, gsTL);
                 }
 
-                if ((string)Row.Field<string>("FuerzaSuplementos") == "S")
+                if (Row.Field<string>("FuerzaSuplementos") == "S")
                 {
                     ShowSuplementos(ticketActual, gsTL);
                 }
-                if ((string)Row.Field<string>("FuerzaModificadores") == "S")
+                if (Row.Field<string>("FuerzaModificadores") == "S")
                 {
                     ShowModificadores(ticketActual, gsTL);
                 }
@@ -276,8 +276,8 @@ namespace EVTEREL
             }
             if (ticket != null)
             {
-                if ((string)Row.Field<string>("Tipo") == "2")
-                    lineacantidad = Math.Round((decimal)lineacantidad);
+                if (Row.Field<string>("Tipo") == "2")
+                    lineacantidad = Math.Round(lineacantidad);
 
                 gsTicketLinea gsTL = null;
                 // Matching here is only by article code, with no price or state check, unlike the
@@ -297,18 +297,18 @@ namespace EVTEREL
                     gsTicketLinea tl = ticket.AddLineaTicket();
                     tl.Freeze();
                     tl.CodigoArticulo = codigoarticulo;
-                    tl.NombreArticulo = (string)Row.Field<string>("Nombre");
+                    tl.NombreArticulo = Row.Field<string>("Nombre");
                     tl.ImporteArticulo = cTicket.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, codigoarticulo);
                     tl.Tarifa = TarifasCollection[TarifaActual].Codigo;
                     tl.Unidades = lineacantidad;
                     tl.UsuarioCreacion = Codigo_Usuario;
-                    tl.ImagenArticulo = (byte[])Row.Field<byte[]>("Imagen");
+                    tl.ImagenArticulo = Row.Field<byte[]>("Imagen");
                     tl.FechaCreacion = DateTime.Now;
                     DataRow dr = cTicket.gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(cTicket.GetImpuestoArticulo(codigoarticulo, TarifasCollection[TarifaActual].Codigo));
-                    tl.CodigoImpuesto = (string)dr.Field<string>("Codigo");
-                    tl.PorcentajeIva = (decimal)dr.Field<decimal>("PorImpuesto");
-                    tl.PorcentajeRecargo = (decimal)dr.Field<decimal>("PorRecargo");
-                    switch ((string)Row.Field<string>("Tipo"))
+                    tl.CodigoImpuesto = dr.Field<string>("Codigo");
+                    tl.PorcentajeIva = dr.Field<decimal>("PorImpuesto");
+                    tl.PorcentajeRecargo = dr.Field<decimal>("PorRecargo");
+                    switch (Row.Field<string>("Tipo"))
                     {
                         case "1":
                             tl.Tipo = "1";
@@ -316,7 +316,7 @@ namespace EVTEREL
                             break;
                         case "2":
                             tl.Tipo = "2";
-                            tl.TipoPack = (string)Row.Field<string>("TipoPack");
+                            tl.TipoPack = Row.Field<string>("TipoPack");
                             tl.PerteneceA = null;
                             break;
                         default:
@@ -328,18 +328,18 @@ namespace EVTEREL
                     gsTL = tl;
                 }
                 ConfirmarSonido();
-                VFD_Display((decimal)lineacantidad, (string)Row.Field<string>("Nombre"), cTicket.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, codigoarticulo));
+                VFD_Display(lineacantidad, Row.Field<string>("Nombre"), cTicket.GetImporteArticulo(TarifasCollection[TarifaActual].Codigo, codigoarticulo));
                 // The pickers below are handed ticketActual rather than the ticket passed in.
-                if ((string)Row.Field<string>("Tipo") == "2")
+                if (Row.Field<string>("Tipo") == "2")
                 {
                     ShowPack(codigoarticulo, gsTL);
                 }
 
-                if ((string)Row.Field<string>("FuerzaSuplementos") == "S")
+                if (Row.Field<string>("FuerzaSuplementos") == "S")
                 {
                     ShowSuplementos(ticketActual, gsTL);
                 }
-                if ((string)Row.Field<string>("FuerzaModificadores") == "S")
+                if (Row.Field<string>("FuerzaModificadores") == "S")
                 {
                     ShowModificadores(ticketActual, gsTL);
                 }
@@ -585,20 +585,20 @@ namespace EVTEREL
             if (drCte != null)
             {
                 TicketActual.GetCabecera().Freeze();
-                TicketActual.GetCabecera().Cliente = (string)drCte.Field<string>("Codigo");
-                TicketActual.GetCabecera().Cliente_Nombre = (string)drCte.Field<string>("Nombre");
-                if (!drCte.IsNull("Tarifa") && (string)drCte.Field<string>("Tarifa") != "")
+                TicketActual.GetCabecera().Cliente = drCte.Field<string>("Codigo");
+                TicketActual.GetCabecera().Cliente_Nombre = drCte.Field<string>("Nombre");
+                if (!drCte.IsNull("Tarifa") && drCte.Field<string>("Tarifa") != "")
                 {
-                    if (TarifasCollection[TarifaActual].Codigo != (string)drCte.Field<string>("Tarifa") || TicketActual.GetCabecera().Tarifa != (string)drCte.Field<string>("Tarifa"))
+                    if (TarifasCollection[TarifaActual].Codigo != drCte.Field<string>("Tarifa") || TicketActual.GetCabecera().Tarifa != drCte.Field<string>("Tarifa"))
                     {
-                       int nuevaTarifa = Cambiar_Tarifa((string)drCte.Field<string>("Tarifa"));
+                       int nuevaTarifa = Cambiar_Tarifa(drCte.Field<string>("Tarifa"));
                        if (nuevaTarifa != -1)
                            TarifaActual = nuevaTarifa;
                     }
                 }
-                if (!drCte.IsNull("Descuento") && (string)drCte.Field<string>("Descuento") != "")
+                if (!drCte.IsNull("Descuento") && drCte.Field<string>("Descuento") != "")
                 {
-                    cTicket.Cambiar_Descuento_Pie(TicketActual, (string)drCte.Field<string>("Descuento"));
+                    cTicket.Cambiar_Descuento_Pie(TicketActual, drCte.Field<string>("Descuento"));
                 }
                 TicketActual.GetCabecera().UnFreeze();
             }
@@ -803,7 +803,7 @@ namespace EVTEREL
         /// </summary>
         protected int ArticuloCambiarPrecio(DataRow row)
         {
-            switch ((string)row.Field<string>("PrecioLibre"))
+            switch (row.Field<string>("PrecioLibre"))
             {
                 case "S":
                     return 2;
@@ -825,7 +825,7 @@ namespace EVTEREL
             bool haschildren = false;
             if (!row.IsNull("HasChildren"))
             {
-                if ((string)row.Field<string>("HasChildren") == "S")
+                if (row.Field<string>("HasChildren") == "S")
                     haschildren = true;
             }
             return haschildren;
@@ -838,7 +838,7 @@ namespace EVTEREL
         {
             if (row != null)
             {
-                if ((string)row.Field<string>("Balanza") == "S")
+                if (row.Field<string>("Balanza") == "S")
                     return true;
                 else
                     return false;
@@ -853,7 +853,7 @@ namespace EVTEREL
         private DataRow InternalProcesaArticuloPadre(DataRow row, decimal cantidad)
         {
             cVentaArticulosGenera objArticulos = new cVentaArticulosGenera(this.WindowParent);
-            objArticulos.Master = (string)row.Field<string>("Codigo");
+            objArticulos.Master = row.Field<string>("Codigo");
             objArticulos.CardCaption = gsLanguaje.GetLanguajeString("Seleccionar Diferenciación");
             objArticulos.CardKind = CardKind.Custom;
             objArticulos.CardParent = this.WindowParent;

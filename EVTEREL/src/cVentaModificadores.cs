@@ -81,9 +81,9 @@ namespace EVTEREL
                 // too narrow and the width can go negative.
                 int ancho = 882 / MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows.Count;
                 //Etiqueta
-                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ButtonsGrid, (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 180, ancho - 20, 330, (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Nombre"), base.GetDataSourceFindById(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")), true,""); 
+                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.ButtonsGrid, MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 180, ancho - 20, 330, MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Nombre"), base.GetDataSourceFindById(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")), true,""); 
 
-                gsEditor editorTemp_1 = this.GetDataViewFindById("main").EditorCollectionFindByName((string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"));
+                gsEditor editorTemp_1 = this.GetDataViewFindById("main").EditorCollectionFindByName(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"));
 
                 editorTemp_1.GridOrderMode = gsEnum.gsGridOrderModeEnum.Text;
                 editorTemp_1.GridItemsType = "PermissionSimple";
@@ -104,11 +104,11 @@ namespace EVTEREL
                 editorTemp_1.GridCanChangeValues = false;
 
                 //Desmarcar Todos
-                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "BT_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 520, ancho - 20, 40, gsLanguaje.GetLanguajeString("Desmarcar todos"), null, false, "");
+                base.EditorAdd("main", pellaVo.gsEnum.EditorKindEnum.Button, "BT_" + MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), null, 20 + (Pos * ancho), 520, ancho - 20, 40, gsLanguaje.GetLanguajeString("Desmarcar todos"), null, false, "");
                 // The action name is "BC_" plus the code; the execute handler removes that
                 // 3-character prefix to recover the code.
-                base.ActionAdd("main", 0, "BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), pellaVo.gsEnum.ToolBarAction.Custom, null);
-                base.GetDataViewFindById("main").EditorCollectionFindByName("BT_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")).ActionOnClick = base.GetDataActionFindById("main").ActionCollectionFindByName("BC_" + (string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"));
+                base.ActionAdd("main", 0, "BC_" + MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "BC_" + MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), pellaVo.gsEnum.ToolBarAction.Custom, null);
+                base.GetDataViewFindById("main").EditorCollectionFindByName("BT_" + MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador")).ActionOnClick = base.GetDataActionFindById("main").ActionCollectionFindByName("BC_" + MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"));
 
                 Pos++;
             }
@@ -158,12 +158,12 @@ namespace EVTEREL
 
             for (int i = 0; i < MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows.Count; i++)
             {
-                base.FieldAdd((string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "Codigo", "DM_CODIGO_20", true, false);
-                base.FieldAdd((string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "Nombre", "DM_NOMBRE_60", true, false);
+                base.FieldAdd(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "Codigo", "DM_CODIGO_20", true, false);
+                base.FieldAdd(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), "Nombre", "DM_NOMBRE_60", true, false);
 
                 // Quotes in the code are doubled so the value stays a single SQL string literal.
-                String SQL = "SELECT * FROM t0_ModificadoresValores where Codigo_Modificador = '" + ((string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador") ?? "").Replace("'", "''") + "'";
-                base.QueryAdd((string)MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), SQL, "main",false);
+                String SQL = "SELECT * FROM t0_ModificadoresValores where Codigo_Modificador = '" + (MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador") ?? "").Replace("'", "''") + "'";
+                base.QueryAdd(MODIFICADORES.DatabaseTable.BindingSource.TheDataTable.Rows[i].Field<string>("Codigo_Modificador"), SQL, "main",false);
             }
 
         }
