@@ -112,15 +112,15 @@ namespace EVTEREL
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 4);
 
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "-2", "Idiomas", gsCore.Menu_Idiomas, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "1", "Fecha y Hora", gsCore.Menu_Hora, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "2", "Regiones", gsCore.Menu_Regiones, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, "3", "Modelos", gsCore.Menu_Modelos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.FechaHora).ToString(), "Fecha y Hora", gsCore.Menu_Hora, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Regiones).ToString(), "Regiones", gsCore.Menu_Regiones, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Modelos).ToString(), "Modelos", gsCore.Menu_Modelos, true, 0);
 
 
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 6, "SEP_2", "Dispositivos", null, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 7, "MEN_2", "", null, true, 2);
 
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, "5", "Dispositivos", gsCore.Menu_Dispositivos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 8, ((int)pMantenimientos.Fichas.Devices).ToString(), "Dispositivos", gsCore.Menu_Dispositivos, true, 0);
             // Some codes are taken from enum values instead of literals. They must not clash with
             // the numeric literal codes, because lookups by code would then return the wrong item.
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pMantenimientos.Fichas.ConfigNano).ToString(), "Configuración NANO", gsCore.Image_NNO, true, 0);
@@ -130,24 +130,24 @@ namespace EVTEREL
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Configuración básica de la Empresa", null, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 5);
 
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "6", "Datos Empresa", gsCore.Menu_Empresa, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "4", "Divisas", gsCore.Menu_Divisas, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "7", "Impuestos", gsCore.Menu_Impuestos, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, "8", "IVA INCLUIDO", gsCore.Menu_IvaIncluido, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, "10", "Medios de Pago", gsCore.Menu_Medios, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.DataInfoEmpresa).ToString(), "Datos Empresa", gsCore.Menu_Empresa, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.Divisas).ToString(), "Divisas", gsCore.Menu_Divisas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Impuestos).ToString(), "Impuestos", gsCore.Menu_Impuestos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.IvaSINO).ToString(), "IVA INCLUIDO", gsCore.Menu_IvaIncluido, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.Medios).ToString(), "Medios de Pago", gsCore.Menu_Medios, true, 0);
 
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 7, "SEP_2", "Usuarios", null, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 8, "MEN_2", "", null, true, 2);
 
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, "9", "Usuarios", gsCore.Menu_Usuarios, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 9, ((int)pMantenimientos.Fichas.Usuarios).ToString(), "Usuarios", gsCore.Menu_Usuarios, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 10, ((int)pMantenimientos.Fichas.CambiarPasswordAdmin).ToString(), "Cambiar Contraseña Admin", gsCore.Menu_Usuarios, true, 0);
 
             gsMP = gvMenu.AddMenuPage(2, "MP_MANTENIMIENTOSAVANZADOS", "Mantenimientos avanzados", true);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Generales", null, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 6);
 
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "11", "¿DIFERENCIACIONES?", gsCore.Menu_TienePropiedades, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "12", "Diferenciaciones", gsCore.Menu_Propiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.DIFERENCIACIONESSINO).ToString(), "¿DIFERENCIACIONES?", gsCore.Menu_TienePropiedades, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.Diferenciaciones).ToString(), "Diferenciaciones", gsCore.Menu_Propiedades, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Propiedades).ToString(), "Clasificaciones", gsCore.Menu_Propiedades, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Modificadores).ToString(), "Modificadores", gsCore.Menu_Propiedades, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 6, ((int)pMantenimientos.Fichas.GruposProduccion).ToString(), "Grupos de Producción", gsCore.Menu_Propiedades, true, 0);
@@ -157,22 +157,22 @@ namespace EVTEREL
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Artículos y Tarifas", null, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 3);
 
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "13", "Artículos", gsCore.Menu_Articulos, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "14", "Tarifas", gsCore.Menu_Tarifas, true, 0);            
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, "19", "Tarifas Adv.", gsCore.Menu_TarifasAvanzadas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.Articulos).ToString(), "Artículos", gsCore.Menu_Articulos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.Tarifas).ToString(), "Tarifas", gsCore.Menu_Tarifas, true, 0);            
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.TarifasWide).ToString(), "Tarifas Adv.", gsCore.Menu_TarifasAvanzadas, true, 0);
 
             gsMP = gvMenu.AddMenuPage(4, "MP_ZONAS", "Zonas de Consumo", true);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Zonas y Puestos de Consumo", null, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 2);
 
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "20", "¿ZONAS Y PUESTOS?", gsCore.Menu_TieneZonas, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "15", "Puestos", gsCore.Menu_Zonas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.ZonasSINO).ToString(), "¿ZONAS Y PUESTOS?", gsCore.Menu_TieneZonas, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.Puestos).ToString(), "Puestos", gsCore.Menu_Zonas, true, 0);
 
             gsMP = gvMenu.AddMenuPage(5, "MP_OTROS", "Otros Mantenimientos", true);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMSEPARATOR, 0, "SEP_1", "Otros Mantenimientos", null, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMMENU, 1, "MEN_1", "", null, true, 5);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, "16", "Descuentos", gsCore.Menu_Descuentos, true, 0);
-            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, "17", "Clientes", gsCore.Menu_Clientes, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 2, ((int)pMantenimientos.Fichas.Descuentos).ToString(), "Descuentos", gsCore.Menu_Descuentos, true, 0);
+            gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 3, ((int)pMantenimientos.Fichas.Clientes).ToString(), "Clientes", gsCore.Menu_Clientes, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 4, ((int)pMantenimientos.Fichas.Proveedores).ToString(), "Proveedores", gsCore.Menu_Proveedores, true, 0);
             gsMI = gsMP.AddMenuItem(gsTabMenuItem.gsTabMenuItemKindEnum.gsTBMITEMBUTTON, 5, ((int)pMantenimientos.Fichas.Parametros).ToString(), "Otros Parámetros", gsCore.Menu_Proveedores, true, 0);
             // Both entries share the caption "Otros Parámetros" and are told apart only by their
@@ -221,21 +221,21 @@ namespace EVTEREL
             // Only the exact value "S" enables the entry. Any other value, including an empty or
             // missing setting, disables it.
             configuracion = gsConfigData.GetConfig("CLNT", "ZONASSINO");
-            if (configuracion != "S") gvMenu.MenuItemFindByCodigo("15").Enabled = false;
-            else gvMenu.MenuItemFindByCodigo("15").Enabled = true;
+            if (configuracion != "S") gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Puestos).ToString()).Enabled = false;
+            else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Puestos).ToString()).Enabled = true;
 
             configuracion = gsConfigData.GetConfig("CLNT", "DIFERENCIACIONESSINO");
-            if (configuracion != "S") gvMenu.MenuItemFindByCodigo("12").Enabled = false;
-            else gvMenu.MenuItemFindByCodigo("12").Enabled = true;
+            if (configuracion != "S") gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Diferenciaciones).ToString()).Enabled = false;
+            else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Diferenciaciones).ToString()).Enabled = true;
 
-            if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_MODIFICARUSUARIOS) == false) gvMenu.MenuItemFindByCodigo("9").Enabled = false;
-            else gvMenu.MenuItemFindByCodigo("9").Enabled = true;
+            if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_MODIFICARUSUARIOS) == false) gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Usuarios).ToString()).Enabled = false;
+            else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Usuarios).ToString()).Enabled = true;
 
-            if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_MODIFICARCLIENTES) == false) gvMenu.MenuItemFindByCodigo("17").Enabled = false;
-            else gvMenu.MenuItemFindByCodigo("17").Enabled = true;
+            if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_MODIFICARCLIENTES) == false) gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Clientes).ToString()).Enabled = false;
+            else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Clientes).ToString()).Enabled = true;
 
-            if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_DESCUENTOS) == false) gvMenu.MenuItemFindByCodigo("16").Enabled = false;
-            else gvMenu.MenuItemFindByCodigo("16").Enabled = true;
+            if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_DESCUENTOS) == false) gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Descuentos).ToString()).Enabled = false;
+            else gvMenu.MenuItemFindByCodigo(((int)pMantenimientos.Fichas.Descuentos).ToString()).Enabled = true;
 
             // This rule disables the whole utilities page rather than its individual buttons.
             if (cUserPermissions.IsUserAllowed(UserPermissionsEnum.UP_UTILIDADES) == false) gvMenu.MenuPageFindByCodigo("MP_UTILIDADES").Enabled = false;
