@@ -64,7 +64,7 @@ namespace EVTEREL
                     this.gvTicket.Freeze();
                     while (this.gvTicket.Items.Count > 0)
                     {
-                        this.gvTicket.RemoveItem((gsGridViewItem)this.gvTicket.Items[0]);
+                        this.gvTicket.RemoveItem(this.gvTicket.Items[0]);
                     }
                     this.gvTicket.UnFreeze();
                     this.TicketActual = null;
@@ -197,7 +197,7 @@ namespace EVTEREL
                             this.gvTicket.Freeze();
                             while (this.gvTicket.Items.Count > 0)
                             {
-                                this.gvTicket.RemoveItem((gsGridViewItem)this.gvTicket.Items[0]);
+                                this.gvTicket.RemoveItem(this.gvTicket.Items[0]);
                             }
                             this.gvTicket.UnFreeze();
                             this.TicketActual = null;
@@ -245,7 +245,7 @@ namespace EVTEREL
                                 this.gvTicket.Freeze();
                                 while (this.gvTicket.Items.Count > 0)
                                 {
-                                    this.gvTicket.RemoveItem((gsGridViewItem)this.gvTicket.Items[0]);
+                                    this.gvTicket.RemoveItem(this.gvTicket.Items[0]);
                                 }
                                 this.gvTicket.UnFreeze();
                                 this.TicketActual = null;
@@ -335,7 +335,7 @@ namespace EVTEREL
                             this.gvTicket.Freeze();
                             while (this.gvTicket.Items.Count > 0)
                             {
-                                this.gvTicket.RemoveItem((gsGridViewItem)this.gvTicket.Items[0]);
+                                this.gvTicket.RemoveItem(this.gvTicket.Items[0]);
                             }
                             this.gvTicket.UnFreeze();
                             this.TicketActual = null;
@@ -397,7 +397,7 @@ namespace EVTEREL
                             this.gvTicket.Freeze();
                             while (this.gvTicket.Items.Count > 0)
                             {
-                                this.gvTicket.RemoveItem((gsGridViewItem)this.gvTicket.Items[0]); //borra lineas
+                                this.gvTicket.RemoveItem(this.gvTicket.Items[0]); //borra lineas
                             }
                             this.gvTicket.UnFreeze();
                             this.TicketActual = null;

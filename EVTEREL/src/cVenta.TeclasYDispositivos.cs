@@ -50,7 +50,7 @@ namespace EVTEREL
                                     // Freeze/UnFreeze, so the grid redraws only once.
                                     while (gvTicket.Items.Count > 0)
                                     {
-                                        gvTicket.RemoveItem((gsGridViewItem)gvTicket.Items[0]);
+                                        gvTicket.RemoveItem(gvTicket.Items[0]);
                                     }
                                     gvTicket.UnFreeze();
                                     TicketActual = null;
@@ -320,7 +320,7 @@ namespace EVTEREL
                 gvTicket.Freeze();
                 while (gvTicket.Items.Count > 0)
                 {
-                    gvTicket.RemoveItem((gsGridViewItem)gvTicket.Items[0]);
+                    gvTicket.RemoveItem(gvTicket.Items[0]);
                 }
                 gvTicket.UnFreeze();
                 TicketActual = null;
@@ -363,7 +363,7 @@ namespace EVTEREL
                 gvTicket.Freeze();
                 while (gvTicket.Items.Count > 0)
                 {
-                    gvTicket.RemoveItem((gsGridViewItem)gvTicket.Items[0]);
+                    gvTicket.RemoveItem(gvTicket.Items[0]);
                 }
                 gvTicket.UnFreeze();
                 TicketActual = null;

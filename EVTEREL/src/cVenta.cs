@@ -430,7 +430,7 @@ namespace EVTEREL
                         // for each. Index 0 is removed repeatedly until the grid is empty.
                         gvTicket.Freeze();
                         while (gvTicket.Items.Count > 0)
-                            gvTicket.RemoveItem((gsGridViewItem)gvTicket.Items[0]);
+                            gvTicket.RemoveItem(gvTicket.Items[0]);
                         gvTicket.UnFreeze();
                         TicketActual = null;
                         FillTicketsAparcados();

@@ -592,18 +592,18 @@ namespace EVTEREL
         {
             if (((gsGridViewItemLineaTicket)sender).ItemTicketLinea.Tipo == "2")
             {
-                ((gsGridViewItemMenu)PopupLineas.GetPopupMenuItemByCodigo("DEL LINEA")).IsEnabled = false;
-                ((gsGridViewItemMenu)PopupLineas.GetPopupMenuItemByCodigo("SET TEXTO COCINA")).IsEnabled = false;
-                ((gsGridViewItemMenu)PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES")).IsEnabled = false;
+                PopupLineas.GetPopupMenuItemByCodigo("DEL LINEA").IsEnabled = false;
+                PopupLineas.GetPopupMenuItemByCodigo("SET TEXTO COCINA").IsEnabled = false;
+                PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES").IsEnabled = false;
             }
             else
             {
-                ((gsGridViewItemMenu)PopupLineas.GetPopupMenuItemByCodigo("DEL LINEA")).IsEnabled = true;
-                ((gsGridViewItemMenu)PopupLineas.GetPopupMenuItemByCodigo("SET TEXTO COCINA")).IsEnabled = true;
+                PopupLineas.GetPopupMenuItemByCodigo("DEL LINEA").IsEnabled = true;
+                PopupLineas.GetPopupMenuItemByCodigo("SET TEXTO COCINA").IsEnabled = true;
                 if (cTicket.zTicket.ArticuloHasModificadores(((gsGridViewItemLineaTicket)sender).ItemTicketLinea.CodigoArticulo))
-                    ((gsGridViewItemMenu)PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES")).IsEnabled = true;
+                    PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES").IsEnabled = true;
                 else
-                    ((gsGridViewItemMenu)PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES")).IsEnabled = false;
+                    PopupLineas.GetPopupMenuItemByCodigo("SET MODIFICADORES").IsEnabled = false;
             }
 
             cTicket.GetArticuloByCodigo(((gsGridViewItemLineaTicket)sender).ItemTicketLinea.CodigoArticulo);
