@@ -536,8 +536,7 @@ namespace EVTEREL
 		/// </summary>
 		protected override bool TheCard_OnButtonClick(object sender, int ButtonId)
 		{
-			int num = ButtonId;
-			switch (num)
+			switch (ButtonId)
 			{
 			case 0:
 				// In the article view a confirmed row is handed to the subscriber with id 0 and

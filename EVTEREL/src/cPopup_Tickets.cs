@@ -187,8 +187,7 @@ namespace EVTEREL
             // Current is cast with "as", so this returns null whenever the binding source's
             // current item is not a DataRow, including when the list has no current item. Callers
             // must check for null before reading the selected ticket.
-            System.Data.DataRow row = GetDataSourceFindById("main").DatabaseTable.BindingSource.Current as System.Data.DataRow;
-            return row;
+            return GetDataSourceFindById("main").DatabaseTable.BindingSource.Current as System.Data.DataRow;
         }
     }
 }

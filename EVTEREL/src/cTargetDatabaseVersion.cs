@@ -359,8 +359,7 @@ namespace EVTEREL
             // Statements before any section marker go to the main section.
             String actsection = "main";
 
-            object rc = EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
-            String cmdtext = (string)rc;
+            String cmdtext = (string)EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
             List<String> l = new List<String>();
             String cmdtextr = "";
             // Splits the script resource into lines on CRLF only; a script saved with bare LF line
@@ -551,8 +550,7 @@ namespace EVTEREL
             // because a new database has no earlier version to skip.
             String actsection = "main";
 
-            object rc = EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
-            String cmdtext = (string)rc;
+            String cmdtext = (string)EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
             List<String> l = new List<String>();
             String cmdtextr = "";
             for (int i = 0; i < cmdtext.Length; i++)
@@ -760,8 +758,7 @@ namespace EVTEREL
             // Creation scripts have no section markers: every batch goes to the given connection,
             // and only for the central licence kinds; for other licences nothing runs and the
             // method still returns true.
-            object rc = EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
-            String cmdtext = (string)rc;
+            String cmdtext = (string)EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
             List<String> l = new List<String>();
             String cmdtextr = "";
             for (int i = 0; i < cmdtext.Length; i++)
@@ -1170,8 +1167,7 @@ namespace EVTEREL
         {
             String actsection = "main";
 
-            object rc = EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
-            String cmdtext = (string)rc;
+            String cmdtext = (string)EVTEREL.Properties.Resources.ResourceManager.GetObject(SCRIPT);
             List<String> l = new List<String>();
             String cmdtextr = "";
             for (int i = 0; i < cmdtext.Length; i++)
