@@ -536,7 +536,7 @@ namespace EVTEREL
                                 // Moves on only when both tickets keep at least one active line.
                                 // For example, 3 active lines moved and 2 left goes on to
                                 // charging, but 3 moved and 0 left shows the warning instead.
-                                this.Run(2);
+                                this.Run((int)Fichas.CobroSeparado);
                             }
                             else
                             {
@@ -583,7 +583,7 @@ namespace EVTEREL
                         // Goes back to the main page. That page is reused through ResetValores and
                         // gets TicketActual, which now holds only the lines that were not split
                         // off.
-                        this.Run(0);
+                        this.Run((int)Fichas.Cobro);
                     }
                     break;
 
@@ -606,14 +606,14 @@ namespace EVTEREL
                     // that Finalizar makes.
                     this.TicketNuevo = this.cSEP.TicketNuevo;
 
-                    this.Run(2);
+                    this.Run((int)Fichas.CobroSeparado);
 
                     break;
                 case Fichas.CobroSeparado:
                     if (this.cSEPCOB.Proforma())
                     {
                         this.TicketNuevo = null;
-                        this.Run(0);
+                        this.Run((int)Fichas.Cobro);
                     }
                     break;
 
@@ -635,7 +635,7 @@ namespace EVTEREL
                 case Fichas.Separar:
                     if (this.cSEP != null && this.cSEP.QueryDeshacerDivision())
                     {
-                        this.Run(0);
+                        this.Run((int)Fichas.Cobro);
                     }
                     break;
                 case Fichas.CobroSeparado:
@@ -643,7 +643,7 @@ namespace EVTEREL
                     // working ticket.
                     if (this.cSEPCOB != null && this.cSEPCOB.QueryDeshacerDivision(this.TicketActual, this.TicketNuevo))
                     {
-                        this.Run(0);
+                        this.Run((int)Fichas.Cobro);
                     }
                     break;
             }
@@ -781,7 +781,7 @@ namespace EVTEREL
 
                 // Hides the current page before the screen closes. AsistenteClose repeats this
                 // while cCOB exists.
-                this.Run(-1);
+                this.Run((int)Fichas.None);
 
                 this.AsistenteClose();
             }
@@ -851,7 +851,7 @@ namespace EVTEREL
                 // payments already entered cannot be shared between the parts.
                 if (nLinPagoTpv == 0)
                 {
-                    this.Run(1);
+                    this.Run((int)Fichas.Separar);
                 }
                 else
                 {
@@ -899,7 +899,7 @@ namespace EVTEREL
         /// </summary>
         public void Run()
         {
-            Run(0);
+            Run((int)Fichas.Cobro);
             this.GainFocus();
         }
 
@@ -1014,7 +1014,7 @@ namespace EVTEREL
         private void cSEPCOB_OnFinalizarAction(object sender)
         {
             this.TicketNuevo = null;
-            this.Run(0);
+            this.Run((int)Fichas.Cobro);
         }
 
         /// <summary>
@@ -1132,7 +1132,7 @@ namespace EVTEREL
 
                 this.Focus();
                 this.GainFocus();
-                this.Run(-1);
+                this.Run((int)Fichas.None);
             }
 
             // Removing works with a new delegate because delegates compare equal by target and

@@ -665,7 +665,7 @@ namespace EVTEREL
             // The order matters. Run(-1) closes the current page while the controls and
             // connections still exist; AsistenteClose then drops the controls and raises
             // OnAsistenteClose; the connections close last.
-            Run(-1);
+            Run((int)Fichas.None);
             AsistenteClose();
             cDocumento.CloseDatabaseConnections();
         }
@@ -792,7 +792,7 @@ namespace EVTEREL
         /**********************************************************************************/
         public void Run()
         {
-            Run(0);
+            Run((int)Fichas.Seleccion);
         }
 
         /// <summary>

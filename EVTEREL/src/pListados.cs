@@ -191,7 +191,7 @@ namespace EVTEREL
         /// </summary>
         private void _ContentButtonMenu_OnButtonsGridItemsClick(object sender, string ButtonCodigo)
         {
-            Run(0);
+            Run((int)Fichas.Menu);
         }
         /// <summary>
         /// The Z listing and the fiscal roll use their own print-type dialogs and options. Every
@@ -357,7 +357,7 @@ namespace EVTEREL
         /// </summary>
         private void _ContentButtonExit_OnButtonsGridItemsClick(object sender, string ButtonCodigo)
         {
-            Run(-1);
+            Run((int)Fichas.None);
             AsistenteClose();
         }
         /// <summary>
@@ -593,7 +593,7 @@ namespace EVTEREL
         /// </summary>
         public void Run()
         {
-            Run(0);
+            Run((int)Fichas.Menu);
         }
         /// <summary>
         /// Closes the current page and then builds the page whose Fichas value is NumAsistente. -1

@@ -1535,7 +1535,7 @@ namespace EVTEREL
             pMant.OnAsistenteClose += new pMantenimientos.AsistenteCloseHandler(pMant_OnAsistenteClose);
             cCore._WindowMain.fMainFrame.Children.Remove(this);
             cCore._WindowMain.fMainFrame.Children.Add(pMant);
-            pMant.Run(13);
+            pMant.Run((int)pMantenimientos.Fichas.Articulos);
         }
 
         /// <summary>
