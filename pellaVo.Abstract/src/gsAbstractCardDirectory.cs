@@ -70,16 +70,16 @@ namespace pellaVo.Abstract
 
         public delegate bool ButtonHandler(object sender, int ButtonId);
 
-        private ButtonHandler cc;
+        private ButtonHandler _onButtonClick;
         public event ButtonHandler OnButtonClick
         {
             add
             {
-                System.Threading.Interlocked.Exchange(ref this.cc, (ButtonHandler)Delegate.Combine(this.cc, value));
+                System.Threading.Interlocked.Exchange(ref this._onButtonClick, (ButtonHandler)Delegate.Combine(this._onButtonClick, value));
             }
             remove
             {
-                System.Threading.Interlocked.Exchange(ref this.cc, (ButtonHandler)Delegate.Remove(this.cc, value));
+                System.Threading.Interlocked.Exchange(ref this._onButtonClick, (ButtonHandler)Delegate.Remove(this._onButtonClick, value));
             }
         }
 
@@ -111,12 +111,12 @@ namespace pellaVo.Abstract
             // Returns false for buttons other than Close and Abandon, and whenever no handler is
             // attached.
             bool result = false;
-            if (cc!=null)
+            if (_onButtonClick!=null)
             {
                 if (ButtonKind==gsWindowCard.ButtonKindEnum.Aceptar)
-                        result=cc(this,(int)ButtonKind);
+                        result=_onButtonClick(this,(int)ButtonKind);
                 if (ButtonKind==gsWindowCard.ButtonKindEnum.Cancelar)
-                    result= cc(this,(int)ButtonKind);
+                    result= _onButtonClick(this,(int)ButtonKind);
             }
             return result;
         }

@@ -44,24 +44,24 @@ namespace pellaVo.Abstract
         void gsNDT_OnNotifierClick(object sender)
         {
             // With no subscriber the click is dropped.
-            if (cb != null)
-                cb(sender);
+            if (_onAbstractButtonClick != null)
+                _onAbstractButtonClick(sender);
         }
 
         public delegate void AbstractEditButtonClickHandler(object sender);
 
-        private AbstractEditButtonClickHandler cb;
+        private AbstractEditButtonClickHandler _onAbstractButtonClick;
         public event AbstractEditButtonClickHandler OnAbstractButtonClick
         {
             add
             {
                 // Exchange replaces the field in one step, but the Combine reads it beforehand, so
                 // two concurrent adds can still lose one handler.
-                System.Threading.Interlocked.Exchange(ref this.cb, (AbstractEditButtonClickHandler)Delegate.Combine(this.cb, value));
+                System.Threading.Interlocked.Exchange(ref this._onAbstractButtonClick, (AbstractEditButtonClickHandler)Delegate.Combine(this._onAbstractButtonClick, value));
             }
             remove
             {
-                System.Threading.Interlocked.Exchange(ref this.cb, (AbstractEditButtonClickHandler)Delegate.Remove(this.cb, value));
+                System.Threading.Interlocked.Exchange(ref this._onAbstractButtonClick, (AbstractEditButtonClickHandler)Delegate.Remove(this._onAbstractButtonClick, value));
             }
         }
 
