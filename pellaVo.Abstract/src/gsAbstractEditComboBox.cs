@@ -83,7 +83,7 @@ namespace pellaVo.Abstract
             gsLB.OnlyRead = this.OnlyRead;
             gsLB.Required = this.Required;
             gsLB.Parent = this.Parent;
-            gsLB.Editor = (pellaVo.Persistence.gsEditor)this.Editor;
+            gsLB.Editor = this.Editor;
             gsLB.DataSource = this.DataSource;
             // Applied inside the init batch, so the control sees list, key and path together at
             // EndInit.

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Win = pellaVo.Persistence;
 
 namespace pellaVo.Abstract
 {
@@ -70,7 +69,7 @@ namespace pellaVo.Abstract
             gsTE.OnlyRead = this.OnlyRead;
             gsTE.Required = this.Required;
             gsTE.Parent = this.Parent;
-            gsTE.Editor = (Win.gsEditor)this.Editor;
+            gsTE.Editor = this.Editor;
             gsTE.DataSource = this.DataSource;
             gsTE.Visible = this.Visible;
             gsTE.EndInit();

@@ -60,7 +60,7 @@ namespace pellaVo.Abstract
             // Only this wrapper passes ParentWindow, and it is not re-sent when properties change
             // later.
             gsTE.ParentWindow = this.ParentWindow;
-            gsTE.Editor = (pellaVo.Persistence.gsEditor)this.Editor;
+            gsTE.Editor = this.Editor;
             gsTE.DataSource = this.DataSource;
             gsTE.Visible = this.Visible;
   

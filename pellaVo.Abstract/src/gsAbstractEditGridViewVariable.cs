@@ -189,7 +189,7 @@ namespace pellaVo.Abstract
 			gsG.OnlyRead = OnlyRead;
 			gsG.Required = Required;
 			gsG.DataSource = DataSource;
-			gsG.Editor = (gsEditor)Editor;
+			gsG.Editor = Editor;
 			gsG.Parent = Parent;
 			gsG.ParentWindow = ParentWindow;
 			gsG.ButtonsGridMode = ButtonsGridMode;

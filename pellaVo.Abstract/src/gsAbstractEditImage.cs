@@ -36,7 +36,7 @@ namespace pellaVo.Abstract
             gsTE.Parent = Parent;
             gsTE.ParentWindow = ParentWindow;
 
-            gsTE.Editor = (gsEditor)Editor;
+            gsTE.Editor = Editor;
             gsTE.DataSource = DataSource;
 
             gsTE.EndInit();

@@ -41,7 +41,7 @@ namespace pellaVo.Abstract
 
             gsEL.Parent = Parent;
 
-            gsEL.Editor = (gsEditor)Editor;
+            gsEL.Editor = Editor;
             // The stored caption is used only when no editor field is present; otherwise the
             // label's caption is left to the editor/field.
             if (gsEL.Editor == null)

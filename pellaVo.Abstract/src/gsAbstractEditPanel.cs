@@ -32,9 +32,7 @@ namespace pellaVo.Abstract
             gsTE.OnlyRead = this.OnlyRead;
             gsTE.Required = this.Required;
             gsTE.Parent = this.Parent;
-            // Throws InvalidCastException if Editor is set to something other than a gsEditor;
-            // null passes through.
-            gsTE.Editor = (pellaVo.Persistence.gsEditor)this.Editor;
+            gsTE.Editor = this.Editor;
             gsTE.DataSource = this.DataSource;
 
             gsTE.EndInit();

@@ -59,7 +59,7 @@ namespace pellaVo.Abstract
             gsES.OnlyRead = this.OnlyRead;
             gsES.Required = this.Required;
             gsES.Parent = this.Parent;
-            gsES.Editor = (gsEditor)this.Editor;
+            gsES.Editor = this.Editor;
             gsES.DataSource = this.DataSource;
             gsES.ValueYes = valueYes;
             gsES.ValueNo = valueNo;

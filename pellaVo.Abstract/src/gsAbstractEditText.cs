@@ -56,7 +56,7 @@ namespace pellaVo.Abstract
             gsTE.OnlyRead = this.OnlyRead;
             gsTE.Required = this.Required;
             gsTE.Parent = this.Parent;
-            gsTE.Editor = (pellaVo.Persistence.gsEditor)this.Editor;
+            gsTE.Editor = this.Editor;
             gsTE.DataSource = this.DataSource;
             // Visible is copied before EndInit, so a hidden editor is never shown during creation.
             gsTE.Visible = this.Visible;

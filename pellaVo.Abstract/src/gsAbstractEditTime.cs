@@ -32,8 +32,7 @@ namespace pellaVo.Abstract
             gsET.OnlyRead = this.OnlyRead;
             gsET.Required = this.Required;
             gsET.Parent = this.Parent;
-            // Throws InvalidCastException if Editor is not a gsEditor.
-            gsET.Editor = (pellaVo.Persistence.gsEditor)this.Editor;
+            gsET.Editor = this.Editor;
             gsET.DataSource = this.DataSource;
 
             gsET.EndInit();
