@@ -154,7 +154,7 @@ namespace pellaVo.Abstract
             {
                 if (fVK != null)
                 {
-                    return (bool)fVK.IsOpen;
+                    return fVK.IsOpen;
                 }
                 else
                     return (false);
