@@ -235,7 +235,7 @@ namespace pellaVo
 
                         // The reader stays open after this method returns and is reused by every
                         // help lookup.
-                        TheHelpReader = (SqlCeDataReader)_TheCeHelpCommand.ExecuteReader();
+                        TheHelpReader = _TheCeHelpCommand.ExecuteReader();
 
                         IsConnectionHelpOpened = true;
                         return 0;
@@ -332,7 +332,7 @@ namespace pellaVo
                         _TheCeTraductionCommand.CommandText = "Languages";
                         _TheCeTraductionCommand.CommandType = CommandType.TableDirect;
 
-                        TheTraductionReader = (SqlCeDataReader)_TheCeTraductionCommand.ExecuteReader();
+                        TheTraductionReader = _TheCeTraductionCommand.ExecuteReader();
 
                         IsConnectionTraductionOpened = true;
                         return 0;
