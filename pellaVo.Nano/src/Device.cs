@@ -95,8 +95,7 @@ namespace pellaVo.Nano
         public static int ReqSysInfo(ref string valor)
         {
             // This call goes to the unit without checking DeviceOpened.
-            var n = Wrapper.Nano_ReqSysInfo(ref valor);
-            return n;
+            return Wrapper.Nano_ReqSysInfo(ref valor);
         }
         // ---------------------------------------------------------------------------
 
@@ -104,8 +103,7 @@ namespace pellaVo.Nano
         {
             // This call goes to the unit without checking DeviceOpened. SyncDatabase calls it only
             // while the port is open.
-            var n = Wrapper.Nano_EraseDB();
-            return n;
+            return Wrapper.Nano_EraseDB();
         }
 
         // ---------------------------------------------------------------------------
