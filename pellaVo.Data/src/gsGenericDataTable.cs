@@ -286,15 +286,12 @@ namespace pellaVo.Data
             switch (DataConnectionKind)
             {
                 case gsEnum.GenericDataConnectionKind.Ce:
-                    int results = DataTableCE.RefreshDatabaseTable();
-                    return results;
+                    return DataTableCE.RefreshDatabaseTable();
                 case gsEnum.GenericDataConnectionKind.Unbound:
-                    int results3 = DataTableUnbound.RefreshDatabaseTable();
-                    return results3;
+                    return DataTableUnbound.RefreshDatabaseTable();
                 case gsEnum.GenericDataConnectionKind.Express:
                 case gsEnum.GenericDataConnectionKind.Sql:
-                    int results2 = DataTableExpress.RefreshDatabaseTable();
-                    return results2;
+                    return DataTableExpress.RefreshDatabaseTable();
                 default:
                     return -1;
             }
@@ -314,15 +311,12 @@ namespace pellaVo.Data
             switch (DataConnectionKind)
             {
                 case gsEnum.GenericDataConnectionKind.Ce:
-                    int results = DataTableCE.ReloadDatabaseTable();
-                    return results;
+                    return DataTableCE.ReloadDatabaseTable();
                 case gsEnum.GenericDataConnectionKind.Unbound:
-                    int results3 = DataTableUnbound.ReloadDatabaseTable();
-                    return results3;
+                    return DataTableUnbound.ReloadDatabaseTable();
                 case gsEnum.GenericDataConnectionKind.Express:
                 case gsEnum.GenericDataConnectionKind.Sql:
-                    int results2 = DataTableExpress.ReloadDatabaseTable();
-                    return results2;
+                    return DataTableExpress.ReloadDatabaseTable();
                 default:
                     return -1;
             }
