@@ -982,15 +982,13 @@ namespace pellaVo.Data
 		protected gsSubscriptor SubscriptorAdd(string datasourceid, string subscriptorid, object subscriptororigin)
 		{
 			gsGenericDataSource source = GetDataSourceFindById(datasourceid);
-			gsSubscriptor subscriptor = new gsSubscriptor();
-			return subscriptor;
+			return new gsSubscriptor();
 		}
 
 		protected gsSubscriptorSource SubscriptorAddSource(gsSubscriptor subscriptor, string datasourceid, string subscriptorid, object subscriptororigin)
 		{
 			gsGenericDataSource source = GetDataSourceFindById(datasourceid);
-			gsSubscriptorSource subscriptorsource = subscriptor.AddSource(subscriptorid, subscriptororigin);
-			return subscriptorsource;
+			return subscriptor.AddSource(subscriptorid, subscriptororigin);
 		}
 
 		protected gsSubscriptorFieldMap SubscriptorAddFieldMap(gsSubscriptorSource source, string fieldorigen, string fielddestino)
