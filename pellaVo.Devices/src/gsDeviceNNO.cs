@@ -14,7 +14,7 @@ namespace pellaVo.Devices
         
         public override int Command_Test()
         {
-            return 0;
+            return DEVICEOK;
         }
         
         protected override void Cache_Commands()

@@ -30,7 +30,7 @@ namespace pellaVo.Devices
             SendText(gsLanguaje.GetLanguajeString("Prueba VFD"), 20);
             Command_Position(1, 2);
             SendText("12345678901234567890", 20);
-            return 0;
+            return DEVICEOK;
 
             
         }
