@@ -104,8 +104,7 @@ namespace pellaVo.Devices
             else
             {
                 // Por defecto un único byte nulo
-                Byte[] result = new Byte[1];
-                return result;
+                return new Byte[1];
                 
             }
         }
