@@ -22,7 +22,7 @@ namespace pellaVo.Abstract
         public void CreateComponent()
         {
             gsTE = new gsEditImage();
-            ((gsEditImage)gsTE).BeginInit();
+            gsTE.BeginInit();
 
             gsTE.Caption = Caption;
 

@@ -97,21 +97,21 @@ namespace pellaVo.Abstract
             // Only brushes can be null here. Struct and double values are always forwarded,
             // default values included.
             if (elementBackground != null)
-                gsEL.ElementBackground = (Brush)elementBackground;
+                gsEL.ElementBackground = elementBackground;
             if (elementBorderBrush != null)
-                gsEL.ElementBorderBrush = (Brush)elementBorderBrush;
+                gsEL.ElementBorderBrush = elementBorderBrush;
             if (elementBorderCornerRadius != null)
-                gsEL.ElementBorderCornerRadius = (CornerRadius)elementBorderCornerRadius;
+                gsEL.ElementBorderCornerRadius = elementBorderCornerRadius;
             if (elementBorderPadding != null)
-                gsEL.ElementBorderPadding = (Thickness)elementBorderPadding;
+                gsEL.ElementBorderPadding = elementBorderPadding;
             if (elementBorderThickness != null)
-                gsEL.ElementBorderThickness = (Thickness)elementBorderThickness;
+                gsEL.ElementBorderThickness = elementBorderThickness;
             if (elementFontColor != null)
-                gsEL.ElementFontColor = (Brush)elementFontColor;
+                gsEL.ElementFontColor = elementFontColor;
             // elementFontSize is a double, so this check is always true and the size is always
             // copied.
             if (elementFontSize != null)
-                gsEL.ElementFontSize = (double)elementFontSize;        
+                gsEL.ElementFontSize = elementFontSize;        
         }
 
         public override void SetCaption()

@@ -254,7 +254,7 @@ namespace pellaVo.Abstract
 
         public void AddStandardAction(string Codigo, gsEnum.ToolBarAction tba)
         {
-            ((gsToolBar)this.gstb).AddStandardAction(Codigo, tba);
+            this.gstb.AddStandardAction(Codigo, tba);
         }
 
         /// <summary>
@@ -263,7 +263,7 @@ namespace pellaVo.Abstract
         /// </summary>
         public void AddCustomAction(gsAction action)
         {
-            gstb.AddCustomAction((gsAction)action);
+            gstb.AddCustomAction(action);
             action.OnEnabledChange += new gsAction.gsActionChangeEnabledHandler(action_OnEnabledChange);
         }
 

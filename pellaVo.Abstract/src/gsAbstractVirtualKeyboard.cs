@@ -114,7 +114,7 @@ namespace pellaVo.Abstract
         {
             // Built with whatever VirtualKeyboardKind returns at this point, which is Standard
             // because fVK is still null.
-            fVK = new gsPopupVirtualKeyboard((gsEnum.VirtualKeyboardKindEnum)VirtualKeyboardKind);
+            fVK = new gsPopupVirtualKeyboard(VirtualKeyboardKind);
             fVK._ContentVirtualKeyboard.KeyboardLayout = KeyboardLayout;
             fVK.BeginInit();
             fVK.EndInit();
