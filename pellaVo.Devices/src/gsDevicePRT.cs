@@ -38,7 +38,7 @@ namespace pellaVo.Devices
                 switch (command.Command)
                 {
                     case "SETPITCH":
-                        COMMAND_SETPITCH = (gsDeviceCommand)command;
+                        COMMAND_SETPITCH = command;
                         break;
                     case "LARGE":
                         COMMAND_LARGE = command;
