@@ -29,11 +29,11 @@ namespace pellaVo.WPF
         {
             add
             {
-                fs += value;
+                _onChangeFechaItemClick += value;
             }
             remove
             {
-                fs -= value;
+                _onChangeFechaItemClick -= value;
             }
         }
 
@@ -136,9 +136,9 @@ namespace pellaVo.WPF
         /// </summary>
         private void gsCabeceraDocumento_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (fs != null)
+            if (_onChangeFechaItemClick != null)
             {
-                fs(this);
+                _onChangeFechaItemClick(this);
             }
         }
 
@@ -464,6 +464,6 @@ namespace pellaVo.WPF
         }
 
         private byte[] _Foto = null;
-        private ChangeFechaItemClickHandler fs;
+        private ChangeFechaItemClickHandler _onChangeFechaItemClick;
     }
 }

@@ -525,20 +525,20 @@ namespace pellaVo.WPF
         #endregion
         #region Animación de nueva linea
         public delegate void BeforeAnnimateModificactionHandler(gsGridViewItemLineaTicket sender);
-        private BeforeAnnimateModificactionHandler dd;
+        private BeforeAnnimateModificactionHandler _onBeforeAnnimateModificaction;
         /// <summary>
-        /// Handlers are stored in dd, which BeforeAnnimateModificaction invokes.
+        /// Handlers are stored in _onBeforeAnnimateModificaction, which BeforeAnnimateModificaction invokes.
         /// </summary>
         public event BeforeAnnimateModificactionHandler OnBeforeAnnimateModificaction
         {
-            add { dd += value; }
-            remove { dd -= value; }
+            add { _onBeforeAnnimateModificaction += value; }
+            remove { _onBeforeAnnimateModificaction -= value; }
         }
         private void BeforeAnnimateModificaction(Object sender)
         {
-            if (dd != null)
+            if (_onBeforeAnnimateModificaction != null)
             {
-                dd(this);
+                _onBeforeAnnimateModificaction(this);
             }
         }
 
@@ -722,21 +722,21 @@ namespace pellaVo.WPF
         /// Evento del botón de borrado
         /// </summary>
         public delegate void LineaTicketDeleteHandler(gsGridViewItemLineaTicket sender);
-        private LineaTicketDeleteHandler de;
+        private LineaTicketDeleteHandler _onLineaTicketDelete;
         /// <summary>
-        /// Handlers are stored in de. The delete button's Click invokes them with this row; the row
+        /// Handlers are stored in _onLineaTicketDelete. The delete button's Click invokes them with this row; the row
         /// does not remove itself.
         /// </summary>
         public event LineaTicketDeleteHandler OnLineaTicketDelete
         {
-            add { de += value; }
-            remove { de -= value; }
+            add { _onLineaTicketDelete += value; }
+            remove { _onLineaTicketDelete -= value; }
         }
         private void _ContentButtonDelete_Click(Object sender, RoutedEventArgs e)
         {
-            if (de != null)
+            if (_onLineaTicketDelete != null)
             {
-                de(this);
+                _onLineaTicketDelete(this);
             }
         }
 
