@@ -363,7 +363,7 @@ namespace pellaVo.WPF
         /// </summary>
         protected void Yield(double seconds)
         {
-            double ticks = seconds * 10000000;
+            double ticks = seconds * TimeSpan.TicksPerSecond;
             long ticksLong = (long)ticks;
             long endTicks = (System.DateTime.Now).AddTicks(ticksLong).Ticks;
             while (System.DateTime.Now.Ticks < endTicks)

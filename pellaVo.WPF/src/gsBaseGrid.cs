@@ -335,7 +335,7 @@ namespace pellaVo.WPF
 
         protected void Yield(double seconds) {
             // One second is 10,000,000 ticks of 100 ns, so Yield(0.5) waits 5,000,000 ticks.
-            double ticks = (seconds * 10000000);
+            double ticks = (seconds * TimeSpan.TicksPerSecond);
             Int64 longTicks = (Int64)ticks;
             Int64 Special;
             Special = DateTime.Now.AddTicks(longTicks).Ticks;

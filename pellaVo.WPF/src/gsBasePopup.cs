@@ -448,7 +448,7 @@ namespace pellaVo.WPF
         {
             // Despite the name, this holds 100-ns ticks: 1 second gives 10,000,000 ticks, and 0.5
             // seconds gives 5,000,000.
-            double milliseconds = seconds * 10000000;
+            double milliseconds = seconds * TimeSpan.TicksPerSecond;
             long ticks = (long)milliseconds;
 
             long finish = (DateTime.Now.AddTicks(ticks)).Ticks;
@@ -798,7 +798,7 @@ namespace pellaVo.WPF
         protected void Yield(double seconds)
         {
             // Seconds are converted to 100-ns ticks, with 1 second equal to 10,000,000.
-            double milliseconds = seconds * 10000000;
+            double milliseconds = seconds * TimeSpan.TicksPerSecond;
             long ticks = (long)milliseconds;
 
             long finish = (DateTime.Now.AddTicks(ticks)).Ticks;

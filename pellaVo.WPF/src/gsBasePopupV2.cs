@@ -425,7 +425,7 @@ namespace pellaVo.WPF
         protected void Yield(double seconds)
         {
             // One second is 10,000,000 ticks of 100 ns.
-            double ticks = seconds * 10000000.0;
+            double ticks = seconds * TimeSpan.TicksPerSecond;
             long lngTicks = (long)ticks;
             long WakeTime;
             WakeTime = (DateTime.Now.AddTicks(lngTicks)).Ticks;

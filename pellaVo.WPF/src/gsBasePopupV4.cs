@@ -411,7 +411,7 @@ namespace pellaVo.WPF {
         /// the calling thread for the whole time.
         /// </summary>
         protected void Yield(double seconds) {
-            double num = seconds * 10000000;
+            double num = seconds * TimeSpan.TicksPerSecond;
             long longTicks = (long)num;
             long ticks = (DateTime.Now.AddTicks(longTicks)).Ticks;
             while (DateTime.Now.Ticks < ticks) {

@@ -603,7 +603,7 @@ namespace pellaVo.WPF
         protected void Yield(double seconds)
         {
             // DateTime ticks are 100 ns, so 1 second becomes 10,000,000 ticks.
-            double ticks = seconds * 10000000.0;
+            double ticks = seconds * TimeSpan.TicksPerSecond;
             long etks = (long)ticks + System.DateTime.Now.Ticks;
             // This busy-waits on the calling thread. Each pass pumps the dispatcher at Background
             // priority so that rendering, animations and input keep running while the method has
