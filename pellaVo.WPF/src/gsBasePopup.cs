@@ -446,10 +446,10 @@ namespace pellaVo.WPF
         // events to be processed.
         protected void Yield(double seconds)
         {
-            // Despite the name, this holds 100-ns ticks: 1 second gives 10,000,000 ticks, and 0.5
+            // This holds 100-ns ticks: 1 second gives 10,000,000 ticks, and 0.5
             // seconds gives 5,000,000.
-            double milliseconds = seconds * TimeSpan.TicksPerSecond;
-            long ticks = (long)milliseconds;
+            double ticksToWait = seconds * TimeSpan.TicksPerSecond;
+            long ticks = (long)ticksToWait;
 
             long finish = (DateTime.Now.AddTicks(ticks)).Ticks;
             // A busy wait on the wall clock. Each pass runs an empty Background-priority invoke so
@@ -798,8 +798,8 @@ namespace pellaVo.WPF
         protected void Yield(double seconds)
         {
             // Seconds are converted to 100-ns ticks, with 1 second equal to 10,000,000.
-            double milliseconds = seconds * TimeSpan.TicksPerSecond;
-            long ticks = (long)milliseconds;
+            double ticksToWait = seconds * TimeSpan.TicksPerSecond;
+            long ticks = (long)ticksToWait;
 
             long finish = (DateTime.Now.AddTicks(ticks)).Ticks;
             while (DateTime.Now.Ticks < finish)

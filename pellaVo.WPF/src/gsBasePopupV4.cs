@@ -411,10 +411,10 @@ namespace pellaVo.WPF {
         /// the calling thread for the whole time.
         /// </summary>
         protected void Yield(double seconds) {
-            double num = seconds * TimeSpan.TicksPerSecond;
-            long longTicks = (long)num;
-            long ticks = (DateTime.Now.AddTicks(longTicks)).Ticks;
-            while (DateTime.Now.Ticks < ticks) {
+            double ticksToWait = seconds * TimeSpan.TicksPerSecond;
+            long longTicks = (long)ticksToWait;
+            long endTicks = (DateTime.Now.AddTicks(longTicks)).Ticks;
+            while (DateTime.Now.Ticks < endTicks) {
                 this.Dispatcher.Invoke(DispatcherPriority.Background, new DispatcherOperationCallback(
                             delegate {
                                 return null;

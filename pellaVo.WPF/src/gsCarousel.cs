@@ -290,8 +290,8 @@ namespace pellaVo.WPF
         protected void Yield(double seconds)
         {
             double ticksToWait = seconds * TimeSpan.TicksPerSecond;
-            long start = (long)ticksToWait;
-            long end = (DateTime.Now.AddTicks(start)).Ticks;
+            long ticks = (long)ticksToWait;
+            long end = (DateTime.Now.AddTicks(ticks)).Ticks;
             while (DateTime.Now.Ticks < end)
             {
                 this.Dispatcher.Invoke(DispatcherPriority.Background,

@@ -152,9 +152,9 @@ namespace pellaVo.WPF
         /// </summary>
         protected void Yield(double seconds)
         {
-            double millis = seconds * TimeSpan.TicksPerSecond;
-            long tics = (long)millis;
-            long stopTicks = (DateTime.Now + new TimeSpan(tics)).Ticks;
+            double ticksToWait = seconds * TimeSpan.TicksPerSecond;
+            long ticks = (long)ticksToWait;
+            long stopTicks = (DateTime.Now + new TimeSpan(ticks)).Ticks;
             while (DateTime.Now.Ticks < stopTicks)
             {
                 Dispatcher.Invoke(DispatcherPriority.Background, new DispatcherOperationCallback( unused => null ), null);
