@@ -237,8 +237,8 @@ namespace pellaVo.WPF
         {
             RenderOptions.SetBitmapScalingMode(_ContentImage, BitmapScalingMode.HighQuality);
 
-            // Icon follows itemSelected; the cast to bool requires a non-null value.
-            switch ((bool)itemSelected)
+            // Icon follows itemSelected.
+            switch (itemSelected)
             {
                 case false:
                     {
