@@ -706,8 +706,7 @@ namespace pellaVo.WPF
         private void gsPM_MenuItemClick(object sender, string codigo)
         {
             gsPM.IsOpen = false;
-            string miClase = codigo;
-            switch (miClase)
+            switch (codigo)
             {
                 default:
                     {

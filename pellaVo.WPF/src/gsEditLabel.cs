@@ -306,13 +306,11 @@ namespace pellaVo.WPF
                             // For example, "HELPREF:Key" looks up "Key".
                             if (this.Caption.Contains("HELPREF:"))
                             {
-                                string pes = gsLanguaje.GetHelpString(this.Caption.Remove(0, 8));
-                                _ContentLabel.Text = pes;
+                                _ContentLabel.Text = gsLanguaje.GetHelpString(this.Caption.Remove(0, 8));
                             }
                             else
                             {
-                                string pes = this.Caption;
-                                _ContentLabel.Text = pes;
+                                _ContentLabel.Text = this.Caption;
                             }
                         }
                     }
@@ -324,13 +322,11 @@ namespace pellaVo.WPF
                         {
                             if (this.Caption.Contains("HELPREF:"))
                             {
-                                string pes = gsLanguaje.GetHelpString(this.Caption.Remove(0, 8));
-                                _ContentLabel.Text = pes;
+                                _ContentLabel.Text = gsLanguaje.GetHelpString(this.Caption.Remove(0, 8));
                             }
                             else
                             {
-                                string pes = this.Caption;
-                                _ContentLabel.Text = pes;
+                                _ContentLabel.Text = this.Caption;
                             }
                         }
                     }

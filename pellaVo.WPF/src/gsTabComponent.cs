@@ -581,8 +581,7 @@ namespace pellaVo.WPF
         {
             // Returns the page count, so the next order stays contiguous only when every existing
             // order lies in 0..Count-1.
-            int resultado = ComponentPages.Count; ;
-            return resultado;
+            return ComponentPages.Count;
         }
 
         /// <summary>
