@@ -166,9 +166,7 @@ namespace pellaVo.WPF
                 // The random suffix gives each border a name beginning with "Master", which
                 // ArrangeOverride uses to tell this border apart from other Border children; two
                 // instances can draw the same number.
-                int intRandomNumber = rnd.Next(0, 999999);
-                string cadena = Convert.ToString(intRandomNumber);
-                _ContentBorder.Name = "Master" + cadena;
+                _ContentBorder.Name = "Master" + Convert.ToString(rnd.Next(0, 999999));
                 // Width and Height are copied once here; later size changes are followed in
                 // OnRenderSizeChanged.
                 _ContentBorder.Width = Width;

@@ -317,9 +317,7 @@ namespace pellaVo.WPF
                 _ContentBorder = new System.Windows.Controls.Border();
                 // The Name starts with "Master", which ArrangeOverride looks for. The random
                 // suffix makes it likely but not certain that each border's name is unique.
-                int i = new Random().Next(0, 999999);
-                string aa = Convert.ToString(i);
-                _ContentBorder.Name = "Master" + aa;
+                _ContentBorder.Name = "Master" + Convert.ToString(new Random().Next(0, 999999));
                 _ContentBorder.Width = Width;
                 _ContentBorder.Height = Height;
                 this.InternalChildren.Add(_ContentBorder);

@@ -284,9 +284,7 @@ namespace pellaVo.WPF
                 _ContentBorder = new Border();
                 // The random suffix keeps names from clashing between panels, and the "Master"
                 // prefix is what ArrangeOverride checks to find this border.
-                int number = new Random().Next(0, 999999);
-                string secondvalue = Convert.ToString(number);
-                _ContentBorder.Name = "Master" + secondvalue;
+                _ContentBorder.Name = "Master" + Convert.ToString(new Random().Next(0, 999999));
                 _ContentBorder.Width = Width;
                 _ContentBorder.Height = Height;
                 this.InternalChildren.Add(_ContentBorder);

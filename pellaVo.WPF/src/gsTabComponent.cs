@@ -311,9 +311,7 @@ namespace pellaVo.WPF
                 _ContentBorder = new System.Windows.Controls.Border();
                 // The "Master" prefix is what ArrangeOverride looks for. The random suffix only
                 // varies the name, and a new Random per call can repeat a value.
-                int rand = new Random().Next(0, 999999);
-                string rands = Convert.ToString(rand);
-                _ContentBorder.Name = "Master" + rands;
+                _ContentBorder.Name = "Master" + Convert.ToString(new Random().Next(0, 999999));
                 _ContentBorder.Width = Width;
                 _ContentBorder.Height = Height;
                 this.InternalChildren.Add(_ContentBorder);

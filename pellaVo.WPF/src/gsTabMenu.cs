@@ -304,9 +304,7 @@ namespace pellaVo.WPF
                 _ContentBorder = new Border();
                 // Only the "Master" prefix matters, since ArrangeOverride checks for it. The
                 // random suffix just gives the border a name.
-                int myRandNum = new Random().Next(0, 999999);
-                string myRandString = Convert.ToString(myRandNum);
-                _ContentBorder.Name = "Master" + myRandString;
+                _ContentBorder.Name = "Master" + Convert.ToString(new Random().Next(0, 999999));
                 _ContentBorder.Width = Width;
                 _ContentBorder.Height = Height;
                 this.InternalChildren.Add(_ContentBorder);
