@@ -368,8 +368,8 @@ namespace pellaVo.WPF
         /// </summary>
         private static void PressKeyboardButton(Key keyCode)
         {
-            keybd_event((byte)0x14, (byte)0x45, 0x1, 0);
-            keybd_event((byte)0x14, (byte)0x45, 0x1 | 0x2, 0);
+            keybd_event(VK_CAPITAL, (byte)0x45, 0x1, 0);
+            keybd_event(VK_CAPITAL, (byte)0x45, 0x1 | KEYEVENTF_KEYUP, 0);
         }
         #endregion
     }
