@@ -60,11 +60,11 @@ namespace pellaVo.WPF
             set { height = value; size.Height = Height; Resized(); }
         }
 
-        protected string bk;
+        protected string caption;
         public string Caption
         {
-            get { return bk; }
-            set { bk = value; }
+            get { return caption; }
+            set { caption = value; }
         }
 
         protected bool required;
@@ -206,8 +206,8 @@ namespace pellaVo.WPF
         {
             get {return elementFontSize; }
             set { if (elementFontSize!= value) {elementFontSize = value;
-                    if(bl != null)
-                    bl.FontSize = elementFontSize; 
+                    if(_ContentCaption != null)
+                    _ContentCaption.FontSize = elementFontSize; 
                 } }
         }
 
@@ -226,7 +226,7 @@ namespace pellaVo.WPF
         #endregion
         #endregion
 
-        protected System.Windows.Controls.Label bl;
+        protected System.Windows.Controls.Label _ContentCaption;
 
         protected bool ComponentInitialized = false;
 
@@ -327,12 +327,12 @@ namespace pellaVo.WPF
                 _ContentCanvas.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
                 _ContentBorder.Child = _ContentCanvas;
 
-                bl = new Label();
-                bl.Padding = new System.Windows.Thickness(0);
-                bl.Foreground = elementFontColor;
-                bl.FontSize = elementFontSize;
-                bl.Visibility = System.Windows.Visibility.Visible;
-                _ContentCanvas.Children.Add(bl);
+                _ContentCaption = new Label();
+                _ContentCaption.Padding = new System.Windows.Thickness(0);
+                _ContentCaption.Foreground = elementFontColor;
+                _ContentCaption.FontSize = elementFontSize;
+                _ContentCaption.Visibility = System.Windows.Visibility.Visible;
+                _ContentCanvas.Children.Add(_ContentCaption);
 
                 if (Parent != null)
                     ((System.Windows.Controls.Canvas)Parent).Children.Add(this);
@@ -355,7 +355,7 @@ namespace pellaVo.WPF
                     _ContentBorder.BorderThickness = ElementBorderThickness;
                     _ContentBorder.CornerRadius = ElementBorderCornerRadius;
                     _ContentBorder.Padding = ElementBorderPadding;
-                    bl.Content = Caption;
+                    _ContentCaption.Content = Caption;
                     // Both inner sides subtract the top or left thickness twice, which assumes the
                     // border is equally thick all round. Example: 100x40 with 2px gives 96x36.
                     innerSize.Height = Height - elementBorderThickness.Top * 2;
@@ -369,15 +369,15 @@ namespace pellaVo.WPF
                             // restored if the field is no longer required.
                             if (Editor.EditorField.FieldRequired)
                             {
-                                bl.Foreground = new SolidColorBrush(Colors.Orange);
-                                bl.FontWeight = FontWeights.Bold;
+                                _ContentCaption.Foreground = new SolidColorBrush(Colors.Orange);
+                                _ContentCaption.FontWeight = FontWeights.Bold;
                             }
                         }
                     }
 
                     _ContentCanvas.Width = innerSize.Width;
                     _ContentCanvas.Height = innerSize.Height;
-                    PosicionaLeftTop(bl, 5, 0);
+                    PosicionaLeftTop(_ContentCaption, 5, 0);
                 }
                 catch
                 {
@@ -553,7 +553,7 @@ namespace pellaVo.WPF
 
             _ContentBorder = null;
             _ContentCanvas = null;
-            bl = null;
+            _ContentCaption = null;
         }
 
         protected void PosicionaLeftTop(System.Windows.Media.Visual Elemento, double X, double Y)
