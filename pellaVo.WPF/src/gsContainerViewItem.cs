@@ -61,7 +61,7 @@ namespace pellaVo.WPF
         protected Border _ContentBorderEstado = null;
         protected Label _ContentPuesto = null;
 
-        protected System.Threading.Timer ti = null;
+        protected System.Threading.Timer holdTimer = null;
         private Storyboard storyboard_in;
         private Storyboard storyboard_out;
         private bool disposed = false;
@@ -346,10 +346,10 @@ namespace pellaVo.WPF
             {
                 try
                 {
-                    if (ti != null)
+                    if (holdTimer != null)
                     {
-                        ti.Dispose();
-                        ti = null;
+                        holdTimer.Dispose();
+                        holdTimer = null;
                     }
                 }
                 catch { }
@@ -983,10 +983,10 @@ namespace pellaVo.WPF
         {
             try
             {
-                if (ti != null)
+                if (holdTimer != null)
                 {
-                    ti.Dispose();
-                    ti = null;
+                    holdTimer.Dispose();
+                    holdTimer = null;
                 }
             }
             catch { }
@@ -1012,7 +1012,7 @@ namespace pellaVo.WPF
             // One-shot timer: due after 1000 ms, and a period of -1 means it never repeats. Its
             // callback runs on a thread-pool thread, not the UI thread. Tick does not read the
             // "Tick...." state object.
-            ti = new System.Threading.Timer(new System.Threading.TimerCallback(Tick), "Tick....", 1000, -1);
+            holdTimer = new System.Threading.Timer(new System.Threading.TimerCallback(Tick), "Tick....", 1000, -1);
 
             base.OnMouseLeftButtonDown(e);
 
@@ -1026,10 +1026,10 @@ namespace pellaVo.WPF
         {
             try
             {
-                if (ti != null)
+                if (holdTimer != null)
                 {
-                    ti.Dispose();
-                    ti = null;
+                    holdTimer.Dispose();
+                    holdTimer = null;
                 }
             }
             catch { }
@@ -1050,8 +1050,8 @@ namespace pellaVo.WPF
             Completed = true;
             try
             {
-                ti.Dispose();
-                ti = null;
+                holdTimer.Dispose();
+                holdTimer = null;
             }
             catch { }
             if (!this.IsMoving)

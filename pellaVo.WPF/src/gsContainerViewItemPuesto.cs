@@ -176,10 +176,10 @@ namespace pellaVo.WPF
             {
                 try
                 {
-                    if (ti != null)
+                    if (holdTimer != null)
                     {
-                        ti.Dispose();
-                        ti = null;
+                        holdTimer.Dispose();
+                        holdTimer = null;
                     }
                 }
                 catch { ;}

@@ -247,7 +247,7 @@ namespace pellaVo.WPF
         #endregion
 
         #region " Constructor "
-        private System.Threading.Timer ti;
+        private System.Threading.Timer holdTimer;
 
         public gsGridViewItem() : base() {
             // The tile background is fully transparent, replacing the base gradient.
@@ -415,7 +415,7 @@ namespace pellaVo.WPF
             if (trackHoldClick) {
                 // One-shot timer: Tick fires once after 500 ms on a thread-pool thread, not the UI
                 // thread.
-                ti = new System.Threading.Timer(Tick, "Tick....", 500, System.Threading.Timeout.Infinite);
+                holdTimer = new System.Threading.Timer(Tick, "Tick....", 500, System.Threading.Timeout.Infinite);
             }
             SetStyleSelected();
             base.OnMouseLeftButtonDown(e);
@@ -425,11 +425,11 @@ namespace pellaVo.WPF
         public void gsGridViewItem_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
             if (trackHoldClick) {
                 try {
-                    if (ti != null) {
+                    if (holdTimer != null) {
                         // Releasing before 500 ms cancels the pending hold so it does not fire
                         // after a normal click.
-                        ti.Dispose();
-                        ti = null;
+                        holdTimer.Dispose();
+                        holdTimer = null;
                     }
                 }
                 catch {
@@ -453,9 +453,9 @@ namespace pellaVo.WPF
         protected override void OnMouseLeave(MouseEventArgs e) {
             if (trackHoldClick) {
                 try {
-                    if (ti != null) {
-                        ti.Dispose();
-                        ti = null;
+                    if (holdTimer != null) {
+                        holdTimer.Dispose();
+                        holdTimer = null;
                     }
                 }
                 catch {
@@ -482,10 +482,10 @@ namespace pellaVo.WPF
             // Set first so a release arriving during the hold animation raises no ordinary click.
             Completed = true;
             try {
-                if (ti != null) {
-                    ti.Dispose();
+                if (holdTimer != null) {
+                    holdTimer.Dispose();
                 }
-                ti = null;
+                holdTimer = null;
             }
             catch {
 
