@@ -142,13 +142,7 @@ namespace EVTEREL
             try
             {
                 //// Close the creator to avoid locking
-                foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
-                {
-                    if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
-                    {
-                        gdc.CloseConnection();
-                    }
-                }
+                CloseCEConnections();
 
                 zipList = new List<string>();
                 zipList.Add(".\\Databases\\sg_v2.sdf");
@@ -165,13 +159,7 @@ namespace EVTEREL
                 gsCompress.AddFilesToZip(filename, zipList);
 
                 //// Open the creator
-                foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
-                {
-                    if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
-                    {
-                        gdc.OpenConnection();
-                    }
-                }
+                OpenCEConnections();
 
                 return 0;
             }
@@ -197,13 +185,7 @@ namespace EVTEREL
             try
             {
                 //// Close the creator to avoid locking
-                foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
-                {
-                    if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
-                    {
-                        gdc.CloseConnection();
-                    }
-                }
+                CloseCEConnections();
 
                 zipList = new List<string>();
                 zipList.Add(".\\Databases\\sg_v2.sdf");
@@ -220,15 +202,9 @@ namespace EVTEREL
                 gsCompress.AddFilesToZip(filename, zipList);
                 
                 //// Open the creator
-                foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
-                {
-                    // CE connections are reopened before the server backups run. Those backups go
-                    // through the connection pool and may need them open.
-                    if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
-                    {
-                        gdc.OpenConnection();
-                    }
-                }
+                // CE connections are reopened before the server backups run. Those backups go
+                // through the connection pool and may need them open.
+                OpenCEConnections();
                 
                 ceClosed = false;
 
@@ -293,13 +269,7 @@ namespace EVTEREL
                 // still holds the eight .sdf paths, so the archive carries both sets; the CE
                 // connections are closed again while the files are zipped.
                 ceClosed = true;
-                foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
-                {
-                    if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
-                    {
-                        gdc.CloseConnection();
-                    }
-                }
+                CloseCEConnections();
                 gsCompress.AddFilesToZip(filename, zipList);
                 OpenCEConnections();
                 ceClosed = false;
@@ -343,6 +313,16 @@ namespace EVTEREL
                     }
                 }
                 return -1;
+            }
+        }
+        private static void CloseCEConnections()
+        {
+            foreach (gsGenericDataConnection gdc in pellaVo.Data.gsCommon.gsGDC.gsDataConnections)
+            {
+                if (gdc.DataConnectionKind == gsEnum.GenericDataConnectionKind.CE)
+                {
+                    gdc.CloseConnection();
+                }
             }
         }
         private static void OpenCEConnections()
