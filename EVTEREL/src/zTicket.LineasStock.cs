@@ -342,11 +342,7 @@ namespace EVTEREL
                 // after its last unit has moved, so the loop repeats on it until it is gone.
                 while (TicketNuevo.GetLineasTicket().Count > 0)
                 {
-                    gsTicketLinea linea = null;
-                    foreach (gsTicketLinea tl in TicketNuevo.GetLineasTicket())
-                    {
-                        if (tl.Tipo == "1" || tl.Tipo == "2") { linea = tl; break; }
-                    }
+                    gsTicketLinea linea = TicketNuevo.GetLineasTicket().Find(tl => tl.Tipo == "1" || tl.Tipo == "2");
                     if (linea == null) { break; }
                     MoveLine(TicketNuevo, TicketActual, linea, false);
                 }
