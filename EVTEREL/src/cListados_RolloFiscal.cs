@@ -391,7 +391,7 @@ namespace EVTEREL
                         // Errorcillo
                         gsAbstractMessage
                             gsAMErr = new gsAbstractMessage(WindowParent);
-                        gsAMErr.Kind = gsMessage.MensajeKind.Information;
+                        gsAMErr.Kind = gsMessage.MensajeKind.Error;
                         gsAMErr.Message = gsLanguaje.GetLanguajeString("Error al generar el archivo.") + "\n" + ex.Message;
                         gsAMErr.StackTrace = ex.StackTrace ?? "";
                         gsAMErr.Run(WindowParent);
