@@ -103,11 +103,11 @@ namespace pellaVo.WPF
             }
         }
         /// <summary>
-        /// Sets only the displayed month; the selection is left unchanged, so GetSelectedDate does
-        /// not return this date.
+        /// Selects the date and shows its month, so GetSelectedDate returns it.
         /// </summary>
         public void SetSelectedDate(DateTime fecha)
         {
+            _ContentCalendar.SelectedDate=fecha;
             _ContentCalendar.DisplayDate=fecha;
         }
         #endregion
