@@ -358,9 +358,9 @@ namespace pellaVo.WPF
                     vvm = this.ButtonsGridMode;
 
                 // The activate and deactivate menu is only built for OnePlus, or for Retail with a
-                // selected field. The hold-click handler tests the same condition before it uses
-                // gsPMONEPLUS.
-                if (vvm == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS || (vvm == gsEnum.ButtonsGridModeEnum.Selection && this.Editor.FieldSelected != null))
+                // selected field, and only with an editor, whose fields its entries act on. The
+                // hold-click handler tests the same condition before it uses gsPMONEPLUS.
+                if (this.Editor != null && (vvm == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS || (vvm == gsEnum.ButtonsGridModeEnum.Selection && this.Editor.FieldSelected != null)))
                 {
                     CreatePopupONEPLUS();
                 }
@@ -941,7 +941,7 @@ namespace pellaVo.WPF
             else
                 vvm = this.ButtonsGridMode;
 
-            if (vvm == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS || (vvm == gsEnum.ButtonsGridModeEnum.Selection && this.Editor.FieldSelected != null))
+            if (this.Editor != null && (vvm == gsEnum.ButtonsGridModeEnum.SelectionONEPLUS || (vvm == gsEnum.ButtonsGridModeEnum.Selection && this.Editor.FieldSelected != null)))
             {
                 if (Editor.GridMultiselect)
                 {
