@@ -1575,8 +1575,8 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// Unlike AddButton_Permission, a permission button rebuilt without FieldSelected becomes
-        /// active.
+        /// Without FieldSelected, the state lives only on the button, so a rebuilt permission
+        /// button keeps its active flag.
         /// </summary>
         private gsGridViewItem ModifyButton(gsGridViewItemPermission V1, System.Data.DataRow row)
         {
@@ -1600,8 +1600,6 @@ namespace pellaVo.WPF
                 else
                     V1.ItemActive = false;
             }
-            else
-                V1.ItemActive = true;
             if (this.Editor.FieldImage != null)
             {
                 if (row.Field<byte[]>(this.Editor.FieldImage.FieldName) != null)
