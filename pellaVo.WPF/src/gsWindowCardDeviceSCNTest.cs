@@ -44,10 +44,11 @@ namespace pellaVo.WPF
         }
 
         /// <summary>
-        /// Never blocks closing.
+        /// Releases the port however the window is closed, and never blocks closing.
         /// </summary>
         void gsWindowCardPreviewTicket_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            this.CanCloseCard();
             e.Cancel = false;
         }
 
