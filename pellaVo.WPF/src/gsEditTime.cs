@@ -70,7 +70,8 @@ namespace pellaVo.WPF
             this._ContentMinuteButtonUp = new System.Windows.Controls.Button();
             this._ContentMinuteButtonDown = new System.Windows.Controls.Button();
             this._ContentSeparator = new System.Windows.Controls.Label();
-
+            // The boxes start at 00:00, so the arrow buttons and Time always read a number.
+            this.SetValue(DateTime.Today);
         }
 
         protected override void InitializeLayout()
@@ -126,8 +127,8 @@ namespace pellaVo.WPF
 
         private void _ContentMinuteButtonDown_Click(object sender, RoutedEventArgs e)
         {
-            // The text box must hold a number; empty or non-numeric text throws FormatException,
-            // so SetValue has to run before the first click.
+            // The text box always holds a number: it starts at 00 and is read-only, so only
+            // these buttons and SetValue change it.
             Int16 tmp = Convert.ToInt16(this._ContentMinute.Text);
             tmp -= 1;
             if (tmp < 0)
