@@ -70,6 +70,7 @@ namespace pellaVo.WPF
 
         void gsWindowCardPreviewTicket_Closing(object sender, CancelEventArgs e)
         {
+            CanCloseCard();
             e.Cancel = false;
         }
 
