@@ -587,12 +587,9 @@ namespace EVTEREL
             {
                 if (TicketActual.GetDtosTicket().Count > 0)
                 {
-                    // The loop deletes by index while the count shrinks, so it skips every other
-                    // entry. For example, with 2 discounts it deletes index 0 and then stops at
-                    // z=1 against a count of 1.
-                    for (int z = 0; z < TicketActual.GetDtosTicket().Count; z++)
+                    for (int z = TicketActual.GetDtosTicket().Count - 1; z >= 0; z--)
                     {
-                        TicketActual.DeleteDtoTicket(z);
+                        TicketActual.DeleteDtoTicket(TicketActual.GetDtosTicket()[z].Linea);
                     }
                 }
                 System.Data.DataRow foundRow = null;
@@ -623,7 +620,7 @@ namespace EVTEREL
             }
         }
         /// <summary>
-        /// Removes footer discounts with the same index loop as Cambiar_Descuento_Pie, then
+        /// Removes every footer discount with the same loop as Cambiar_Descuento_Pie, then
         /// unfreezes the ticket.
         /// </summary>
         public static void Eliminar_Descuento_Pie(gsTicket TicketActual)
@@ -632,9 +629,9 @@ namespace EVTEREL
             {
                 if (TicketActual.GetDtosTicket().Count > 0)
                 {
-                    for (int z = 0; z < TicketActual.GetDtosTicket().Count; z++)
+                    for (int z = TicketActual.GetDtosTicket().Count - 1; z >= 0; z--)
                     {
-                        TicketActual.DeleteDtoTicket(z);
+                        TicketActual.DeleteDtoTicket(TicketActual.GetDtosTicket()[z].Linea);
                     }
                 }
                 TicketActual.UnFreeze();

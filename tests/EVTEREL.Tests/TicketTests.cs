@@ -109,5 +109,19 @@ namespace EVTEREL.Tests
             Assert.Equal(4.70m, cab.Impuestos);
             Assert.Equal(cab.Importe, cab.BaseImponible + cab.Impuestos);
         }
+
+        [Fact]
+        public void RemovingTheFooterDiscountRemovesEveryOne()
+        {
+            // Two discounts numbered as a parked ticket numbers them (zTicket.Aparcados).
+            gsTicket ticket = NewTicket();
+            AddDto(ticket, "1", 10, 0).Linea = 0;
+            AddDto(ticket, "2", 0, 3.00m).Linea = 1;
+
+            cTicket.Eliminar_Descuento_Pie(ticket);
+
+            Assert.Empty(ticket.GetDtosTicket());
+            Assert.Equal(0m, ticket.GetCabecera().Importe_Descuentos);
+        }
     }
 }
