@@ -231,16 +231,16 @@ namespace EVTEREL
 
         /// <summary>
         /// Before a user is deleted, every permission row visible for that user is marked deleted.
-        /// Deleting index 0 repeatedly works because the view drops deleted rows, which shrinks
-        /// Count; it returns true so the user delete continues.
+        /// The rows are deleted from the last back, since a loaded row stays in Rows once deleted
+        /// and only an added one leaves it; it returns true so the user delete continues.
         /// </summary>
         private bool cUsuarios_OnBeforeDelete(object sender, DataRow rowchanged)
         {
             gsGenericDataSource gPermisos = this.GetDataSourceFindById("permisosusuario");
 
-            while (((DataTable)((System.Windows.Data.CollectionViewSource)gPermisos.DatabaseTable.DataSource).Source).Rows.Count > 0)
+            for (int i = ((DataTable)((System.Windows.Data.CollectionViewSource)gPermisos.DatabaseTable.DataSource).Source).Rows.Count - 1; i >= 0; i--)
             {
-                ((DataTable)((System.Windows.Data.CollectionViewSource)gPermisos.DatabaseTable.DataSource).Source).Rows[0].Delete();
+                ((DataTable)((System.Windows.Data.CollectionViewSource)gPermisos.DatabaseTable.DataSource).Source).Rows[i].Delete();
             }
             gPermisos.DatabaseTable.BindingSource.MustRefreshData();
             return true;
