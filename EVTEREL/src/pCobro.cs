@@ -490,15 +490,15 @@ namespace EVTEREL
                     break;
                 case Fichas.Separar:                    
 
-                    // Stores the diner count before it changes, then lowers it by one for the part
-                    // being split off. It never goes below 1, and a null count is left as is. This
-                    // runs on every press, before the line checks below.
-                    this.TicketActual.GetCabecera().comensales_originales = this.TicketActual.GetCabecera().Comensales;
-                    if (this.TicketActual.GetCabecera().Comensales != null)
+                    // Sets the diner count to one less than the count that Fraccionar stored before
+                    // the split, for the part being split off. It never goes below 1, and a null
+                    // count is left as is. This runs on every press, before the line checks below,
+                    // and gives the same count each time.
+                    if (this.TicketActual.GetCabecera().comensales_originales != null)
                     {
-                        if (this.TicketActual.GetCabecera().Comensales > 1)
+                        if (this.TicketActual.GetCabecera().comensales_originales > 1)
                         {
-                            this.TicketActual.GetCabecera().Comensales -= 1;
+                            this.TicketActual.GetCabecera().Comensales = this.TicketActual.GetCabecera().comensales_originales - 1;
                         }
                     }                    
 
