@@ -1672,8 +1672,8 @@ namespace EVTEREL
         /// </summary>
         public static decimal GetArticuloStock(string articulo)
         {
-            DataRow artic = GetArticuloByCodigo("articulo");
-            if (artic != null && artic.IsNull("HasChildren"))
+            DataRow artic = GetArticuloByCodigo(articulo);
+            if (artic != null && !artic.IsNull("HasChildren"))
             {
                 DataRowCollection allchildrens = GetArticuloChildrens(articulo);
                 decimal rc = new decimal(0);

@@ -118,5 +118,20 @@ namespace EVTEREL.Tests
             Assert.Equal(5, gsLanguaje.LanguajeID_Printer);
             Assert.Equal("5", gsConfigData.GetConfig("CLNT", "TICKETLANG"));
         }
+
+        [Fact]
+        public void ParentArticleStockIsTheSumOfItsVariantsStock()
+        {
+            // A parent with two variants, as cArticulosGenera makes them (HasChildren 'S' on the parent, PerteneceA on
+            // each variant), and a plain article; stock is kept per variant.
+            Sdf.Sqlite(Path.Combine(dir, "Databases", "sg_v2.sdf"), "INSERT INTO tm_Articulos (Codigo, Nombre, HasChildren, PerteneceA) VALUES " +
+                "('CAM', 'Camisa', 'S', NULL), ('CAM.S', 'Camisa S', NULL, 'CAM'), ('CAM.M', 'Camisa M', NULL, 'CAM'), ('AGUA', 'Agua', NULL, NULL);\n" +
+                "INSERT INTO td_Stocks (Articulo, Unidades) VALUES ('CAM.S', 2), ('CAM.M', 3), ('AGUA', 4);\n");
+            // The stock buttons of the documents screen (cDocumentos) read it through cDocumento's stock query.
+            cDocumento.RefrestConsultasSTOCK();
+
+            Assert.Equal(5m, cDocumento.GetArticuloStock("CAM"));
+            Assert.Equal(4m, cDocumento.GetArticuloStock("AGUA"));
+        }
     }
 }
