@@ -796,11 +796,14 @@ namespace EVTEREL
             // the first move.
             if (TicketNuevo == null)
                 return;
-            // Each MoveLine call returns one unit and rebuilds the right grid, so Items[0] is
-            // always the current first line. The loop ends when the new bill has no lines left.
+            // Each MoveLine call returns one unit of the first article or pack line and rebuilds
+            // the right grid. The loop ends when no such line is left; pack contents that no pack
+            // line carried back go with the deleted new bill.
             while (TicketNuevo.GetLineasTicket().Count > 0)
             {
-                MoveLine((gsGridViewItemLineaTicket)gvTicketR.Items[0], false);
+                gsGridViewItem item = gvTicketR.Items.Find(i => ((gsGridViewItemLineaTicket)i).ItemTicketLinea.Tipo == "1" || ((gsGridViewItemLineaTicket)i).ItemTicketLinea.Tipo == "2");
+                if (item == null) { break; }
+                MoveLine((gsGridViewItemLineaTicket)item, false);
             }
             RecoverLineas(TicketActual, gvTicketL);
             RecoverLineas(TicketNuevo, gvTicketR);

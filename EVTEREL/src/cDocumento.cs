@@ -1284,7 +1284,7 @@ namespace EVTEREL
                     else { codigoreal = articulo.Field<string>("PerteneceA"); }
                 }
                 DataRow precio = GetPrecioArticuloRow(codigotarifa, codigoreal);
-                DataRow codigoimpuesto = gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(articulo.Field<string>("IVA"));
+                DataRow codigoimpuesto = articulo == null ? null : gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(articulo.Field<string>("IVA"));
                 if (precio != null)
                 {
                     decimal rc = new decimal(0);
@@ -1323,7 +1323,7 @@ namespace EVTEREL
                     if (Tarifa.Field<string>("Tipo") == "2")
                     {
                         DataRow precio = GetPrecioArticuloRow(Tarifa.Field<string>("Codigo"), codigoreal);
-                        DataRow codigoimpuesto = gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(articulo.Field<string>("IVA"));
+                        DataRow codigoimpuesto = articulo == null ? null : gds_Impuestos.DatabaseTable.BindingSource.TheDataTable.Rows.Find(articulo.Field<string>("IVA"));
                         if (precio != null)
                         {
                             decimal rc = new decimal(0);

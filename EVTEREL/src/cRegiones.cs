@@ -84,9 +84,9 @@ namespace EVTEREL
             aEL.CreateComponent();
 
             eGV = new gsAbstractEditGridView(Parent);
-            // Multi-selection mode lets several buttons be marked. CanClose and SaveSelection both
-            // pick one of them, so the order of the items decides which one wins.
-            eGV.ButtonsGridMode = ButtonsGridModeEnum.Selection;
+            // Single-selection mode keeps only the pressed button marked, so CanClose and
+            // SaveSelection read the region the operator chose.
+            eGV.ButtonsGridMode = ButtonsGridModeEnum.SelectionONE;
             eGV.Top = 170;
             eGV.Left = 212;
             eGV.Width = 600;
@@ -163,8 +163,8 @@ namespace EVTEREL
         }
 
         /// <summary>
-        /// Closing is allowed only once a region is selected. Scanning stops at the first selected
-        /// button, so with several selected only the first one counts. With no saved region, the
+        /// Closing is allowed only once a region is selected. Scanning stops at the selected
+        /// button, the only one the single-selection grid keeps. With no saved region, the
         /// selection is saved straight away. A different region is saved only after the operator
         /// confirms it. The same region closes without saving.
         /// </summary>

@@ -1253,11 +1253,15 @@ namespace EVTEREL
         private void EnableUI()
         {
             // Restores the per-page visibility and enabled state rather than enabling every
-            // button, so hidden or disabled buttons stay that way.
+            // button, so hidden or disabled buttons stay that way. Range, Search and Pedido are
+            // disabled only by DisableUI, so they are enabled here.
             SetButtonsNavigation(this.PageActual);
             _ContentButtonHelp.IsEnabled = true;
             _ContentButtonKeyboard.IsEnabled = true;
             _ContentButtonMenu.IsEnabled = true;
+            _ContentButtonPedido.IsEnabled = true;
+            _ContentButtonRange.IsEnabled = true;
+            _ContentButtonBuscar.IsEnabled = true;
         }
 
         private void DisableUI()

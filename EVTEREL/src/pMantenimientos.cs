@@ -267,8 +267,10 @@ namespace EVTEREL
         private void _ContentButtonExit_OnButtonsGridItemsClick(object sender, string ButtonCodigo)
         {
             // Run with None closes the open page, honouring its CanClose, before the screen tears
-            // down. AsistenteClose still runs even if that page refused to close.
+            // down. A page that refused to close keeps the screen open.
             Run((int)Fichas.None);
+            if (this.PageActual != Fichas.None)
+                return;
 
             //----
             AsistenteClose();

@@ -1090,8 +1090,8 @@ namespace pellaVo.WPF
         /// Builds one button from a row. A row value of "A" in the selected column makes it active,
         /// and any other value, including null, makes it inactive. Without FieldSelected, this type
         /// starts active. Without FieldOrder, ItemOrder is the count of buttons already present, so
-        /// a full load numbers them 0, 1, 2 in table order. Field&lt;Int32&gt; on the order column
-        /// throws if it holds DBNull.
+        /// a full load numbers them 0, 1, 2 in table order. A row whose order column holds DBNull
+        /// is numbered the same way.
         /// </summary>
         private gsGridViewItem AddButton_Button(System.Data.DataRow row)
         {
@@ -1109,7 +1109,7 @@ namespace pellaVo.WPF
             else
                 GVI.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                GVI.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                GVI.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? this._ContentGridView.GridItems.Count;
             else
                 GVI.ItemOrder = this._ContentGridView.GridItems.Count;
             GVI.ItemSelected = false;
@@ -1159,7 +1159,7 @@ namespace pellaVo.WPF
             else
                 GVI.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                GVI.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                GVI.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? this._ContentGridView.GridItems.Count;
             else
                 GVI.ItemOrder = this._ContentGridView.GridItems.Count;
             GVI.ItemSelected = false;
@@ -1208,7 +1208,7 @@ namespace pellaVo.WPF
             else
                 GVI.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                GVI.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                GVI.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? this._ContentGridView.GridItems.Count;
             else
                 GVI.ItemOrder = this._ContentGridView.GridItems.Count;
             GVI.ItemSelected = false;
@@ -1253,7 +1253,7 @@ namespace pellaVo.WPF
             else
                 GVI.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                GVI.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                GVI.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? this._ContentGridView.GridItems.Count;
             else
                 GVI.ItemOrder = this._ContentGridView.GridItems.Count;
             GVI.ItemSelected = false;
@@ -1311,7 +1311,7 @@ namespace pellaVo.WPF
             else
                 GVI.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                GVI.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                GVI.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? this._ContentGridView.GridItems.Count;
             else
                 GVI.ItemOrder = this._ContentGridView.GridItems.Count;
             GVI.ItemSelected = false;
@@ -1370,7 +1370,7 @@ namespace pellaVo.WPF
             else
                 GVI.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                GVI.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                GVI.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? this._ContentGridView.GridItems.Count;
             else
                 GVI.ItemOrder = this._ContentGridView.GridItems.Count;
             if (this.Editor.FieldHasChildren != null)
@@ -1428,7 +1428,7 @@ namespace pellaVo.WPF
             else
                 GVI.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                GVI.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                GVI.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? this._ContentGridView.GridItems.Count;
             else
                 GVI.ItemOrder = this._ContentGridView.GridItems.Count;
             GVI.ItemSelected = false;
@@ -1503,7 +1503,7 @@ namespace pellaVo.WPF
             else
                 V1.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                V1.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                V1.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? V1.ItemOrder;
             else
                 V1.ItemOrder = this._ContentGridView.GridItems.Count;
             V1.ItemSelected = false;
@@ -1545,7 +1545,7 @@ namespace pellaVo.WPF
             else
                 V1.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                V1.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                V1.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? V1.ItemOrder;
             else
                 V1.ItemOrder = this._ContentGridView.GridItems.Count;
             V1.ItemSelected = false;
@@ -1589,7 +1589,7 @@ namespace pellaVo.WPF
             else
                 V1.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                V1.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                V1.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? V1.ItemOrder;
             else
                 V1.ItemOrder = this._ContentGridView.GridItems.Count;
             V1.ItemSelected = false;
@@ -1627,7 +1627,7 @@ namespace pellaVo.WPF
             else
                 V1.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                V1.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                V1.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? V1.ItemOrder;
             else
                 V1.ItemOrder = this._ContentGridView.GridItems.Count;
             V1.ItemSelected = false;
@@ -1675,7 +1675,7 @@ namespace pellaVo.WPF
             else
                 V1.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                V1.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                V1.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? V1.ItemOrder;
             else
                 V1.ItemOrder = this._ContentGridView.GridItems.Count;
             V1.ItemSelected = false;
@@ -1725,7 +1725,7 @@ namespace pellaVo.WPF
             else
                 V1.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                V1.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                V1.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? V1.ItemOrder;
             else
                 V1.ItemOrder = this._ContentGridView.GridItems.Count;
             V1.ItemSelected = false;
@@ -1779,7 +1779,7 @@ namespace pellaVo.WPF
             else
                 V1.ItemText = gsLanguaje.GetLanguajeString(row.Field<string>(this.Editor.FieldTexto.FieldName));
             if (this.Editor.FieldOrder != null)
-                V1.ItemOrder = row.Field<Int32>(this.Editor.FieldOrder.FieldName);
+                V1.ItemOrder = row.Field<Int32?>(this.Editor.FieldOrder.FieldName) ?? V1.ItemOrder;
             else
                 V1.ItemOrder = this._ContentGridView.GridItems.Count;
             V1.ItemSelected = false;
@@ -2196,8 +2196,8 @@ namespace pellaVo.WPF
         /// <summary>
         /// Writes the on-screen position of each button back to the order column after the grid
         /// reports a reordering. Only rows whose stored value differs are edited. For example, if
-        /// two buttons swap from 3 and 4 to 4 and 3, only those two rows change. Field&lt;Int32&gt;
-        /// throws if the order column holds DBNull. Nothing is written when FieldOrder is null.
+        /// two buttons swap from 3 and 4 to 4 and 3, only those two rows change. A DBNull order
+        /// differs from every position, so it is written. Nothing is written when FieldOrder is null.
         /// </summary>
         private void SaveOrderToDatabase()
         {
@@ -2205,7 +2205,7 @@ namespace pellaVo.WPF
             {
                 for (int gsc = 0; gsc < this._ContentGridView.GridItems.Count; gsc++)
                 {
-                    if (this._ContentGridView.GridItems[gsc].ItemOrder != this._ContentGridView.GridItems[gsc].Row.Field<Int32>(this.Editor.FieldOrder.FieldName))
+                    if (this._ContentGridView.GridItems[gsc].ItemOrder != this._ContentGridView.GridItems[gsc].Row.Field<Int32?>(this.Editor.FieldOrder.FieldName))
                     {
                         this._ContentGridView.GridItems[gsc].Row.BeginEdit();
                         this._ContentGridView.GridItems[gsc].Row.SetField<Int32>(this.Editor.FieldOrder.FieldName, this._ContentGridView.GridItems[gsc].ItemOrder);

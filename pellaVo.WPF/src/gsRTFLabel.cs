@@ -77,10 +77,10 @@ namespace pellaVo.WPF
                                                                         this.TextColor);
 
             
-            // Width and Height must be set explicitly: if they are left as NaN, WPF rejects them
-            // as text limits and throws.
-            this._ContentText.MaxTextWidth = this.Width;
-            this._ContentText.MaxTextHeight = this.Height;
+            // Width and Height bound the text only when they are set; left as NaN, WPF would
+            // reject them as text limits, so the text is then not bounded.
+            if (!double.IsNaN(this.Width)) this._ContentText.MaxTextWidth = this.Width;
+            if (!double.IsNaN(this.Height)) this._ContentText.MaxTextHeight = this.Height;
             // Text that overflows the box is cut at a word boundary and ends with an ellipsis.
             this._ContentText.Trimming = System.Windows.TextTrimming.WordEllipsis;
 

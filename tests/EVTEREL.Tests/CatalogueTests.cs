@@ -133,5 +133,18 @@ namespace EVTEREL.Tests
             Assert.Equal(5m, cDocumento.GetArticuloStock("CAM"));
             Assert.Equal(4m, cDocumento.GetArticuloStock("AGUA"));
         }
+
+        [Fact]
+        public void DocumentPriceOfACodeNotInTheArticleTableIsZero()
+        {
+            // Changing a document's rate (cDocumento.Cambiar_Tarifa_Documento) reprices each line by its code, and a
+            // line's article may have left tm_Articulos since; purchase orders (PC) price from the rate, proposals (PP)
+            // from the Tipo '2' rates.
+            Sdf.Sqlite(Path.Combine(dir, "Databases", "sg_v2.sdf"), "INSERT INTO tm_Tarifas (Codigo, Nombre, Estado, Tipo) VALUES ('P', 'Proveedor', 'A', '2');\n");
+            cDocumento.CreateDatabaseConnections();
+
+            Assert.Equal(0m, cDocumento.GetImporteArticulo("P", "NOPE", "PC"));
+            Assert.Equal(0m, cDocumento.GetImporteArticulo("P", "NOPE", "PP"));
+        }
     }
 }
